@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DialogURLRouter : MonoBehaviour {
+
+    public void RouteToTwitter()
+    {
+        Application.OpenURL("https://twitter.com/ExampleGameAccount");
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ShowAchievementUI : MonoBehaviour
+{
+    public void ShowUI()
+    {
+        Social.ShowAchievementsUI();
+    }
+}
