@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using com.adjust.sdk;
 using ClientProvider;
-using ClientProvider.ClientAssistant;
 using SmoothMoves;
 using GooglePlayGames;
 using CodeStage.AntiCheat.ObscuredTypes;

@@ -222,7 +222,7 @@ public class PublishChannelHandler : MonoBehaviour
 
     protected IEnumerator Connect2LoginPlatform()
     {
-        string IP = "203.0.113.207";
+        string IP = System.Environment.GetEnvironmentVariable("GAME_LOGIN_HOST") ?? "127.0.0.1";
         ushort port = 40088;
 
         m_netMgr.Connect(IP, port);

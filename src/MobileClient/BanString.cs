@@ -1,0 +1,8 @@
+namespace MobileClient
+{
+    public class BanString
+    {
+        public int id;
+        public string content;
+    }
+}
