@@ -5,7 +5,7 @@ using System.Linq;                            // Enumerable.Select()
 public partial class CSLevelData
 {
     /// <summary>
-    /// Starts null; this file never assigns it, so callers must handle null.
+    /// Set by the constructor (CSLevelData.3.cs); null until one is made.
     /// </summary>
     private static CSLevelData _instance = null;
 }
