@@ -156,13 +156,13 @@ namespace ClientProvider
 		public void ExecSystemActivity(uint myId, int type, int amount, bool ifLoading = false) { Send(31, myId, type, amount); }
 		public void IniviteFriendToOurGame(uint myId, int snType, string snId, bool ifLoading = false) { Send(32, myId, snType, snId); }
 		public void GetInvitedFriendId(uint myId, bool ifLoading = false) { Send(33, myId); }
-		public void UpdateLogInfo(uint myId, string ip, string deviceModel, uint screenHeight, uint screenWidth, byte platform, string os, string time, string deviceInfo, int a, byte b, string c, string d, int e, byte f, bool ifLoading = false) { Send(34, myId, ip, deviceModel, screenHeight, screenWidth, platform, os, time, deviceInfo, a, b, c, d, e, f); }
+		public void UpdateLogInfo(uint myId, string ip, string deviceModel, uint screenHeight, uint screenWidth, byte platform, string os, string time, string deviceInfo, int code, byte appChannel, string version, string extra, int flag, byte rootInfo, bool ifLoading = false) { Send(34, myId, ip, deviceModel, screenHeight, screenWidth, platform, os, time, deviceInfo, code, appChannel, version, extra, flag, rootInfo); }
 		public void SetLogActivation(uint myId, bool ifLoading = false) { Send(35, myId); }
 		public void SetLogLogin(uint myId, bool ifLoading = false) { Send(36, myId); }
-		public void SetLogLogout(uint myId, int a, int b, uint c, bool ifLoading = false) { Send(37, myId, a, b, c); }
+		public void SetLogLogout(uint myId, int type, int duration, uint value, bool ifLoading = false) { Send(37, myId, type, duration, value); }
 		public void CheckAccount(int snType, string snId, bool ifLoading = false) { Send(38, snType, snId); }
 		public void SwitchAccount(string deviceInfo, int snType, string snId, bool ifLoading = false) { Send(39, deviceInfo, snType, snId); }
-		public void GetActivationReward(uint myId, uint a, uint b, bool ifLoading = false) { Send(41, myId, a, b); }
+		public void GetActivationReward(uint myId, uint gameId, uint sequenceId, bool ifLoading = false) { Send(41, myId, gameId, sequenceId); }
 		public void SetRejectEnergyStatus(uint myId, int status, bool ifLoading = false) { Send(42, myId, status); }
 		public void GetLoginRecord(uint myId, bool ifLoading = false) { Send(43, myId); }
 		public void TakeLoginReward(uint myId, bool ifLoading = false) { Send(44, myId); }
@@ -172,8 +172,8 @@ namespace ClientProvider
 		public void RefreshAddFriendBonus(uint myId, bool ifLoading = false) { Send(48, myId); }
 		public void GetVersionInfo(byte appChannel, bool ifLoading = false) { Send(49, appChannel); }
 		public void GetTitleMissionInfo(uint myId, bool ifLoading = false) { Send(50, myId); }
-		public void InitTitleMission(uint myId, byte a, byte b, byte c, byte d, bool ifLoading = false) { Send(51, myId, a, b, c, d); }
-		public void UnlockTitleMission(uint myId, byte a, byte b, byte c, byte d, bool ifLoading = false) { Send(52, myId, a, b, c, d); }
+		public void InitTitleMission(uint myId, byte m0, byte m1, byte m2, byte m3, bool ifLoading = false) { Send(51, myId, m0, m1, m2, m3); }
+		public void UnlockTitleMission(uint myId, byte m0, byte m1, byte m2, byte m3, bool ifLoading = false) { Send(52, myId, m0, m1, m2, m3); }
 		public void PassTitleMission(uint myId, byte index, bool ifLoading = false) { Send(53, myId, index); }
 		public void TakeEverydayTaskReward(uint myId, bool ifLoading = false) { Send(54, myId); }
 		public void OpenMiracleEgg(uint myId, bool ifLoading = false) { Send(57, myId); }
@@ -181,7 +181,7 @@ namespace ClientProvider
 		public void RefreshTitleByFame(uint myId, bool ifLoading = false) { Send(59, myId); }
 		public void TakeTitleExam(uint myId, byte index, bool ifLoading = false) { Send(60, myId, index); }
 		public void FillEnergy4Running(uint myId, bool ifLoading = false) { Send(62, myId); }
-		public void PayContinueFee(uint myId, byte titleExam, byte continueNum, uint a, bool ifLoading = false) { Send(65, myId, titleExam, continueNum, a); }
+		public void PayContinueFee(uint myId, byte titleExam, byte continueNum, uint cost, bool ifLoading = false) { Send(65, myId, titleExam, continueNum, cost); }
 		public void GetAssetCardInfo(uint myId, bool ifLoading = false) { Send(69, myId); }
 		public void TakeAssetCardBonus(uint myId, bool ifLoading = false) { Send(70, myId); }
 		public void ReadSystemActivity(uint myId, int type = 0, bool ifLoading = false) { Send(74, myId, type); }
@@ -190,16 +190,16 @@ namespace ClientProvider
 		public void FeedDragon(uint myId, byte dragon, bool ifLoading = false) { Send(77, myId, dragon); }
 		public void GetDragonFeedReward(uint myId, byte dragon, bool ifLoading = false) { Send(78, myId, dragon); }
 		public void GetMedalInfo(uint myId, bool ifLoading = false) { Send(79, myId); }
-		public void GetServerInfo(byte appChannel, int a, string deviceInfo, bool ifLoading = false) { Send(80, appChannel, a, deviceInfo); }
+		public void GetServerInfo(byte appChannel, int platform, string deviceInfo, bool ifLoading = false) { Send(80, appChannel, platform, deviceInfo); }
 		public void GetPlayerDomainRankStatus(bool ifLoading = false) { Send(87); }
 		public void GetNinjaSkinInfo(uint myId, bool ifLoading = false) { Send(91, myId); }
 		public void GetShopPackage(uint myId, bool ifLoading = false) { Send(94, myId); }
 		public void OperateDragon(uint myId, byte dragon, bool ifLoading = false) { Send(96, myId, dragon); }
 		public void TakeUpgradeBenifit(uint myId, byte type, bool ifLoading = false) { Send(97, myId, type); }
 		public void GetOnePvpWaitingInfo(uint myId, ulong matchId, bool ifLoading = false) { Send(99, myId, matchId); }
-		public void GetReadyPvpInfo(uint myId, byte a, bool ifLoading = false) { Send(100, myId, a); }
+		public void GetReadyPvpInfo(uint myId, byte costMode, bool ifLoading = false) { Send(100, myId, costMode); }
 		public void MakeBillOfPvp(uint myId, ulong matchId, bool ifLoading = false) { Send(101, myId, matchId); }
-		public void StartGame2(uint myId, string deviceInfo, byte a, byte weapon, byte fanTuan, byte battle, bool ifLoading = false) { Send(102, myId, deviceInfo, a, weapon, fanTuan, battle); }
+		public void StartGame2(uint myId, string deviceInfo, byte mode, byte weapon, byte fanTuan, byte battle, bool ifLoading = false) { Send(102, myId, deviceInfo, mode, weapon, fanTuan, battle); }
 		public void GetGameItemList(uint myId, bool ifLoading = false) { Send(104, myId); }
 		public void GetWeaponList(uint myId, bool ifLoading = false) { Send(105, myId); }
 		public void StrengthenWeapon(uint myId, uint instId, byte use0, ulong id0, byte use1, ulong id1, byte use2, ulong id2, byte use3, ulong id3, byte use4, ulong id4, bool ifLoading = false) { Send(106, myId, instId, use0, id0, use1, id1, use2, id2, use3, id3, use4, id4); }
@@ -218,15 +218,15 @@ namespace ClientProvider
 		public void GetEnergyInfo(uint myId, bool ifLoading = false) { Send(122, myId); }
 		public void InitBetaUser(uint myId, bool ifLoading = false) { Send(124, myId); }
 		public void AddJade(uint myId, uint jade, bool ifLoading = false) { Send(501, myId, jade); }
-		public void BuyResurrection(uint myId, uint a, bool ifLoading = false) { Send(502, myId, a); }
+		public void BuyResurrection(uint myId, uint count, bool ifLoading = false) { Send(502, myId, count); }
 		public void CheckAccountExist(int snType, string snId, bool ifLoading = false) { Send(503, snType, snId); }
-		public void FlagAccount(uint myId, int a, string b, byte c, string d, bool ifLoading = false) { Send(504, myId, a, b, c, d); }
+		public void FlagAccount(uint myId, int flag, string reason, byte snType, string snId, bool ifLoading = false) { Send(504, myId, flag, reason, snType, snId); }
 		public void CT_GetExchangableItemList(uint myId, bool ifLoading = false) { Send(602, myId); }
 		public void CT_ExchangeItemByFish(uint myId, byte slot, uint itemId, bool ifLoading = false) { Send(603, myId, slot, itemId); }
 		public void ApplyForPvp(uint myId, byte costMode, byte speedMode, uint bestScore, bool ifLoading = false) { Send(10000, myId, costMode, speedMode, bestScore); }
 		public void TryCancelPvp(uint myId, byte costMode, byte speedMode, bool ifLoading = false) { Send(10001, myId, costMode, speedMode); }
-		public void SDKLogin(string appId, int a, string channelName, string platform, string refreshToken, byte appChannel, bool ifLoading = false) { Send(20001, appId, a, channelName, platform, refreshToken, appChannel); }
-		public void SDKLogin(string appId, int a, string channelName, string platform, string ip, string userName, string token, int appChannel, bool ifLoading = false) { Send(20000, appId, a, channelName, platform, ip, userName, token, appChannel); }
+		public void SDKLogin(string appId, int version, string channelName, string platform, string refreshToken, byte appChannel, bool ifLoading = false) { Send(20001, appId, version, channelName, platform, refreshToken, appChannel); }
+		public void SDKLogin(string appId, int version, string channelName, string platform, string ip, string userName, string token, int appChannel, bool ifLoading = false) { Send(20000, appId, version, channelName, platform, ip, userName, token, appChannel); }
 		public void FinishGame4(uint myId, string deviceInfo, uint gameToken, uint missionId, uint score, uint coin, uint distance, uint gameTime, byte perform, byte fanTuan, byte weapon, byte i1, byte i0, int t0, byte i4, int t4, byte i3, int t3, byte i2, int t2, byte i5, int t5, byte i7, int t7, byte i8, int t8, byte i9, int t9, byte i10, int t10, byte i11, int t11, byte i12, int t12, byte i13, int t13, byte i14, int t14, byte i15, int t15, byte i16, int t16, byte i17, int t17, byte b1, byte b0, byte b4, byte b3, byte b2, byte g1, byte g4, byte g3, byte g2, byte g5, byte upgrade2, byte upgrade1, uint pauseCount, uint pauseTime, uint jumps, uint rolls, byte daily6, uint flyTime, byte continueTag, uint continueId, uint thirdTime, byte xNinja, byte xNinjaLv, uint xSword, byte xSwordLv, uint xDistance, byte yNinja, byte yNinjaLv, uint ySword, byte ySwordLv, uint yDistance, byte zNinja, byte zNinjaLv, uint zSword, byte zSwordLv, uint zDistance, byte speedMode, uint s0, uint s1, uint s2, uint s3, uint s4, uint s5, uint s6, uint s7, uint s8, uint s9, byte i18, int t18, ulong matchId, byte d0, byte d1, byte d2, byte d3, byte d4, byte d5, uint clearScreens, uint injuries, byte i6, int t6, byte b6, byte g6, uint weaponId, uint weaponLv, uint zeroCtnSword, uint friendSwordLv, bool ifLoading = false) { Send(90, myId, deviceInfo, gameToken, missionId, score, coin, distance, gameTime, perform, fanTuan, weapon, i1, i0, t0, i4, t4, i3, t3, i2, t2, i5, t5, i7, t7, i8, t8, i9, t9, i10, t10, i11, t11, i12, t12, i13, t13, i14, t14, i15, t15, i16, t16, i17, t17, b1, b0, b4, b3, b2, g1, g4, g3, g2, g5, upgrade2, upgrade1, pauseCount, pauseTime, jumps, rolls, daily6, flyTime, continueTag, continueId, thirdTime, xNinja, xNinjaLv, xSword, xSwordLv, xDistance, yNinja, yNinjaLv, ySword, ySwordLv, yDistance, zNinja, zNinjaLv, zSword, zSwordLv, zDistance, speedMode, s0, s1, s2, s3, s4, s5, s6, s7, s8, s9, i18, t18, matchId, d0, d1, d2, d3, d4, d5, clearScreens, injuries, i6, t6, b6, g6, weaponId, weaponLv, zeroCtnSword, friendSwordLv); }
 	}
 }
