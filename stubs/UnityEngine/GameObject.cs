@@ -1,0 +1,122 @@
+// Stand-in for the Unity engine (headless): GameObject with components, activation and messages.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine {
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+	public sealed class GameObject : Object {
+		internal readonly List<Component> components = new List<Component>();
+		internal bool selfActive = true, keep, asset;
+		Transform tf;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, false) { }
+		internal GameObject(string name, bool rect) {
+			this.name = name;
+			tf = rect ? new RectTransform() : new Transform();
+			tf.go = this;
+			components.Add(tf);
+			Headless.objects.Add(this);
+		}
+
+		public Transform transform { get { return tf; } }
+		public GameObject gameObject { get { return this; } }
+		public int layer { get; set; }
+		public string tag { get; set; } = "Untagged";
+		public bool CompareTag(string t) { return tag == t; }
+
+		public bool activeSelf { get { return selfActive; } }
+		public bool activeInHierarchy {
+			get {
+				for (var t = tf; t != null; t = t.parentTf) if (!t.go.selfActive || t.go.asset) return false;
+				return !destroyed;
+			}
+		}
+		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public void SetActive(bool value) {
+			if (selfActive == value) return;
+			bool was = activeInHierarchy;
+			selfActive = value;
+			if (was && !activeInHierarchy) Headless.Deactivate(this);
+			else if (!was && activeInHierarchy) Headless.Activate(this);
+		}
+		public void SetActiveRecursively(bool state) {
+			foreach (var c in tf.children.ToArray()) c.gameObject.SetActiveRecursively(state);
+			SetActive(state);
+		}
+
+		public static GameObject Find(string name) {
+			bool path = name.Contains('/');
+			foreach (var go in Headless.SceneObjects()) {
+				if (!go.activeInHierarchy) continue;
+				if (!path) { if (go.name == name) return go; continue; }
+				var p = name.StartsWith("/") ? name.Substring(1) : name;
+				if (name.StartsWith("/") && go.tf.parentTf != null) continue;
+				var t = go.tf.Find(p.Substring(p.IndexOf('/') + 1));
+				if (go.name == p.Substring(0, p.IndexOf('/')) && t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+			}
+			return null;
+		}
+
+		internal Component AttachNew(Type type) {
+			if (typeof(Transform).IsAssignableFrom(type)) {
+				if (type == typeof(RectTransform) && !(tf is RectTransform)) {
+					var r = new RectTransform { go = this };
+					tf.CopyTo(r);
+					var p = tf.parentTf;
+					int i = p != null ? p.children.IndexOf(tf) : 0;
+					foreach (var c in tf.children.ToArray()) c.Attach(r);
+					tf.Detach();
+					if (p != null) { r.parentTf = p; p.children.Insert(i, r); }
+					components[0] = tf = r;
+				}
+				return tf;
+			}
+			var comp = (Component)Activator.CreateInstance(type, true);
+			comp.go = this;
+			components.Add(comp);
+			Headless.Added(comp);
+			return comp;
+		}
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(Type type) {
+			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (var need in new[] { rc.m_Type0, rc.m_Type1 })
+					if (need != null && GetComponent(need) == null) AddComponent(need);
+			var comp = AttachNew(type);
+			if (!(comp is Transform)) Headless.Attached(comp);
+			return comp;
+		}
+
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public Component GetComponent(Type type) {
+			foreach (var c in components) if (type.IsInstanceOfType(c) && Alive(c)) return c;
+			return null;
+		}
+		public Component GetComponent(string type) {
+			foreach (var c in components) if (c.GetType().Name == type && Alive(c)) return c;
+			return null;
+		}
+		public T GetComponentInChildren<T>() { var a = GetComponentsInChildren<T>(false); return a.Length > 0 ? a[0] : default(T); }
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(this, typeof(T), l, true, includeInactive); return l.ToArray(); }
+		static void Collect<T>(GameObject go, Type type, List<T> into, bool deep, bool inactive) {
+			if (!inactive && !go.activeInHierarchy) return;
+			foreach (var c in go.components) if (type.IsInstanceOfType(c) && Alive(c)) into.Add((T)(object)c);
+			if (deep) foreach (var ch in go.tf.children) Collect(ch.gameObject, type, into, true, inactive);
+		}
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) {
+			bool got = false;
+			if (activeInHierarchy) foreach (var c in components.ToArray())
+				if (c is MonoBehaviour mb && Alive(mb)) got |= Headless.Call(mb, methodName, value, true);
+			if (!got && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+	}
+}

@@ -1,0 +1,14 @@
+// Stand-in for the Unity engine (headless): Time, advanced by the headless loop.
+namespace UnityEngine {
+	public static class Time {
+		public static float time { get; internal set; }
+		public static float deltaTime { get; internal set; }
+		public static float unscaledTime { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
+		public static float realtimeSinceStartup { get; internal set; }
+		public static int frameCount { get; internal set; }
+		public static float timeScale { get; set; } = 1f;
+		public static float fixedDeltaTime { get; set; } = 0.02f;
+		internal static float fixedTime;
+	}
+}
