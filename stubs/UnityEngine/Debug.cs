@@ -7,11 +7,8 @@ namespace UnityEngine {
 			lock (typeof(Debug)) Console.Out.WriteLine(kind + (message == null ? "Null" : message.ToString()));
 		}
 		public static void Log(object message) { Write("", message); }
-		public static void Log(object message, Object context) { Write("", message); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
-		public static void LogError(object message, Object context) { Write("Error: ", message); }
 		public static void LogException(Exception exception) { Write("Exception: ", exception); }
 	}
 }

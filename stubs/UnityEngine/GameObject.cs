@@ -48,14 +48,12 @@ namespace UnityEngine {
 		}
 
 		public static GameObject Find(string name) {
-			bool path = name.Contains('/');
+			var parts = name.TrimStart('/').Split('/');
 			foreach (var go in Headless.SceneObjects()) {
-				if (!go.activeInHierarchy) continue;
-				if (!path) { if (go.name == name) return go; continue; }
-				var p = name.StartsWith("/") ? name.Substring(1) : name;
-				if (name.StartsWith("/") && go.tf.parentTf != null) continue;
-				var t = go.tf.Find(p.Substring(p.IndexOf('/') + 1));
-				if (go.name == p.Substring(0, p.IndexOf('/')) && t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
+				var t = go.tf;
+				for (int i = parts.Length - 2; i >= 0 && t != null; i--) t = t.parentTf != null && t.parentTf.name == parts[i] ? t.parentTf : null;
+				if (t != null && !(name.StartsWith("/") && t.parentTf != null)) return go;
 			}
 			return null;
 		}
@@ -66,10 +64,9 @@ namespace UnityEngine {
 					var r = new RectTransform { go = this };
 					tf.CopyTo(r);
 					var p = tf.parentTf;
-					int i = p != null ? p.children.IndexOf(tf) : 0;
+					if (p != null) { r.parentTf = p; p.children[p.children.IndexOf(tf)] = r; }
 					foreach (var c in tf.children.ToArray()) c.Attach(r);
-					tf.Detach();
-					if (p != null) { r.parentTf = p; p.children.Insert(i, r); }
+					r.localPosition = tf.localPosition;
 					components[0] = tf = r;
 				}
 				return tf;
@@ -100,13 +97,11 @@ namespace UnityEngine {
 			foreach (var c in components) if (c.GetType().Name == type && Alive(c)) return c;
 			return null;
 		}
-		public T GetComponentInChildren<T>() { var a = GetComponentsInChildren<T>(false); return a.Length > 0 ? a[0] : default(T); }
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(this, typeof(T), l, true, includeInactive); return l.ToArray(); }
-		static void Collect<T>(GameObject go, Type type, List<T> into, bool deep, bool inactive) {
-			if (!inactive && !go.activeInHierarchy) return;
-			foreach (var c in go.components) if (type.IsInstanceOfType(c) && Alive(c)) into.Add((T)(object)c);
-			if (deep) foreach (var ch in go.tf.children) Collect(ch.gameObject, type, into, true, inactive);
+		public T GetComponentInChildren<T>() {
+			if (!activeInHierarchy) return default(T);
+			foreach (var c in components) if (c is T t && Alive(c)) return t;
+			foreach (var ch in tf.children) { var r = ch.go.GetComponentInChildren<T>(); if (r != null) return r; }
+			return default(T);
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }

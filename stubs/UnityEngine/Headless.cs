@@ -29,7 +29,9 @@ namespace UnityEngine {
 		public static void RegisterPrefab(string resourcePath, GameObject prefab) {
 			prefab.asset = true;
 			prefabs[resourcePath] = prefab;
-			foreach (var c in prefab.GetComponentsInChildren<Component>(true)) if (!(c is Transform) && !unfilled.Contains(c)) unfilled.Add(c);
+			var l = new List<MonoBehaviour>();
+			Subtree(prefab, l, false);
+			foreach (var c in l) if (!unfilled.Contains(c)) unfilled.Add(c);
 		}
 
 		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
@@ -43,12 +45,10 @@ namespace UnityEngine {
 		}
 
 		public static void Step(float deltaTime) {
-			if (!booted) { booted = true; if (scenes.Count > 0 && requestedLevel < 0 && loads.Count == 0) LoadScene(0); }
+			if (!booted) { booted = true; if (scenes.Count > 0 && requestedLevel < 0 && loads.Count == 0) LoadScene(0, true); }
 			Time.frameCount++;
-			Time.unscaledDeltaTime = deltaTime;
 			Time.deltaTime = deltaTime * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.unscaledTime += deltaTime;
 			Time.realtimeSinceStartup += deltaTime;
 			Input.NewFrame();
 			Flush(false);
@@ -98,7 +98,7 @@ namespace UnityEngine {
 			objects.Clear(); behaviours.Clear(); invokes.Clear(); routines.Clear(); loads.Clear();
 			scenes.Clear(); prefabs.Clear(); doomed.Clear(); pending.Clear(); unfilled.Clear();
 			building = 0; booted = false; requestedLevel = -1; QuitRequested = false;
-			Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = Time.fixedTime = 0f;
+			Time.time = Time.deltaTime = Time.realtimeSinceStartup = Time.fixedTime = 0f;
 			Time.frameCount = 0; Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f;
 			Application.loadedLevel = 0; Application.loadedLevelName = "";
 			Resources.cache.Clear();
@@ -115,7 +115,7 @@ namespace UnityEngine {
 			foreach (var mb in behaviours.ToArray()) if (mb.live && mb.started && !mb.destroyed) Call(mb, message, null, false);
 		}
 
-		static void LoadScene(int index) {
+		static void LoadScene(int index, bool boot = false) {
 			if (index < 0 || index >= scenes.Count) { Debug.LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings."); return; }
 			booted = true;
 			foreach (var go in SceneObjects()) if (go.transform.parentTf == null && !go.keep && !go.destroyed) DestroyNow(go);
@@ -125,6 +125,7 @@ namespace UnityEngine {
 			try { scenes[index].build(); } catch (Exception e) { Debug.LogException(e); }
 			building--;
 			Flush(false);
+			if (boot) return;
 			foreach (var mb in behaviours.ToArray()) if (mb.live) Call(mb, "OnLevelWasLoaded", index, false);
 		}
 
@@ -142,13 +143,13 @@ namespace UnityEngine {
 		static void Fill(Component c) {
 			for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized || f.IsInitOnly || f.GetValue(c) != null) continue;
+					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || (f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || f.GetValue(c) != null) continue;
 					var ft = f.FieldType;
 					bool arr = ft.IsArray;
 					var et = arr ? ft.GetElementType() : ft;
 					if (et != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(et) && et.Assembly == typeof(Component).Assembly)) continue;
 					if (arr) { f.SetValue(c, Array.CreateInstance(et, 0)); continue; }
-					var go = new GameObject(f.Name, et == typeof(RectTransform));
+					var go = new GameObject(f.Name, et == typeof(RectTransform) || et.Namespace == "UnityEngine.UI");
 					go.transform.Attach(c.transform);
 					if (et == typeof(GameObject)) f.SetValue(c, go);
 					else if (typeof(Transform).IsAssignableFrom(et)) f.SetValue(c, go.transform);

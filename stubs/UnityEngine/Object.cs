@@ -12,7 +12,6 @@ namespace UnityEngine {
 		string objName;
 
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object o) { return o is Object ob ? this == ob : o == null && destroyed; }
 		public override int GetHashCode() { return id; }
@@ -33,20 +32,18 @@ namespace UnityEngine {
 			if (go != null) go.transform.root.gameObject.keep = true;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object FindObjectOfType(Type type) {
+		public static T FindObjectOfType<T>() where T : Object {
 			foreach (var go in Headless.SceneObjects())
 				if (go.activeInHierarchy) {
-					if (type.IsInstanceOfType(go)) return go;
-					foreach (var c in go.components) if (type.IsInstanceOfType(c) && Alive(c)) return c;
+					if (go is T g) return g;
+					foreach (var c in go.components) if (c is T t && Alive(c)) return t;
 				}
 			return null;
 		}
 
 		public static Object Instantiate(Object original) { return Clone(original, null); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, t => { t.position = position; t.rotation = rotation; }); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, t => { t.position = position; t.rotation = rotation; }); }
 
 		static Object Clone(Object original, Action<Transform> place) {
 			if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -93,7 +90,7 @@ namespace UnityEngine {
 			for (var t = src.GetType(); t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Transform) && t != typeof(object); t = t.BaseType) {
 				bool engine = IsEngine(t);
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (!engine && (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField))))) continue;
+					if (!engine && (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || !(f.IsPublic || f.IsDefined(typeof(SerializeField))))) continue;
 					object v = f.GetValue(src);
 					if (CopyValue(v, engine, map, depth, out object nv)) f.SetValue(dst, nv);
 				}

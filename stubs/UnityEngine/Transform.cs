@@ -29,8 +29,6 @@ namespace UnityEngine {
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentTf == null ? ls : Vector3.Scale(parentTf.lossyScale, ls); } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 p) {
 			var v = lr * Vector3.Scale(ls, p) + localPosition;
@@ -66,10 +64,9 @@ namespace UnityEngine {
 		internal void Detach() { if (parentTf != null) parentTf.children.Remove(this); parentTf = null; }
 		internal virtual void CopyTo(Transform t) { t.lp = lp; t.lr = lr; t.ls = ls; }
 
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-		public Transform Find(string n) {
+		public Transform FindChild(string n) {
 			var t = this;
 			foreach (var part in n.Split('/')) {
 				var next = part == ".." ? t.parentTf : t.children.Find(c => c.name == part && Alive(c));
@@ -78,7 +75,6 @@ namespace UnityEngine {
 			}
 			return t;
 		}
-		public Transform FindChild(string n) { return Find(n); }
 		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentTf) if (t == p) return true; return false; }
 		public int GetSiblingIndex() { return parentTf == null ? 0 : parentTf.children.IndexOf(this); }
 		public void SetSiblingIndex(int index) {
@@ -88,7 +84,6 @@ namespace UnityEngine {
 			l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
 		}
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
 		public void Translate(Vector3 translation) { position = position + rotation * translation; }
 		public void Rotate(Vector3 eulerAngles) { lr = lr * Quaternion.Euler(eulerAngles); }

@@ -34,11 +34,9 @@ namespace UnityEngine {
 		public WWW(string url, WWWForm form) : this(url, form.Content(), null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData == null ? null : new ByteArrayContent(postData), headers) { }
 		WWW(string url, HttpContent body, Dictionary<string, string> headers) {
-			this.url = url;
 			task = Fetch(url, body, headers);
 		}
 
-		public string url { get; }
 		public bool isDone { get { return task.IsCompleted; } }
 		public override bool keepWaiting { get { return !isDone; } }
 		public string error { get { return isDone ? err : null; } }
