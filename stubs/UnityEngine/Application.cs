@@ -10,8 +10,10 @@ namespace UnityEngine {
 		public static void LoadLevel(int index) { Headless.requestedLevel = index; }
 		public static void LoadLevel(string name) { LoadLevel(Index(name)); }
 		public static AsyncOperation LoadLevelAsync(string name) {
-			var op = new AsyncOperation { level = Index(name) };
-			if (op.level >= 0) Headless.loads.Add(op);
+			int level = Index(name);
+			if (level < 0) return null;
+			var op = new AsyncOperation { level = level };
+			Headless.loads.Add(op);
 			return op;
 		}
 		static int Index(string name) {

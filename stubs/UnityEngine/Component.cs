@@ -31,7 +31,7 @@ namespace UnityEngine {
 	}
 
 	public class MonoBehaviour : Behaviour {
-		internal bool awoken, live, started;
+		internal bool awoken, live, started, dying;
 
 		public static void print(object message) { Debug.Log(message); }
 

@@ -109,7 +109,7 @@ namespace UnityEngine {
 		public void SendMessage(string methodName, object value, SendMessageOptions options) {
 			bool got = false;
 			if (activeInHierarchy) foreach (var c in components.ToArray())
-				if (c is MonoBehaviour mb && Alive(mb)) got |= Headless.Call(mb, methodName, value, true);
+				if (c is MonoBehaviour mb && Alive(mb)) got |= Headless.Call(mb, methodName, value);
 			if (!got && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}

@@ -53,7 +53,7 @@ namespace UnityEngine {
 			Input.NewFrame();
 			Flush(false);
 			foreach (var mb in behaviours.ToArray())
-				if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; Call(mb, "Start", null, false); }
+				if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; Call(mb, "Start", null); }
 			while (Time.fixedTime + Time.fixedDeltaTime <= Time.time) {
 				Time.fixedTime += Time.fixedDeltaTime;
 				Each("FixedUpdate");
@@ -64,7 +64,7 @@ namespace UnityEngine {
 				if (!invokes.Contains(inv)) continue;
 				if (inv.target.destroyed) { invokes.Remove(inv); continue; }
 				if (inv.rate < 0f) invokes.Remove(inv); else inv.at += Math.Max(inv.rate, 1e-5f);
-				Call(inv.target, inv.method, null, false);
+				Call(inv.target, inv.method, null);
 			}
 			Each("Update");
 			foreach (var c in routines.ToArray())
@@ -89,7 +89,7 @@ namespace UnityEngine {
 		}
 
 		public static void Quit() {
-			foreach (var mb in behaviours.ToArray()) if (mb.live) Call(mb, "OnApplicationQuit", null, false);
+			foreach (var mb in behaviours.ToArray()) if (mb.live) Call(mb, "OnApplicationQuit", null);
 			QuitRequested = true;
 		}
 
@@ -112,7 +112,7 @@ namespace UnityEngine {
 		}
 
 		static void Each(string message) {
-			foreach (var mb in behaviours.ToArray()) if (mb.live && mb.started && !mb.destroyed) Call(mb, message, null, false);
+			foreach (var mb in behaviours.ToArray()) if (mb.live && mb.started && !mb.destroyed) Call(mb, message, null);
 		}
 
 		static void LoadScene(int index, bool boot = false) {
@@ -126,7 +126,7 @@ namespace UnityEngine {
 			building--;
 			Flush(false);
 			if (boot) return;
-			foreach (var mb in behaviours.ToArray()) if (mb.live) Call(mb, "OnLevelWasLoaded", index, false);
+			foreach (var mb in behaviours.ToArray()) if (mb.live) Call(mb, "OnLevelWasLoaded", index);
 		}
 
 		internal static int SceneIndex(string name) { return scenes.FindIndex(s => s.name == name); }
@@ -166,8 +166,8 @@ namespace UnityEngine {
 
 		static void Wake(MonoBehaviour mb) {
 			if (mb.destroyed || !mb.go.activeInHierarchy) return;
-			if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake", null, false); }
-			if (mb.enabledFlag && !mb.live && !mb.destroyed && mb.go.activeInHierarchy) { mb.live = true; Call(mb, "OnEnable", null, false); }
+			if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake", null); }
+			if (mb.enabledFlag && !mb.live && !mb.destroyed && mb.go.activeInHierarchy) { mb.live = true; Call(mb, "OnEnable", null); }
 		}
 
 		static void Subtree(GameObject go, List<MonoBehaviour> into, bool activeOnly) {
@@ -189,13 +189,13 @@ namespace UnityEngine {
 			foreach (var mb in l) {
 				routines.FindAll(r => r.owner == mb).ForEach(r => r.done = true);
 				routines.RemoveAll(r => r.owner == mb);
-				if (mb.live) { mb.live = false; Call(mb, "OnDisable", null, false); }
+				if (mb.live) { mb.live = false; Call(mb, "OnDisable", null); }
 			}
 		}
 
 		internal static void EnabledChanged(MonoBehaviour mb) {
-			if (mb.enabledFlag && mb.awoken && !mb.live && mb.go.activeInHierarchy) { mb.live = true; Call(mb, "OnEnable", null, false); }
-			else if (!mb.enabledFlag && mb.live) { mb.live = false; Call(mb, "OnDisable", null, false); }
+			if (mb.enabledFlag && mb.awoken && !mb.live && mb.go.activeInHierarchy) { mb.live = true; Call(mb, "OnEnable", null); }
+			else if (!mb.enabledFlag && mb.live) { mb.live = false; Call(mb, "OnDisable", null); }
 		}
 
 		internal static void QueueDestroy(Object obj, float t) { doomed.Add((obj, Time.time + t)); }
@@ -209,7 +209,7 @@ namespace UnityEngine {
 				var l = new List<MonoBehaviour>();
 				Subtree(go, l, false);
 				Deactivate(go);
-				foreach (var mb in l) if (mb.awoken && !mb.destroyed) { mb.destroyed = true; Call(mb, "OnDestroy", null, false, true); }
+				foreach (var mb in l) Doom(mb);
 				go.transform.Detach();
 				Kill(go);
 				return;
@@ -218,14 +218,18 @@ namespace UnityEngine {
 				if (c is MonoBehaviour mb) {
 					routines.FindAll(r => r.owner == mb).ForEach(r => r.done = true);
 					routines.RemoveAll(r => r.owner == mb);
-					if (mb.live) { mb.live = false; Call(mb, "OnDisable", null, false); }
-					if (mb.awoken) { mb.destroyed = true; Call(mb, "OnDestroy", null, false, true); }
+					if (mb.live) { mb.live = false; Call(mb, "OnDisable", null); }
+					Doom(mb);
 					behaviours.Remove(mb);
 					invokes.RemoveAll(i => i.target == mb);
 				}
 				c.go.components.Remove(c);
 			}
 			obj.destroyed = true;
+		}
+
+		static void Doom(MonoBehaviour mb) {
+			if (mb.awoken && !mb.dying) { mb.dying = true; Call(mb, "OnDestroy", null); }
 		}
 
 		static void Kill(GameObject go) {
@@ -255,8 +259,8 @@ namespace UnityEngine {
 			return arg != null ? one ?? none : none ?? one;
 		}
 
-		internal static bool Call(MonoBehaviour mb, string name, object arg, bool send, bool dying = false) {
-			if (mb.destroyed && !dying) return false;
+		internal static bool Call(MonoBehaviour mb, string name, object arg) {
+			if (mb.destroyed) return false;
 			var m = Method(mb.GetType(), name, arg);
 			if (m == null) return false;
 			try {

@@ -91,35 +91,44 @@ namespace UnityEngine {
 				bool engine = IsEngine(t);
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (!engine && (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || !(f.IsPublic || f.IsDefined(typeof(SerializeField))))) continue;
-					object v = f.GetValue(src);
-					if (CopyValue(v, engine, map, depth, out object nv)) f.SetValue(dst, nv);
+					if (CopyValue(f.GetValue(src), f.GetValue(dst), engine, map, depth, out object nv)) f.SetValue(dst, nv);
 				}
 			}
 		}
 
-		static bool CopyValue(object v, bool engine, Dictionary<object, object> map, int depth, out object nv) {
+		static bool CopyValue(object v, object into, bool engine, Dictionary<object, object> map, int depth, out object nv) {
 			nv = v;
 			if (v == null || v is string || v.GetType().IsValueType) return true;
-			if (v is Object o) { if (map.TryGetValue(o, out var m)) nv = m; return true; }
-			if (v is Delegate || depth > 7) return false;
+			if (map.TryGetValue(v, out var m)) { nv = m; return true; }
+			if (v is Object || v is Delegate) return v is Object;
+			if (depth > 7) return false;
+			var vt = v.GetType();
 			if (v is Array a) {
-				var na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-				for (int i = 0; i < a.Length; i++) if (CopyValue(a.GetValue(i), engine, map, depth + 1, out var e)) na.SetValue(e, i);
+				var na = Array.CreateInstance(vt.GetElementType(), a.Length);
+				for (int i = 0; i < a.Length; i++) if (CopyValue(a.GetValue(i), null, engine, map, depth + 1, out var e)) na.SetValue(e, i);
 				nv = na; return true;
 			}
-			var vt = v.GetType();
-			if (vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>)) {
-				var nl = (IList)Activator.CreateInstance(vt);
-				foreach (var e in (IList)v) if (CopyValue(e, engine, map, depth + 1, out var ne)) nl.Add(ne);
-				nv = nl; return true;
+			bool list = v is IList && vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>);
+			if (list || engine && (v is IList || v is IDictionary)) {
+				var n = into != null && into.GetType() == vt ? into : Activator.CreateInstance(vt);
+				if (n is IList nl) {
+					nl.Clear();
+					foreach (var e in (IList)v) if (CopyValue(e, null, engine, map, depth + 1, out var ne)) nl.Add(ne);
+				} else {
+					var nd = (IDictionary)n;
+					nd.Clear();
+					foreach (DictionaryEntry e in (IDictionary)v) if (CopyValue(e.Value, null, engine, map, depth + 1, out var ne)) nd[e.Key] = ne;
+				}
+				nv = n; return true;
 			}
 			if (IsEngine(vt) || vt.IsDefined(typeof(SerializableAttribute), false)) {
 				object n;
 				try { n = Activator.CreateInstance(vt, true); } catch (MissingMethodException) { n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt); }
+				map[v] = n;
 				CopyFields(v, n, map, depth + 1);
 				nv = n; return true;
 			}
-			return engine;
+			return false;
 		}
 	}
 }
