@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 	public sealed class GameObject : Object {
 		internal readonly List<Component> components = new List<Component>();
 		internal bool selfActive = true, keep, asset;
@@ -104,13 +102,12 @@ namespace UnityEngine {
 			return default(T);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) {
+		public void SendMessage(string methodName) { SendMessage(methodName, null); }
+		public void SendMessage(string methodName, object value) {
 			bool got = false;
 			if (activeInHierarchy) foreach (var c in components.ToArray())
 				if (c is MonoBehaviour mb && Alive(mb)) got |= Headless.Call(mb, methodName, value);
-			if (!got && options == SendMessageOptions.RequireReceiver)
+			if (!got)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 	}

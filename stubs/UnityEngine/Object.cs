@@ -47,6 +47,7 @@ namespace UnityEngine {
 
 		static Object Clone(Object original, Action<Transform> place) {
 			if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			Headless.Flush(true);
 			var srcGo = original as GameObject ?? (original as Component)?.gameObject;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			if (srcGo == null) {

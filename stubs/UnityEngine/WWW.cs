@@ -27,13 +27,16 @@ namespace UnityEngine {
 	public sealed class WWW : CustomYieldInstruction {
 		static readonly HttpClient client = new HttpClient();
 		readonly Task task;
+		readonly string url;
 		byte[] data;
+		AssetBundle bundle;
 		string err;
 
 		public WWW(string url) : this(url, (HttpContent)null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.Content(), null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData == null ? null : new ByteArrayContent(postData), headers) { }
 		WWW(string url, HttpContent body, Dictionary<string, string> headers) {
+			this.url = url;
 			task = Fetch(url, body, headers);
 		}
 
@@ -42,6 +45,7 @@ namespace UnityEngine {
 		public string error { get { return isDone ? err : null; } }
 		public byte[] bytes { get { return isDone && data != null ? data : new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+		public AssetBundle assetBundle { get { return isDone && err == null ? bundle ?? (bundle = new AssetBundle { name = url }) : null; } }
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
