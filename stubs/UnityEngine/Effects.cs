@@ -52,3 +52,7 @@ namespace UnityEngine {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public enum KeyCode { None = 0, Escape = 27, O = 111 }
 }
+
+namespace UnityEngine.Assertions {
+	static class Assert { }
+}
