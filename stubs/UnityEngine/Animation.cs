@@ -12,7 +12,7 @@ namespace UnityEngine {
 		public WrapMode wrapMode = WrapMode.Default;
 		internal AnimationState(string name) { this.name = name; }
 
-		public float time {
+		internal float time {
 			get { return playing ? baseTime + (Time.time - baseClock) * spd : baseTime; }
 			set { baseTime = value; baseClock = Time.time; }
 		}

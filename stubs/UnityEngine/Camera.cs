@@ -9,8 +9,6 @@ namespace UnityEngine {
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public float depth;
 		public int cullingMask = -1;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture;

@@ -15,6 +15,7 @@ namespace UnityEngine {
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
 		public Shader shader;
 		public Vector2 mainTextureOffset;
+		Material() { }
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) {
 			shader = source.shader;
@@ -41,6 +42,7 @@ namespace UnityEngine {
 
 	public class Texture2D : Texture {
 		Color[] pixels;
+		Texture2D() : this(1, 1) { }
 		public Texture2D(int width, int height) { base.width = width; base.height = height; pixels = new Color[width * height]; }
 		public override int width { get { return base.width; } set { } }
 		public override int height { get { return base.height; } set { } }
@@ -96,16 +98,23 @@ namespace UnityEngine {
 	}
 
 	public class Sprite : Object {
-		public Rect rect;
+		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public Vector4 border;
-		public Texture2D texture;
+		public Texture2D texture = new Texture2D(1, 1);
 	}
 
+	// A downloaded bundle's contents cannot be read headless: each asset is a blank placeholder of the asked type.
 	public class AssetBundle : Object {
-		readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+		readonly Dictionary<(string, Type), Object> assets = new Dictionary<(string, Type), Object>();
 		public Object LoadAsset(string name, Type type) {
 			Object o;
-			return assets.TryGetValue(name, out o) && type.IsInstanceOfType(o) ? o : null;
+			if (!assets.TryGetValue((name, type), out o)) {
+				if (type.IsAbstract || typeof(Component).IsAssignableFrom(type) || !typeof(Object).IsAssignableFrom(type)) return null;
+				o = (Object)Activator.CreateInstance(type, true);
+				o.name = name;
+				assets[(name, type)] = o;
+			}
+			return o;
 		}
 	}
 }

@@ -48,15 +48,12 @@ namespace UnityEngine {
 	public struct Ray {
 		Vector3 o, d;
 		public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
-		public Vector3 origin { get { return o; } set { o = value; } }
-		public Vector3 direction { get { return d; } set { d = value.normalized; } }
-		public Vector3 GetPoint(float distance) { return o + d * distance; }
+		public Vector3 origin { get { return o; } }
+		public Vector3 direction { get { return d; } }
 	}
 
 	public struct RaycastHit {
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 	}
 
 	public static class Physics {
@@ -73,7 +70,7 @@ namespace UnityEngine {
 				if (c.Intersect(ray, out d) && d <= bestD) { best = c; bestD = d; }
 			}
 			if (best == null) return false;
-			hitInfo = new RaycastHit { collider = best, point = ray.GetPoint(bestD), distance = bestD };
+			hitInfo = new RaycastHit { collider = best };
 			return true;
 		}
 	}

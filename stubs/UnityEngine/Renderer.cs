@@ -12,7 +12,6 @@ namespace UnityEngine {
 			set { shared = value; own = value; }
 		}
 	}
-	public class MeshRenderer : Renderer { }
 	public class TrailRenderer : Renderer {
 		public float time = 5f, startWidth = 1f, endWidth = 1f;
 	}

@@ -1,8 +1,12 @@
 // Stand-in for the Unity engine: UnityEngine.UI (uGUI). Nothing draws; the values are kept for the code to read.
+using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI {
+	[RequireComponent(typeof(RectTransform))]
 	public class Graphic : MonoBehaviour {
+		internal static readonly List<Graphic> all = new List<Graphic>();
+		public Graphic() { lock (all) all.Add(this); }
 		static Material defaultMaterial;
 		Material mat;
 		public Color color = Color.white;
@@ -42,14 +46,18 @@ namespace UnityEngine.UI {
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 	}
 
+	[RequireComponent(typeof(RectTransform))]
 	public class ScrollRect : MonoBehaviour {
 		public bool horizontal = true, vertical = true;
 		public Vector2 velocity;
 	}
 
+	[RequireComponent(typeof(RectTransform))]
 	public class LayoutElement : MonoBehaviour {
 		public float preferredWidth = -1f, preferredHeight = -1f;
 	}
+	[RequireComponent(typeof(RectTransform))]
 	public class ContentSizeFitter : MonoBehaviour { }
+	[RequireComponent(typeof(RectTransform))]
 	public abstract class LayoutGroup : MonoBehaviour { }
 }
