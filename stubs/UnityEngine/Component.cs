@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine (headless): Component, Behaviour, MonoBehaviour and ScriptableObject.
-using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Component : Object {

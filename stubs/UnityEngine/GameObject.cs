@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (headless): GameObject with components, activation and messages.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine {
 	public sealed class GameObject : Object {
@@ -23,7 +22,6 @@ namespace UnityEngine {
 		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
 		public string tag { get; set; } = "Untagged";
-		public bool CompareTag(string t) { return tag == t; }
 
 		public bool activeSelf { get { return selfActive; } }
 		public bool activeInHierarchy {

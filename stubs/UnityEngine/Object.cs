@@ -62,7 +62,6 @@ namespace UnityEngine {
 			for (int i = 0; i < pending.Count; i += 2) CopyFields(pending[i], pending[i + 1], map, 0);
 			root.name = srcGo.name + "(Clone)";
 			if (place != null) place(root.transform);
-			else { root.transform.localPosition = srcGo.transform.position; root.transform.localRotation = srcGo.transform.rotation; }
 			Headless.Activate(root);
 			return (Object)map[original];
 		}
