@@ -27,6 +27,7 @@ namespace UnityEngine {
 
 		public static void RegisterScene(string name, Action build) { scenes.Add((name, build)); }
 		public static void RegisterPrefab(string resourcePath, GameObject prefab) {
+			if (prefab.activeInHierarchy) Deactivate(prefab);
 			prefab.asset = true;
 			prefabs[resourcePath] = prefab;
 			var l = new List<MonoBehaviour>();
