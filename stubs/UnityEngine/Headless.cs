@@ -27,6 +27,7 @@ namespace UnityEngine {
 
 		public static void RegisterScene(string name, Action build) { scenes.Add((name, build)); }
 		public static void RegisterPrefab(string resourcePath, GameObject prefab) {
+			if (prefab.activeInHierarchy) Deactivate(prefab);
 			prefab.asset = true;
 			prefabs[resourcePath] = prefab;
 			var l = new List<MonoBehaviour>();
@@ -143,7 +144,7 @@ namespace UnityEngine {
 		static void Fill(Component c) {
 			for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || (f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || f.GetValue(c) != null) continue;
+					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(HideInInspector)) || (f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || f.GetValue(c) != null) continue;
 					var ft = f.FieldType;
 					bool arr = ft.IsArray;
 					var et = arr ? ft.GetElementType() : ft;
