@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Animation and AnimationState. Headless: no clip data; a state plays on the
-// game clock (Time.time) and, unless it loops, ends after its length.
+// game clock (Time.time) and, unless it loops, ends after its length (one second: no clip data is loaded).
 using System.Collections.Generic;
 
 namespace UnityEngine {
