@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using EnumDefineOfFireError;
 using DataFormat;
-using NA_Marketplace;
-using NABilling_Tiving;
 
 public class CSBuyDialog : MonoBehaviour 
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DataFormat = P31RestKit.NetworkProcessor.DataFormat;
 using UnityEngine.UI;
 
 public class CSContinueInfo : MonoBehaviour {

@@ -1,9 +1,3 @@
-using galnelio.firebase;
-using galnelio.live;
-using galnelio.newbie;
-using galnelio.publish;
-using galnelio.socialwrapper;
-using galnelio.uistate;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

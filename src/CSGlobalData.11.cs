@@ -2,14 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using GameProto;
-using GameCore;
-using GameUtilities;
-using GameStruct;
-using CountlySDK.Entities;
 using Facebook.Unity;
-using ninja.external;
-using NinjaNet;
-using msg.bridge;
 
 
 public partial class CSGlobalData : MonoBehaviour

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
-using PvpData;
 public enum DailyMissionType
 {
     	None,

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using MobileClient;
 using System.Linq;
 using System.Security.Cryptography;
-using JsonFx.Json;
-using P31RestKit;
 using System.Diagnostics;
 
 public partial class CSGlobalData : MonoBehaviour

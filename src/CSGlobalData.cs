@@ -5,18 +5,12 @@ using System;
 using System.Text;
 
 using ClientProvider;
-using LobbyServerProto;
 using GameProto;
 
 using ProtoBuf;
-using GameProto_ProBuf;
-using fastJSON;
 
-using ICSharpCode.SharpZipLib.Zip;
 
-using EventHelper;
 
-using ProtoBuf.lenovoPay;
 
 [ExecuteInEditMode]
 public partial class CSGlobalData : MonoBehaviour

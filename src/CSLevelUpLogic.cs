@@ -1,8 +1,6 @@
 using UnityEngine;
-using me.landarix.network.client.core;
 using UnityEngine.UI;
 using DataFormat;
-using me.landarix.common.utils;
 
 public class CSLevelUpLogic : MonoBehaviour {
 	public DynamicSpriteText level;

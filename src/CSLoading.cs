@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ClientProvider;
 using DataFormat;
-using P31;
 using com.adjust.sdk;
 
 public class CSLoading: MonoBehaviour

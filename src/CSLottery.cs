@@ -7,7 +7,6 @@ using ClientProvider;
 using UnityEngine.UI;
 using GameProto;
 using DataFormat;
-using StringUtility;
 using SmoothMoves;
 using Swrve.Messaging;
 

@@ -2,10 +2,6 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 using SmoothMoves;
-using PureMVC.Interfaces;
-using PureMVC.Patterns;
-using PureMVC.Core;
-using JsonFx.Json;
 //人物控制脚本
 public partial class CSNinja : MonoBehaviour
 {

@@ -1,8 +1,4 @@
 using System;
-using Com.Google.Cloud.Analytics;
-using Zalvitro.Util;
-using P31Extend;
-using TorveVo.BeanManagers;
 using SmoothMoves;
 using UnityEngine;
 using Random = UnityEngine.Random;

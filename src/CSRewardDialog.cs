@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using DataFormat;
-using Prime31;
 
 /// <summary>
 /// Grants rewards parsed from a server table, shows up to four of them in slots, and sends

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DataFormat;
-using Service2Client;
 
 public class CSTransferGuestToYixin : MonoBehaviour {
 	public Vector3 vPosOnCamera;

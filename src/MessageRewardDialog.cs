@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using DataFormat;
-using JaldeTor.SDK;
 
 /// <summary>
 /// Popup that lists message rewards, credits them and sends a reward analytics event.

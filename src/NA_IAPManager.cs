@@ -4,8 +4,6 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-// เพิ่ม Namespace เพื่อรองรับ Swrve Analytics -------
-using SwrveUnity.IAP;
 // -----------------------------------------------------
 
 public class NA_IAPManager : MonoBehaviour

@@ -1,7 +1,5 @@
 using System.Timers;
-using JsonFx.Json;
 using UnityEngine;
-using roograText;
 using MobileClient;
 // 保存游戏的所有全局静态变量，以及与网络交互的数据
 public class PublicHolder : MonoBehaviour
