@@ -1,0 +1,101 @@
+// Stand-in for the Unibill in-app purchase plug-in. Billing is not rebuilt: every purchase the
+// game starts answers failed (the device has no billing service). Only a test's own call to
+// Unibiller.CompletePurchase makes one succeed. Virtual currency balances are kept in PlayerPrefs.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+public enum UnibillState { SUCCESS, SUCCESS_WITH_ERRORS, CRITICAL_ERROR }
+
+public enum UnibillError { GOOGLEPLAY_BILLING_UNAVAILABLE }
+
+public class PurchasableItem {
+	public string Id, LocalId, name, description, isoCurrencySymbol, localizedPriceString, receipt;
+	public decimal priceInLocalCurrency, localizedPrice;
+}
+
+public class PurchaseEvent {
+	public PurchasableItem PurchasedItem { get; private set; }
+	public string Receipt { get; private set; }
+
+	public PurchaseEvent(PurchasableItem item, string receipt) {
+		PurchasedItem = item;
+		Receipt = receipt;
+	}
+}
+
+public static class Unibiller {
+	public static event Action<UnibillState> onBillerReady;
+	public static event Action<PurchasableItem> onPurchaseCancelled;
+	public static event Action<PurchasableItem> onPurchaseFailed;
+	public static event Action<PurchasableItem> onPurchaseDeferred;
+	public static event Action<PurchaseEvent> onPurchaseCompleteEvent;
+	public static event Action<bool> onTransactionsRestored;
+
+	static readonly Dictionary<string, PurchasableItem> items = new Dictionary<string, PurchasableItem>();
+	static readonly List<UnibillError> errors = new List<UnibillError>();
+
+	public static bool Initialised { get; private set; }
+
+	public static UnibillError[] Errors {
+		get { return errors.ToArray(); }
+	}
+
+	public static void Initialise(List<object> mutators = null) {
+		Initialised = true;
+		if (onBillerReady != null) onBillerReady(UnibillState.SUCCESS);
+	}
+
+	// The store knows no prices: an item carries only the id it is asked for.
+	public static PurchasableItem GetPurchasableItemById(string id) {
+		if (string.IsNullOrEmpty(id)) return null;
+		PurchasableItem item;
+		if (!items.TryGetValue(id, out item)) {
+			item = new PurchasableItem { Id = id, LocalId = id, name = id, description = string.Empty,
+				isoCurrencySymbol = string.Empty, localizedPriceString = string.Empty };
+			items[id] = item;
+		}
+		return item;
+	}
+
+	public static void initiatePurchase(string purchasableId, string developerPayload = "") {
+		PurchasableItem item = GetPurchasableItemById(purchasableId);
+		Debug.Log("[Unibill] purchase of " + purchasableId + " failed: no billing service");
+		errors.Add(UnibillError.GOOGLEPLAY_BILLING_UNAVAILABLE);
+		if (onPurchaseFailed != null) onPurchaseFailed(item);
+	}
+
+	// For tests only: completes a purchase of the item as if the store had been paid.
+	public static void CompletePurchase(string purchasableId, string receipt) {
+		PurchasableItem item = GetPurchasableItemById(purchasableId);
+		item.receipt = receipt;
+		if (onPurchaseCompleteEvent != null) onPurchaseCompleteEvent(new PurchaseEvent(item, receipt));
+	}
+
+	public static void restoreTransactions() {
+		if (onTransactionsRestored != null) onTransactionsRestored(false);
+	}
+
+	public static decimal GetCurrencyBalance(string currencyId) {
+		decimal balance;
+		decimal.TryParse(PlayerPrefs.GetString("Unibill.balance." + currencyId, "0"), NumberStyles.Number, CultureInfo.InvariantCulture, out balance);
+		return balance;
+	}
+
+	public static void CreditBalance(string currencyId, decimal amount) {
+		SetBalance(currencyId, GetCurrencyBalance(currencyId) + amount);
+	}
+
+	public static bool DebitBalance(string currencyId, decimal amount) {
+		decimal balance = GetCurrencyBalance(currencyId);
+		if (amount > balance) return false;
+		SetBalance(currencyId, balance - amount);
+		return true;
+	}
+
+	static void SetBalance(string currencyId, decimal balance) {
+		PlayerPrefs.SetString("Unibill.balance." + currencyId, balance.ToString(CultureInfo.InvariantCulture));
+		PlayerPrefs.Save();
+	}
+}
