@@ -1,7 +1,8 @@
 // Stand-in for the M2H "Localization" package: Language.Get looks a key up in the sheet of the
-// current language (Resources "Languages/<code>_<sheet>", entries <entry name="KEY">text</entry>)
-// and falls back to the key when the sheet or the key is missing.
+// current language (file Resources/Languages/<code>_<sheet>.xml under the working directory,
+// entries <entry name="KEY">text</entry>) and falls back to the key when the sheet or key is missing.
 using System.Collections.Generic;
+using System.IO;
 using System.Xml;
 using UnityEngine;
 
@@ -39,10 +40,10 @@ public static class Language {
 		Dictionary<string, string> entries;
 		if (sheets.TryGetValue(sheet, out entries)) return entries;
 		entries = new Dictionary<string, string>();
-		TextAsset asset = Resources.Load("Languages/" + current + "_" + sheet) as TextAsset;
-		if (asset != null) {
+		string path = Path.Combine("Resources", "Languages", current + "_" + sheet + ".xml");
+		if (File.Exists(path)) {
 			XmlDocument doc = new XmlDocument();
-			doc.LoadXml(asset.text);
+			doc.Load(path);
 			foreach (XmlElement e in doc.GetElementsByTagName("entry")) entries[e.GetAttribute("name")] = e.InnerText;
 		}
 		sheets[sheet] = entries;

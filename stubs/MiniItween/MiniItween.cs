@@ -16,7 +16,7 @@ public class MiniItween : MonoBehaviour {
 	}
 
 	public static MiniItween ScaleTo(GameObject obj, Vector3 scale, float time, EasingType easing) {
-		foreach (MiniItween old in obj.GetComponents<MiniItween>()) Destroy(old);
+		foreach (MiniItween old in obj.GetComponentsInChildren<MiniItween>(true)) if (old.gameObject == obj) Destroy(old);
 		MiniItween t = obj.AddComponent<MiniItween>();
 		t.to = scale;
 		t.duration = time;

@@ -127,7 +127,7 @@ namespace SimpleJSON {
 			try {
 				using (JsonDocument doc = JsonDocument.Parse(aJSON, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip })) {
 					JsonValueKind kind = doc.RootElement.ValueKind;
-					return kind == JsonValueKind.Object || kind == JsonValueKind.Array ? From(doc.RootElement) : null;
+					return kind == JsonValueKind.Object || kind == JsonValueKind.Array ? JSONNode.From(doc.RootElement) : null;
 				}
 			} catch (JsonException) {
 				return null;

@@ -44,13 +44,19 @@ public class iTween : MonoBehaviour {
 	}
 
 	public static void Stop(GameObject target) {
-		foreach (iTween t in target.GetComponents<iTween>()) t.Dispose();
+		foreach (iTween t in On(target)) t.Dispose();
+	}
+
+	static System.Collections.Generic.List<iTween> On(GameObject target) {
+		System.Collections.Generic.List<iTween> list = new System.Collections.Generic.List<iTween>();
+		foreach (iTween t in target.GetComponentsInChildren<iTween>(true)) if (t.gameObject == target) list.Add(t);
+		return list;
 	}
 
 	// Stops the tweens whose type and method ("ColorTo", "ScaleTo", "Move"...) start with the given name.
 	public static void Stop(GameObject target, string type) {
 		type = type.ToLower();
-		foreach (iTween t in target.GetComponents<iTween>()) {
+		foreach (iTween t in On(target)) {
 			string name = (t.type + t.method).ToLower();
 			if (name.StartsWith(type)) t.Dispose();
 		}
@@ -116,7 +122,7 @@ public class iTween : MonoBehaviour {
 		started = true;
 		isRunning = true;
 		if (type != "value") {
-			foreach (iTween other in GetComponents<iTween>()) {
+			foreach (iTween other in On(gameObject)) {
 				if (other != this && other.isRunning && other.type == type && other.method == method) other.Dispose();
 			}
 		}
