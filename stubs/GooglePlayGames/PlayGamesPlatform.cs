@@ -1,6 +1,6 @@
-// Stand-in for the Google Play Games plug-in. Sign-in is not rebuilt: the player counts as signed
-// in as the user named by the environment variable GAME_SIGNIN_USER, and as not signed in (so
-// calls fail) when it is not set. Achievement steps are kept in memory for the session.
+// Stand-in for the Google Play Games plug-in. Sign-in is not rebuilt: it is Social.localUser's
+// (the user named by the environment variable GAME_SIGNIN_USER; cancelled when it is not set).
+// Achievement steps count only once signed in and are kept in memory for the session.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -38,7 +38,7 @@ namespace GooglePlayGames {
 		}
 
 		public void IncrementAchievement(string achievementID, int steps, Action<bool> callback) {
-			bool signedIn = !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SIGNIN_USER"));
+			bool signedIn = Social.localUser.authenticated;
 			if (signedIn) {
 				int current;
 				achievementSteps.TryGetValue(achievementID, out current);
