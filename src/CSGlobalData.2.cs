@@ -587,11 +587,11 @@ public partial class CSGlobalData:MonoBehaviour
 		// Before System Loading.
 		private void OnBeginLoad() 
 		{
-			if (OnSystemBeginLoad != null)
+			if (BeginLoadEvent != null)
 			{
 				try 
 				{
-					OnSystemBeginLoad();
+					BeginLoadEvent();
 				} 
 				catch (Exception e) 
 				{
@@ -603,11 +603,11 @@ public partial class CSGlobalData:MonoBehaviour
 		// Doing "init system" and acesses to server.
 		private void OnLoadingStatus(string sStatus)
 		{
-			if (OnSystemLoadingStatus != null)
+			if (LoadingStatusEvent != null)
 			{
 				try 
 				{
-					OnSystemLoadingStatus(sStatus);
+					LoadingStatusEvent(sStatus);
 				} 
 				catch (Exception e) 
 				{
@@ -648,8 +648,8 @@ public partial class CSGlobalData:MonoBehaviour
 			}
 			else
 			{
-				if(OnLoginServerFail !=null)
-					OnLoginServerFail();
+				if(NotNetEvent !=null)
+					NotNetEvent();
 			}
 		}
 		
@@ -682,8 +682,8 @@ public partial class CSGlobalData:MonoBehaviour
 						if (PlayerPrefs.GetString("isNeedToCheckSnAccountExit", "0") == "1")
 						{
 							PlayerPrefs.SetString("isNeedToCheckSnAccountExit", "0");
-							if(OnShowSnSwitchedTip!=null)
-								OnShowSnSwitchedTip();
+							if(CoverYixinAccount!=null)
+								CoverYixinAccount();
 						}
 						else
 							PlayerLoginEntry();
@@ -722,8 +722,8 @@ public partial class CSGlobalData:MonoBehaviour
 				{
 					try
 					{
-						if (OnShowTransferGuestTip != null)
-							OnShowTransferGuestTip();
+						if (TransferGuestPropertyEvent != null)
+							TransferGuestPropertyEvent();
 					}
 					catch
 					{
@@ -805,9 +805,9 @@ public partial class CSGlobalData:MonoBehaviour
 				else
 				{	
 					client.Disable();
-					if (OnPlayerFrozen != null)
+					if (FrozenAccountEvent != null)
 					{
-						OnPlayerFrozen(tab.Value[0][2], tab.Value[0][3]);	
+						FrozenAccountEvent(tab.Value[0][2], tab.Value[0][3]);	
 					}
 					Logger("player account is frozen: " + tab.Value[0][1], true);
 				}

@@ -302,9 +302,9 @@ public partial class CSGlobalData : MonoBehaviour
                 }
             }
 
-            // qt is invoked only after a successful read.
-            if (qt != null)
-                qt();
+            // EventReadSystemActivity is invoked only after a successful read.
+            if (EventReadSystemActivity != null)
+                EventReadSystemActivity();
         }
         else
         {
@@ -513,7 +513,7 @@ public partial class CSGlobalData : MonoBehaviour
         {
             Logger("Read Message Fail", true);
         }
-        // During loading the chain continues even after a failed read. qv is called only outside
+        // During loading the chain continues even after a failed read. MsgReadyEvent is called only outside
         // loading.
         if (mIsSystemLoading)
         {
@@ -521,9 +521,9 @@ public partial class CSGlobalData : MonoBehaviour
             PublicHolder.Instance.NetworkCallback.Callback_GetLoginRecord_Event += this.OnGetLoginReward;
             client.GetLoginRecord(myId);
         }
-        else if (qv != null)
+        else if (MsgReadyEvent != null)
         {
-            qv();
+            MsgReadyEvent();
         }
     }
 

@@ -23,17 +23,15 @@ public partial class CSGlobalData : MonoBehaviour
             }
         }
 
-        public delegate void NotifyMe();
-
         #region method of notification
         public void AddNotify(NotifyMe me)
         {
-            rb += me;
+            valueChange += me;
         }
 
         public void DelNotify(NotifyMe me)
         {
-            rb -= me;
+            valueChange -= me;
         }
 
         /// <summary>
@@ -42,8 +40,8 @@ public partial class CSGlobalData : MonoBehaviour
         /// </summary>
         public void OnChange()
         {
-            if(rb!=null)
-                rb();
+            if(valueChange!=null)
+                valueChange();
         }
         #endregion
 

@@ -388,10 +388,10 @@ public partial class CSGlobalData : MonoBehaviour
 			{
 				mTitle = (int)TitleName.XiaRen ^ PublicHolder.Instance.GlobalData.myintSecretor;
 			}
-			// qm is the change notification. It is invoked only when something is subscribed.
-			if (PublicHolder.Instance.GlobalData.qm != null)
+			// OnTitleLevelChange is the change notification. It is invoked only when something is subscribed.
+			if (PublicHolder.Instance.GlobalData.OnTitleLevelChange != null)
 			{
-				PublicHolder.Instance.GlobalData.qm();
+				PublicHolder.Instance.GlobalData.OnTitleLevelChange();
 			}
 		}
 		#endregion
@@ -562,9 +562,9 @@ public partial class CSGlobalData : MonoBehaviour
 					PublicHolder.Instance.GlobalData.Tutorial.UnlockTitleMission();
 				}
 				CSReceiveRewardDialog.Instance.ShowReceivedWord("Congratulations on receiving the title of "+GetCurrentTitleDes()+"!", 2f);
-				if (PublicHolder.Instance.GlobalData.qm != null)
+				if (PublicHolder.Instance.GlobalData.OnTitleLevelChange != null)
 				{
-					PublicHolder.Instance.GlobalData.qm();
+					PublicHolder.Instance.GlobalData.OnTitleLevelChange();
 				}
 			}
 		}
@@ -619,9 +619,9 @@ public partial class CSGlobalData : MonoBehaviour
 			{
 				mTitle = (int)TitleName.XiaRen ^ PublicHolder.Instance.GlobalData.myintSecretor;
 			}
-			if (PublicHolder.Instance.GlobalData.qm != null)
+			if (PublicHolder.Instance.GlobalData.OnTitleLevelChange != null)
 			{
-				PublicHolder.Instance.GlobalData.qm();
+				PublicHolder.Instance.GlobalData.OnTitleLevelChange();
 			}
 		}
 
@@ -706,9 +706,9 @@ public partial class CSGlobalData : MonoBehaviour
 			{
 				AdjustGapAndLeft();
 			}
-			else if (PublicHolder.Instance.GlobalData.qm != null)
+			else if (PublicHolder.Instance.GlobalData.OnTitleLevelChange != null)
 			{
-				PublicHolder.Instance.GlobalData.qm();
+				PublicHolder.Instance.GlobalData.OnTitleLevelChange();
 			}
 
 		}
@@ -741,9 +741,9 @@ public partial class CSGlobalData : MonoBehaviour
 				mPreLevelFameLeft = mLevelFameLeft;
 				mPreFameGapBetween2Level = mFameGapBetween2Level;
 			}
-			if (PublicHolder.Instance.GlobalData.qm != null)
+			if (PublicHolder.Instance.GlobalData.OnTitleLevelChange != null)
 			{
-				PublicHolder.Instance.GlobalData.qm();
+				PublicHolder.Instance.GlobalData.OnTitleLevelChange();
 			}
 		}
 		#endregion 

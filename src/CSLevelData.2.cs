@@ -2,12 +2,6 @@ using UnityEngine;
 
 public partial class CSLevelData
 {
-	/// <summary>
-	/// The singleton is never assigned in this file, so Instance stays null until some other part
-	/// of the partial class sets it.
-	/// </summary>
-	static CSLevelData _instance;
-
 	int _group_count;
 	string[] _groups;
 

@@ -1121,9 +1121,7 @@ public class CSLoading: MonoBehaviour
 
 	private void OnLoadGameFromServerCompleted(bool isSuccess, Table tab)
 	{
-		// Unsubscribes from the competition-status event even though this handler is attached to
-		// the ninja-skin event, so the skin subscription stays in place.
-		PublicHolder.Instance.NetworkCallback.Callback_GetCompetitionStatus_Event -= OnLoadGameFromServerCompleted;
+		PublicHolder.Instance.NetworkCallback.Callback_GetNinjaSkinInfo_Event -= OnLoadGameFromServerCompleted;
 		if (isSuccess)
 		{
 			mIsReady = true;

@@ -101,7 +101,7 @@ public partial class CSNinja : MonoBehaviour
 	{
 		this.isDisableNinjaAction = false;
 		this.isNinjaShowAfterDie = false;
-		this.isOpenRush = false;
+		isOpenRush = false;
 		this.isRushPrepare = false;
 		this.isRushForward = false;
 		this.isRushBackward = false;
@@ -121,7 +121,7 @@ public partial class CSNinja : MonoBehaviour
 		this.is180Degree = false;
 		this.isRotate = false;
 		this.isShowNinja = false;
-		this.isChangingBG = false;
+		isChangingBG = false;
 		this.isDragonNinjaDown = false;
 		this.isDragonToNinja = false;
 		this.isDragonBGMoveDown = false;
@@ -166,7 +166,7 @@ public partial class CSNinja : MonoBehaviour
 			this.CoinTotal += 1f;
 			this.csTutorialHint.UpdateCurruntCoin();
 		}
-		else if (this.isChangingBG)
+		else if (isChangingBG)
 		{
 			this.CoinNum += (float)coinValue * 0.08f;
 			this.CoinTotal += (float)coinValue * 0.08f * (1f + this.Add_Coin * 0.01f);
@@ -516,7 +516,7 @@ public partial class CSNinja : MonoBehaviour
 	/// </summary>
 	private void CoinBonusReward(uint ibonus)
 	{
-		if (this.isChangingBG)
+		if (isChangingBG)
 		{
 			return;
 		}
