@@ -122,7 +122,7 @@ public class CSActivityCode : MonoBehaviour {
 				
 				GameObject rewardObject = GameObject.Instantiate(rewardPrefab) as GameObject;
 				
-				rewardObject.GetComponent<CSRewardDialog>().ShowRewardFromTab ( tab );
+				rewardObject.GetComponent<CSRewardDialog>().ShowRewardFromTab ( tab, string.Empty );
 				
 				//Canvas
 				rewardObject.GetComponent<RectTransform>()

@@ -138,7 +138,7 @@ public class CSContinueInfo : MonoBehaviour {
 				// name + StrWordsInContinueInfo[1].
 				if(errorCode == 0 || errorCode == -2)
 				{
-					CSReceiveRewardDialog.Instance.ShowReceivedWord(PublicHolder.Instance.WordsInNinja.StrWordsInContinueInfo[0] + inProp.Name + PublicHolder.Instance.WordsInNinja.StrWordsInContinueInfo[1], autoHide: 2.0f);
+					CSReceiveRewardDialog.Instance.ShowReceivedWord(PublicHolder.Instance.WordsInNinja.StrWordsInContinueInfo[0] + inProp.Name + PublicHolder.Instance.WordsInNinja.StrWordsInContinueInfo[1], 2.0f);
 				}else
 				{
 					string strString = string.Empty;
@@ -163,7 +163,7 @@ public class CSContinueInfo : MonoBehaviour {
 							break;
 					}
 					
-					CSReceiveRewardDialog.Instance.ShowReceivedWord(strString, autoHide: 3.0f);
+					CSReceiveRewardDialog.Instance.ShowReceivedWord(strString, 3.0f);
 				}
 			}else
 			{

@@ -11,6 +11,8 @@ public class CSForceQuit : MonoBehaviour {
 
 	//错误号，不为-100的时候需要显示
 	public int ErrorCode;
+
+	public enum ForceQuitType { DataMisMatch, DebtAmount }
 	
 	void Start () {
 		

@@ -149,7 +149,7 @@ public class CSFriendWindow : MonoBehaviour
 			this.id.text = "ID:" + PublicHolder.Instance.GlobalData.Encrypt(this.cp.id);
 			// The dragon field is 1-based, so 0 maps to -1 and is clamped to 0. Any index at or
 			// above DragonKind - 1 is also clamped to 0.
-			int num = (int)(this.cp.dragon - 1u);
+			int num = (int)this.cp.dragon - 1;
 			if (num < 0 || num >= PublicHolder.Instance.GlobalData.DragonKind - 1)
 			{
 				num = 0;
@@ -200,7 +200,7 @@ public class CSFriendWindow : MonoBehaviour
 			print(" idx is " + _idx + "friend sn type is " + friendProperty.SnType.ToString());
 			this.name.text = friendProperty.nickname;
 			this.id.text = "ID:" + PublicHolder.Instance.GlobalData.Encrypt(friendProperty.id);
-			int num2 = (int)(friendProperty.dragon - 1u);
+			int num2 = (int)friendProperty.dragon - 1;
 			if (num2 < 0 || num2 >= PublicHolder.Instance.GlobalData.DragonKind - 1)
 			{
 				num2 = 0;
@@ -246,7 +246,7 @@ public class CSFriendWindow : MonoBehaviour
 		}
 		this.name.text = _Domain.Name;
 		this.id.text = "ID:" + PublicHolder.Instance.GlobalData.Encrypt(_Domain.ID);
-		int num = (int)(_Domain.Dragon - 1u);
+		int num = (int)_Domain.Dragon - 1;
 		if (num < 0 || num >= PublicHolder.Instance.GlobalData.DragonKind - 1)
 		{
 			num = 0;

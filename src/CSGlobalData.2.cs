@@ -24,7 +24,9 @@ public enum CompetitionState
 {
 	NotOpen,
 	Opening,
-	End
+	End,
+	Pause,
+	Resign
 }
 public enum PerformName
 {
@@ -41,11 +43,18 @@ public enum PerformName
 
 public enum NinjaName
 {
-    	iamninja,
     	XiaoHei,
+    	AJMD,
+    	TieJia,
     	XiaoShimei,
+    	monkey,
+    	Sigui,
     	Baifa,
-    	SteveAoki
+    	Yuxue,
+    	SteveAoki,
+    	iamninja,
+    	Assassin = XiaoHei,
+    	YingZi = XiaoHei
 }
 
 public enum DragonName
@@ -55,7 +64,8 @@ public enum DragonName
     	BaoTu,
     	BaiHu,
     	ZhuQue,
-    	XuanWu
+    	XuanWu,
+    	Nothing = None, BlackDragon = QingLong, GreenDragon = BaoTu, CuteDragon = BaiHu, Phenix = ZhuQue, Satan = XuanWu
 }
 
 public enum DragonState
@@ -855,7 +865,7 @@ public partial class CSGlobalData:MonoBehaviour
                 client.GetLoginRecord(myId, true);
     		}
 		
-		public void UpdateSystemTimeFromServer(string timeFromServer, bool isSystemInit)
+		public void UpdateSystemTimeFromServer(string timeFromServer, bool isSystemInit = false)
 		{
 			// ServerTime is built from this anchor plus the Unity time passed since this call. An
 			// unreadable string falls back to local time with offset 0.

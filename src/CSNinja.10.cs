@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using com.adjust.sdk;
 using ClientProvider;
-using ClientProvider.ClientAssistant;
 using SmoothMoves;
 using GooglePlayGames;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -11,7 +10,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 public partial class CSNinja : MonoBehaviour {
 
-	public void ContinueCharacter (int iChar, bool hasWatchedAd) {
+	public void ContinueCharacter (int iChar, bool hasWatchedAd = false) {
 
 		string previousNinjaName = string.Empty;
 		// The dead character's name is captured before the branches below swap ninjaInUse; reading
@@ -346,7 +345,7 @@ public partial class CSNinja : MonoBehaviour {
             // Title 9 or above, or a paid continue, gives a thunder shield: 10 for paid, 8
             // otherwise. Titles 5 to 8 get 5. Lower titles get only WuMingDao and a 4-second
             // unattackable warning.
-            if (PublicHolder.Instance.GlobalData.Title.Title >= 9 || isMoneyContinueNinja)
+            if ((int)PublicHolder.Instance.GlobalData.Title.Title >= 9 || isMoneyContinueNinja)
             {
                 AddGetAmount(DictionarySkillTime.Thunder);
                 AddSkillAmount(DictionarySkillTime.Thunder);
@@ -360,7 +359,7 @@ public partial class CSNinja : MonoBehaviour {
                 }
 
             }
-            else if (PublicHolder.Instance.GlobalData.Title.Title >= 5)
+            else if ((int)PublicHolder.Instance.GlobalData.Title.Title >= 5)
             {
                 AddGetAmount(DictionarySkillTime.Thunder);
                 AddSkillAmount(DictionarySkillTime.Thunder);

@@ -788,7 +788,7 @@ public partial class CSNinja : MonoBehaviour
                 CSGlobalData.FriendProperty _currentFriend = PublicHolder.Instance.GlobalData.AllFriends.ListAllFriend[listOfContinueNinja[i]];
                 string _key = _currentFriend.SnID;
                 if (PublishChannelHandler.Singleton.InGameFriends != null && PublishChannelHandler.Singleton.InGameFriends.ContainsKey(_key) && PublishChannelHandler.Singleton.InGameFriends[_key].IsGetIcon == false)
-                    PublishChannelHandler.Singleton.StartRetriveGuyProfileIcon(PublishChannelHandler.Singleton.InGameFriends[_currentFriend.SnID], profileSize: 64, thumbSize: 64);
+                    PublishChannelHandler.Singleton.StartRetriveGuyProfileIcon(PublishChannelHandler.Singleton.InGameFriends[_currentFriend.SnID], 64, 64);
             }
         }
 

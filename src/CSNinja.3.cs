@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using SmoothMoves;
 using System;
-using ClientProvider.ClientAssistant;
 using GameProto;
 
 public partial class CSNinja : MonoBehaviour

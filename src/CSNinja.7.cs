@@ -460,7 +460,7 @@ public partial class CSNinja : MonoBehaviour
         var choosedSkill = PublicHolder.Instance.GlobalData.ninjaInUse.SwordName;
         // This bonus is added on top of the sword's own skill, not instead of it. It needs all
         // three: SteveAoki, skin 1, and skill level index 2 or higher.
-        if (PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex) >= 2 && PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName == NinjaName.SteveAoki && PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex == 1)
+        if ((int)PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex) >= 2 && PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName == NinjaName.SteveAoki && PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex == 1)
         {
             AddSkillAmount(DictionarySkillTime.MoYanDao);
             CheckMusicRain();
@@ -511,7 +511,7 @@ public partial class CSNinja : MonoBehaviour
                     AddSkillAmount(DictionarySkillTime.HeiFengJian);
                     // The Baifa god skill needs both HasGodSkill and skill level index 3 or
                     // higher. Otherwise this sword gets a 4-second boost instead.
-                    if (HasGodSkill() && PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex) >= 3)
+                    if (HasGodSkill() && (int)PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex) >= 3)
                     {
                         ResetBaifaGodSkill();
                         initBaifaGodSkill(BaifaGodSkillTime, true);

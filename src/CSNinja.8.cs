@@ -16,7 +16,7 @@ public partial class CSNinja : MonoBehaviour
 	/// <param name="num">产出情况</param>
 	/// <param name="isEnemy">是否是击败敌人.</param>
 	/// <param name="isSiguiFire">是否是霹雳掌技能</param>
-	public void EnemyTurnToEnergy(Vector3 pos, int num, bool isEnemy, bool isSiguiFire = false)
+	public void EnemyTurnToEnergy(Vector3 pos, int num, bool isEnemy = false, bool isSiguiFire = false)
 	{
 		int iAddScore = 100;
 		int iIfBaifaAddScore = 0;

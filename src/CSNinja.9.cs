@@ -687,21 +687,21 @@ public partial class CSNinja : MonoBehaviour
 			// check.
 			if (iContinueNum == 1)
 			{
-				if (PublicHolder.Instance.GlobalData.Title.Title >= 1)
+				if ((int)PublicHolder.Instance.GlobalData.Title.Title >= 1)
 				{
 					iflag = true;
 				}
 			}
 			else if (iContinueNum == 2)
 			{
-				if (PublicHolder.Instance.GlobalData.Title.Title >= 3)
+				if ((int)PublicHolder.Instance.GlobalData.Title.Title >= 3)
 				{
 					iflag = true;
 				}
 			}
 			else if (iContinueNum == 3)
 			{
-				if (PublicHolder.Instance.GlobalData.Title.Title >= 4)
+				if ((int)PublicHolder.Instance.GlobalData.Title.Title >= 4)
 				{
 					iflag = true;
 				}
@@ -737,9 +737,9 @@ public partial class CSNinja : MonoBehaviour
 			{
 				// With no owned characters left, payment is offered only once the continue count
 				// is past what the title allows, e.g. title 3 with iContinueNum 3.
-				if ((PublicHolder.Instance.GlobalData.Title.Title >= 4 && iContinueNum > 3) ||
-				    (PublicHolder.Instance.GlobalData.Title.Title >= 3 && iContinueNum > 2) ||
-				    (PublicHolder.Instance.GlobalData.Title.Title >= 1 && iContinueNum > 1))
+				if (((int)PublicHolder.Instance.GlobalData.Title.Title >= 4 && iContinueNum > 3) ||
+				    ((int)PublicHolder.Instance.GlobalData.Title.Title >= 3 && iContinueNum > 2) ||
+				    ((int)PublicHolder.Instance.GlobalData.Title.Title >= 1 && iContinueNum > 1))
 				{
 					if(isConditionForMoneyContinue())
 					{
@@ -769,7 +769,7 @@ public partial class CSNinja : MonoBehaviour
 
 	private bool isConditionForMoneyContinue()
 	{
-		return PublicHolder.Instance.GlobalData.Title.Title >= 1;
+		return (int)PublicHolder.Instance.GlobalData.Title.Title >= 1;
 	}
 
 	private void CompleteShowContinueBtn(bool isMoneyContinue = false)
