@@ -1788,7 +1788,7 @@ public class CSBtnManager : MonoBehaviour
     {
 
         string strTemp = CSDataTool.Instance.GetString("DragonNewSatan", "0");
-        if (strTemp == "0" && PublicHolder.Instance.GlobalData.DragonList[(int)GlobalData.DragonTable.Satan].IsLocked)
+        if (strTemp == "0" && PublicHolder.Instance.GlobalData.DragonList[(int)DragonName.Satan].IsLocked)
         {
             newContentImageMount.localScale = Vector3.one;
         }

@@ -147,7 +147,7 @@ public class CSDailyMission : MonoBehaviour
                     // false here and is never set back to true in this class. The refetch also
                     // happens only in the shop state and while missions remain.
                     if (theCurrentDailyMission.MissionIndex < theCurrentDailyMission.MaxDailyNum && isUpdateEmergencyFromServer
-                        && PublicHolder.Instance.GlobalData.theGameState == GameStates.SHOP)
+                        && PublicHolder.Instance.GlobalData.theGameState == GameState.SHOP)
                     {
                         print("This is happening - CHANCE");
                         isForceShowDailyMission = true;
@@ -900,7 +900,7 @@ public class CSDailyMission : MonoBehaviour
                 "0",
                 string.Empty,
                 string.Empty,
-                ((int)CSGlobalData.ActivityType.MonthlySpecialOffer).ToString(),
+                ((int)ActivityType.MonthlySpecialOffer).ToString(),
                 string.Empty,
                 string.Empty,
                 string.Empty,

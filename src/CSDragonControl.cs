@@ -205,7 +205,7 @@ private byte preDragon;
 	void Update ()
 	{
 		// Everything here runs only while this screen is shown on the main menu.
-		if(GlobalData.GameState.MainMenu == PublicHolder.Instance.GlobalData.theGameState && isShowingSelf)
+		if(GameState.MainMenu == PublicHolder.Instance.GlobalData.theGameState && isShowingSelf)
 		{
 			if(isFindingTreasure)
 			{

@@ -467,10 +467,10 @@ public partial class CSGlobalData : MonoBehaviour {
 						ret ++;
 				}
 			}else{// 尚未 和 server 同步完成    base on 称号 判断 几个未完成    
-				if( PublicHolder.Instance.GlobalData.Title.Title < TitleSystem.TitleName.Student )		ret = 0;
-				else if( PublicHolder.Instance.GlobalData.Title.Title < TitleSystem.TitleName.Genin )	ret = 1;
-				else if( PublicHolder.Instance.GlobalData.Title.Title < TitleSystem.TitleName.Chunin )	ret = 2;
-				else if( PublicHolder.Instance.GlobalData.Title.Title < TitleSystem.TitleName.JoninItiate )	ret = 3;
+				if( PublicHolder.Instance.GlobalData.Title.Title < TitleName.Student )		ret = 0;
+				else if( PublicHolder.Instance.GlobalData.Title.Title < TitleName.Genin )	ret = 1;
+				else if( PublicHolder.Instance.GlobalData.Title.Title < TitleName.Chunin )	ret = 2;
+				else if( PublicHolder.Instance.GlobalData.Title.Title < TitleName.JoninItiate )	ret = 3;
 				else ret = 4;
 			}
 
@@ -620,7 +620,7 @@ public partial class CSGlobalData : MonoBehaviour {
 				CSCallBackEvent.singleCallBack.isShowWaitCircle = true;
 				// Groups above the player's title stay at 0, which means locked.
 				byte missionId1 = 0 , missionId2 = 0 , missionId3 = 0 , missionId4 = 0;
-				if( PublicHolder.Instance.GlobalData.Title.Title >= TitleSystem.TitleName.Student ){
+				if( PublicHolder.Instance.GlobalData.Title.Title >= TitleName.Student ){
 					// This picks a random variant within the group. The encoded id is (group start
 					// + variant) * 2 + 1, which is always odd, so SyncLocalTitleMission reads it
 					// as not passed. For example, group 0 with variant 3 gives (10 + 3) * 2 + 1 =
@@ -630,19 +630,19 @@ public partial class CSGlobalData : MonoBehaviour {
 					              GetTitleMissionStartIndex( 0 ) + missionId1
 					             ) * 2 + 1 );
 				}
-				if( PublicHolder.Instance.GlobalData.Title.Title >= TitleSystem.TitleName.Genin ){
+				if( PublicHolder.Instance.GlobalData.Title.Title >= TitleName.Genin ){
 					missionId2 = (byte)Random.Range( 0 , mTitleMissionCount[1] );
 					missionId2 = (byte)( (
 					              GetTitleMissionStartIndex( 1 ) + missionId2
 					             ) * 2 + 1 );
 				}
-				if( PublicHolder.Instance.GlobalData.Title.Title >= TitleSystem.TitleName.Chunin ){
+				if( PublicHolder.Instance.GlobalData.Title.Title >= TitleName.Chunin ){
 					missionId3 = (byte)Random.Range( 0 , mTitleMissionCount[2] );
 					missionId3 = (byte)( (
 					              GetTitleMissionStartIndex( 2 ) + missionId3
 					             ) * 2 + 1 );
 				}
-				if( PublicHolder.Instance.GlobalData.Title.Title >= TitleSystem.TitleName.JoninItiate ){
+				if( PublicHolder.Instance.GlobalData.Title.Title >= TitleName.JoninItiate ){
 					missionId4 = (byte)Random.Range( 0 , mTitleMissionCount[3] );
 					missionId4 = (byte)( (
 					              GetTitleMissionStartIndex( 3 ) + missionId4
@@ -683,25 +683,25 @@ public partial class CSGlobalData : MonoBehaviour {
 			// The ids are encoded the same way as in OnInitTitleMissionFromServer. The largest is
 			// group 3's last variant: (30 + 3) * 2 + 1 = 67, which fits in a byte.
 			byte missionId1 = 0 , missionId2 = 0 , missionId3 = 0 , missionId4 = 0;
-			if( PublicHolder.Instance.GlobalData.Title.Title >= TitleSystem.TitleName.Student ){
+			if( PublicHolder.Instance.GlobalData.Title.Title >= TitleName.Student ){
 				missionId1 = (byte)Random.Range( 0 , mTitleMissionCount[0] );
 				missionId1 = (byte)( (
 				              GetTitleMissionStartIndex( 0 ) + missionId1
 				             ) * 2 + 1 );
 			}
-			if( PublicHolder.Instance.GlobalData.Title.Title >= TitleSystem.TitleName.Genin ){
+			if( PublicHolder.Instance.GlobalData.Title.Title >= TitleName.Genin ){
 				missionId2 = (byte)Random.Range( 0 , mTitleMissionCount[1] );
 				missionId2 = (byte)( (
 				              GetTitleMissionStartIndex( 1 ) + missionId2
 				             ) * 2 + 1 );
 			}
-			if( PublicHolder.Instance.GlobalData.Title.Title >= TitleSystem.TitleName.Chunin ){
+			if( PublicHolder.Instance.GlobalData.Title.Title >= TitleName.Chunin ){
 				missionId3 = (byte)Random.Range( 0 , mTitleMissionCount[2] );
 				missionId3 = (byte)( (
 				              GetTitleMissionStartIndex( 2 ) + missionId3
 				             ) * 2 + 1 );
 			}
-			if( PublicHolder.Instance.GlobalData.Title.Title >= TitleSystem.TitleName.JoninItiate ){
+			if( PublicHolder.Instance.GlobalData.Title.Title >= TitleName.JoninItiate ){
 				missionId4 = (byte)Random.Range( 0 , mTitleMissionCount[3] );
 				missionId4 = (byte)( (
 				              GetTitleMissionStartIndex( 3 ) + missionId4

@@ -493,7 +493,7 @@ public partial class CSNinja : MonoBehaviour
     /// </summary>
     private  void ShowFriendNinja()
     {			
-		if(PublicHolder.Instance.GlobalData.theGameMode != CSGlobalData.GameMode.Game)
+		if(PublicHolder.Instance.GlobalData.theGameMode != GameMode.Game)
 		{
 			return;
 		}

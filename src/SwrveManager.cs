@@ -52,7 +52,7 @@ public class SwrveManager : MonoBehaviour {
             return;
         }
 
-        if (GameStates.Menu == PublicHolder.Instance.GlobalData.theGameState)
+        if (GameState.Menu == PublicHolder.Instance.GlobalData.theGameState)
         {
             // The order decides overlaps. "mount" wins over any other match, and "friend" is
             // tested before "message". Only a matched route is cleared.
