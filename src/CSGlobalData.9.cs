@@ -31,7 +31,7 @@ public partial class CSGlobalData : MonoBehaviour {
 		/// <summary>
 		/// 增加 某种 dilay mission 总数值
 		/// </summary>
-		public void AddCurAmount( DMType _dt , uint _amount ){
+		public void AddCurAmount( DMType _dt , uint _amount = 1 ){
 			PublicHolder.Instance.GlobalData.SingleDailyAmout[ (int)_dt ] += _amount;
 		}
 

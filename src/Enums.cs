@@ -119,7 +119,10 @@ public enum ActivityType {
 	Loading, Distance_Single, Distance_Total, LevelUp, FeedDragon, FillEnergy, PurchaseEvent, ShareForYXWX, MonthlySpecialOffer
 }
 
-public enum MissionType { PURCHASE }
+// Activity counter types of MsgSystem.AddAmount (1, 2, 4, 6 and 7 are used by other callers).
+public static class MissionType {
+	public const uint PURCHASE = 3;
+}
 
 public enum MissionBonusName { RenBi }
 
