@@ -104,8 +104,10 @@ public enum SkillLevel { SkillLevel4 = (int)NinjaSkillType.FourthSkill }
 
 public enum OldindexOfWeapon { FireBall, ThunderBall, WaterBall }
 
+// Index into CSNinja's itemAmount/itemTime/buyAmount/getAmount, sent by FinishGame4: buyable-only OpenRush 0,
+// untimed Scroll 1, orbs 2-4 in the server's item order, pick-up-only Magnet 5, Water and the 12th sword sent apart.
 public enum DictionarySkillTime {
-	Boost, Fire, Thunder, Water, Scroll, Magnet, OpenRush,
+	OpenRush, Scroll, Boost, Fire, Thunder, Magnet, Water,
 	WuMingDao, BingJian, LieYanDao, YiLeiJian, GuangJian, LongHaoBi, FanZunJian, Iphone20, MoYanDao, HeiFengJian, FengMoJian, ShuiJian
 }
 
@@ -131,7 +133,7 @@ public enum MissionLevels { }
 public enum GiftLooking { Default }
 
 // League, server value - 1.
-public enum PoolType { Xinshou0, Wangzhe7 = 7 }
+public enum PoolType { Xinshou0, Qingtong1, Baiyin2, Huangjin3, Baijin4, Heijin5, Zuanshi6, Wangzhe7 }
 
 public enum AppChannel { }
 
@@ -209,7 +211,7 @@ public static class WordsInNinjaWarsInterface {
 
 // Ids for BanStringController.GetString.
 public static class StringList {
-	public enum StringID { GET_ITEM_FAILED = 1 }
+	public enum StringID { GET_ITEM_FAILED = 8 }
 }
 
 // Replies to the weapon requests (BanUIController).
