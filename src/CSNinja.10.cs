@@ -10,7 +10,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 public partial class CSNinja : MonoBehaviour {
 
-	public void ContinueCharacter (int iChar, bool hasWatchedAd) {
+	public void ContinueCharacter (int iChar, bool hasWatchedAd = false) {
 
 		string previousNinjaName = string.Empty;
 		// The dead character's name is captured before the branches below swap ninjaInUse; reading
@@ -345,7 +345,7 @@ public partial class CSNinja : MonoBehaviour {
             // Title 9 or above, or a paid continue, gives a thunder shield: 10 for paid, 8
             // otherwise. Titles 5 to 8 get 5. Lower titles get only WuMingDao and a 4-second
             // unattackable warning.
-            if (PublicHolder.Instance.GlobalData.Title.Title >= 9 || isMoneyContinueNinja)
+            if ((int)PublicHolder.Instance.GlobalData.Title.Title >= 9 || isMoneyContinueNinja)
             {
                 AddGetAmount(DictionarySkillTime.Thunder);
                 AddSkillAmount(DictionarySkillTime.Thunder);
@@ -359,7 +359,7 @@ public partial class CSNinja : MonoBehaviour {
                 }
 
             }
-            else if (PublicHolder.Instance.GlobalData.Title.Title >= 5)
+            else if ((int)PublicHolder.Instance.GlobalData.Title.Title >= 5)
             {
                 AddGetAmount(DictionarySkillTime.Thunder);
                 AddSkillAmount(DictionarySkillTime.Thunder);
