@@ -1,0 +1,56 @@
+using UnityEngine;
+
+/// <summary>
+/// Buys a jade package through the channel payment, like the jade tab of CSBuyDialog. The
+/// payment answer may come from another thread, so it is handled in Update.
+/// </summary>
+public class JadeBuyDialog : MonoBehaviour {
+	private int iBuyView;
+	private bool isHandlePayCallBack;
+	private CCChannelPayStatus PayStatus;
+	private string PayDescription;
+
+	public void ClickBuyJade(int index) {
+		if(CSBtnManager.singleBtnManager.isBtnNotWork)
+			return;
+		CSBtnManager.singleBtnManager.DisableBtn(5f);
+		iBuyView = index;
+		PublishChannelHandler.Singleton.EventPayNativeCallback -= HanlePayCallback;
+		PublishChannelHandler.Singleton.EventPayNativeCallback += HanlePayCallback;
+		CSCallBackEvent.singleCallBack.ShowWaitBuy();
+		PublishChannelHandler.Singleton.DoPay(PublicHolder.Instance.GlobalData.productID[iBuyView], 0);
+	}
+
+	public void HanlePayCallback(CCChannelPayStatus payStatus, string descrp) {
+		CSBtnManager.singleBtnManager.isBtnNotWork = false;
+		PublishChannelHandler.Singleton.EventPayNativeCallback -= HanlePayCallback;
+		PayStatus = payStatus;
+		PayDescription = descrp;
+		isHandlePayCallBack = true;
+	}
+
+	void Update() {
+		if(!isHandlePayCallBack)
+			return;
+		isHandlePayCallBack = false;
+		CSCallBackEvent.singleCallBack.HideWaitBuy();
+		// The server grants the jade; the bank is read back from it.
+		if(PayStatus == CCChannelPayStatus.PayStatus_PaySuccess) {
+			PublicHolder.Instance.GlobalData.SyncBankInfoFromServer();
+			ClickClose();
+		} else {
+			CSReceiveRewardDialog.Instance.ShowReceivedWord(PayDescription, 2f);
+			if(PayStatus == CCChannelPayStatus.PayStatus_PayWaitingSuccess)
+				CSNinja.singleNinja.SyncBankInfo();
+		}
+	}
+
+	public void ClickClose() {
+		gameObject.SetActive(false);
+	}
+
+	void OnDestroy() {
+		if(PublishChannelHandler.Singleton != null)
+			PublishChannelHandler.Singleton.EventPayNativeCallback -= HanlePayCallback;
+	}
+}
