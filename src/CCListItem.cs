@@ -24,10 +24,10 @@ public abstract class CCListItem : MonoBehaviour {
 	public virtual void RefeshItemContent() { }
 
 	public virtual void StartPopupping(float scaleupTime) {
-		iTween.ScaleTo(gameObject, Vector3.one * 1.1f, scaleupTime);
+		iTween.ScaleTo(gameObject, iTween.Hash("scale", Vector3.one * 1.1f, "time", scaleupTime));
 	}
 
 	public virtual void StartPopuppingBack(float scalebackTime) {
-		iTween.ScaleTo(gameObject, Vector3.one, scalebackTime);
+		iTween.ScaleTo(gameObject, iTween.Hash("scale", Vector3.one, "time", scalebackTime));
 	}
 }

@@ -47,7 +47,9 @@ public class ProgressBar : MonoBehaviour {
 	}
 
 	void Update() {
-		if(fill != null && fill.fillAmount != mTarget)
-			fill.fillAmount = Mathf.MoveTowards(fill.fillAmount, mTarget, animateSpeed * Time.deltaTime);
+		if(fill == null || fill.fillAmount == mTarget)
+			return;
+		float step = animateSpeed * Time.deltaTime;
+		fill.fillAmount = mTarget > fill.fillAmount ? Mathf.Min(mTarget, fill.fillAmount + step) : Mathf.Max(mTarget, fill.fillAmount - step);
 	}
 }
