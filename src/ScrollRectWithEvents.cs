@@ -9,14 +9,12 @@ public class ScrollRectWithEvents : ScrollRect {
 	public event Action onBeginDrag;
 	public event Action onEndDrag;
 
-	public override void OnBeginDrag(PointerEventData eventData) {
-		base.OnBeginDrag(eventData);
+	public void OnBeginDrag(PointerEventData eventData) {
 		if(onBeginDrag != null)
 			onBeginDrag();
 	}
 
-	public override void OnEndDrag(PointerEventData eventData) {
-		base.OnEndDrag(eventData);
+	public void OnEndDrag(PointerEventData eventData) {
 		if(onEndDrag != null)
 			onEndDrag();
 	}
