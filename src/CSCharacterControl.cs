@@ -90,7 +90,8 @@ public class CSCharacterControl : MonoBehaviour {
 			}
 			break;
 		case UnlockType.ByPiece:
-			CSBtnManager.singleBtnManager.ShowNotEnoughLv(handler.HavePiece + "/" + handler.UnlockCost, true, (int)currentNinja, false);
+			// Piece icon 0 is the mounts' (see MountUIController), 1 the ninjas'.
+			CSBtnManager.singleBtnManager.ShowNotEnoughLv(handler.HavePiece + "/" + handler.UnlockCost, true, 1, false);
 			break;
 		case UnlockType.ByOther:
 			Instantiate(unlockArchimedesPrefab);
