@@ -45,7 +45,7 @@ namespace GameServer
 		public long ScoreWeek, RankRewardWeek;
 		public int NinjaInUse, DragonInUse;
 		public int[] NinjaLevels = new int[9];
-		public byte[] NinjaSkins = new byte[9];
+		public int[] NinjaSkins = new int[9];
 		public List<int[]> Skins = new List<int[]>();
 		public int[] DragonLevels = new int[5];
 		public long[] DragonFeedEnd = new long[5];
@@ -54,7 +54,7 @@ namespace GameServer
 		public int Energy;
 		public long EnergySince;
 		public List<int> Passed = new List<int>(), NotPassed = new List<int>();
-		public byte[] TitleMissions = new byte[4];
+		public int[] TitleMissions = new int[4];
 		public bool RejectEnergy, WeaponGuide, WeaponGuideDone;
 		public int WeaponIndex, FanTuanIndex, DailyMission, MonthlyDays, MonthlyJades, LotteryCount;
 		public bool[] FirstBuyDone = new bool[6];

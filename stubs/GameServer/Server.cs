@@ -98,24 +98,17 @@ namespace GameServer
 				case 3: return GetFriendInfo(Find(a));
 				case 9: return ReadMessage(Find(a), uint.Parse(a[1]));
 				case 24: return GetCompetitionStatus();
-				case 25: return Rows(25, 4, new string[0][]);
+				case 25: return GetCurrentOnlineNoticeInfo();
 				case 29: return ReadCompetitionReward(Find(a));
 				case 43: return GetLoginRecord(Find(a));
-				case 74: return Rows(74, 12, new string[0][]);
+				case 74: return ReadSystemActivity(Find(a));
 				case 76: return GetDragonFeedInfo(Find(a));
-				case 91: return Rows(91, 2, Find(a).Skins.Select(s => Cells(s[0], s[1])));
-				case 104: return Rows(104, 2, Find(a).Items.Select(i => Cells(i.Key, i.Value)));
-				case 105: return Rows(105, 5, Find(a).Weapons.Select(w => Cells(w.InstId, w.Role < 0 ? 255 : w.Role, w.WeaponId, w.Level, w.Exp)));
-				case 118: {
-					Player p = Find(a);
-					return Row(118, p.PurchasedJade, p.JadeBonusTaken);
-				}
-				case 120: return Row(120, Math.Max(0, Find(a).Certain5StarAt - Players.Now()));
-				case 34: case 35: case 36: case 37: {
-					Player p = mPlayers.Get(uint.Parse(a[0]));
-					if (p != null) p.Logs[funcId] = Players.Now();
-					return null;
-				}
+				case 91: return GetNinjaSkinInfo(Find(a));
+				case 104: return GetGameItemList(Find(a));
+				case 105: return GetWeaponList(Find(a));
+				case 118: return GetBuyJadeBonus(Find(a));
+				case 120: return GetGoodLuckStatus(Find(a));
+				case 34: case 35: case 36: case 37: return Log(funcId, a);
 				default:
 					Console.Error.WriteLine("[GameServer] no handler for FuncId " + funcId);
 					return null;
@@ -274,6 +267,46 @@ namespace GameServer
 			c[3] = Players.Today();
 			for (int i = 4; i < c.Length; i++) c[i] = 0;
 			return Row(43, c);
+		}
+
+		// No notices and no events are running: the client reads the notice URL/title from columns 0/3 and twelve
+		// columns per event.
+		static Table GetCurrentOnlineNoticeInfo() {
+			return Rows(25, 4, new string[0][]);
+		}
+
+		static Table ReadSystemActivity(Player p) {
+			return Rows(74, 12, new string[0][]);
+		}
+
+		static Table GetNinjaSkinInfo(Player p) {
+			return Rows(91, 2, p.Skins.Select(s => Cells(s[0], s[1])));
+		}
+
+		static Table GetGameItemList(Player p) {
+			return Rows(104, 2, p.Items.Select(i => Cells(i.Key, i.Value)));
+		}
+
+		// Instance id, ninja holding it (255: none), weapon id, level, exp.
+		static Table GetWeaponList(Player p) {
+			return Rows(105, 5, p.Weapons.Select(w => Cells(w.InstId, w.Role < 0 ? 255 : w.Role, w.WeaponId, w.Level, w.Exp)));
+		}
+
+		// Jade bought so far, reward tiers taken.
+		static Table GetBuyJadeBonus(Player p) {
+			return Row(118, p.PurchasedJade, p.JadeBonusTaken);
+		}
+
+		// Seconds until the lottery's certain five-star weapon.
+		static Table GetGoodLuckStatus(Player p) {
+			return Row(120, Math.Max(0, p.Certain5StarAt - Players.Now()));
+		}
+
+		// The log calls get no reply; the time of each is kept.
+		Table Log(int funcId, string[] a) {
+			Player p = mPlayers.Get(uint.Parse(a[0]));
+			if (p != null) p.Logs[funcId] = Players.Now();
+			return null;
 		}
 
 		static Table GetDragonFeedInfo(Player p) {
