@@ -274,13 +274,24 @@ public abstract class IChannel : MonoBehaviour
 	// The SDK answers with the code of the send, 1 when the message went out.
 	public IEnumerator SendInviteMessage(string targetAccountId, string descrp, string imageUrl, string title, string appextend) {
 		yield return null;
-		int code = PublishChannelHandler.Singleton.AnrdoidPlguinInstance.Call<int>("SendInviteMessage", targetAccountId, descrp, imageUrl, title, appextend);
+		int code = 0;
+		try {
+			code = PublishChannelHandler.Singleton.AnrdoidPlguinInstance.Call<int>("SendInviteMessage", targetAccountId, descrp, imageUrl, title, appextend);
+		} catch (Exception e) {
+			PublicHolder.Instance.GlobalData.Logger("SendInviteMessage: " + e.Message, false);
+		}
 		PublishChannelHandler.Singleton.FireOnCompleteSendInviteMessageEvent(targetAccountId, code, descrp);
 	}
 
 	// The SDK lists the friends as JSON: [{"id","name","avatar","ingame"}...].
 	protected void SyncFriends() {
-		JSONNode list = JSON.Parse(PublishChannelHandler.Singleton.AnrdoidPlguinInstance.Call<string>("GetFriendList"));
+		JSONNode list = null;
+		try {
+			list = JSON.Parse(PublishChannelHandler.Singleton.AnrdoidPlguinInstance.Call<string>("GetFriendList"));
+		} catch (Exception e) {
+			// Without the SDK the player has no channel friends.
+			PublicHolder.Instance.GlobalData.Logger("SyncFriends: " + e.Message, false);
+		}
 		mInGameFriends.Clear();
 		mNotInGameFriends.Clear();
 		for (int i = 0; list != null && i < list.Count; i++) {
