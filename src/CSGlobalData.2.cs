@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
-using PvpData;
 public enum DailyMissionType
 {
     	None,
@@ -24,7 +23,9 @@ public enum CompetitionState
 {
 	NotOpen,
 	Opening,
-	End
+	End,
+	Pause,
+	Resign
 }
 public enum PerformName
 {
@@ -41,11 +42,18 @@ public enum PerformName
 
 public enum NinjaName
 {
-    	iamninja,
     	XiaoHei,
+    	AJMD,
+    	TieJia,
     	XiaoShimei,
+    	monkey,
+    	Sigui,
     	Baifa,
-    	SteveAoki
+    	Yuxue,
+    	SteveAoki,
+    	iamninja,
+    	Assassin = XiaoHei,
+    	YingZi = XiaoHei
 }
 
 public enum DragonName
@@ -55,7 +63,8 @@ public enum DragonName
     	BaoTu,
     	BaiHu,
     	ZhuQue,
-    	XuanWu
+    	XuanWu,
+    	Nothing = None, BlackDragon = QingLong, GreenDragon = BaoTu, CuteDragon = BaiHu, Phenix = ZhuQue, Satan = XuanWu
 }
 
 public enum DragonState
@@ -587,11 +596,11 @@ public partial class CSGlobalData:MonoBehaviour
 		// Before System Loading.
 		private void OnBeginLoad() 
 		{
-			if (OnSystemBeginLoad != null)
+			if (BeginLoadEvent != null)
 			{
 				try 
 				{
-					OnSystemBeginLoad();
+					BeginLoadEvent();
 				} 
 				catch (Exception e) 
 				{
@@ -603,11 +612,11 @@ public partial class CSGlobalData:MonoBehaviour
 		// Doing "init system" and acesses to server.
 		private void OnLoadingStatus(string sStatus)
 		{
-			if (OnSystemLoadingStatus != null)
+			if (LoadingStatusEvent != null)
 			{
 				try 
 				{
-					OnSystemLoadingStatus(sStatus);
+					LoadingStatusEvent(sStatus);
 				} 
 				catch (Exception e) 
 				{
@@ -648,8 +657,8 @@ public partial class CSGlobalData:MonoBehaviour
 			}
 			else
 			{
-				if(OnLoginServerFail !=null)
-					OnLoginServerFail();
+				if(NotNetEvent !=null)
+					NotNetEvent();
 			}
 		}
 		
@@ -682,8 +691,8 @@ public partial class CSGlobalData:MonoBehaviour
 						if (PlayerPrefs.GetString("isNeedToCheckSnAccountExit", "0") == "1")
 						{
 							PlayerPrefs.SetString("isNeedToCheckSnAccountExit", "0");
-							if(OnShowSnSwitchedTip!=null)
-								OnShowSnSwitchedTip();
+							if(CoverYixinAccount!=null)
+								CoverYixinAccount();
 						}
 						else
 							PlayerLoginEntry();
@@ -722,8 +731,8 @@ public partial class CSGlobalData:MonoBehaviour
 				{
 					try
 					{
-						if (OnShowTransferGuestTip != null)
-							OnShowTransferGuestTip();
+						if (TransferGuestPropertyEvent != null)
+							TransferGuestPropertyEvent();
 					}
 					catch
 					{
@@ -805,9 +814,9 @@ public partial class CSGlobalData:MonoBehaviour
 				else
 				{	
 					client.Disable();
-					if (OnPlayerFrozen != null)
+					if (FrozenAccountEvent != null)
 					{
-						OnPlayerFrozen(tab.Value[0][2], tab.Value[0][3]);	
+						FrozenAccountEvent(tab.Value[0][2], tab.Value[0][3]);	
 					}
 					Logger("player account is frozen: " + tab.Value[0][1], true);
 				}
@@ -855,7 +864,7 @@ public partial class CSGlobalData:MonoBehaviour
                 client.GetLoginRecord(myId, true);
     		}
 		
-		public void UpdateSystemTimeFromServer(string timeFromServer, bool isSystemInit)
+		public void UpdateSystemTimeFromServer(string timeFromServer, bool isSystemInit = false)
 		{
 			// ServerTime is built from this anchor plus the Unity time passed since this call. An
 			// unreadable string falls back to local time with offset 0.
