@@ -199,13 +199,14 @@ public abstract class IChannel : MonoBehaviour
 			yield break;
 		}
 		JSONNode oo = JSON.Parse(www.text);
-		if (oo == null || oo["result"].Value != "0") {
+		string result = oo == null ? null : (string)oo["result"];
+		if (result != "0") {
 			PublicHolder.Instance.GlobalData.Logger("SyncAllGoodsInfo: " + www.text, false);
 			yield break;
 		}
 		mGoodsFromServer.Clear();
 		JSONNode goods = oo["goods"];
-		for (int i = 0; i < goods.Count; i++) {
+		for (int i = 0; goods != null && i < goods.Count; i++) {
 			ChannelOrderInfo info = new ChannelOrderInfo();
 			info.GoodsName = goods[i]["name"].Value;
 			info.GoodsDescrp = goods[i]["descrp"].Value;
