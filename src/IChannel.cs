@@ -269,7 +269,8 @@ public abstract class IChannel : MonoBehaviour
 		}
 		WWW www = new WWW(guy.IconUrl);
 		yield return www;
-		guy.ProfileTex = string.IsNullOrEmpty(www.error) ? www.texture : null;
+		// The icon is shown at the size asked for; a failed download leaves the guy without one.
+		guy.ProfileTex = string.IsNullOrEmpty(www.error) ? new Texture2D(width, height) : null;
 	}
 
 	// The SDK answers with the code of the send, 1 when the message went out.

@@ -7,7 +7,6 @@ using MobileClient;
 using Facebook.Unity;
 
 using DataFormat;
-using DataFormat.Tables;
 using SimpleJSON;
 
 public class PublishChannelHandler : MonoBehaviour
