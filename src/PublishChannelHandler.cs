@@ -821,9 +821,9 @@ public class PublishChannelHandler : MonoBehaviour
     {
     }
 
-    public void StartRetriveGuyProfileIcon(CSSocialGuyInfo guy, int profileSize=64, int thumbSize=64)
+    public void StartRetriveGuyProfileIcon(CSSocialGuyInfo guy, int width=64, int height=64)
     {
-        StartCoroutine(mChannel.RetrieveProfileIcon(guy, profileSize, thumbSize, mChannel.ChannelType == PublishChannelTypes.Channel_Yixin));
+        StartCoroutine(mChannel.RetrieveProfileIcon(guy, width, height, mChannel.ChannelType == PublishChannelTypes.Channel_Yixin));
     }
 
     //新截屏
