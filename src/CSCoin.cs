@@ -7,7 +7,7 @@ using UnityEngine;
 public class CSCoin : MonoBehaviour {
 	public Transform TargetNinja;
 	public bool isToNinja;
-	public int CoinValue = 4;
+	const int CoinValue = 4;
 	Transform myTrans;
 
 	void Start() {

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CSEnemy_flyBamAim : CSEnemy {
 	public bool isChangeParent;
-	public float Speed = 250f;
+	const float Speed = 250f;
 	Vector3 dir;
 
 	protected override void Move() {

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Bamboo that flies left at the ninja once on screen. The ninja disables it when it sticks in him.
 /// </summary>
 public class CSEnemy_flyBamboo : CSEnemy {
-	public float Speed = 150f;
+	const float Speed = 150f;
 
 	protected override void Move() {
 		base.Move();
