@@ -47,7 +47,7 @@ public class CSAudioControl : MonoBehaviour {
 
 	public void PlayMenuMusic() { if (!Au_Main.isPlaying) Music(Au_Main, "MenuMusic", true); }
 	public void StopMenuMusic() { Au_Main.Stop(); }
-	public void PlayBGMusic() { Au_Main.Stop(); Au_BG.volume = 1f; Music(Au_BG, "BGMusic", true); }
+	public void PlayBGMusic() { Music(Au_BG, "BGMusic", true); }
 	/// <summary>false pauses the run music (pause, revival board); true ends it.</summary>
 	public void StopBGMusic(bool isEnd) { if (isEnd) Au_BG.Stop(); else Au_BG.Pause(); }
 	public void PlayBGWhenContinue() { if (PublicHolder.Instance.GlobalData.isMusicOn) Au_BG.UnPause(); }
