@@ -92,6 +92,7 @@ public class CSEnemyInit : MonoBehaviour {
 	GameObject Spawn(GameObject prefab, float x, float y) {
 		GameObject g = (GameObject)Instantiate(prefab, new Vector3(TrFixTarget.position.x + x, y, 0f), Quaternion.identity);
 		g.transform.parent = CSNinja.singleNinja.TrLinesContainer;
+		built.RemoveAll(b => b == null);
 		built.Add(g);
 		return g;
 	}
