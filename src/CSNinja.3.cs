@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using SmoothMoves;
 using System;
-using ClientProvider.ClientAssistant;
 using GameProto;
 
 public partial class CSNinja : MonoBehaviour
@@ -494,7 +493,7 @@ public partial class CSNinja : MonoBehaviour
     /// </summary>
     private  void ShowFriendNinja()
     {			
-		if(PublicHolder.Instance.GlobalData.theGameMode != CSGlobalData.GameMode.Game)
+		if(PublicHolder.Instance.GlobalData.theGameMode != GameMode.Game)
 		{
 			return;
 		}
