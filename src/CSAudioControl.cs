@@ -50,7 +50,7 @@ public class CSAudioControl : MonoBehaviour {
 	public void PlayBGMusic() { Music(Au_BG, "BGMusic", true); }
 	/// <summary>false pauses the run music (pause, revival board); true ends it.</summary>
 	public void StopBGMusic(bool isEnd) { if (isEnd) Au_BG.Stop(); else Au_BG.Pause(); }
-	public void PlayBGWhenContinue() { if (PublicHolder.Instance.GlobalData.isMusicOn) Au_BG.UnPause(); }
+	public void PlayBGWhenContinue() { if (PublicHolder.Instance.GlobalData.isMusicOn) Au_BG.Play(); }
 	public void PlayBGOver() { Music(Au_BG, "BGOver", false); }
 	public void ReduceGameAudio(float volume) { Au_BG.volume = volume; }
 	public void IncreaseGameAudio(float volume) { Au_BG.volume = volume; }

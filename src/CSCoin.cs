@@ -17,7 +17,7 @@ public class CSCoin : MonoBehaviour {
 
 	void Update() {
 		if (isToNinja && TargetNinja != null) {
-			myTrans.position = Vector3.MoveTowards(myTrans.position, TargetNinja.position, 800f * CSNinja.adjustDeltaTime);
+			myTrans.position = Vector3.Lerp(myTrans.position, TargetNinja.position, 15f * CSNinja.adjustDeltaTime);
 			if ((myTrans.position - TargetNinja.position).magnitude < 10f) {
 				CSNinja.singleNinja.CoinCount++;
 				CSNinja.singleNinja.CoinSupplySkill(CoinValue);

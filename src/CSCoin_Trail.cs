@@ -19,7 +19,8 @@ public class CSCoin_Trail : MonoBehaviour {
 		if (target == null) return;
 		burst = Vector3.Lerp(burst, Vector3.zero, Time.deltaTime * 5f);
 		speed += 1500f * Time.deltaTime;
-		transform.position = Vector3.MoveTowards(transform.position + burst * Time.deltaTime, target.position, speed * Time.deltaTime);
+		Vector3 d = target.position - transform.position;
+		transform.position += burst * Time.deltaTime + d.normalized * Mathf.Min(speed * Time.deltaTime, d.magnitude);
 		if ((transform.position - target.position).magnitude < 10f) {
 			if (CoinValue > 0) {
 				CSNinja.singleNinja.CoinSupplySkill(CoinValue);

@@ -18,7 +18,7 @@ public class CSDragonMove : MonoBehaviour {
 
 	void Update() {
 		if (isMoving) {
-			transform.localPosition = Vector3.MoveTowards(transform.localPosition, new Vector3(-60f, 60f, 200f), 300f * Time.deltaTime);
+			transform.localPosition = Vector3.Lerp(transform.localPosition, new Vector3(-60f, 60f, 200f), 3f * Time.deltaTime);
 		}
 	}
 }

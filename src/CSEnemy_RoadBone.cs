@@ -8,7 +8,7 @@ public class CSEnemy_RoadBone : CSEnemy {
 		base.Move();
 		if (isFalling) {
 			myTrans.position += Vector3.down * 200f * CSNinja.adjustDeltaTime;
-			myTrans.Rotate(0f, 0f, 360f * CSNinja.adjustDeltaTime);
+			myTrans.Rotate(new Vector3(0f, 0f, 360f * CSNinja.adjustDeltaTime));
 		}
 	}
 }

@@ -9,7 +9,7 @@ public class CSEnemy_flyBamboo : CSEnemy {
 	protected override void Move() {
 		base.Move();
 		if (myTrans.position.x < CSNinja.singleNinja.csEnemy.TrFixTarget.position.x) {
-			myTrans.position += Vector3.left * Speed * CSNinja.adjustDeltaTime;
+			myTrans.position -= Vector3.right * Speed * CSNinja.adjustDeltaTime;
 		}
 	}
 }

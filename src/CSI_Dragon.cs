@@ -26,7 +26,7 @@ public class CSI_Dragon : MonoBehaviour {
 			}
 			return;
 		}
-		transform.position = Vector3.MoveTowards(transform.position, TrDisappearPos.position, 800f * dt);
+		transform.position = Vector3.Lerp(transform.position, TrDisappearPos.position, 5f * dt);
 		if ((transform.position - TrDisappearPos.position).magnitude < 10f) {
 			Destroy(gameObject);
 		}
