@@ -3,13 +3,15 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Builds a run's enemies, coins and items from the level string (the part of a CSLevelData game
-/// before '@', or a tutorial's game). The string is a list of entries split by ';', each
-/// "name,x,y[,arg...]": name is the name of a prefab in Prefabs, x its distance in world units from
-/// the start of the level, y its height. arg[0] is the height of a CSEnemy_Blade or CSBamboo or the
-/// tool tag of a CSItem_useful; the args of a CSEndObject are its tutorial hint fields. An object is
-/// built once the run has come within SpawnAhead of it, just right of TrFixTarget (the right edge
-/// of the view), under the ninja's line container. The level repeats while building goes on.
+/// Builds a run's enemies, coins and items. SetGame takes a game string (the part of a CSLevelData
+/// game before '@', or a tutorial's game): group indices split by ','; CSLevelData's group holds
+/// level indices split by ','; a level is "length|kind:x:y[:arg...];...", x being the run distance
+/// from the level's start and y the lane (0 ground, 1 low air, 2 high air). Levels are laid end to
+/// end. An object is built from the prefab in Prefabs named like its kind once the run comes near,
+/// just right of TrFixTarget (the right edge of the view), under the ninja's line container.
+/// Extra args: a CSEnemy_Blade's or CSBamboo's height, a CSItem_useful's tool tag, a CSEndObject's
+/// tutorial hint fields. When the last object of the game is built (tutorial aside) the dragon is
+/// called for a new scene; building starts the game over after it lands.
 /// </summary>
 public class CSEnemyInit : MonoBehaviour {
 	public static Queue<GameObject> qCoinTrail = new Queue<GameObject>();
@@ -17,37 +19,55 @@ public class CSEnemyInit : MonoBehaviour {
 	public Transform TrFixTarget;
 	public Transform TrFallPoint;
 	public GameObject[] Prefabs;
-	public GameObject ObjUpgradeTool;
 	public SpriteText STDistance;
 	public bool isInitPredefine;
-	/// <summary>World distance the run has moved on while building.</summary>
+	/// <summary>Run distance at which the current pass of the game starts.</summary>
 	public float totalPosAdd;
 
-	const float SpawnAhead = 200f;
+	const float SpawnAhead = 10f, WorldPerDistance = 20f, LaneHeight = 40f;
+	List<float> entryX = new List<float>();
 	List<string[]> entries = new List<string[]>();
 	List<GameObject> built = new List<GameObject>();
 	int iNext;
-	float fLoopBase, fLevelLength, fToolPos = -1f;
-	bool isIniting;
+	float fRun, fGameLength;
+	bool isIniting, isInitUpgradeTool, isSceneCalled;
 
 	public void SetGame(string _game) {
+		entryX.Clear();
 		entries.Clear();
-		foreach (string s in _game.Split(';')) {
-			string[] e = s.Trim().Split(',');
-			float x, y;
-			if (e.Length >= 3 && float.TryParse(e[1], out x) && float.TryParse(e[2], out y)) {
-				entries.Add(e);
+		fGameLength = 0f;
+		foreach (string group in _game.Split(',')) {
+			int g;
+			if (!int.TryParse(group, out g)) continue;
+			foreach (string level in CSLevelData.Instance.GetGroup(g).Split(',')) {
+				int l;
+				if (!int.TryParse(level, out l)) continue;
+				string[] parts = CSLevelData.Instance.GetLevel(l).Split('|');
+				float length, x, y;
+				if (parts.Length < 2 || !float.TryParse(parts[0], out length)) continue;
+				foreach (string item in parts[1].Split(';')) {
+					string[] e = item.Trim().Split(':');
+					if (e.Length >= 3 && float.TryParse(e[1], out x) && float.TryParse(e[2], out y)) {
+						entryX.Add(fGameLength + x);
+						entries.Add(e);
+					}
+				}
+				fGameLength += length;
 			}
 		}
-		entries.Sort((a, b) => float.Parse(a[1]).CompareTo(float.Parse(b[1])));
-		fLevelLength = entries.Count > 0 ? float.Parse(entries[entries.Count - 1][1]) + 300f : 0f;
 		iNext = 0;
-		fLoopBase = 0f;
+		fRun = 0f;
+		isSceneCalled = false;
 		isInitPredefine = true;
 	}
 
 	public void StartInitEnemy() {
 		isIniting = true;
+		if (iNext >= entries.Count && entries.Count > 0 && PublicHolder.Instance.GlobalData.theGameMode != GameMode.Tutorial) {
+			iNext = 0;
+			totalPosAdd = fRun;
+			isSceneCalled = false;
+		}
 	}
 
 	public void EndInitEnemy() {
@@ -55,13 +75,13 @@ public class CSEnemyInit : MonoBehaviour {
 	}
 
 	public void StartInitUpgradeTool() {
-		fToolPos = totalPosAdd + UnityEngine.Random.Range(3000f, 8000f);
+		isInitUpgradeTool = true;
 	}
 
 	public void EndInitAllStuff() {
 		isIniting = false;
 		isInitPredefine = false;
-		fToolPos = -1f;
+		isInitUpgradeTool = false;
 		foreach (GameObject g in built) {
 			if (g != null) Destroy(g);
 		}
@@ -69,53 +89,43 @@ public class CSEnemyInit : MonoBehaviour {
 	}
 
 	void Update() {
-		if (!isIniting || PublicHolder.Instance.GlobalData.theGameState != GameState.Gaming) return;
-		CSNinja ninja = CSNinja.singleNinja;
-		totalPosAdd += (ninja.flmoveFactor * 50f - (100f - PublicHolder.Instance.GlobalData.flmoveRate * PublicHolder.Instance.GlobalData.flBaseMoveRate)) * CSNinja.adjustDeltaTime;
-		while (isInitPredefine && entries.Count > 0) {
-			string[] e = entries[iNext];
-			float x = fLoopBase + float.Parse(e[1]) - totalPosAdd;
-			if (x > SpawnAhead) break;
-			Build(e, x);
-			if (++iNext >= entries.Count) {
-				iNext = 0;
-				fLoopBase += fLevelLength;
-			}
+		if (!isIniting || !isInitPredefine || PublicHolder.Instance.GlobalData.theGameState != GameState.Gaming) return;
+		CSGlobalData gd = PublicHolder.Instance.GlobalData;
+		// The same distance CSNinja adds to flDistance each frame.
+		fRun += (CSNinja.singleNinja.flmoveFactor * 50f - (100f - gd.flmoveRate * gd.flBaseMoveRate)) * CSNinja.adjustDeltaTime * 0.05f;
+		while (iNext < entries.Count && totalPosAdd + entryX[iNext] - fRun <= SpawnAhead) {
+			Build(entries[iNext], (totalPosAdd + entryX[iNext] - fRun) * WorldPerDistance);
+			iNext++;
 		}
-		if (fToolPos >= 0f && fToolPos - totalPosAdd <= SpawnAhead) {
-			GameObject tool = Spawn(ObjUpgradeTool, fToolPos - totalPosAdd, ninja.flUpYvalue);
-			tool.GetComponent<CSItem_useful>().iToolTag = UnityEngine.Random.Range(0, 8);
-			fToolPos = -1f;
+		if (iNext >= entries.Count && entries.Count > 0 && !isSceneCalled && gd.theGameMode != GameMode.Tutorial) {
+			isSceneCalled = true;
+			CSNinja.singleNinja.GoToNewScene(Mathf.Max(1, (int)(totalPosAdd + fGameLength - fRun)));
 		}
 	}
 
-	GameObject Spawn(GameObject prefab, float x, float y) {
+	void Build(string[] e, float x) {
+		if (e[0] == "item_upgradeTool" && !isInitUpgradeTool) return;
+		GameObject prefab = Array.Find(Prefabs, p => p.name == e[0]);
+		if (prefab == null) {
+			Debug.LogWarning("no level prefab named " + e[0]);
+			return;
+		}
+		float y = CSNinja.singleNinja.flUpYvalue + float.Parse(e[2]) * LaneHeight;
 		GameObject g = (GameObject)Instantiate(prefab, new Vector3(TrFixTarget.position.x + x, y, 0f), Quaternion.identity);
 		g.transform.parent = CSNinja.singleNinja.TrLinesContainer;
 		built.RemoveAll(b => b == null);
 		built.Add(g);
-		return g;
-	}
-
-	void Build(string[] e, float x) {
-		GameObject prefab = Array.Find(Prefabs, p => p.name == e[0]);
-		if (prefab == null) {
-			Debug.LogWarning("level object not found: " + e[0]);
-			return;
-		}
-		GameObject g = Spawn(prefab, x, float.Parse(e[2]));
 		string[] args = new string[e.Length - 3];
 		Array.Copy(e, 3, args, 0, args.Length);
-		int arg;
-		if (args.Length > 0 && int.TryParse(args[0], out arg)) {
-			CSEnemy_Blade blade = g.GetComponent<CSEnemy_Blade>();
-			if (blade != null) blade.Height = arg;
-			CSItem_useful tool = g.GetComponent<CSItem_useful>();
-			if (tool != null) tool.iToolTag = arg;
-		}
+		int arg = 0;
+		bool hasArg = args.Length > 0 && int.TryParse(args[0], out arg);
+		CSEnemy_Blade blade = g.GetComponent<CSEnemy_Blade>();
+		if (blade != null && hasArg) blade.Height = arg;
+		CSItem_useful tool = g.GetComponent<CSItem_useful>();
+		if (tool != null) tool.iToolTag = hasArg ? arg : UnityEngine.Random.Range(0, 8);
 		CSBamboo bamboo = g.GetComponent<CSBamboo>();
 		if (bamboo != null) {
-			if (args.Length > 0 && int.TryParse(args[0], out arg)) bamboo.Height = arg;
+			if (hasArg) bamboo.Height = arg;
 			bamboo.TrTarget = CSNinja.singleNinja.transform;
 			bamboo.TrFallPoint = TrFallPoint;
 		}
