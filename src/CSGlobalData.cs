@@ -333,6 +333,7 @@ public partial class CSGlobalData : MonoBehaviour
 	public bool isMusicOn;
 	public bool isSoundEffect;
 	public int isFanTuanRemindOn;
+	public int isMelmeLioRemindOn;
 	public int iOperationMode;
 	public bool isShowNewTitleHint;
 

@@ -250,7 +250,7 @@ public class EventCell : UICell<EventCell, CSGlobalData.ActivityUnit>
             _rect.offsetMax = Vector2.zero;
 
             rewardobj.GetComponent<CSRewardDialog>().ShowReward(DicReward, PublicHolder.Instance.GlobalData.Title.Fame.ToString(),
-                ((int)PublicHolder.Instance.GlobalData.Title.Title).ToString());
+                ((int)PublicHolder.Instance.GlobalData.Title.Title).ToString(), string.Empty);
 
 
             //移除活动

@@ -143,6 +143,7 @@ namespace ClientProvider
 		public void PassTutorial(uint myId, int index, bool ifLoading = false) { Send(14, myId, index); }
 		public void AddCoinByJade(uint myId, byte index, bool ifLoading = false) { Send(15, myId, index); }
 		public void GetBankInfo(uint myId, bool ifLoading = false) { Send(16, myId); }
+		public void SelectNinja(uint myId, byte ninja, bool ifLoading = false) { Send(17, myId, ninja); }
 		public void SelectDragon(uint myId, byte dragon, bool ifLoading = false) { Send(19, myId, dragon); }
 		public void UnlockDragon(uint myId, byte dragon, bool ifLoading = false) { Send(20, myId, dragon); }
 		public void GetEverydayTaskInfo(uint myId, bool ifLoading = false) { Send(21, myId); }
@@ -195,6 +196,8 @@ namespace ClientProvider
 		public void GetNinjaSkinInfo(uint myId, bool ifLoading = false) { Send(91, myId); }
 		public void GetShopPackage(uint myId, bool ifLoading = false) { Send(94, myId); }
 		public void OperateDragon(uint myId, byte dragon, bool ifLoading = false) { Send(96, myId, dragon); }
+		public void OperateNinja(uint myId, byte ninja, bool ifLoading = false) { Send(63, myId, ninja); }
+		public void UnlockNinja(uint myId, byte ninja, bool ifLoading = false) { Send(89, myId, ninja); }
 		public void TakeUpgradeBenifit(uint myId, byte type, bool ifLoading = false) { Send(97, myId, type); }
 		public void GetOnePvpWaitingInfo(uint myId, ulong matchId, bool ifLoading = false) { Send(99, myId, matchId); }
 		public void GetReadyPvpInfo(uint myId, byte costMode, bool ifLoading = false) { Send(100, myId, costMode); }

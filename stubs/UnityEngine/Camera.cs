@@ -9,6 +9,7 @@ namespace UnityEngine {
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
+		public float farClipPlane = 1000f;
 		public int cullingMask = -1;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture;

@@ -12,6 +12,7 @@ namespace UnityEngine {
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 	}
 
 	public class Behaviour : Component {

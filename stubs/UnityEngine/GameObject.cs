@@ -100,7 +100,18 @@ namespace UnityEngine {
 			return default(T);
 		}
 
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
+			var found = new List<T>();
+			if (!includeInactive && !activeInHierarchy) return found.ToArray();
+			foreach (var c in components) if (c is T t && Alive(c)) found.Add(t);
+			foreach (var ch in tf.children) found.AddRange(ch.go.GetComponentsInChildren<T>(includeInactive));
+			return found.ToArray();
+		}
+
 		public void SendMessage(string methodName) { SendMessage(methodName, null); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) {
+			if (options == SendMessageOptions.RequireReceiver || activeInHierarchy && components.Exists(c => c is MonoBehaviour mb && Alive(mb) && Headless.Method(mb.GetType(), methodName, value) != null)) SendMessage(methodName, value);
+		}
 		public void SendMessage(string methodName, object value) {
 			bool got = false;
 			if (activeInHierarchy) foreach (var c in components.ToArray())
@@ -109,4 +120,5 @@ namespace UnityEngine {
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 	}
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

@@ -65,6 +65,7 @@ namespace UnityEngine {
 		internal virtual void CopyTo(Transform t) { t.lp = lp; t.lr = lr; t.ls = ls; }
 
 		public Transform GetChild(int index) { return children[index]; }
+		public int childCount { get { return children.Count; } }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 		public Transform FindChild(string n) {
 			var t = this;
