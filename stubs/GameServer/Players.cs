@@ -31,7 +31,7 @@ namespace GameServer
 		public byte AddMethod;
 	}
 
-	public class Player {
+	public partial class Player {
 		public uint Id;
 		public byte SnType;
 		public string SnId = "", Device = "";

@@ -13,7 +13,7 @@ using DataFormat;
 
 namespace GameServer
 {
-	public class Server
+	public partial class Server
 	{
 		readonly TcpListener mListener;
 		readonly Players mPlayers;
@@ -110,6 +110,9 @@ namespace GameServer
 				case 120: return GetGoodLuckStatus(Find(a));
 				case 34: case 35: case 36: case 37: return Log(funcId, a);
 				default:
+					Table rep;
+					if (HandleRun(funcId, a, out rep) || HandleShop(funcId, a, out rep) || HandleCollection(funcId, a, out rep)
+						|| HandleSocial(funcId, a, out rep) || HandleAccount(funcId, a, out rep)) return rep;
 					Console.Error.WriteLine("[GameServer] no handler for FuncId " + funcId);
 					return null;
 			}
