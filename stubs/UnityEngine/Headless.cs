@@ -59,6 +59,7 @@ namespace UnityEngine {
 				Time.fixedTime += Time.fixedDeltaTime;
 				Each("FixedUpdate");
 			}
+			Physics.Triggers();
 			var due = invokes.FindAll(i => i.at <= Time.time);
 			due.Sort((a, b) => a.at.CompareTo(b.at));
 			foreach (var inv in due) {

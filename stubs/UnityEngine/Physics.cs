@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: colliders, Rigidbody, Ray and Physics. No simulation runs; Raycast tests box colliders only.
+// Stand-in for the Unity engine: colliders, Rigidbody, Ray and Physics. No simulation runs; Raycast tests box colliders only;
+// trigger contacts are found by overlapping the colliders' world boxes each frame.
 using System;
 using System.Collections.Generic;
 
@@ -6,8 +7,13 @@ namespace UnityEngine {
 	public class Collider : Component {
 		internal static readonly List<Collider> all = new List<Collider>();
 		public bool enabled = true;
+		public bool isTrigger;
 		public Collider() { lock (all) all.Add(this); }
 		internal virtual bool Intersect(Ray ray, out float distance) { distance = 0f; return false; }
+		// World-space half size around center (axis-aligned).
+		internal virtual Vector3 HalfSize() { return Vector3.zero; }
+		internal Vector3 Center(Vector3 local) { return transform.position + transform.rotation * Vector3.Scale(local, transform.lossyScale); }
+		internal virtual Vector3 WorldCenter() { return transform.position; }
 	}
 
 	public class BoxCollider : Collider {
@@ -33,10 +39,17 @@ namespace UnityEngine {
 			distance = tmin;
 			return true;
 		}
+		internal override Vector3 HalfSize() { Vector3 s = transform.lossyScale; return new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) / 2f; }
+		internal override Vector3 WorldCenter() { return Center(center); }
 	}
 
 	public class CapsuleCollider : Collider {
 		public float radius = 0.5f, height = 2f;
+		internal override Vector3 HalfSize() {
+			Vector3 s = transform.lossyScale;
+			float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.z));
+			return new Vector3(r, Math.Max(height / 2f, radius) * Math.Abs(s.y), r);
+		}
 	}
 
 	public class Rigidbody : Component {
@@ -57,6 +70,42 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
+		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+		// Sends OnTriggerEnter(other) to both objects once when two colliders start to overlap, one being a trigger and
+		// one object (or a parent) holding a Rigidbody, as Unity does.
+		internal static void Triggers() {
+			List<Collider> list;
+			lock (Collider.all) { Collider.all.RemoveAll(c => c == null); list = Collider.all.FindAll(c => c.enabled && c.gameObject.activeInHierarchy && !c.transform.root.gameObject.asset); }
+			var now = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < list.Count; i++)
+				for (int j = i + 1; j < list.Count; j++) {
+					Collider a = list[i], b = list[j];
+					if (!(a.isTrigger || b.isTrigger) || a.gameObject == b.gameObject || (Body(a) == null && Body(b) == null) || !Overlap(a, b)) continue;
+					now.Add((a, b));
+					if (touching.Contains((a, b))) continue;
+					Send(a, b);
+					Send(b, a);
+				}
+			touching.Clear();
+			touching.UnionWith(now);
+		}
+
+		static Rigidbody Body(Collider c) {
+			for (Transform t = c.transform; t != null; t = t.parent) { var r = t.GetComponent<Rigidbody>(); if (r != null) return r; }
+			return null;
+		}
+
+		static bool Overlap(Collider a, Collider b) {
+			Vector3 d = a.WorldCenter() - b.WorldCenter(), h = a.HalfSize() + b.HalfSize();
+			return Math.Abs(d.x) <= h.x && Math.Abs(d.y) <= h.y && Math.Abs(d.z) <= h.z;
+		}
+
+		static void Send(Collider to, Collider other) {
+			if (!Object.Alive(to) || !Object.Alive(other)) return;
+			foreach (var c in to.gameObject.components.ToArray()) if (c is MonoBehaviour mb) Headless.Call(mb, "OnTriggerEnter", other);
+		}
+
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, -5); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) {
 			hitInfo = default(RaycastHit);
