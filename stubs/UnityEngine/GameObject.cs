@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (headless): GameObject with components, activation and messages.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine {
 	public sealed class GameObject : Object {
@@ -89,6 +90,7 @@ namespace UnityEngine {
 			foreach (var c in components) if (type.IsInstanceOfType(c) && Alive(c)) return c;
 			return null;
 		}
+		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 		public Component GetComponent(string type) {
 			foreach (var c in components) if (c.GetType().Name == type && Alive(c)) return c;
 			return null;

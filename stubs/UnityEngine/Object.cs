@@ -41,6 +41,13 @@ namespace UnityEngine {
 			return null;
 		}
 
+		public static Object[] FindObjectsOfType(Type type) {
+			var l = new List<Object>();
+			foreach (var go in Headless.SceneObjects())
+				if (go.activeInHierarchy) foreach (var c in go.components) if (type.IsInstanceOfType(c) && Alive(c)) l.Add(c);
+			return l.ToArray();
+		}
+
 		public static Object Instantiate(Object original) { return Clone(original, null); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, t => { t.position = position; t.rotation = rotation; }); }

@@ -1,0 +1,25 @@
+// The prefabs the scenes link and the ones the code loads from Resources by name.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player {
+	public static class Prefabs {
+		public static GameObject Swrve, QuickLoading, ServerBtn;
+
+		public static void Register() {
+			Swrve = Prefab("SwrvePrefab_Android", typeof(SwrveComponent));
+			QuickLoading = Prefab("QuickLoading", typeof(CSQuickLoadingYixin));
+			W.Blanks(QuickLoading.GetComponent<CSQuickLoadingYixin>());
+			ServerBtn = Prefab("ServerBtn", typeof(CSServerBtn));
+			ServerBtn.GetComponent<CSServerBtn>().serverName = W.Add<Text>("Name", ServerBtn.transform);
+		}
+
+		static GameObject Prefab(string path, System.Type component) {
+			GameObject go = new GameObject(path);
+			go.AddComponent<RectTransform>();
+			go.AddComponent(component);
+			Headless.RegisterPrefab(path, go);
+			return go;
+		}
+	}
+}
