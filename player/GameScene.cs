@@ -24,6 +24,7 @@ namespace Player {
 			CSBtnManager btn = Add<CSBtnManager>("BtnManager");
 			ninja.csCamera = cam;
 			ninja.csEnemy = Add<CSEnemyInit>("EnemyInit");
+			RunPrefabs.Wire(ninja);
 			ninja.csBtnManager = btn;
 			ninja.leaderboardFriendsList = Add<LeaderboardFriendsScrollList>("LeaderboardFriends");
 			ninja.leaderboardRankedScrollList = Add<LeaderboardRankedScrollList>("LeaderboardRanked");
