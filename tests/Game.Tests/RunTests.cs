@@ -89,6 +89,22 @@ public class RunRuleTests : IDisposable {
 	}
 
 	[Fact]
+	public void GradeBandsFollowTheScore() {
+		CSGlobalData gd = new GameObject("PublicHolder").AddComponent<CSGlobalData>();
+		Assert.Equal(PerformName.F, gd.GetPerformByScore(19999));
+		Assert.Equal(PerformName.E, gd.GetPerformByScore(20000));
+		Assert.Equal(PerformName.SS, gd.GetPerformByScore(999999));
+		Assert.Equal(PerformName.SSS, gd.GetPerformByScore(1000000));
+	}
+
+	[Fact]
+	public void StrangersToContinueAreOtherPlayers() {
+		Assert.Empty(Ask("GetStrangerToContinue", () => client.GetStrangerToContinue(id, true)));
+		string other = Ask("PlayerLogin", () => client.PlayerLogin(0, Guid.NewGuid().ToString(), "dev2"))[0];
+		Assert.Equal(other, Ask("GetStrangerToContinue", () => client.GetStrangerToContinue(id, true))[0]);
+	}
+
+	[Fact]
 	public void ContinuesCostCoinsThenJadeAndReviveOncePerRun() {
 		Assert.Equal("-1", Ask("PayContinueFee", () => client.PayContinueFee(id, 0, 1, 0, true))[0]);
 		Start();
