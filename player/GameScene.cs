@@ -17,10 +17,19 @@ namespace Player {
 		}
 
 		public static void Build() {
+			Add<CSCallBackEvent>("CallBackEvent");
 			GameObject camGo = W.Obj("Main Camera");
+			camGo.tag = "MainCamera";
 			camGo.AddComponent<Camera>();
 			CSMainCamera cam = camGo.AddComponent<CSMainCamera>();
+			cam.TrUICamera = W.Add<Camera>("UICamera").transform;
+			cam.MatBackground = new Material[0];
 			CSNinja ninja = Add<CSNinja>("Ninja");
+			ninja.gameObject.AddComponent<Renderer>();
+			ninja.gameObject.AddComponent<Rigidbody>();
+			ninja.NinjaAnim = W.Add<SmoothMoves.BoneAnimation>("NinjaAnim", ninja.transform);
+			ninja.NinjaAnim.gameObject.AddComponent<Animation>();
+			foreach (string bone in new[] { "head", "body", "arm2", "point", "run", "skirt", "sword" }) W.Obj(bone, ninja.NinjaAnim.transform);
 			CSBtnManager btn = Add<CSBtnManager>("BtnManager");
 			ninja.csCamera = cam;
 			ninja.csEnemy = Add<CSEnemyInit>("EnemyInit");
@@ -34,7 +43,6 @@ namespace Player {
 			btn.storeMenu = Add<Store>("Store");
 			btn.jadeBuyDialog = Add<JadeBuyDialog>("JadeBuyDialog");
 			Add<CSAudioControl>("AudioControl");
-			Add<CSCallBackEvent>("CallBackEvent");
 			Add<CSReceiveRewardDialog>("ReceiveRewardDialog");
 			Add<CSMsgControl>("MsgControl");
 			Add<SettingsUIController>("SettingsUI");
@@ -44,7 +52,16 @@ namespace Player {
 			Add<CSNameNinja>("Container_NameNinja");
 			Add<CSEnergyControl>("EnergyControl");
 			added.Add(cam);
-			foreach (Component c in added) W.Blanks(c, Widgets);
+			foreach (Component c in added) W.Blanks(c, 16, Widgets);
+			// Sprite-font texts get a font holding every printable character; reusable pictures draw on a renderer.
+			uGUISpriteFont font = new uGUISpriteFont();
+			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString() });
+			foreach (Component c in added) {
+				foreach (DynamicSpriteText t in c.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = t.spriteFontAsset ?? font;
+				foreach (CSReuseablePicture p in c.GetComponentsInChildren<CSReuseablePicture>(true)) p.gameObject.AddComponent<Renderer>();
+			}
+			ninja.theSelectedTrailRender.gameObject.AddComponent<TrailRenderer>();
+			W.Blanks(ninja.csTutorialHint.runningProgressPrefab.AddComponent<CSRunningProgress>(), 16, Widgets);
 			added.Clear();
 		}
 	}

@@ -9,7 +9,7 @@ namespace Player {
 		public static void Register() {
 			Swrve = Prefab("SwrvePrefab_Android", typeof(SwrveComponent));
 			QuickLoading = Prefab("QuickLoading", typeof(CSQuickLoadingYixin));
-			W.Blanks(QuickLoading.GetComponent<CSQuickLoadingYixin>());
+			W.Blanks(QuickLoading.GetComponent<CSQuickLoadingYixin>(), 0);
 			ServerBtn = Prefab("ServerBtn", typeof(CSServerBtn));
 			ServerBtn.GetComponent<CSServerBtn>().serverName = W.Add<Text>("Name", ServerBtn.transform);
 		}

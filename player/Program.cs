@@ -116,7 +116,8 @@ namespace Player {
 		public static string Screen() {
 			var sb = new System.Text.StringBuilder("scene: " + Application.loadedLevelName + "\n");
 			foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(Component))) {
-				string text = c is UnityEngine.UI.Text t && t.enabled ? t.text : c is SpriteText s && s.enabled ? s.Text : null;
+				string text = c is UnityEngine.UI.Text t && t.enabled ? t.text : c is SpriteText s && s.enabled ? s.Text
+					: c is DynamicSpriteText d && d.enabled ? d.Text : null;
 				if (!string.IsNullOrEmpty(text)) sb.Append(Path(c.transform)).Append(": ").AppendLine(text.Replace("\n", " / "));
 				else if (c is UnityEngine.UI.Button || c is UIButton) sb.Append('[').Append(Path(c.transform)).AppendLine("]");
 			}

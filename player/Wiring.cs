@@ -25,15 +25,35 @@ namespace Player {
 			return go.AddComponent<UnityEngine.UI.Button>();
 		}
 
+		// A blank UI object with the component (a plain object or a rendered one for GameObject/Transform; assets stand alone).
+		public static object Blank(string name, Transform parent, Type type) {
+			if (typeof(ScriptableObject).IsAssignableFrom(type)) return Activator.CreateInstance(type);
+			if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject)) return Activator.CreateInstance(type, true);
+			GameObject go = Obj(name, parent);
+			go.AddComponent<RectTransform>();
+			if (type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type)) go.AddComponent<Renderer>();
+			return type == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(type) ? go.transform : (object)go.AddComponent(type);
+		}
+
 		// Fills the component's null inspector fields typed as SDK widgets (and as the extra types given) with blank
-		// child objects carrying that component; arrays of them stay empty.
-		public static T Blanks<T>(T c, params Type[] extra) where T : Component {
+		// child objects carrying that component. With a size, also its null GameObject/Transform fields (as UI objects)
+		// its null assets (materials, textures) and its unset arrays of those, of engine components and of widgets
+		// (that many blank elements).
+		public static T Blanks<T>(T c, int size, params Type[] extra) where T : Component {
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.GetValue(c) != null) continue;
-					Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-					if (Array.IndexOf(Widgets, et) < 0 && Array.IndexOf(extra, et) < 0) continue;
-					f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(et, 0) : Obj(f.Name, c.transform).AddComponent(et));
+					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(HideInInspector))) continue;
+					object v = f.GetValue(c);
+					bool arr = f.FieldType.IsArray;
+					if (arr ? size == 0 || (v != null && ((Array)v).Length > 0) : v != null) continue;
+					Type et = arr ? f.FieldType.GetElementType() : f.FieldType;
+					bool widget = Array.IndexOf(Widgets, et) >= 0 || Array.IndexOf(extra, et) >= 0;
+					bool engine = typeof(UnityEngine.Object).IsAssignableFrom(et) && et.Assembly == typeof(Component).Assembly && !et.IsAbstract;
+					if (!widget && !(size > 0 && engine && (arr || et == typeof(GameObject) || et == typeof(Transform) || !typeof(Component).IsAssignableFrom(et)))) continue;
+					if (!arr) { f.SetValue(c, Blank(f.Name, c.transform, et)); continue; }
+					Array a = Array.CreateInstance(et, size);
+					for (int i = 0; i < size; i++) a.SetValue(Blank(f.Name + i, c.transform, et), i);
+					f.SetValue(c, a);
 				}
 			return c;
 		}
