@@ -33,7 +33,6 @@ namespace Player {
 			CSBtnManager btn = Add<CSBtnManager>("BtnManager");
 			ninja.csCamera = cam;
 			ninja.csEnemy = Add<CSEnemyInit>("EnemyInit");
-			RunPrefabs.Wire(ninja);
 			ninja.csBtnManager = btn;
 			ninja.leaderboardFriendsList = Add<LeaderboardFriendsScrollList>("LeaderboardFriends");
 			ninja.leaderboardRankedScrollList = Add<LeaderboardRankedScrollList>("LeaderboardRanked");
@@ -63,6 +62,7 @@ namespace Player {
 			}
 			ninja.theSelectedTrailRender.gameObject.AddComponent<TrailRenderer>();
 			W.Blanks(ninja.csTutorialHint.runningProgressPrefab.AddComponent<CSRunningProgress>(), 16, Widgets);
+			RunPrefabs.Wire(ninja, btn);
 			added.Clear();
 		}
 	}

@@ -1,5 +1,6 @@
 // The run's level objects, built by CSEnemyInit by kind (src/Data/LevelData.txt), and the ninja's body that meets them.
 using System;
+using System.Reflection;
 using UnityEngine;
 
 namespace Player {
@@ -7,10 +8,51 @@ namespace Player {
 		static readonly string[] Kinds = { "enemy", "small", "coin", "item_fire", "item_thunder", "item_water", "item_roll", "item_boost",
 			"item_bigCoin", "item_autoCoin", "item_upgradeTool" };
 
-		public static void Wire(CSNinja ninja) {
+		public static void Wire(CSNinja ninja, CSBtnManager btn) {
+			// The pre-run menu: the feedback button sits in its own container; the play button's energy art fades.
+			btn.feedbackButton = (uGUIPanelTweener)W.Blank("feedbackButton", W.Obj("FeedbackContainer", btn.transform).transform, typeof(uGUIPanelTweener));
+			// The ninja jumps from the menu (which shakes on landing) into the run.
+			btn.TrNinja = ninja.transform;
+			btn.TrMenu = W.Obj("TrMenu", btn.transform).transform;
+			btn.TrMenu.gameObject.AddComponent<Animation>();
+			// The ninja's parts that play clips in a run.
+			foreach (string f in new[] { "PSHintInHand", "Anim_FriendNinja", "summaryPerformanceRoot", "DragonAnim", "NinjaWing",
+				"TrSteveAokiRocket", "TrSteveAokiRaft", "TrMonkeyCloud", "TrAnim_SkillOutlook", "TrAnim_SkillName", "summaryBestScoreImage" }) {
+				FieldInfo fi = typeof(CSNinja).GetField(f, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				object v = fi.GetValue(ninja);
+				if (v == null) fi.SetValue(ninja, v = W.Blank(f, ninja.transform, fi.FieldType));
+				GameObject go = v as GameObject ?? ((Component)v).gameObject;
+				if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>();
+			}
+			btn.playButtonEnergy = W.Add<Animation>("playButtonEnergy", btn.transform);
+			btn.playButtonEnergy.gameObject.AddComponent<CanvasGroup>();
+			btn.playButtonEnergy.gameObject.AddComponent<UnityEngine.UI.Image>();
 			ninja.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 			ninja.gameObject.AddComponent<BoxCollider>().size = new Vector3(20f, 40f, 200f);
 			ninja.csEnemy.Prefabs = Array.ConvertAll(Kinds, Prefab);
+			// The world the run scrolls: two strips of ground lines in the lines' container (the level's objects go there too).
+			ninja.TrLinesContainer = W.Obj("LinesContainer").transform;
+			ninja.TrLines = new Transform[2];
+			for (int i = 0; i < 2; i++) {
+				CSLineMove line = W.Add<CSLineMove>("Lines" + i, ninja.TrLinesContainer);
+				line.allLines = new GameObject[0];
+				line.TrNinja = ninja.transform;
+				line.flStartX = 960f;
+				line.flEndX = 720f;
+				ninja.TrLines[i] = line.transform;
+			}
+			// The pre-run shop's six item slots (CSNinja.ListOpenCost).
+			ninja.preGameShopPrices = Slots<DynamicSpriteText>(ninja, "preGameShopPrices");
+			ninja.preGameShopNotifications = Slots<NotificationControl>(ninja, "preGameShopNotifications");
+			ninja.preGameShopIsUsingImages = Slots<UnityEngine.UI.Image>(ninja, "preGameShopIsUsingImages");
+			ninja.preGameShopBuyButtons = Slots<Transform>(ninja, "preGameShopBuyButtons");
+			ninja.preGameShopIsUsingBkgs = Slots<Transform>(ninja, "preGameShopIsUsingBkgs");
+		}
+
+		static T[] Slots<T>(CSNinja ninja, string name) where T : class {
+			T[] a = new T[6];
+			for (int i = 0; i < a.Length; i++) a[i] = (T)W.Blank(name + i, ninja.transform, typeof(T));
+			return a;
 		}
 
 		// An enemy kills (saw), a small one chases (spider); items are picked up by their tag; coins are pulled in by distance.

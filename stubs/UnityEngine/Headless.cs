@@ -167,7 +167,7 @@ namespace UnityEngine {
 		}
 
 		static void Wake(MonoBehaviour mb) {
-			if (mb.destroyed || !mb.go.activeInHierarchy) return;
+			if (mb.destroyed || !mb.go.activeInHierarchy || mb.go.transform.root.gameObject.asset) return;
 			if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake", null); }
 			if (mb.enabledFlag && !mb.live && !mb.destroyed && mb.go.activeInHierarchy) { mb.live = true; Call(mb, "OnEnable", null); }
 		}
