@@ -28,8 +28,24 @@ namespace Player {
 			btn.playButtonEnergy.gameObject.AddComponent<CanvasGroup>();
 			btn.playButtonEnergy.gameObject.AddComponent<UnityEngine.UI.Image>();
 			ninja.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-			ninja.gameObject.AddComponent<BoxCollider>().size = new Vector3(20f, 40f, 200f);
+			ninja.NinjaColider = ninja.gameObject.AddComponent<CapsuleCollider>();
+			ninja.NinjaColider.radius = 5f;
+			ninja.NinjaColider.height = 60f;
+			// Fields the run itself fills (a shield, a buff, the continue board...) start empty, as unset inspector fields do;
+			// a destroyed object keeps the engine from giving them a blank.
+			GameObject none = new GameObject("unset");
+			UnityEngine.Object.DestroyImmediate(none);
+			foreach (string f in new[] { "FireBuff", "TheWaterBlade", "theContinueBoard", "theHornCD", "theNewWeaponGuide", "theObjLimitBtn", "theProShield" })
+				typeof(CSNinja).GetField(f).SetValue(ninja, none);
+			ninja.EnemyToScore = Asset("EnemyToScore", typeof(CSEnemyToScore));
+			ninja.p_coinTrail = Asset("coinTrail", typeof(CSCoin_Trail));
 			ninja.csEnemy.Prefabs = Array.ConvertAll(Kinds, Prefab);
+			// The camera follows the ninja; the level's objects come in at the view's right edge.
+			ninja.csCamera.TargetNinja = ninja.transform;
+			ninja.csCamera.offsetX = 100f;
+			ninja.csCamera.smoothTime = 5;
+			ninja.csEnemy.TrFixTarget = W.Obj("FixTarget", ninja.csCamera.transform).transform;
+			ninja.csEnemy.TrFixTarget.localPosition = new Vector3(240f, 0f, 0f);
 			// The world the run scrolls: two strips of ground lines in the lines' container (the level's objects go there too).
 			ninja.TrLinesContainer = W.Obj("LinesContainer").transform;
 			ninja.TrLines = new Transform[2];
@@ -53,6 +69,13 @@ namespace Player {
 			T[] a = new T[6];
 			for (int i = 0; i < a.Length; i++) a[i] = (T)W.Blank(name + i, ninja.transform, typeof(T));
 			return a;
+		}
+
+		static GameObject Asset(string name, params Type[] components) {
+			GameObject go = new GameObject(name);
+			foreach (Type t in components) go.AddComponent(t);
+			Headless.RegisterPrefab("Run/" + name, go);
+			return go;
 		}
 
 		// An enemy kills (saw), a small one chases (spider); items are picked up by their tag; coins are pulled in by distance.
