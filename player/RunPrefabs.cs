@@ -37,6 +37,12 @@ namespace Player {
 			UnityEngine.Object.DestroyImmediate(none);
 			foreach (string f in new[] { "FireBuff", "TheWaterBlade", "theContinueBoard", "theHornCD", "theNewWeaponGuide", "theObjLimitBtn", "theProShield" })
 				typeof(CSNinja).GetField(f).SetValue(ninja, none);
+			foreach (string f in new[] { "TheBuyFish", "theAddFriend", "theDailyMission", "theObjCharacter", "theObjDragon" })
+				typeof(CSBtnManager).GetField(f).SetValue(btn, none);
+			ninja.skillUpgrade.ninja = ninja;
+			// The continue board (a slot per continue ninja, CSGlobalData.iContinueNinjaNum) and the score board's continue panel.
+			ninja.revivalMenuPrefab = Board<CSContinueNinjaLogic>("revivalMenu", 7);
+			ninja.summaryFriendInfoPrefab = Board<CSContinueInfo>("summaryFriendInfo", 0);
 			ninja.EnemyToScore = Asset("EnemyToScore", typeof(CSEnemyToScore));
 			ninja.p_coinTrail = Asset("coinTrail", typeof(CSCoin_Trail));
 			ninja.csEnemy.Prefabs = Array.ConvertAll(Kinds, Prefab);
@@ -74,6 +80,19 @@ namespace Player {
 		static GameObject Asset(string name, params Type[] components) {
 			GameObject go = new GameObject(name);
 			foreach (Type t in components) go.AddComponent(t);
+			Headless.RegisterPrefab("Run/" + name, go);
+			return go;
+		}
+
+		static readonly Type[] Widgets = { typeof(DynamicSpriteText), typeof(DynamicImage), typeof(uGUISpriteLibrary), typeof(uGUIPanelTweener) };
+
+		// A screen prefab: a UI object with the component, its unset fields blank UI objects and its arrays that many.
+		static GameObject Board<T>(string name, int size) where T : Component {
+			GameObject go = (GameObject)W.Blank(name, null, typeof(GameObject));
+			W.Blanks(go.AddComponent<T>(), size, Widgets);
+			uGUISpriteFont font = new uGUISpriteFont();
+			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString() });
+			foreach (DynamicSpriteText t in go.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = font;
 			Headless.RegisterPrefab("Run/" + name, go);
 			return go;
 		}
