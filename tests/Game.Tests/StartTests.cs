@@ -1,0 +1,65 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class StartTests {
+	// Starts the player's scenes against an in-process server stand-in (free port, the given state file) and
+	// presses CSLoading's guest login once the login buttons show.
+	static GameServer.Server StartAndLogInAsGuest(string state) {
+		Headless.Reset();
+		string dir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		Environment.SetEnvironmentVariable("GAME_SERVER_STATE", state == null ? null : Path.Combine(dir, "state.json"));
+		if (state != null) File.WriteAllText(Path.Combine(dir, "state.json"), state);
+		GameServer.Server server = GameServer.Server.Start(0);
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
+		Player.Scenes.Register();
+		Assert.True(Until(() => GameObject.Find("LoadingCamera/GuestLogin") != null, 15));
+		Player.Program.Click("LoadingCamera", "ClickGuestLogin", null);
+		return server;
+	}
+
+	static bool Until(Func<bool> done, double seconds) {
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!done()) {
+			if (clock.Elapsed.TotalSeconds > seconds) return false;
+			Player.Program.Wait(0.1f);
+		}
+		return true;
+	}
+
+	[Fact]
+	public void GuestLoginLoadsTheGameSceneWithTheServersAccount() {
+		GameServer.Server server = StartAndLogInAsGuest(null);
+		try {
+			Assert.True(Until(() => Application.loadedLevelName == "Game" && CSNinja.singleNinja != null, 30));
+			CSGlobalData data = PublicHolder.Instance.GlobalData;
+			Assert.Equal(100001u, data.myId);
+			Assert.Equal(1000ul, data.Bank.Coins);
+			Assert.Equal(20ul, data.Bank.Jades);
+			Assert.Equal(5, data.Energy.Energy);
+			Assert.Equal("guest", PlayerPrefs.GetString("accountLoginType"));
+		} finally {
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void FrozenAccountLoginShowsTheFreezeDialog() {
+		string device = SystemInfo.deviceUniqueIdentifier;
+		GameServer.Server server = StartAndLogInAsGuest("[{\"Id\":100001,\"SnType\":0,\"SnId\":\"" + device
+			+ "\",\"Frozen\":1,\"UnfreezeTime\":\"2030-01-01 00:00:00\",\"FreezeReason\":\"cheating\"}]");
+		try {
+			Transform dialog = CSLoading.Instance.TrTypeOfDialog[(int)DialogType.FrozenAccount];
+			Assert.True(Until(() => dialog.gameObject.activeInHierarchy, 15));
+			Assert.Contains("2030-01-01 00:00:00", CSLoading.Instance.accountFreezeTimeText.text);
+			Assert.Equal("Loading", Application.loadedLevelName);
+		} finally {
+			server.Stop();
+		}
+	}
+}
