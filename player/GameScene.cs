@@ -6,7 +6,7 @@ namespace Player {
 	public static class GameScene {
 		// The game's own UI widgets on the screens' objects: blank ones where the builder links none.
 		static readonly Type[] Widgets = { typeof(DynamicSpriteText), typeof(DynamicImage), typeof(uGUISpriteLibrary), typeof(NotificationControl),
-			typeof(uGUIPanelTweener), typeof(CSReuseablePicture), typeof(CCScrollList) };
+			typeof(uGUIPanelTweener), typeof(CSReuseablePicture), typeof(CCScrollList), typeof(ScrollRectWithEvents) };
 
 		static readonly System.Collections.Generic.List<Component> added = new System.Collections.Generic.List<Component>();
 
@@ -14,6 +14,20 @@ namespace Player {
 			T c = W.Add<T>(name);
 			added.Add(c);
 			return c;
+		}
+
+		// A scroll list with its cell prefab.
+		static L List<L, C, D>(string name) where L : UIList<C, D> where C : UICell<C, D> {
+			L list = Add<L>(name);
+			list.cellSize = new Vector2(600f, 100f);
+			list.mask = W.Obj("mask", list.transform).AddComponent<RectTransform>();
+			list.mask.sizeDelta = new Vector2(600f, 500f);
+			GameObject cell = W.Obj(typeof(C).Name);
+			cell.AddComponent<RectTransform>();
+			added.Add(cell.AddComponent<C>());
+			Headless.RegisterPrefab(typeof(C).Name, cell);
+			typeof(UIList<C, D>).GetField("cellPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(list, cell.GetComponent<C>());
+			return list;
 		}
 
 		public static void Build() {
@@ -34,8 +48,8 @@ namespace Player {
 			ninja.csCamera = cam;
 			ninja.csEnemy = Add<CSEnemyInit>("EnemyInit");
 			ninja.csBtnManager = btn;
-			ninja.leaderboardFriendsList = Add<LeaderboardFriendsScrollList>("LeaderboardFriends");
-			ninja.leaderboardRankedScrollList = Add<LeaderboardRankedScrollList>("LeaderboardRanked");
+			ninja.leaderboardFriendsList = List<LeaderboardFriendsScrollList, LeaderboardFriendCell, CSGlobalData.FriendProperty>("LeaderboardFriends");
+			ninja.leaderboardRankedScrollList = List<LeaderboardRankedScrollList, LeaderboardRankedCell, CSGlobalData.CompetitionProperty>("LeaderboardRanked");
 			ninja.skillUpgrade = Add<CSSkillUpgarde>("SkillUpgrade");
 			ninja.characterDataContainer = Add<CSCharacterData>("CharacterData");
 			ninja.csTutorialHint = Add<CSTutorialHint>("TutorialHint");
@@ -55,7 +69,7 @@ namespace Player {
 			foreach (Component c in added) W.Blanks(c, 16, Widgets);
 			// Sprite-font texts get a font holding every printable character; reusable pictures draw on a renderer.
 			uGUISpriteFont font = new uGUISpriteFont();
-			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString() });
+			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString(), sprite = new Sprite() });
 			foreach (Component c in added) {
 				foreach (DynamicSpriteText t in c.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = t.spriteFontAsset ?? font;
 				foreach (CSReuseablePicture p in c.GetComponentsInChildren<CSReuseablePicture>(true)) p.gameObject.AddComponent<Renderer>();

@@ -306,7 +306,7 @@ namespace UnityEngine {
 			while (!c.done) {
 				var top = c.stack.Peek();
 				bool more;
-				try { more = top.MoveNext(); } catch (Exception ex) { Debug.LogException(ex); more = false; c.stack.Clear(); }
+				try { more = top.MoveNext(); } catch (Exception ex) { Debug.LogException(ex); c.done = true; routines.Remove(c); return; }
 				if (c.done) return;
 				if (!more) {
 					c.stack.Pop();
