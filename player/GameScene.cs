@@ -75,6 +75,11 @@ namespace Player {
 				foreach (CSReuseablePicture p in c.GetComponentsInChildren<CSReuseablePicture>(true)) p.gameObject.AddComponent<Renderer>();
 			}
 			ninja.theSelectedTrailRender.gameObject.AddComponent<TrailRenderer>();
+			W.With<CSLineMove>(ninja.TrLines, Widgets);
+			W.With<CSNinjaShadowBehaviour>(ninja.theShadow, Widgets);
+			foreach (Transform line in ninja.TrLines) W.With<CSParBG0>(new[] { line.GetComponent<CSLineMove>().parBG0 });
+			ninja.PSHintInHand.gameObject.AddComponent<Animation>();
+			W.With<CSNinjaCustomer>(new[] { ninja.TrFriendNinja }, Widgets);
 			W.Blanks(ninja.csTutorialHint.runningProgressPrefab.AddComponent<CSRunningProgress>(), 16, Widgets);
 			added.Clear();
 		}

@@ -35,6 +35,11 @@ namespace Player {
 			return type == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(type) ? go.transform : (object)go.AddComponent(type);
 		}
 
+		// Puts the component on each of the objects (what the code reads from them).
+		public static void With<T>(System.Collections.IEnumerable objs, params Type[] widgets) where T : Component {
+			foreach (object o in objs) Blanks(((o as Component)?.gameObject ?? (GameObject)o).AddComponent<T>(), 16, widgets);
+		}
+
 		// Fills the component's null inspector fields typed as SDK widgets (and as the extra types given) with blank
 		// child objects carrying that component. With a size, also its null GameObject/Transform fields (as UI objects)
 		// its null assets (materials, textures) and its unset arrays of those, of engine components and of widgets
