@@ -53,6 +53,9 @@ namespace Player {
 			ninja.skillUpgrade = Add<CSSkillUpgarde>("SkillUpgrade");
 			ninja.characterDataContainer = Add<CSCharacterData>("CharacterData");
 			ninja.csTutorialHint = Add<CSTutorialHint>("TutorialHint");
+			// One price and one badge per pre-run boost (ListOpenCost).
+			ninja.preGameShopPrices = W.Many<DynamicSpriteText>("preGameShopPrices", ninja.transform, 6);
+			ninja.preGameShopNotifications = W.Many<NotificationControl>("preGameShopNotifications", ninja.transform, 6);
 			btn.csNinja = ninja;
 			btn.storeMenu = Add<Store>("Store");
 			btn.jadeBuyDialog = Add<JadeBuyDialog>("JadeBuyDialog");
@@ -67,20 +70,18 @@ namespace Player {
 			Add<CSEnergyControl>("EnergyControl");
 			added.Add(cam);
 			foreach (Component c in added) W.Blanks(c, 16, Widgets);
-			// Sprite-font texts get a font holding every printable character; reusable pictures draw on a renderer.
-			uGUISpriteFont font = new uGUISpriteFont();
-			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString(), sprite = new Sprite() });
-			foreach (Component c in added) {
-				foreach (DynamicSpriteText t in c.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = t.spriteFontAsset ?? font;
-				foreach (CSReuseablePicture p in c.GetComponentsInChildren<CSReuseablePicture>(true)) p.gameObject.AddComponent<Renderer>();
-			}
 			ninja.theSelectedTrailRender.gameObject.AddComponent<TrailRenderer>();
 			W.With<CSLineMove>(ninja.TrLines, Widgets);
 			W.With<CSNinjaShadowBehaviour>(ninja.theShadow, Widgets);
-			foreach (Transform line in ninja.TrLines) W.With<CSParBG0>(new[] { line.GetComponent<CSLineMove>().parBG0 });
+			foreach (Transform line in ninja.TrLines) line.GetComponent<CSLineMove>().parBG0 = Prefabs.ParBG0;
 			ninja.PSHintInHand.gameObject.AddComponent<Animation>();
 			W.With<CSNinjaCustomer>(new[] { ninja.TrFriendNinja }, Widgets);
 			W.Blanks(ninja.csTutorialHint.runningProgressPrefab.AddComponent<CSRunningProgress>(), 16, Widgets);
+			// Sprite-font texts get a font holding every printable character.
+			uGUISpriteFont font = new uGUISpriteFont();
+			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString(), sprite = new Sprite() });
+			foreach (Component c in added)
+				foreach (DynamicSpriteText t in c.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = t.spriteFontAsset ?? font;
 			added.Clear();
 		}
 	}

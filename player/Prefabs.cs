@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace Player {
 	public static class Prefabs {
-		public static GameObject Swrve, QuickLoading, ServerBtn;
+		public static GameObject Swrve, QuickLoading, ServerBtn, ParBG0;
 
 		public static void Register() {
 			Swrve = Prefab("SwrvePrefab_Android", typeof(SwrveComponent));
@@ -12,6 +12,7 @@ namespace Player {
 			W.Blanks(QuickLoading.GetComponent<CSQuickLoadingYixin>(), 0);
 			ServerBtn = Prefab("ServerBtn", typeof(CSServerBtn));
 			ServerBtn.GetComponent<CSServerBtn>().serverName = W.Add<Text>("Name", ServerBtn.transform);
+			ParBG0 = Prefab("parBG0", typeof(CSParBG0));
 		}
 
 		static GameObject Prefab(string path, System.Type component) {

@@ -25,14 +25,21 @@ namespace Player {
 			return go.AddComponent<UnityEngine.UI.Button>();
 		}
 
-		// A blank UI object with the component (a plain object or a rendered one for GameObject/Transform; assets stand alone).
+		// A blank rendered UI object with the component (or bare, for GameObject/Transform); assets stand alone.
 		public static object Blank(string name, Transform parent, Type type) {
 			if (typeof(ScriptableObject).IsAssignableFrom(type)) return Activator.CreateInstance(type);
 			if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject)) return Activator.CreateInstance(type, true);
 			GameObject go = Obj(name, parent);
 			go.AddComponent<RectTransform>();
-			if (type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type)) go.AddComponent<Renderer>();
+			go.AddComponent<Renderer>();
 			return type == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(type) ? go.transform : (object)go.AddComponent(type);
+		}
+
+		// n blank objects with the component.
+		public static T[] Many<T>(string name, Transform parent, int n) {
+			T[] a = new T[n];
+			for (int i = 0; i < n; i++) a[i] = (T)Blank(name + i, parent, typeof(T));
+			return a;
 		}
 
 		// Puts the component on each of the objects (what the code reads from them).
