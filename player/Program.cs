@@ -12,7 +12,16 @@ namespace Player {
 
 		public static int Main(string[] args) {
 			GameServer.Server server = null;
-			if (Environment.GetEnvironmentVariable("GAME_SERVER_EMBED") == "1") server = GameServer.Server.Start(Settings.ServerPort);
+			if (Environment.GetEnvironmentVariable("GAME_SERVER_EMBED") == "1") {
+				// The embedded server keeps its accounts beside the PlayerPrefs unless GAME_SERVER_STATE names a file.
+				if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_STATE"))) {
+					string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+					if (string.IsNullOrEmpty(dir)) dir = ".data";
+					Directory.CreateDirectory(dir);
+					Environment.SetEnvironmentVariable("GAME_SERVER_STATE", System.IO.Path.Combine(dir, "gameserver.json"));
+				}
+				server = GameServer.Server.Start(Settings.ServerPort);
+			}
 			Scenes.Register();
 			Headless.Step(Frame);
 			TextReader input = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
