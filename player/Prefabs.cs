@@ -13,6 +13,10 @@ namespace Player {
 			ServerBtn = Prefab("ServerBtn", typeof(CSServerBtn));
 			ServerBtn.GetComponent<CSServerBtn>().serverName = W.Add<Text>("Name", ServerBtn.transform);
 			ParBG0 = Prefab("parBG0", typeof(CSParBG0));
+			// Loaded from Resources by name.
+			W.Blanks(Prefab("Ban/BanUIController", typeof(BanUIController)).GetComponent<BanUIController>(), 16, GameScene.Widgets);
+			Prefab(SimpleDialog.ResourcesPath, typeof(SimpleDialog));
+			Prefab("12CoinFollow", typeof(CSFollowPos));
 		}
 
 		static GameObject Prefab(string path, System.Type component) {

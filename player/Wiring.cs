@@ -48,7 +48,7 @@ namespace Player {
 		}
 
 		// Fills the component's null inspector fields typed as SDK widgets (and as the extra types given) with blank
-		// child objects carrying that component. With a size, also its null GameObject/Transform fields (as UI objects)
+		// child objects carrying that component. With a size, also its null GameObject/Transform fields (as UI objects),
 		// its null assets (materials, textures) and its unset arrays of those, of engine components and of widgets
 		// (that many blank elements).
 		public static T Blanks<T>(T c, int size, params Type[] extra) where T : Component {
