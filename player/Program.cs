@@ -50,7 +50,7 @@ namespace Player {
 					return true;
 				case "tap":
 					if (a.Length < 3) return false;
-					Tap(new Vector2(float.Parse(a[1]), float.Parse(a[2])));
+					Tap(new Vector2(float.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(a[2], System.Globalization.CultureInfo.InvariantCulture)));
 					return true;
 				case "swipe":
 					if (a.Length < 2) return false;
@@ -61,7 +61,7 @@ namespace Player {
 					return true;
 				case "wait":
 					if (a.Length < 2) return false;
-					Wait(float.Parse(a[1]));
+					Wait(float.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture));
 					return true;
 				case "quit":
 					Headless.Quit();
