@@ -38,6 +38,12 @@ namespace Player {
 			CSMainCamera cam = camGo.AddComponent<CSMainCamera>();
 			cam.TrUICamera = W.Add<Camera>("UICamera").transform;
 			cam.MatBackground = new Material[0];
+			// Touches reach the ninja through the UI event system and the screen-wide collider in front of the camera.
+			W.Add<UnityEngine.EventSystems.EventSystem>("EventSystem");
+			BoxCollider area = W.Add<BoxCollider>("ScreenArea", camGo.transform);
+			area.gameObject.tag = "screenArea";
+			area.transform.localPosition = new Vector3(0f, 0f, 100f);
+			area.size = new Vector3(100000f, 100000f, 1f);
 			CSNinja ninja = Add<CSNinja>("Ninja");
 			ninja.gameObject.AddComponent<Renderer>();
 			ninja.gameObject.AddComponent<Rigidbody>();
