@@ -23,6 +23,11 @@ public class StartTests {
 		return server;
 	}
 
+	static void Stop(GameServer.Server server) {
+		server.Stop();
+		foreach (string name in new[] { "GAME_DATA_DIR", "GAME_SERVER_STATE", "GAME_SERVER_PORT" }) Environment.SetEnvironmentVariable(name, null);
+	}
+
 	static bool Until(Func<bool> done, double seconds) {
 		Stopwatch clock = Stopwatch.StartNew();
 		while (!done()) {
@@ -44,7 +49,7 @@ public class StartTests {
 			Assert.Equal(5, data.Energy.Energy);
 			Assert.Equal("guest", PlayerPrefs.GetString("accountLoginType"));
 		} finally {
-			server.Stop();
+			Stop(server);
 		}
 	}
 
@@ -59,7 +64,7 @@ public class StartTests {
 			Assert.Contains("2030-01-01 00:00:00", CSLoading.Instance.accountFreezeTimeText.text);
 			Assert.Equal("Loading", Application.loadedLevelName);
 		} finally {
-			server.Stop();
+			Stop(server);
 		}
 	}
 }
