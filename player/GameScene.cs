@@ -75,6 +75,7 @@ namespace Player {
 			Add<CSNameNinja>("Container_NameNinja");
 			Add<CSEnergyControl>("EnergyControl");
 			added.Add(cam);
+			// Unlinked arrays get 16 blank elements: more than any fixed index the code reads (9 ninjas, 6 dragons, titles).
 			foreach (Component c in added) W.Blanks(c, 16, Widgets);
 			ninja.theSelectedTrailRender.gameObject.AddComponent<TrailRenderer>();
 			W.With<CSLineMove>(ninja.TrLines, Widgets);
