@@ -5,8 +5,8 @@ using UnityEngine;
 namespace Player {
 	public static class GameScene {
 		// The game's own UI widgets on the screens' objects: blank ones where the builder links none.
-		static readonly Type[] Widgets = { typeof(DynamicSpriteText), typeof(DynamicImage), typeof(uGUISpriteLibrary), typeof(NotificationControl),
-			typeof(uGUIPanelTweener), typeof(CSReuseablePicture), typeof(CCScrollList) };
+		public static readonly Type[] Widgets = { typeof(DynamicSpriteText), typeof(DynamicImage), typeof(uGUISpriteLibrary), typeof(NotificationControl),
+			typeof(uGUIPanelTweener), typeof(CSReuseablePicture), typeof(CCScrollList), typeof(ScrollRectWithEvents) };
 
 		static readonly System.Collections.Generic.List<Component> added = new System.Collections.Generic.List<Component>();
 
@@ -14,6 +14,20 @@ namespace Player {
 			T c = W.Add<T>(name);
 			added.Add(c);
 			return c;
+		}
+
+		// A scroll list with its cell prefab.
+		static L List<L, C, D>(string name) where L : UIList<C, D> where C : UICell<C, D> {
+			L list = Add<L>(name);
+			list.cellSize = new Vector2(600f, 100f);
+			list.mask = W.Obj("mask", list.transform).AddComponent<RectTransform>();
+			list.mask.sizeDelta = new Vector2(600f, 500f);
+			GameObject cell = W.Obj(typeof(C).Name);
+			cell.AddComponent<RectTransform>();
+			added.Add(cell.AddComponent<C>());
+			Headless.RegisterPrefab(typeof(C).Name, cell);
+			typeof(UIList<C, D>).GetField("cellPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(list, cell.GetComponent<C>());
+			return list;
 		}
 
 		public static void Build() {
@@ -24,6 +38,12 @@ namespace Player {
 			CSMainCamera cam = camGo.AddComponent<CSMainCamera>();
 			cam.TrUICamera = W.Add<Camera>("UICamera").transform;
 			cam.MatBackground = new Material[0];
+			// Touches reach the ninja through the UI event system and the screen-wide collider in front of the camera.
+			W.Add<UnityEngine.EventSystems.EventSystem>("EventSystem");
+			BoxCollider area = W.Add<BoxCollider>("ScreenArea", camGo.transform);
+			area.gameObject.tag = "screenArea";
+			area.transform.localPosition = new Vector3(0f, 0f, 100f);
+			area.size = new Vector3(100000f, 100000f, 1f);
 			CSNinja ninja = Add<CSNinja>("Ninja");
 			ninja.gameObject.AddComponent<Renderer>();
 			ninja.gameObject.AddComponent<Rigidbody>();
@@ -34,11 +54,14 @@ namespace Player {
 			ninja.csCamera = cam;
 			ninja.csEnemy = Add<CSEnemyInit>("EnemyInit");
 			ninja.csBtnManager = btn;
-			ninja.leaderboardFriendsList = Add<LeaderboardFriendsScrollList>("LeaderboardFriends");
-			ninja.leaderboardRankedScrollList = Add<LeaderboardRankedScrollList>("LeaderboardRanked");
+			ninja.leaderboardFriendsList = List<LeaderboardFriendsScrollList, LeaderboardFriendCell, CSGlobalData.FriendProperty>("LeaderboardFriends");
+			ninja.leaderboardRankedScrollList = List<LeaderboardRankedScrollList, LeaderboardRankedCell, CSGlobalData.CompetitionProperty>("LeaderboardRanked");
 			ninja.skillUpgrade = Add<CSSkillUpgarde>("SkillUpgrade");
 			ninja.characterDataContainer = Add<CSCharacterData>("CharacterData");
 			ninja.csTutorialHint = Add<CSTutorialHint>("TutorialHint");
+			// One price and one badge per pre-run boost (ListOpenCost).
+			ninja.preGameShopPrices = W.Many<DynamicSpriteText>("preGameShopPrices", ninja.transform, 6);
+			ninja.preGameShopNotifications = W.Many<NotificationControl>("preGameShopNotifications", ninja.transform, 6);
 			btn.csNinja = ninja;
 			btn.storeMenu = Add<Store>("Store");
 			btn.jadeBuyDialog = Add<JadeBuyDialog>("JadeBuyDialog");
@@ -52,16 +75,20 @@ namespace Player {
 			Add<CSNameNinja>("Container_NameNinja");
 			Add<CSEnergyControl>("EnergyControl");
 			added.Add(cam);
+			// Unlinked arrays get 16 blank elements: more than any fixed index the code reads (9 ninjas, 6 dragons, titles).
 			foreach (Component c in added) W.Blanks(c, 16, Widgets);
-			// Sprite-font texts get a font holding every printable character; reusable pictures draw on a renderer.
-			uGUISpriteFont font = new uGUISpriteFont();
-			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString() });
-			foreach (Component c in added) {
-				foreach (DynamicSpriteText t in c.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = t.spriteFontAsset ?? font;
-				foreach (CSReuseablePicture p in c.GetComponentsInChildren<CSReuseablePicture>(true)) p.gameObject.AddComponent<Renderer>();
-			}
 			ninja.theSelectedTrailRender.gameObject.AddComponent<TrailRenderer>();
+			W.With<CSLineMove>(ninja.TrLines, Widgets);
+			W.With<CSNinjaShadowBehaviour>(ninja.theShadow, Widgets);
+			foreach (Transform line in ninja.TrLines) line.GetComponent<CSLineMove>().parBG0 = Prefabs.ParBG0;
+			ninja.PSHintInHand.gameObject.AddComponent<Animation>();
+			W.With<CSNinjaCustomer>(new[] { ninja.TrFriendNinja }, Widgets);
 			W.Blanks(ninja.csTutorialHint.runningProgressPrefab.AddComponent<CSRunningProgress>(), 16, Widgets);
+			// Sprite-font texts get a font holding every printable character.
+			uGUISpriteFont font = new uGUISpriteFont();
+			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString(), sprite = new Sprite() });
+			foreach (Component c in added)
+				foreach (DynamicSpriteText t in c.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = t.spriteFontAsset ?? font;
 			RunPrefabs.Wire(ninja, btn);
 			added.Clear();
 		}

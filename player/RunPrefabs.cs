@@ -11,6 +11,10 @@ namespace Player {
 		public static void Wire(CSNinja ninja, CSBtnManager btn) {
 			// The pre-run menu: the feedback button sits in its own container; the play button's energy art fades.
 			btn.feedbackButton = (uGUIPanelTweener)W.Blank("feedbackButton", W.Obj("FeedbackContainer", btn.transform).transform, typeof(uGUIPanelTweener));
+			// The rest of the six pre-run boost slots.
+			ninja.preGameShopIsUsingImages = W.Many<UnityEngine.UI.Image>("preGameShopIsUsingImages", ninja.transform, 6);
+			ninja.preGameShopBuyButtons = W.Many<Transform>("preGameShopBuyButtons", ninja.transform, 6);
+			ninja.preGameShopIsUsingBkgs = W.Many<Transform>("preGameShopIsUsingBkgs", ninja.transform, 6);
 			// The ninja jumps from the menu (which shakes on landing) into the run.
 			btn.TrNinja = ninja.transform;
 			btn.TrMenu = W.Obj("TrMenu", btn.transform).transform;
@@ -27,7 +31,6 @@ namespace Player {
 			btn.playButtonEnergy = W.Add<Animation>("playButtonEnergy", btn.transform);
 			btn.playButtonEnergy.gameObject.AddComponent<CanvasGroup>();
 			btn.playButtonEnergy.gameObject.AddComponent<UnityEngine.UI.Image>();
-			ninja.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 			ninja.NinjaColider = ninja.gameObject.AddComponent<CapsuleCollider>();
 			ninja.NinjaColider.radius = 5f;
 			ninja.NinjaColider.height = 60f;
@@ -63,18 +66,6 @@ namespace Player {
 				line.flEndX = 720f;
 				ninja.TrLines[i] = line.transform;
 			}
-			// The pre-run shop's six item slots (CSNinja.ListOpenCost).
-			ninja.preGameShopPrices = Slots<DynamicSpriteText>(ninja, "preGameShopPrices");
-			ninja.preGameShopNotifications = Slots<NotificationControl>(ninja, "preGameShopNotifications");
-			ninja.preGameShopIsUsingImages = Slots<UnityEngine.UI.Image>(ninja, "preGameShopIsUsingImages");
-			ninja.preGameShopBuyButtons = Slots<Transform>(ninja, "preGameShopBuyButtons");
-			ninja.preGameShopIsUsingBkgs = Slots<Transform>(ninja, "preGameShopIsUsingBkgs");
-		}
-
-		static T[] Slots<T>(CSNinja ninja, string name) where T : class {
-			T[] a = new T[6];
-			for (int i = 0; i < a.Length; i++) a[i] = (T)W.Blank(name + i, ninja.transform, typeof(T));
-			return a;
 		}
 
 		static GameObject Asset(string name, params Type[] components) {
@@ -84,14 +75,12 @@ namespace Player {
 			return go;
 		}
 
-		static readonly Type[] Widgets = { typeof(DynamicSpriteText), typeof(DynamicImage), typeof(uGUISpriteLibrary), typeof(uGUIPanelTweener) };
-
 		// A screen prefab: a UI object with the component, its unset fields blank UI objects and its arrays that many.
 		static GameObject Board<T>(string name, int size) where T : Component {
 			GameObject go = (GameObject)W.Blank(name, null, typeof(GameObject));
-			W.Blanks(go.AddComponent<T>(), size, Widgets);
+			W.Blanks(go.AddComponent<T>(), size, GameScene.Widgets);
 			uGUISpriteFont font = new uGUISpriteFont();
-			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString() });
+			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString(), sprite = new Sprite() });
 			foreach (DynamicSpriteText t in go.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = font;
 			Headless.RegisterPrefab("Run/" + name, go);
 			return go;
