@@ -48,6 +48,10 @@ namespace Player {
 			ninja.summaryFriendInfoPrefab = Board<CSContinueInfo>("summaryFriendInfo", 0);
 			ninja.EnemyToScore = Asset("EnemyToScore", typeof(CSEnemyToScore));
 			ninja.p_coinTrail = Asset("coinTrail", typeof(CSCoin_Trail));
+			// What the skill balls bring: the thunder shield, the magnet's coin follower; the dragon that carries to a new scene.
+			ninja.protectShield = Asset("protectShield", typeof(CSProShield));
+			ninja.ObjCoinFollow = Asset("12CoinFollow", typeof(CSFollowPos));
+			W.Blanks(ninja.TrDragon.gameObject.AddComponent<CSDragonMove>(), 0, GameScene.Widgets);
 			ninja.csEnemy.Prefabs = Array.ConvertAll(Kinds, Prefab);
 			// The camera follows the ninja; the level's objects come in at the view's right edge.
 			ninja.csCamera.TargetNinja = ninja.transform;
@@ -70,8 +74,8 @@ namespace Player {
 
 		static GameObject Asset(string name, params Type[] components) {
 			GameObject go = new GameObject(name);
-			foreach (Type t in components) go.AddComponent(t);
-			Headless.RegisterPrefab("Run/" + name, go);
+			foreach (Type t in components) W.Blanks(go.AddComponent(t), 0, GameScene.Widgets);
+			Headless.RegisterPrefab(name, go);
 			return go;
 		}
 

@@ -64,7 +64,8 @@ namespace GameServer
 			return Row(102, 0, p.GameToken, p.Energy, EnergyTimer(p), p.Jade, p.Coin, p.Fame, p.Title, Time(DateTime.Now));
 		}
 
-		// Once per start token: best and weekly score, coins up to the limit, fame by grade, the items used and the tools picked up.
+		// Once per start token: best and weekly score, coins up to the limit, the items used and the tools picked up (fame comes from
+		// missions, as the client shows a level-up only then).
 		static Table FinishGame4(Player p, string[] a) {
 			if (p.GameToken == 0 || uint.Parse(a[2]) != p.GameToken) return Row(90, -1);
 			p.GameToken = 0;
@@ -72,7 +73,6 @@ namespace GameServer
 			p.BestScore = Math.Max(p.BestScore, score);
 			p.ThisWeekScore = Math.Max(p.ThisWeekScore, score);
 			p.Coin += Math.Min(uint.Parse(a[5]), RunCoinLimit);
-			p.Fame += (uint)Math.Min(int.Parse(a[8]), 8) + 1;
 			Fame(p);
 			// Items used at the start (CSNinja buyAmount: rush, scroll, thunder, fire, wind/boost, water).
 			int[] used = { 45, 44, 46, 47, 48, 104 };

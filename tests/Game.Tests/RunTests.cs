@@ -63,20 +63,13 @@ public class RunRuleTests : IDisposable {
 	}
 
 	[Fact]
-	public void FinishBanksCappedCoinsAndFameOncePerStart() {
+	public void FinishBanksCappedCoinsOncePerStart() {
 		string token = Start()[1];
 		string[] r = Finish(token, 25000, 9000, 1);
 		Assert.Equal(new[] { "0", "25000", "20", "9500" }, r.Take(4));
-		Assert.Equal("2", r[6]);
 		Assert.Equal(20, r.Length);
 		Assert.Equal("-1", Finish(token, 25000, 9000, 1)[0]);
 		Assert.Equal("-1", Finish("1", 1, 1, 0)[0]);
-	}
-
-	[Fact]
-	public void TitleRisesAtLevelFiveFame() {
-		for (int i = 0; i < 5; i++) Finish(Start()[1], 1000000, 0, 8);
-		Assert.Equal(new[] { "45", "1" }, Ask("RefreshTitleByFame", () => client.RefreshTitleByFame(id, true)));
 	}
 
 	[Fact]
