@@ -46,6 +46,11 @@ namespace Player {
 			// The continue board (a slot per continue ninja, CSGlobalData.iContinueNinjaNum) and the score board's continue panel.
 			ninja.revivalMenuPrefab = Board<CSContinueNinjaLogic>("revivalMenu", 7);
 			ninja.summaryFriendInfoPrefab = Board<CSContinueInfo>("summaryFriendInfo", 0);
+			// The score board shows once the finish is answered.
+			ninja.summaryRoot = (RectTransform)W.Blank("summaryRoot", ninja.transform, typeof(RectTransform));
+			ninja.summaryRoot.gameObject.SetActive(false);
+			ninja.summaryScoreDetailPrefab = Board<CSScoreDetail>("summaryScoreDetail", 0);
+			ninja.xpGainedPrefab = Board<CSLevelUpLogic>("xpGained", 0);
 			ninja.EnemyToScore = Asset("EnemyToScore", typeof(CSEnemyToScore));
 			ninja.p_coinTrail = Asset("coinTrail", typeof(CSCoin_Trail));
 			// What the skill balls bring: the thunder shield, the magnet's coin follower; the dragon that carries to a new scene.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -107,5 +108,138 @@ public class RunRuleTests : IDisposable {
 		Assert.Equal(new[] { "7" }, Ask("BuyResurrection", () => client.BuyResurrection(id, 10, true)));
 		Assert.Equal(new[] { "no revive left" }, Ask("BuyResurrection", () => client.BuyResurrection(id, 10, true)));
 		Assert.Equal(new[] { "-3", "7", "900" }, Ask("PayContinueFee", () => client.PayContinueFee(id, 0, 4, 0, true)));
+	}
+}
+
+// The run jobs from the main menu, through the player's scenes, the real screens and the server stand-in in-process.
+[Collection("engine")]
+public class RunJobTests : IDisposable {
+	GameServer.Server server;
+	CSGlobalData data;
+	CSNinja ninja;
+
+	// A returning guest (the first tutorial passed) with the fields given, and other players after it.
+	void LogIn(string fields = "", string others = "") {
+		Headless.Reset();
+		string dir = Path.Combine(Path.GetTempPath(), "run-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "state.json"), "[{\"Id\":100001,\"SnId\":\"" + SystemInfo.deviceUniqueIdentifier
+			+ "\",\"Coin\":1000,\"Jade\":20,\"Energy\":5,\"Passed\":[0],\"NotPassed\":[1],\"NinjaLevels\":[1,0,0,0,0,0,0,0,0],"
+			+ "\"Weapons\":[{\"InstId\":1,\"WeaponId\":501,\"Level\":1}]" + fields + "}" + others + "]");
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		Environment.SetEnvironmentVariable("GAME_SERVER_STATE", Path.Combine(dir, "state.json"));
+		server = GameServer.Server.Start(0);
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
+		Player.Scenes.Register();
+		Assert.True(Until(() => GameObject.Find("LoadingCamera/GuestLogin") != null, 15));
+		Player.Program.Click("LoadingCamera", "ClickGuestLogin", null);
+		Assert.True(Until(() => Application.loadedLevelName == "Game" && CSNinja.singleNinja != null && CSBtnManager.singleBtnManager != null, 30));
+		Player.Program.Wait(2f);
+		data = PublicHolder.Instance.GlobalData;
+		ninja = CSNinja.singleNinja;
+	}
+
+	public void Dispose() {
+		if (server != null) server.Stop();
+		foreach (string name in new[] { "GAME_DATA_DIR", "GAME_SERVER_STATE", "GAME_SERVER_PORT" }) Environment.SetEnvironmentVariable(name, null);
+	}
+
+	static bool Until(Func<bool> done, double seconds) {
+		for (System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew(); !done(); Player.Program.Wait(0.1f))
+			if (clock.Elapsed.TotalSeconds > seconds) return false;
+		return true;
+	}
+
+	static void Click(string obj, string method) { Player.Program.Click(obj, method, null); Player.Program.Wait(1f); }
+
+	bool Playing() { return data.theGameState == GameState.Gaming; }
+
+	bool Finished() { return ninja.summaryRoot.gameObject.activeSelf; }
+
+	[Fact]
+	public void ClassicRunCountsScoreCoinsAndDistanceAndBanksThem() {
+		LogIn();
+		Click("BtnManager", "ClickWindNextBtn");
+		Assert.False(data.isSpeedMode);
+		Click("BtnManager", "ClickNormalNextBtn");
+		Click("BtnManager", "ClickPlayBtn");
+		Assert.True(Until(Playing, 20));
+		Assert.Equal(4, data.Energy.Energy);
+		float ground = ninja.transform.position.y;
+		Headless.SetTouches(new Touch { position = new Vector2(1000f, 300f), phase = TouchPhase.Began });
+		Player.Program.Wait(0.1f);
+		Headless.SetTouches();
+		Assert.True(Until(() => ninja.transform.position.y > ground, 1));
+		Assert.True(Until(Finished, 60));
+		Assert.True(ninja.Score_Total > 0 && ninja.flDistance > 0);
+		Assert.Equal((uint)ninja.Score_Total, data.myBestScore);
+		Assert.Equal(1000ul + (uint)ninja.CoinTotal, data.Bank.Coins);
+		Assert.Equal(((int)ninja.flDistance).ToString(), ninja.distanceText.text);
+		Assert.Equal(data.GetPerformByScore((uint)ninja.Score_Total), ninja.Curpn);
+	}
+
+	[Fact]
+	public void WarpRunOpensFromLevelTwenty() {
+		LogIn(",\"Fame\":300");
+		Click("BtnManager", "ClickWindNextBtn");
+		Assert.False(data.isSpeedMode);
+		Click("BtnManager", "ClickWindNextBtn");
+		Assert.True(data.isSpeedMode);
+		Click("BtnManager", "ClickPlayBtn");
+		Assert.True(Until(Playing, 20));
+		Assert.True(Until(Finished, 60));
+		Assert.Equal((uint)ninja.Score_Total, data.myBestScore);
+	}
+
+	[Fact]
+	public void BoostsAndTheEggAreBoughtBeforeTheRunAndSpentInIt() {
+		LogIn();
+		Click("BtnManager", "ClickNormalNextBtn");
+		Click("Ninja", "ClickOpenItem4");
+		Assert.True(Until(() => data.Treasure.TreasureAmount(TreasureName.Wind) == 1, 5));
+		Assert.Equal(0ul, data.Bank.Coins);
+		Click("BtnManager", "ClickTreasureOnMenu2");
+		Click("BtnManager", "ClickOpenBox2");
+		Click("BtnManager", "ClickCloseTreasureBox2");
+		Assert.Equal(1, data.BuyOpenItemIndex);
+		Click("BtnManager", "ClickPlayBtn");
+		Assert.True(Until(() => data.Treasure.TreasureAmount(TreasureName.Wind) == 0, 20));
+		Assert.True(Until(Finished, 60));
+	}
+
+	[Fact]
+	public void ContinuesWithAStrangerThenAnOwnNinjaThenForJade() {
+		LogIn(",\"Fame\":45,\"Title\":1,\"NinjaLevels\":[1,1,0,0,0,0,0,0,0]", ",{\"Id\":100002,\"SnId\":\"other\",\"Nickname\":\"Kai\",\"NinjaLevels\":[3,0,0,0,0,0,0,0,0]}");
+		Click("BtnManager", "ClickNormalNextBtn");
+		Click("BtnManager", "ClickPlayBtn");
+		Assert.True(Until(() => GameObject.Find("revivalMenu(Clone)") != null, 60));
+		Assert.False(GameObject.Find("revivalMenu(Clone)").GetComponent<CSContinueNinjaLogic>().watchAdButton.activeSelf);
+		Click("revivalMenu(Clone)", "ClickCtuCharacter0");
+		Assert.True(Until(() => data.Bank.Coins == 900 + (ulong)ninja.CoinTotal && Playing(), 10));
+		Assert.True(Until(() => GameObject.Find("revivalMenu(Clone)") != null, 60));
+		Click("revivalMenu(Clone)", "ClickCtuCharacter0");
+		Assert.True(Until(() => data.Bank.Jades == 17 && Playing(), 10));
+		Assert.True(Until(() => GameObject.Find("revivalMenu(Clone)") != null, 60));
+		Click("revivalMenu(Clone)", "ClickMoneyContinue");
+		Assert.True(Until(() => data.Bank.Jades == 7 && Playing(), 10));
+		Assert.True(Until(Finished, 60));
+	}
+
+	[Fact]
+	public void ResultsShowTheScoreDetailAndTheLevelUpRefreshesTheTitle() {
+		LogIn(",\"Fame\":45");
+		Click("BtnManager", "ClickNormalNextBtn");
+		Click("BtnManager", "ClickPlayBtn");
+		Assert.True(Until(Finished, 60));
+		Assert.Equal(TitleName.XiaRen, data.Title.Title);
+		Click("Ninja", "ClickSkipScoreAdd");
+		Click("Ninja", "ClickScoreDetail");
+		Assert.Equal(((int)ninja.Score_Total).ToString(), GameObject.Find("summaryScoreDetail(Clone)").GetComponent<CSScoreDetail>().totalScore.Text);
+		ninja.InitLevelUp();
+		Player.Program.Wait(2f);
+		Click("xpGained(Clone)", "ClickLevelUpEnsure");
+		Assert.True(Until(() => GameObject.Find("xpGained(Clone)") == null, 10));
+		Assert.Equal(1, data.TargetTitle);
+		Assert.Equal(45u, data.Title.Fame);
 	}
 }
