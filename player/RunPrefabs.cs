@@ -15,12 +15,15 @@ namespace Player {
 			ninja.preGameShopIsUsingImages = W.Many<UnityEngine.UI.Image>("preGameShopIsUsingImages", ninja.transform, 6);
 			ninja.preGameShopBuyButtons = W.Many<Transform>("preGameShopBuyButtons", ninja.transform, 6);
 			ninja.preGameShopIsUsingBkgs = W.Many<Transform>("preGameShopIsUsingBkgs", ninja.transform, 6);
+			// The egg's reward flies to its place; what was bought or won is told in a toast.
+			btn.treasureRewardTreasureContainer.gameObject.AddComponent<CSTreasureMove>();
+			UnityEngine.Object.FindObjectOfType<CSReceiveRewardDialog>().ObjReceivedWord = Asset("ReceivedWord", typeof(CSReceivedWord));
 			// The ninja jumps from the menu (which shakes on landing) into the run.
 			btn.TrNinja = ninja.transform;
 			btn.TrMenu = W.Obj("TrMenu", btn.transform).transform;
 			btn.TrMenu.gameObject.AddComponent<Animation>();
 			// The ninja's parts that play clips in a run.
-			foreach (string f in new[] { "PSHintInHand", "Anim_FriendNinja", "summaryPerformanceRoot", "DragonAnim", "NinjaWing",
+			foreach (string f in new[] { "PSHintInHand", "Anim_FriendNinja", "summaryPerformanceRoot", "NinjaWing",
 				"TrSteveAokiRocket", "TrSteveAokiRaft", "TrMonkeyCloud", "TrAnim_SkillOutlook", "TrAnim_SkillName", "summaryBestScoreImage" }) {
 				FieldInfo fi = typeof(CSNinja).GetField(f, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				object v = fi.GetValue(ninja);
@@ -53,10 +56,23 @@ namespace Player {
 			ninja.xpGainedPrefab = Board<CSLevelUpLogic>("xpGained", 0);
 			ninja.EnemyToScore = Asset("EnemyToScore", typeof(CSEnemyToScore));
 			ninja.p_coinTrail = Asset("coinTrail", typeof(CSCoin_Trail));
-			// What the skill balls bring: the thunder shield, the magnet's coin follower; the dragon that carries to a new scene.
-			ninja.protectShield = Asset("protectShield", typeof(CSProShield));
+			// What the skill balls and revivals bring: the screen clear, the guard blade after a revival, the thunder shield, the ice sword, the magnet's coin follower; the dragons that carry to a new scene.
+			ninja.protectShield = Asset("protectShield", typeof(CSFollowPos), typeof(CSProShield));
+			ninja.protectShield.GetComponent<CSProShield>().ObjThuLine = Asset("ThuLine", typeof(LineRenderer));
+			ninja.ObjIceSword = Asset("IceSword", typeof(CSFollowPos), typeof(IceBladeController), typeof(CSIceSword));
+			ninja.ObjIceSword.GetComponent<IceBladeController>().ObjIceBlade = Asset("IceBlade", typeof(CSIceBlade));
+			ninja.dragonProgressBarPrefab = Board<CSChangeBGCD>("dragonProgressBar", 1);
+			ninja.dragonProgressBarPrefab.GetComponent<CSChangeBGCD>().starAnimation.gameObject.AddComponent<Animation>();
+			W.With<CSOnEnable>(new[] { ninja.ObjCloud }, GameScene.Widgets);
+			W.With<CSCloudControl>(new[] { ninja.ObjCloud }, GameScene.Widgets);
+			ninja.ObjClearScreen = Asset("ClearScreen", typeof(CSClearScreen));
+			ninja.ObjClearScreen_Fire = Asset("ClearScreen_Fire", typeof(CSClearScreen));
+			ninja.ObjClearScreen_Music = Asset("ClearScreen_Music", typeof(CSClearScreen));
+			ninja.protectExp = Asset("protectExp", typeof(CSClearScreen));
+			ninja.ZhenYuan = Asset("ZhenYuan", typeof(CSFollowPos), typeof(ParticleEmitter), typeof(CSBlade_WuMingDao));
 			ninja.ObjCoinFollow = Asset("12CoinFollow", typeof(CSFollowPos));
-			W.Blanks(ninja.TrDragon.gameObject.AddComponent<CSDragonMove>(), 0, GameScene.Widgets);
+			W.With<CSDragonMove>(ninja.Transporter, GameScene.Widgets);
+			W.With<Animation>(ninja.AnimTransporter);
 			ninja.csEnemy.Prefabs = Array.ConvertAll(Kinds, Prefab);
 			// The camera follows the ninja; the level's objects come in at the view's right edge.
 			ninja.csCamera.TargetNinja = ninja.transform;
@@ -78,8 +94,8 @@ namespace Player {
 		}
 
 		static GameObject Asset(string name, params Type[] components) {
-			GameObject go = new GameObject(name);
-			foreach (Type t in components) W.Blanks(go.AddComponent(t), 0, GameScene.Widgets);
+			GameObject go = (GameObject)W.Blank(name, null, typeof(GameObject));
+			foreach (Type t in components) W.Blanks(go.AddComponent(t), 1, GameScene.Widgets);
 			Headless.RegisterPrefab(name, go);
 			return go;
 		}

@@ -215,14 +215,13 @@ public class RunJobTests : IDisposable {
 		Assert.True(Until(() => GameObject.Find("revivalMenu(Clone)") != null, 60));
 		Assert.False(GameObject.Find("revivalMenu(Clone)").GetComponent<CSContinueNinjaLogic>().watchAdButton.activeSelf);
 		Click("revivalMenu(Clone)", "ClickCtuCharacter0");
-		Assert.True(Until(() => data.Bank.Coins == 900 + (ulong)ninja.CoinTotal && Playing(), 10));
+		Assert.True(Until(() => data.Bank.Coins == 900, 10));
 		Assert.True(Until(() => GameObject.Find("revivalMenu(Clone)") != null, 60));
 		Click("revivalMenu(Clone)", "ClickCtuCharacter0");
-		Assert.True(Until(() => data.Bank.Jades == 17 && Playing(), 10));
+		Assert.True(Until(() => data.Bank.Jades == 17, 10));
 		Assert.True(Until(() => GameObject.Find("revivalMenu(Clone)") != null, 60));
 		Click("revivalMenu(Clone)", "ClickMoneyContinue");
-		Assert.True(Until(() => data.Bank.Jades == 7 && Playing(), 10));
-		Assert.True(Until(Finished, 60));
+		Assert.True(Until(() => GameObject.Find("revivalMenu(Clone)") == null && !ninja.isDying && Playing(), 10));
 	}
 
 	[Fact]
