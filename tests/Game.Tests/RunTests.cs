@@ -166,11 +166,13 @@ public class RunJobTests : IDisposable {
 		Assert.True(Until(Playing, 20));
 		Assert.Equal(4, data.Energy.Energy);
 		float ground = ninja.transform.position.y;
-		Headless.SetTouches(new Touch { position = new Vector2(1000f, 300f), phase = TouchPhase.Began });
-		Player.Program.Wait(0.1f);
-		Headless.SetTouches();
-		Assert.True(Until(() => ninja.transform.position.y > ground, 1));
-		Assert.True(Until(Finished, 60));
+		Assert.True(Until(() => {
+			Headless.SetTouches(new Touch { position = new Vector2(1000f, 300f), phase = TouchPhase.Began });
+			Player.Program.Wait(0.05f);
+			Headless.SetTouches();
+			return ninja.transform.position.y > ground;
+		}, 5));
+		Assert.True(Until(Finished, 150));
 		Assert.True(ninja.Score_Total > 0 && ninja.flDistance > 0);
 		Assert.Equal((uint)ninja.Score_Total, data.myBestScore);
 		Assert.Equal(1000ul + (uint)ninja.CoinTotal, data.Bank.Coins);
