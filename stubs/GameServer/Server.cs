@@ -279,7 +279,7 @@ namespace GameServer
 		}
 
 		static Table ReadSystemActivity(Player p) {
-			return Rows(74, 12, new string[0][]);
+			return ReadEvents(p);
 		}
 
 		static Table GetNinjaSkinInfo(Player p) {
