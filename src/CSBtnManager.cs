@@ -2989,6 +2989,8 @@ public class CSBtnManager : MonoBehaviour
 
     void DailyMissionReward()
     {
+        PublicHolder.Instance.GlobalData.isNeedLoadDailyMissionFromServer = true;
+        theDailyMission.GetComponent<CSDailyMission>().ShowMissionAndActivity();
     }
 
     public void ShowNotEnoughLv(string discription, bool isPiece = false, int pieceIndex = 0, bool isSword = false)
