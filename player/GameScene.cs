@@ -1,0 +1,82 @@
+// Scene "Game" (build index 1): the ninja, the menu buttons and the screens.
+using System;
+using UnityEngine;
+
+namespace Player {
+	public static class GameScene {
+		// The game's own UI widgets on the screens' objects: blank ones where the builder links none.
+		static readonly Type[] Widgets = { typeof(DynamicSpriteText), typeof(DynamicImage), typeof(uGUISpriteLibrary), typeof(NotificationControl),
+			typeof(uGUIPanelTweener), typeof(CSReuseablePicture), typeof(CCScrollList), typeof(ScrollRectWithEvents) };
+
+		static readonly System.Collections.Generic.List<Component> added = new System.Collections.Generic.List<Component>();
+
+		static T Add<T>(string name) where T : Component {
+			T c = W.Add<T>(name);
+			added.Add(c);
+			return c;
+		}
+
+		// A scroll list with its cell prefab.
+		static L List<L, C, D>(string name) where L : UIList<C, D> where C : UICell<C, D> {
+			L list = Add<L>(name);
+			list.cellSize = new Vector2(600f, 100f);
+			list.mask = W.Obj("mask", list.transform).AddComponent<RectTransform>();
+			list.mask.sizeDelta = new Vector2(600f, 500f);
+			GameObject cell = W.Obj(typeof(C).Name);
+			cell.AddComponent<RectTransform>();
+			added.Add(cell.AddComponent<C>());
+			Headless.RegisterPrefab(typeof(C).Name, cell);
+			typeof(UIList<C, D>).GetField("cellPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(list, cell.GetComponent<C>());
+			return list;
+		}
+
+		public static void Build() {
+			Add<CSCallBackEvent>("CallBackEvent");
+			GameObject camGo = W.Obj("Main Camera");
+			camGo.tag = "MainCamera";
+			camGo.AddComponent<Camera>();
+			CSMainCamera cam = camGo.AddComponent<CSMainCamera>();
+			cam.TrUICamera = W.Add<Camera>("UICamera").transform;
+			cam.MatBackground = new Material[0];
+			CSNinja ninja = Add<CSNinja>("Ninja");
+			ninja.gameObject.AddComponent<Renderer>();
+			ninja.gameObject.AddComponent<Rigidbody>();
+			ninja.NinjaAnim = W.Add<SmoothMoves.BoneAnimation>("NinjaAnim", ninja.transform);
+			ninja.NinjaAnim.gameObject.AddComponent<Animation>();
+			foreach (string bone in new[] { "head", "body", "arm2", "point", "run", "skirt", "sword" }) W.Obj(bone, ninja.NinjaAnim.transform);
+			CSBtnManager btn = Add<CSBtnManager>("BtnManager");
+			ninja.csCamera = cam;
+			ninja.csEnemy = Add<CSEnemyInit>("EnemyInit");
+			ninja.csBtnManager = btn;
+			ninja.leaderboardFriendsList = List<LeaderboardFriendsScrollList, LeaderboardFriendCell, CSGlobalData.FriendProperty>("LeaderboardFriends");
+			ninja.leaderboardRankedScrollList = List<LeaderboardRankedScrollList, LeaderboardRankedCell, CSGlobalData.CompetitionProperty>("LeaderboardRanked");
+			ninja.skillUpgrade = Add<CSSkillUpgarde>("SkillUpgrade");
+			ninja.characterDataContainer = Add<CSCharacterData>("CharacterData");
+			ninja.csTutorialHint = Add<CSTutorialHint>("TutorialHint");
+			btn.csNinja = ninja;
+			btn.storeMenu = Add<Store>("Store");
+			btn.jadeBuyDialog = Add<JadeBuyDialog>("JadeBuyDialog");
+			Add<CSAudioControl>("AudioControl");
+			Add<CSReceiveRewardDialog>("ReceiveRewardDialog");
+			Add<CSMsgControl>("MsgControl");
+			Add<SettingsUIController>("SettingsUI");
+			Add<DojoUIController>("DojoUI");
+			Add<CustomExitDialog>("ExitDialog");
+			Add<MountUIController>("MountUI");
+			Add<CSNameNinja>("Container_NameNinja");
+			Add<CSEnergyControl>("EnergyControl");
+			added.Add(cam);
+			foreach (Component c in added) W.Blanks(c, 16, Widgets);
+			// Sprite-font texts get a font holding every printable character; reusable pictures draw on a renderer.
+			uGUISpriteFont font = new uGUISpriteFont();
+			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString(), sprite = new Sprite() });
+			foreach (Component c in added) {
+				foreach (DynamicSpriteText t in c.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = t.spriteFontAsset ?? font;
+				foreach (CSReuseablePicture p in c.GetComponentsInChildren<CSReuseablePicture>(true)) p.gameObject.AddComponent<Renderer>();
+			}
+			ninja.theSelectedTrailRender.gameObject.AddComponent<TrailRenderer>();
+			W.Blanks(ninja.csTutorialHint.runningProgressPrefab.AddComponent<CSRunningProgress>(), 16, Widgets);
+			added.Clear();
+		}
+	}
+}
