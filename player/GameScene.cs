@@ -66,6 +66,7 @@ namespace Player {
 			Add<CSNameNinja>("Container_NameNinja");
 			Add<CSEnergyControl>("EnergyControl");
 			added.Add(cam);
+			added.AddRange(SocialScreens.Build(ninja, btn));
 			foreach (Component c in added) W.Blanks(c, 16, Widgets);
 			// Sprite-font texts get a font holding every printable character; reusable pictures draw on a renderer.
 			uGUISpriteFont font = new uGUISpriteFont();

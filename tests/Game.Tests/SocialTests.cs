@@ -1,0 +1,85 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using DataFormat;
+using UnityEngine;
+using Xunit;
+
+// Issue 14: nickname, rewards, codes, missions, messages, friends, ranking, titles, dojo, through the scenes.
+[Collection("engine")]
+public class SocialTests : IDisposable {
+	GameServer.Server server;
+	CSGlobalData Data { get { return PublicHolder.Instance.GlobalData; } }
+
+	// A returning guest (account made and first tutorial passed in an earlier session) logs in and reaches the menu.
+	uint Start(string codes = null, string events = null) {
+		Headless.Reset();
+		string dir = Path.Combine(Path.GetTempPath(), "social-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		Environment.SetEnvironmentVariable("GAME_SERVER_STATE", null);
+		Environment.SetEnvironmentVariable("GAME_GIFT_CODES", codes);
+		Environment.SetEnvironmentVariable("GAME_SERVER_EVENTS", events);
+		server = GameServer.Server.Start(0);
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
+		uint id = Account(SystemInfo.deviceUniqueIdentifier);
+		Req(14, id, 0);
+		Player.Scenes.Register();
+		Assert.True(Until(() => GameObject.Find("LoadingCamera/GuestLogin") != null, 15));
+		Player.Program.Click("LoadingCamera", "ClickGuestLogin", null);
+		Assert.True(Until(() => CSNinja.singleNinja != null && CSBtnManager.singleBtnManager.menuRoot.gameObject.activeInHierarchy, 30));
+		return id;
+	}
+
+	public void Dispose() {
+		if (server != null) server.Stop();
+	}
+
+	static bool Until(Func<bool> done, double seconds) {
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!done()) {
+			if (clock.Elapsed.TotalSeconds > seconds) return false;
+			Player.Program.Wait(0.1f);
+		}
+		return true;
+	}
+
+	// Another client's request, answered by the server (the account of another device, for one).
+	string[] Req(int funcId, params object[] args) {
+		using (TcpClient c = new TcpClient("127.0.0.1", server.Port)) {
+			Table t = new Table().QuickSet(DataSignal.Normal, funcId);
+			t.InitTable(args.Length, false);
+			t.AddRecord(args.Select(a => a.ToString()).ToArray());
+			byte[] b = t.Pack();
+			c.GetStream().Write(b, 0, b.Length);
+			byte[] head = new byte[3], body;
+			c.GetStream().ReadExactly(head);
+			c.GetStream().ReadExactly(body = new byte[(head[0] << 16) | (head[1] << 8) | head[2]]);
+			Table r = Table.CreateTable(body);
+			return r.Value.Count > 0 ? r.Value[0] : new string[0];
+		}
+	}
+
+	uint Account(string device) {
+		return uint.Parse(Req(1, 0, device, device)[0]);
+	}
+
+	[Fact]
+	public void NewNameIsSetOnTheServerThenTheSevenDayRewardIsTaken() {
+		uint id = Start();
+		CSNameNinja name = GameObject.Find("Container_NameNinja").GetComponent<CSNameNinja>();
+		name.STUserName.text = "  ";
+		Player.Program.Click("Container_NameNinja", "ClickNameBoardOK", null);
+		Assert.Equal("", Data.myNickName);
+		name.STUserName.text = "Hanzo";
+		Player.Program.Wait(0.1f);
+		Player.Program.Click("Container_NameNinja", "ClickNameBoardOK", null);
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<CS7DaysReward>() != null, 5));
+		Assert.Equal("Hanzo", Req(2, id)[1]);
+		Player.Program.Click("DailyRewardPopup(Clone)", "ClickGet7DaysReward", null);
+		Assert.True(Until(() => Data.Bank.Coins == 1700, 5));
+		Assert.Equal("-1", Req(44, id)[0]);
+	}
+}
