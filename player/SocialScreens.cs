@@ -15,7 +15,11 @@ namespace Player {
 			all.Add(Texted(GameObject.Find("Container_NameNinja").GetComponent<CSNameNinja>()));
 			ninja.dailyRewardPopup = Prefab<CS7DaysReward>("DailyRewardPopup", all);
 			btn.dailyBonusPrefab = Prefab<CS7DaysReward>("DailyBonus", all);
+			GameObject reward = Prefab<CSRewardDialog>("RewardDialog", all);
+			reward.GetComponent<CSRewardDialog>().ObjRewardTreasure = Prefab<CSRewardTreasure>("RewardTreasure", all);
+			reward.GetComponent<CSRewardDialog>().ObjRewardWeapon = Prefab<CSRewardWeapon>("RewardWeapon", all);
 			btn.activityCodePrefab = Prefab<CSActivityCode>("ActivityCode", all);
+			btn.activityCodePrefab.GetComponent<CSActivityCode>().rewardPrefab = reward;
 			return all;
 		}
 

@@ -82,4 +82,22 @@ public class SocialTests : IDisposable {
 		Assert.True(Until(() => Data.Bank.Coins == 1700, 5));
 		Assert.Equal("-1", Req(44, id)[0]);
 	}
+
+	// The code "212345" is game 12, sequence 345 (CSActivityCode's form); the server's code table gives its reward once.
+	[Fact]
+	public void GiftCodeFromTheServersTableIsRewardedOnce() {
+		uint id = Start("12.345=2x500+1x10");
+		Player.Program.Click("BtnManager", "ClickActivityCode", null);
+		CSActivityCode code = UnityEngine.Object.FindObjectOfType<CSActivityCode>();
+		Player.Program.Click("ActivityCode(Clone)", "ClickAcceptActiveCodeGiftFromServer", null);
+		Assert.False(CSBtnManager.singleBtnManager.isBtnNotWork);
+		code.activityCode.text = "212345";
+		Player.Program.Wait(0.1f);
+		Player.Program.Click("ActivityCode(Clone)", "ClickAcceptActiveCodeGiftFromServer", null);
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<CSRewardDialog>() != null, 5));
+		Assert.Equal(1500ul, Data.Bank.Coins);
+		Assert.Equal(35ul, Data.Bank.Jades);
+		Assert.Equal("-2", Req(41, id, 12, 345)[0]);
+		Assert.Equal("-1", Req(41, id, 12, 346)[0]);
+	}
 }
