@@ -1,5 +1,5 @@
 // The screens of issue 14 (nickname, rewards, codes, missions, messages, friends, ranking, titles, dojo): their
-// prefabs and the text fields their code writes.
+// prefabs, lists and the text fields their code writes.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,31 +8,56 @@ using UnityEngine.UI;
 namespace Player {
 	public static class SocialScreens {
 		static readonly Type[] Texts = { typeof(Text), typeof(AutoLocalizedString) };
+		static List<Component> all;
 
 		// The screens' components, for the scene's widget blanks.
 		public static List<Component> Build(CSNinja ninja, CSBtnManager btn) {
-			List<Component> all = new List<Component>();
-			all.Add(Texted(GameObject.Find("Container_NameNinja").GetComponent<CSNameNinja>()));
-			ninja.dailyRewardPopup = Prefab<CS7DaysReward>("DailyRewardPopup", all);
-			btn.dailyBonusPrefab = Prefab<CS7DaysReward>("DailyBonus", all);
-			GameObject reward = Prefab<CSRewardDialog>("RewardDialog", all);
-			reward.GetComponent<CSRewardDialog>().ObjRewardTreasure = Prefab<CSRewardTreasure>("RewardTreasure", all);
-			reward.GetComponent<CSRewardDialog>().ObjRewardWeapon = Prefab<CSRewardWeapon>("RewardWeapon", all);
-			btn.activityCodePrefab = Prefab<CSActivityCode>("ActivityCode", all);
+			all = new List<Component>();
+			Texted(GameObject.Find("Container_NameNinja").GetComponent<CSNameNinja>());
+			GameObject.Find("ReceiveRewardDialog").GetComponent<CSReceiveRewardDialog>().ObjReceivedWord = Prefab<CSReceivedWord>("ReceivedWord");
+			ninja.dailyRewardPopup = Prefab<CS7DaysReward>("DailyRewardPopup");
+			btn.dailyBonusPrefab = Prefab<CS7DaysReward>("DailyBonus");
+			GameObject reward = Prefab<CSRewardDialog>("RewardDialog");
+			reward.GetComponent<CSRewardDialog>().ObjRewardTreasure = Prefab<CSRewardTreasure>("RewardTreasure");
+			reward.GetComponent<CSRewardDialog>().ObjRewardWeapon = Prefab<CSRewardWeapon>("RewardWeapon");
+			btn.activityCodePrefab = Prefab<CSActivityCode>("ActivityCode");
 			btn.activityCodePrefab.GetComponent<CSActivityCode>().rewardPrefab = reward;
+			CSMsgControl msg = Texted(GameObject.Find("MsgControl").GetComponent<CSMsgControl>());
+			msg.SLMsg = List<MessageScrollList, MessageListCell, CSGlobalData.MsgUnit>("MessageList", msg.transform);
+			msg.ObjReward = Texted(W.Add<MessageRewardDialog>("MessageReward", msg.transform));
+			btn.addFriendPrefab = Prefab<CSAddFriend>("AddFriend");
+			GameObject[] bars = new GameObject[8];
+			for (int i = 0; i < bars.Length; i++) bars[i] = Prefab<ProgressBar>("FriendBonus" + i);
+			btn.addFriendPrefab.GetComponent<CSAddFriend>().rewardPrefabs = bars;
+			ninja.friendCharacterInfoScreenPrefab = Prefab<CSFriendWindow>("FriendWindow");
+			CSFriendWindow window = ninja.friendCharacterInfoScreenPrefab.GetComponent<CSFriendWindow>();
+			window.characterScrollList = List<CharacterInfoScrollList, CharacterInfoCell, CSGlobalData.FriendDetail>("CharacterList", window.transform);
+			ninja.TrFriendNinja = Texted(W.Add<CSNinjaCustomer>("FriendNinja", ninja.transform)).transform;
 			return all;
 		}
 
 		static T Texted<T>(T c) where T : Component {
+			all.Add(c);
 			return W.Blanks(c, 0, Texts);
 		}
 
-		static GameObject Prefab<T>(string name, List<Component> all) where T : Component {
+		static GameObject Prefab<T>(string name) where T : Component {
 			GameObject go = W.Obj(name);
 			go.AddComponent<RectTransform>();
-			all.Add(Texted(go.AddComponent<T>()));
+			Texted(go.AddComponent<T>());
 			Headless.RegisterPrefab(name, go);
 			return go;
+		}
+
+		// A scroll list with its cell prefab.
+		static L List<L, C, D>(string name, Transform parent) where L : UIList<C, D> where C : UICell<C, D> {
+			L list = Texted(W.Add<L>(name, parent));
+			list.cellSize = new Vector2(600f, 100f);
+			list.mask = W.Obj("mask", list.transform).AddComponent<RectTransform>();
+			list.mask.sizeDelta = new Vector2(600f, 500f);
+			typeof(UIList<C, D>).GetField("cellPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.SetValue(list, Prefab<C>(typeof(C).Name).GetComponent<C>());
+			return list;
 		}
 	}
 }

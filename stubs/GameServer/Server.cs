@@ -240,9 +240,9 @@ namespace GameServer
 			return Rows(3, 22, rows);
 		}
 
-		// Mode 0 reads every message, another mode only the messages of that type.
+		// Mode 0 reads every message, mode 4 only the notices (broadcasts and events) that MessageSystem.ClearAsWish drops.
 		static Table ReadMessage(Player p, uint mode) {
-			return Rows(9, 11, p.Messages.Where(m => mode == 0 || m.Type == mode).Select(m => Cells(m.Type, m.Sender, m.Begin,
+			return Rows(9, 11, p.Messages.Where(m => mode == 0 || mode == 4 && m.Type >= (int)MsgType.SystemBroadcast && m.Type <= (int)MsgType.ActivityNotPopUp).Select(m => Cells(m.Type, m.Sender, m.Begin,
 				m.End, m.Content, m.GiftCode, m.Looking, m.MsgId, m.Kind, m.Total, m.Current)));
 		}
 

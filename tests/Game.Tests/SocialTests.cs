@@ -14,7 +14,7 @@ public class SocialTests : IDisposable {
 	CSGlobalData Data { get { return PublicHolder.Instance.GlobalData; } }
 
 	// A returning guest (account made and first tutorial passed in an earlier session) logs in and reaches the menu.
-	uint Start(string codes = null, string events = null) {
+	uint Start(string codes = null, string events = null, Action<uint> before = null) {
 		Headless.Reset();
 		string dir = Path.Combine(Path.GetTempPath(), "social-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
@@ -26,6 +26,7 @@ public class SocialTests : IDisposable {
 		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
 		uint id = Account(SystemInfo.deviceUniqueIdentifier);
 		Req(14, id, 0);
+		if (before != null) before(id);
 		Player.Scenes.Register();
 		Assert.True(Until(() => GameObject.Find("LoadingCamera/GuestLogin") != null, 15));
 		Player.Program.Click("LoadingCamera", "ClickGuestLogin", null);
@@ -99,5 +100,23 @@ public class SocialTests : IDisposable {
 		Assert.Equal(35ul, Data.Bank.Jades);
 		Assert.Equal("-2", Req(41, id, 12, 345)[0]);
 		Assert.Equal("-1", Req(41, id, 12, 346)[0]);
+	}
+
+	// A friend request from another player is accepted in the messages; the new friend shows in the friend list.
+	[Fact]
+	public void FriendRequestAcceptedInMessagesShowsTheFriend() {
+		uint other = 0;
+		uint id = Start(before: me => {
+			other = Account("other-device");
+			Req(22, other, "Kotaro");
+			Assert.Equal("0", Req(5, other, me)[0]);
+		});
+		Player.Program.Click("BtnManager", "ClickMessage", null);
+		Assert.True(Until(() => CSMsgControl.SceneInstance.ActiveContainer.activeSelf, 5));
+		Player.Program.Click("MsgControl", "ClickFriendInfo", null);
+		Player.Program.Click("MsgControl", "ClickReadMsg", "0");
+		Player.Program.Click("MsgControl", "ClickAgreeAddFriend", null);
+		Assert.True(Until(() => Data.AllFriends.ListAllFriend.Exists(f => f.id == other), 5));
+		Assert.Equal(other.ToString(), Req(3, id)[0]);
 	}
 }
