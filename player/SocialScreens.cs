@@ -31,8 +31,18 @@ namespace Player {
 			btn.addFriendPrefab.GetComponent<CSAddFriend>().rewardPrefabs = bars;
 			ninja.friendCharacterInfoScreenPrefab = Prefab<CSFriendWindow>("FriendWindow");
 			CSFriendWindow window = ninja.friendCharacterInfoScreenPrefab.GetComponent<CSFriendWindow>();
-			window.characterScrollList = List<CharacterInfoScrollList, CharacterInfoCell, CSGlobalData.FriendDetail>("CharacterList", window.transform);
+			window.characterScrollList = List<CharacterInfoScrollList, CharacterInfoCell, CSGlobalData.FriendDetail>("CharacterList", window.transform,
+				card => card.weaponStars = Array.ConvertAll(card.weaponStars, t => W.Obj("star", card.transform).transform));
+			ninja.STFriend = W.Add<SpriteText>("STFriend", ninja.transform);
+			ninja.STFriend.gameObject.AddComponent<Renderer>();
+			ninja.Anim_FriendNinja = W.Add<SmoothMoves.BoneAnimation>("FriendNinjaAnim", ninja.transform);
+			ninja.Anim_FriendNinja.gameObject.AddComponent<Animation>();
 			ninja.TrFriendNinja = Texted(W.Add<CSNinjaCustomer>("FriendNinja", ninja.transform)).transform;
+			// Screens the menu makes itself, unset in the inspector (Unity's "None"): a destroyed object, which the code
+			// sees as null and the engine does not fill.
+			GameObject none = W.Obj("None");
+			UnityEngine.Object.DestroyImmediate(none);
+			btn.theAddFriend = btn.theDailyMission = none;
 			return all;
 		}
 
@@ -50,13 +60,14 @@ namespace Player {
 		}
 
 		// A scroll list with its cell prefab.
-		static L List<L, C, D>(string name, Transform parent) where L : UIList<C, D> where C : UICell<C, D> {
+		static L List<L, C, D>(string name, Transform parent, Action<C> cell = null) where L : UIList<C, D> where C : UICell<C, D> {
 			L list = Texted(W.Add<L>(name, parent));
 			list.cellSize = new Vector2(600f, 100f);
 			list.mask = W.Obj("mask", list.transform).AddComponent<RectTransform>();
 			list.mask.sizeDelta = new Vector2(600f, 500f);
-			typeof(UIList<C, D>).GetField("cellPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.SetValue(list, Prefab<C>(typeof(C).Name).GetComponent<C>());
+			C c = Prefab<C>(typeof(C).Name).GetComponent<C>();
+			if (cell != null) cell(c);
+			typeof(UIList<C, D>).GetField("cellPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(list, c);
 			return list;
 		}
 	}

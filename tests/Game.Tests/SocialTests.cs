@@ -119,4 +119,30 @@ public class SocialTests : IDisposable {
 		Assert.True(Until(() => Data.AllFriends.ListAllFriend.Exists(f => f.id == other), 5));
 		Assert.Equal(other.ToString(), Req(3, id)[0]);
 	}
+
+	// Adds a player by the id the add-friend screen shows, then opens a friend's profile and deletes the friend.
+	[Fact]
+	public void FriendIsAddedByIdViewedAndDeleted() {
+		uint friend = 0, stranger = 0;
+		uint id = Start(before: me => {
+			friend = Account("friend-device");
+			stranger = Account("stranger-device");
+			Req(5, friend, me);
+			Req(46, me, friend);
+			Req(22, me, "Hanzo");
+			Req(44, me);
+		});
+		Player.Program.Click("BtnManager", "ClickAddFriendWithID", null);
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<CSAddFriend>() != null, 5));
+		UnityEngine.Object.FindObjectOfType<CSAddFriend>().friendIDText.text = Data.Encrypt(stranger).ToString();
+		Player.Program.Click("AddFriend(Clone)", "ClickAddFriend", null);
+		Assert.True(Until(() => Req(9, stranger, 0).Length > 0, 5));
+		Assert.Equal(id.ToString(), Req(9, stranger, 0)[1]);
+		Player.Program.Click("Ninja", "UpdateFriendList", null);
+		LeaderboardFriendCell cell = UnityEngine.Object.FindObjectsOfType(typeof(LeaderboardFriendCell)).Cast<LeaderboardFriendCell>().First(c => c.Data != null && c.Data.id == friend);
+		cell.SendMessage("ClickFriendBtn");
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<CSFriendWindow>() != null, 5));
+		Player.Program.Click("FriendWindow(Clone)", "ClickDelFriend", null);
+		Assert.True(Until(() => Req(3, id).Length == 0, 5));
+	}
 }
