@@ -33,6 +33,7 @@ namespace Player {
 			CSFriendWindow window = ninja.friendCharacterInfoScreenPrefab.GetComponent<CSFriendWindow>();
 			window.characterScrollList = List<CharacterInfoScrollList, CharacterInfoCell, CSGlobalData.FriendDetail>("CharacterList", window.transform,
 				card => card.weaponStars = Array.ConvertAll(card.weaponStars, t => W.Obj("star", card.transform).transform));
+			ninja.dailyRankingPopup = Prefab<CSRankBonus>("RankingPopup");
 			ninja.STFriend = W.Add<SpriteText>("STFriend", ninja.transform);
 			ninja.STFriend.gameObject.AddComponent<Renderer>();
 			ninja.Anim_FriendNinja = W.Add<SmoothMoves.BoneAnimation>("FriendNinjaAnim", ninja.transform);

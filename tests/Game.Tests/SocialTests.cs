@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Text.Json.Nodes;
 using DataFormat;
 using UnityEngine;
 using Xunit;
@@ -14,12 +15,14 @@ public class SocialTests : IDisposable {
 	CSGlobalData Data { get { return PublicHolder.Instance.GlobalData; } }
 
 	// A returning guest (account made and first tutorial passed in an earlier session) logs in and reaches the menu.
-	uint Start(string codes = null, string events = null, Action<uint> before = null) {
+	// An earlier session's state can be changed in the server's file (edit) before the login.
+	uint Start(string codes = null, string events = null, Action<uint> before = null, Action<JsonArray> edit = null) {
 		Headless.Reset();
 		string dir = Path.Combine(Path.GetTempPath(), "social-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-		Environment.SetEnvironmentVariable("GAME_SERVER_STATE", null);
+		string state = Path.Combine(dir, "state.json");
+		Environment.SetEnvironmentVariable("GAME_SERVER_STATE", state);
 		Environment.SetEnvironmentVariable("GAME_GIFT_CODES", codes);
 		Environment.SetEnvironmentVariable("GAME_SERVER_EVENTS", events);
 		server = GameServer.Server.Start(0);
@@ -27,6 +30,14 @@ public class SocialTests : IDisposable {
 		uint id = Account(SystemInfo.deviceUniqueIdentifier);
 		Req(14, id, 0);
 		if (before != null) before(id);
+		if (edit != null) {
+			server.Stop();
+			JsonArray players = JsonNode.Parse(File.ReadAllText(state)).AsArray();
+			edit(players);
+			File.WriteAllText(state, players.ToJsonString());
+			server = GameServer.Server.Start(0);
+			Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
+		}
 		Player.Scenes.Register();
 		Assert.True(Until(() => GameObject.Find("LoadingCamera/GuestLogin") != null, 15));
 		Player.Program.Click("LoadingCamera", "ClickGuestLogin", null);
@@ -144,5 +155,31 @@ public class SocialTests : IDisposable {
 		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<CSFriendWindow>() != null, 5));
 		Player.Program.Click("FriendWindow(Clone)", "ClickDelFriend", null);
 		Assert.True(Until(() => Req(3, id).Length == 0, 5));
+	}
+
+	// Last week the player beat the one friend: the first place's league reward (pool 1: 100 fame) and medal, once.
+	[Fact]
+	public void LastWeeksFirstPlaceTakesTheLeagueRewardOnce() {
+		uint id = Start(before: me => {
+			uint friend = Account("friend-device");
+			Req(5, friend, me);
+			Req(46, me, friend);
+			Req(22, me, "Hanzo");
+			Req(44, me);
+		}, edit: players => {
+			long lastWeek = (DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 + 3) / 7 - 1;
+			for (int i = 0; i < 2; i++) {
+				players[i]["ScoreWeek"] = lastWeek;
+				players[i]["ThisWeekScore"] = 800 - 300 * i;
+			}
+		});
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<CSRankBonus>() != null, 5));
+		Player.Program.Click("RankingPopup(Clone)", "ClickConfirmScore", null);
+		Assert.True(Until(() => Req(2, id)[3] == "110", 5));
+		Player.Program.Click("RankingPopup(Clone)", "ClickAcceptRankBonus", null);
+		Player.Program.Click("Ninja", "UpdateRankCompetition", null);
+		Assert.True(Until(() => Data.AllCompetitions.ListAllCompetition.Count == 2, 5));
+		Assert.Equal(new[] { "1", "1" }, Req(79, id));
+		Assert.Equal("-1", Req(30, id)[0]);
 	}
 }
