@@ -175,7 +175,8 @@ public class SocialTests : IDisposable {
 		});
 		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<CSRankBonus>() != null, 5));
 		Player.Program.Click("RankingPopup(Clone)", "ClickConfirmScore", null);
-		Assert.True(Until(() => Req(2, id)[3] == "110", 5));
+		Assert.True(Until(() => !CSNinja.singleNinja.isBonus, 5));
+		Assert.Equal("110", Req(2, id)[3]);
 		Player.Program.Click("RankingPopup(Clone)", "ClickAcceptRankBonus", null);
 		Player.Program.Click("Ninja", "UpdateRankCompetition", null);
 		Assert.True(Until(() => Data.AllCompetitions.ListAllCompetition.Count == 2, 5));
