@@ -38,7 +38,6 @@ namespace Player {
 			ninja.STFriend.gameObject.AddComponent<Renderer>();
 			ninja.Anim_FriendNinja = W.Add<SmoothMoves.BoneAnimation>("FriendNinjaAnim", ninja.transform);
 			ninja.Anim_FriendNinja.gameObject.AddComponent<Animation>();
-			ninja.TrFriendNinja = Texted(W.Add<CSNinjaCustomer>("FriendNinja", ninja.transform)).transform;
 			// Screens the menu makes itself, unset in the inspector (Unity's "None"): a destroyed object, which the code
 			// sees as null and the engine does not fill.
 			GameObject none = W.Obj("None");
