@@ -34,6 +34,9 @@ namespace Player {
 			window.characterScrollList = List<CharacterInfoScrollList, CharacterInfoCell, CSGlobalData.FriendDetail>("CharacterList", window.transform,
 				card => card.weaponStars = Array.ConvertAll(card.weaponStars, t => W.Obj("star", card.transform).transform));
 			ninja.dailyRankingPopup = Prefab<CSRankBonus>("RankingPopup");
+			btn.titleSubmenuPrefab = Prefab<CSNinjaTitle>("NinjaTitle");
+			CSNinjaTitle title = btn.titleSubmenuPrefab.GetComponent<CSNinjaTitle>();
+			title.fameProgressBar = Texted(W.Add<ProgressBar>("FameProgress", title.transform));
 			ninja.STFriend = W.Add<SpriteText>("STFriend", ninja.transform);
 			ninja.STFriend.gameObject.AddComponent<Renderer>();
 			ninja.Anim_FriendNinja = W.Add<SmoothMoves.BoneAnimation>("FriendNinjaAnim", ninja.transform);

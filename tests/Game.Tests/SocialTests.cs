@@ -183,4 +183,24 @@ public class SocialTests : IDisposable {
 		Assert.Equal(new[] { "1", "1" }, Req(79, id));
 		Assert.Equal("-1", Req(30, id)[0]);
 	}
+
+	// A XiaRen of rank 10 takes the exam to the next title: the first try is free and starts the exam run; a retry costs
+	// 100 coins; passing the exam gives the title.
+	[Fact]
+	public void TitleExamIsTakenThenRetriedForCoinsAndPassed() {
+		uint id = Start(before: me => {
+			Req(22, me, "Hanzo");
+			Req(44, me);
+		}, edit: players => {
+			players[0]["Title"] = 1;
+			players[0]["Fame"] = 120;
+		});
+		Player.Program.Click("BtnManager", "ClickOpenMenuTitle", null);
+		Player.Program.Click("NinjaTitle(Clone)", "ClickTitleExam", null);
+		Assert.True(Until(() => Data.isTitleExam && Data.theGameMode == GameMode.Tutorial, 5));
+		Assert.Equal("7", Req(2, id)[50]);
+		Assert.Equal(new[] { "0", "25", "1600" }, Req(60, id, 2));
+		Assert.Equal("-3", Req(60, id, 3)[0]);
+		Assert.Equal("2", Req(14, id, 7)[2]);
+	}
 }
