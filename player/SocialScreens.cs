@@ -34,6 +34,9 @@ namespace Player {
 			window.characterScrollList = List<CharacterInfoScrollList, CharacterInfoCell, CSGlobalData.FriendDetail>("CharacterList", window.transform,
 				card => card.weaponStars = Array.ConvertAll(card.weaponStars, t => W.Obj("star", card.transform).transform));
 			ninja.dailyRankingPopup = Prefab<CSRankBonus>("RankingPopup");
+			DojoUIController dojo = Texted(GameObject.Find("DojoUI").GetComponent<DojoUIController>());
+			dojo.SLTitleMission = List<DojoMissionScrollList, DojoMissionDailyCell, CSGlobalData.TutorialProperty>("DojoMissions", dojo.transform);
+			dojo.SLTutorial = List<DojoTutorialScrollList, DojoMissionTutorialCell, CSGlobalData.TutorialProperty>("DojoTutorials", dojo.transform);
 			btn.titleSubmenuPrefab = Prefab<CSNinjaTitle>("NinjaTitle");
 			CSNinjaTitle title = btn.titleSubmenuPrefab.GetComponent<CSNinjaTitle>();
 			title.fameProgressBar = Texted(W.Add<ProgressBar>("FameProgress", title.transform));

@@ -203,4 +203,28 @@ public class SocialTests : IDisposable {
 		Assert.Equal("-3", Req(60, id, 3)[0]);
 		Assert.Equal("2", Req(14, id, 7)[2]);
 	}
+
+	// A Genin's dojo opens on the open title missions (Initiate and Generalist Training); the first one's bonus, at the end
+	// of its run, pays its fame (+2) once.
+	[Fact]
+	public void DojoTitleMissionIsPlayedAndPaysItsFameOnce() {
+		uint id = Start(before: me => {
+			Req(22, me, "Hanzo");
+			Req(44, me);
+		}, edit: players => {
+			players[0]["Title"] = 2;
+			players[0]["Fame"] = 200;
+			players[0]["TitleMissions"] = new JsonArray(21, 37, 0, 0);
+		});
+		Player.Program.Click("BtnManager", "ClickTutorialOnMenu", null);
+		Assert.True(DojoUIController.SceneInstance.isShowTitleMission);
+		DojoMissionDailyCell cell = (DojoMissionDailyCell)UnityEngine.Object.FindObjectsOfType(typeof(DojoMissionDailyCell)).First(c => ((DojoMissionDailyCell)c).Data.Index == 0);
+		cell.OnClick();
+		Assert.Equal(GameMode.Tutorial, Data.theGameMode);
+		Assert.True(Until(() => !CSBtnManager.singleBtnManager.isBtnNotWork, 10));
+		Player.Program.Click("TutorialHint", "ClickAcceptBonus", null);
+		Assert.True(Until(() => Data.Tutorial.ListOfTitleMission[0].State == TutorialState.Passed, 5));
+		Assert.Equal("202", Req(2, id)[3]);
+		Assert.Equal("-1", Req(53, id, 1)[0]);
+	}
 }
