@@ -37,6 +37,13 @@ namespace Player {
 			DojoUIController dojo = Texted(GameObject.Find("DojoUI").GetComponent<DojoUIController>());
 			dojo.SLTitleMission = List<DojoMissionScrollList, DojoMissionDailyCell, CSGlobalData.TutorialProperty>("DojoMissions", dojo.transform);
 			dojo.SLTutorial = List<DojoTutorialScrollList, DojoMissionTutorialCell, CSGlobalData.TutorialProperty>("DojoTutorials", dojo.transform);
+			btn.dailyMissionPrefab = Prefab<CSDailyMission>("DailyMission");
+			CSDailyMission missions = btn.dailyMissionPrefab.GetComponent<CSDailyMission>();
+			missions.eventList = List<EventScrollList, EventCell, CSGlobalData.ActivityUnit>("EventList", missions.transform, cell => cell.ObjReward = reward);
+			missions.taskProgress = Texted(W.Add<ProgressBar>("TaskProgress", missions.transform));
+			missions.normalRewardPreviewImage = Texted(W.Add<DynamicImage>("NormalRewardPreview", missions.transform)).gameObject.AddComponent<Image>();
+			missions.emergencyRewardPreviewImage = Texted(W.Add<EmergencyRewardSprite>("EmergencyRewardPreview", missions.transform)).gameObject.AddComponent<Image>();
+			missions.normalRewardContainer = W.Add<Animation>("NormalRewardContainer", missions.transform).transform;
 			btn.titleSubmenuPrefab = Prefab<CSNinjaTitle>("NinjaTitle");
 			CSNinjaTitle title = btn.titleSubmenuPrefab.GetComponent<CSNinjaTitle>();
 			title.fameProgressBar = Texted(W.Add<ProgressBar>("FameProgress", title.transform));
@@ -54,7 +61,7 @@ namespace Player {
 
 		static T Texted<T>(T c) where T : Component {
 			all.Add(c);
-			return W.Blanks(c, 0, Texts);
+			return W.Blanks(c, 16, Texts);
 		}
 
 		static GameObject Prefab<T>(string name) where T : Component {

@@ -227,4 +227,22 @@ public class SocialTests : IDisposable {
 		Assert.Equal("202", Req(2, id)[3]);
 		Assert.Equal("-1", Req(53, id, 1)[0]);
 	}
+
+	// An event of the server's list (id 7, login type 0, target 0: ready at once, 1000 coins) is taken in the events tab, once.
+	[Fact]
+	public void ReadyEventIsTakenOnceInTheEventsTab() {
+		uint id = Start(events: "7:0:0:2x1000:Welcome", before: me => {
+			Req(22, me, "Hanzo");
+			Req(44, me);
+		});
+		Player.Program.Click("BtnManager", "ClickMission", null);
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<CSDailyMission>() != null && !CSBtnManager.singleBtnManager.isBtnNotWork, 10));
+		Player.Program.Click("DailyMission(Clone)", "ClickActivity", null);
+		Assert.True(Until(() => UnityEngine.Object.FindObjectsOfType(typeof(EventCell)).Any(c => ((EventCell)c).Data != null && ((EventCell)c).Data.ActivityId == 7), 5));
+		EventCell cell = (EventCell)UnityEngine.Object.FindObjectsOfType(typeof(EventCell)).First(c => ((EventCell)c).Data != null && ((EventCell)c).Data.ActivityId == 7);
+		Assert.Equal("Welcome", cell.titleText.text);
+		cell.ClickReadActivityBtn();
+		Assert.True(Until(() => Data.Bank.Coins == 2700, 5));
+		Assert.Equal("-1", Req(75, id, 7)[0]);
+	}
 }
