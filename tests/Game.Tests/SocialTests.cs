@@ -129,6 +129,7 @@ public class SocialTests : IDisposable {
 		Player.Program.Click("MsgControl", "ClickAgreeAddFriend", null);
 		Assert.True(Until(() => Data.AllFriends.ListAllFriend.Exists(f => f.id == other), 5));
 		Assert.Equal(other.ToString(), Req(3, id)[0]);
+		Assert.Equal("-2", Req(46, id, other)[0]);
 	}
 
 	// Adds a player by the id the add-friend screen shows, then opens a friend's profile and deletes the friend.
