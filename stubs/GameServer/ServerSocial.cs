@@ -38,6 +38,8 @@ namespace GameServer
 		bool HandleSocial(int funcId, string[] a, out Table rep) {
 			switch (funcId) {
 				case 22: rep = SetNickname(Find(a), a[1]); return true;
+				case 21: rep = Row(21, Mission(Find(a))); return true;
+				case 54: rep = TakeEverydayTaskReward(Find(a)); return true;
 				case 44: rep = TakeLoginReward(Find(a)); return true;
 				case 41: rep = GetActivationReward(Find(a), a[1] + "." + a[2]); return true;
 				case 69: rep = Row(69, Card(Find(a)).MonthlyDays, Find(a).MonthlyJades); return true;
@@ -121,6 +123,30 @@ namespace GameServer
 		IEnumerable<Player> Others(Player p) {
 			Player q;
 			for (uint id = 100001; (q = mPlayers.Get(id)) != null; id++) if (q != p) yield return q;
+		}
+
+		// Today's mission (MissionCells), status 3 once the day's five are done.
+		static object[] Mission(Player p) {
+			object[] c = MissionCells(p);
+			if (p.MissionIndex > 5) c[5] = 3;
+			return c;
+		}
+
+		// The mission's fame and reward once its target is reached, then the next mission. -2 not reached, -4 the day's five
+		// done. Then fame, title, jade, coins, feathers, hammers, the next mission, silver keys.
+		static Table TakeEverydayTaskReward(Player p) {
+			object[] c = Mission(p);
+			if (p.MissionIndex > 5) return Row(54, -4);
+			if (p.MissionAmount < Convert.ToUInt32(c[4])) return Row(54, -2);
+			Credit(p, 3, Convert.ToInt32(c[7]));
+			Fame(p);
+			Credit(p, Convert.ToInt32(c[8]), Convert.ToInt32(c[9]));
+			p.MissionIndex++;
+			p.MissionAmount = 0;
+			List<object> r = new List<object> { 0, p.Fame, p.Title, p.Jade, p.Coin, Held(p, 106), Held(p, 201) };
+			r.AddRange(Mission(p));
+			r.Add(Held(p, 108));
+			return Row(54, r.ToArray());
 		}
 
 		// Once a day: the next of the seven days when yesterday's was taken, else the first; then type, amount.

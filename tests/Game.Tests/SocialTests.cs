@@ -47,6 +47,8 @@ public class SocialTests : IDisposable {
 
 	public void Dispose() {
 		if (server != null) server.Stop();
+		foreach (string s in new[] { "GAME_DATA_DIR", "GAME_SERVER_STATE", "GAME_SERVER_PORT", "GAME_GIFT_CODES", "GAME_SERVER_EVENTS" })
+			Environment.SetEnvironmentVariable(s, null);
 	}
 
 	static bool Until(Func<bool> done, double seconds) {
@@ -245,5 +247,25 @@ public class SocialTests : IDisposable {
 		cell.ClickReadActivityBtn();
 		Assert.True(Until(() => Data.Bank.Coins == 2700, 5));
 		Assert.Equal("-1", Req(75, id, 7)[0]);
+	}
+
+	// Today's first mission, its target reached in the day's runs, pays its 200 coins in the missions panel and the
+	// second mission follows, not yet reached.
+	[Fact]
+	public void ReachedDailyMissionPaysAndTheNextFollows() {
+		uint id = Start(before: me => {
+			Req(22, me, "Hanzo");
+			Req(44, me);
+		}, edit: players => {
+			players[0]["MissionDay"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 * 86400;
+			players[0]["MissionAmount"] = 1000000;
+		});
+		Player.Program.Click("BtnManager", "ClickMission", null);
+		Assert.True(Until(() => Data.CurrentDailyMission.State == DMState.NormalReward && !CSBtnManager.singleBtnManager.isBtnNotWork, 5));
+		Player.Program.Click("DailyMission(Clone)", "ClickNormalReward", null);
+		Assert.True(Until(() => Data.CurrentDailyMission.MissionIndex == 2, 5));
+		Assert.Equal(1900ul, Data.Bank.Coins);
+		Assert.Equal(DMState.WaitForNormal, Data.CurrentDailyMission.State);
+		Assert.Equal("-2", Req(54, id)[0]);
 	}
 }
