@@ -231,41 +231,38 @@ public class SocialTests : IDisposable {
 		Assert.Equal("-1", Req(53, id, 1)[0]);
 	}
 
-	// An event of the server's list (id 7, login type 0, target 0: ready at once, 1000 coins) is taken in the events tab, once.
+	// The missions panel opens on the events: a ready event of the server's list (id 7, login type 0, target 0: 1000 coins)
+	// and the monthly card's 60 jade are taken once; then today's first mission, its target reached in the day's runs, pays
+	// its 200 coins and the second follows, not yet reached.
 	[Fact]
-	public void ReadyEventIsTakenOnceInTheEventsTab() {
+	public void MissionsPanelPaysTheEventTheCardAndTheReachedMission() {
 		uint id = Start(events: "7:0:0:2x1000:Welcome", before: me => {
-			Req(22, me, "Hanzo");
-			Req(44, me);
-		});
-		Player.Program.Click("BtnManager", "ClickMission", null);
-		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<CSDailyMission>() != null && !CSBtnManager.singleBtnManager.isBtnNotWork, 10));
-		Player.Program.Click("DailyMission(Clone)", "ClickActivity", null);
-		Assert.True(Until(() => UnityEngine.Object.FindObjectsOfType(typeof(EventCell)).Any(c => ((EventCell)c).Data != null && ((EventCell)c).Data.ActivityId == 7), 5));
-		EventCell cell = (EventCell)UnityEngine.Object.FindObjectsOfType(typeof(EventCell)).First(c => ((EventCell)c).Data != null && ((EventCell)c).Data.ActivityId == 7);
-		Assert.Equal("Welcome", cell.titleText.text);
-		cell.ClickReadActivityBtn();
-		Assert.True(Until(() => Data.Bank.Coins == 2700, 5));
-		Assert.Equal("-1", Req(75, id, 7)[0]);
-	}
-
-	// Today's first mission, its target reached in the day's runs, pays its 200 coins in the missions panel and the
-	// second mission follows, not yet reached.
-	[Fact]
-	public void ReachedDailyMissionPaysAndTheNextFollows() {
-		uint id = Start(before: me => {
 			Req(22, me, "Hanzo");
 			Req(44, me);
 		}, edit: players => {
 			players[0]["MissionDay"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 * 86400;
 			players[0]["MissionAmount"] = 1000000;
+			players[0]["MonthlyDays"] = 30;
+			players[0]["MonthlyJades"] = 60;
 		});
 		Player.Program.Click("BtnManager", "ClickMission", null);
-		Assert.True(Until(() => Data.CurrentDailyMission.State == DMState.NormalReward && !CSBtnManager.singleBtnManager.isBtnNotWork, 5));
+		Assert.True(Until(() => Cell(7) != null && Cell(0) != null && !CSBtnManager.singleBtnManager.isBtnNotWork, 5));
+		Assert.Equal("Welcome", Cell(7).titleText.text);
+		Cell(7).ClickReadActivityBtn();
+		Assert.True(Until(() => Data.Bank.Coins == 2700, 5));
+		Cell(0).ClickReadActivityBtn();
+		Assert.True(Until(() => Data.Bank.Jades == 85, 5));
+		Assert.Equal("-1", Req(75, id, 7)[0]);
+		Player.Program.Click("DailyMission(Clone)", "ClickMission", null);
+		Assert.Equal(DMState.NormalReward, Data.CurrentDailyMission.State);
 		Player.Program.Click("DailyMission(Clone)", "ClickNormalReward", null);
 		Assert.True(Until(() => Data.CurrentDailyMission.MissionIndex == 2, 5));
-		Assert.Equal(1900ul, Data.Bank.Coins);
+		Assert.Equal(2900ul, Data.Bank.Coins);
 		Assert.Equal(DMState.WaitForNormal, Data.CurrentDailyMission.State);
 		Assert.Equal("-2", Req(54, id)[0]);
+	}
+
+	static EventCell Cell(uint activity) {
+		return UnityEngine.Object.FindObjectsOfType(typeof(EventCell)).Cast<EventCell>().FirstOrDefault(c => c.Data != null && c.Data.ActivityId == activity);
 	}
 }
