@@ -76,6 +76,12 @@ public class SocialTests : IDisposable {
 		}
 	}
 
+	// Named, and today's login reward taken: the menu's start popups are done.
+	void Named(uint me) {
+		Req(22, me, "Hanzo");
+		Req(44, me);
+	}
+
 	uint Account(string device) {
 		return uint.Parse(Req(1, 0, device, device)[0]);
 	}
@@ -143,8 +149,7 @@ public class SocialTests : IDisposable {
 			stranger = Account("stranger-device");
 			Req(5, friend, me);
 			Req(46, me, friend);
-			Req(22, me, "Hanzo");
-			Req(44, me);
+			Named(me);
 		});
 		Player.Program.Click("BtnManager", "ClickAddFriendWithID", null);
 		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<CSAddFriend>() != null, 5));
@@ -167,8 +172,7 @@ public class SocialTests : IDisposable {
 			uint friend = Account("friend-device");
 			Req(5, friend, me);
 			Req(46, me, friend);
-			Req(22, me, "Hanzo");
-			Req(44, me);
+			Named(me);
 		}, edit: players => {
 			long lastWeek = (DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 + 3) / 7 - 1;
 			for (int i = 0; i < 2; i++) {
@@ -191,10 +195,7 @@ public class SocialTests : IDisposable {
 	// 100 coins; passing the exam gives the title.
 	[Fact]
 	public void TitleExamIsTakenThenRetriedForCoinsAndPassed() {
-		uint id = Start(before: me => {
-			Req(22, me, "Hanzo");
-			Req(44, me);
-		}, edit: players => {
+		uint id = Start(before: Named, edit: players => {
 			players[0]["Title"] = 1;
 			players[0]["Fame"] = 120;
 		});
@@ -211,10 +212,7 @@ public class SocialTests : IDisposable {
 	// of its run, pays its fame (+2) once.
 	[Fact]
 	public void DojoTitleMissionIsPlayedAndPaysItsFameOnce() {
-		uint id = Start(before: me => {
-			Req(22, me, "Hanzo");
-			Req(44, me);
-		}, edit: players => {
+		uint id = Start(before: Named, edit: players => {
 			players[0]["Title"] = 2;
 			players[0]["Fame"] = 200;
 			players[0]["TitleMissions"] = new JsonArray(21, 37, 0, 0);
@@ -236,10 +234,7 @@ public class SocialTests : IDisposable {
 	// its 200 coins and the second follows, not yet reached.
 	[Fact]
 	public void MissionsPanelPaysTheEventTheCardAndTheReachedMission() {
-		uint id = Start(events: "7:0:0:2x1000:Welcome", before: me => {
-			Req(22, me, "Hanzo");
-			Req(44, me);
-		}, edit: players => {
+		uint id = Start(events: "7:0:0:2x1000:Welcome", before: Named, edit: players => {
 			players[0]["MissionDay"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 * 86400;
 			players[0]["MissionAmount"] = 1000000;
 			players[0]["MonthlyDays"] = 30;
