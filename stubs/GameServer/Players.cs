@@ -146,6 +146,7 @@ namespace GameServer
 				p.WeaponHammers = 4;
 				p.PvpCount = 0;
 				p.FanTuanLeft = 30;
+				for (int i = 0; i < p.DragonFeedNum.Length; i++) p.DragonFeedNum[i] = 1;
 				p.CoinExchanged1 = p.CoinExchanged2 = false;
 				p.DailyMission = (int)(p.Day / 86400 % 12);
 			}
