@@ -1272,7 +1272,7 @@ public class CSLottery : MonoBehaviour {
         PublicHolder.Instance.NetworkCallback.Callback_GoodLuckMultiplyTenWithFish_Event -= On10LotteryEntry;
 
         PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent -= ExchangeEntry;
-        PublicHolder.Instance.NetworkCallback.Callback_ExchangeItemByFish_Event -= OnExchange;
+        PublicHolder.Instance.NetworkCallback.Callback_CT_ExchangeItemByFish_Event -= OnExchange;
     }
 
 }

@@ -51,6 +51,7 @@ public class CSWeaponLotteryInterface : MonoBehaviour {
 	[HeaderAttribute("Other Variables")]
 	[HeaderAttribute("WIP Variables")]
 	public GameObject ObjNinjaWarError;  
+	public GameObject ObjBanAllWeapon;
 	public string sPrefix5StarWeaponOpen;
 	private GameObject TheNinjaWarError;
 
@@ -925,9 +926,12 @@ public class CSWeaponLotteryInterface : MonoBehaviour {
 		gameObject.SetActive (true);
 	}
 
-	private void ClickAllWeapon(){
-
-
+	public void ClickAllWeapon(){
+		AndroidBackButtonHandler.Instance.AddEvent(ReturnFromWeaponView);
+		GameObject obj = (GameObject)Instantiate(ObjBanAllWeapon);
+		obj.transform.SetParent(CSBtnManager.singleBtnManager.menuContainerTopRoot.transform, false);
+		obj.GetComponent<BanAllWeapon>().TrParent = transform;
+		gameObject.SetActive(false);
 	}
 
 	/// <summary>
