@@ -6,7 +6,7 @@ namespace Player {
 	public static class GameScene {
 		// The game's own UI widgets on the screens' objects: blank ones where the builder links none.
 		static readonly Type[] Widgets = { typeof(DynamicSpriteText), typeof(DynamicImage), typeof(uGUISpriteLibrary), typeof(NotificationControl),
-			typeof(uGUIPanelTweener), typeof(CSReuseablePicture), typeof(CCScrollList) };
+			typeof(uGUIPanelTweener), typeof(CSReuseablePicture), typeof(CCScrollList), typeof(ScrollRectWithEvents) };
 
 		static readonly System.Collections.Generic.List<Component> added = new System.Collections.Generic.List<Component>();
 
@@ -16,25 +16,50 @@ namespace Player {
 			return c;
 		}
 
+		// A scroll list with its cell prefab.
+		static L List<L, C, D>(string name) where L : UIList<C, D> where C : UICell<C, D> {
+			L list = Add<L>(name);
+			list.cellSize = new Vector2(600f, 100f);
+			list.mask = W.Obj("mask", list.transform).AddComponent<RectTransform>();
+			list.mask.sizeDelta = new Vector2(600f, 500f);
+			GameObject cell = W.Obj(typeof(C).Name);
+			cell.AddComponent<RectTransform>();
+			added.Add(cell.AddComponent<C>());
+			Headless.RegisterPrefab(typeof(C).Name, cell);
+			typeof(UIList<C, D>).GetField("cellPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(list, cell.GetComponent<C>());
+			return list;
+		}
+
 		public static void Build() {
+			Add<CSCallBackEvent>("CallBackEvent");
 			GameObject camGo = W.Obj("Main Camera");
+			camGo.tag = "MainCamera";
 			camGo.AddComponent<Camera>();
 			CSMainCamera cam = camGo.AddComponent<CSMainCamera>();
+			cam.TrUICamera = W.Add<Camera>("UICamera").transform;
+			cam.MatBackground = new Material[0];
 			CSNinja ninja = Add<CSNinja>("Ninja");
+			ninja.gameObject.AddComponent<Renderer>();
+			ninja.gameObject.AddComponent<Rigidbody>();
+			ninja.NinjaAnim = W.Add<SmoothMoves.BoneAnimation>("NinjaAnim", ninja.transform);
+			ninja.NinjaAnim.gameObject.AddComponent<Animation>();
+			foreach (string bone in new[] { "head", "body", "arm2", "point", "run", "skirt", "sword" }) W.Obj(bone, ninja.NinjaAnim.transform);
 			CSBtnManager btn = Add<CSBtnManager>("BtnManager");
 			ninja.csCamera = cam;
 			ninja.csEnemy = Add<CSEnemyInit>("EnemyInit");
 			ninja.csBtnManager = btn;
-			ninja.leaderboardFriendsList = Add<LeaderboardFriendsScrollList>("LeaderboardFriends");
-			ninja.leaderboardRankedScrollList = Add<LeaderboardRankedScrollList>("LeaderboardRanked");
+			ninja.leaderboardFriendsList = List<LeaderboardFriendsScrollList, LeaderboardFriendCell, CSGlobalData.FriendProperty>("LeaderboardFriends");
+			ninja.leaderboardRankedScrollList = List<LeaderboardRankedScrollList, LeaderboardRankedCell, CSGlobalData.CompetitionProperty>("LeaderboardRanked");
 			ninja.skillUpgrade = Add<CSSkillUpgarde>("SkillUpgrade");
 			ninja.characterDataContainer = Add<CSCharacterData>("CharacterData");
 			ninja.csTutorialHint = Add<CSTutorialHint>("TutorialHint");
+			// One price and one badge per pre-run boost (ListOpenCost).
+			ninja.preGameShopPrices = W.Many<DynamicSpriteText>("preGameShopPrices", ninja.transform, 6);
+			ninja.preGameShopNotifications = W.Many<NotificationControl>("preGameShopNotifications", ninja.transform, 6);
 			btn.csNinja = ninja;
 			btn.storeMenu = Add<Store>("Store");
 			btn.jadeBuyDialog = Add<JadeBuyDialog>("JadeBuyDialog");
 			Add<CSAudioControl>("AudioControl");
-			Add<CSCallBackEvent>("CallBackEvent");
 			Add<CSReceiveRewardDialog>("ReceiveRewardDialog");
 			Add<CSMsgControl>("MsgControl");
 			Add<SettingsUIController>("SettingsUI");
@@ -44,7 +69,19 @@ namespace Player {
 			Add<CSNameNinja>("Container_NameNinja");
 			Add<CSEnergyControl>("EnergyControl");
 			added.Add(cam);
-			foreach (Component c in added) W.Blanks(c, Widgets);
+			foreach (Component c in added) W.Blanks(c, 16, Widgets);
+			ninja.theSelectedTrailRender.gameObject.AddComponent<TrailRenderer>();
+			W.With<CSLineMove>(ninja.TrLines, Widgets);
+			W.With<CSNinjaShadowBehaviour>(ninja.theShadow, Widgets);
+			foreach (Transform line in ninja.TrLines) line.GetComponent<CSLineMove>().parBG0 = Prefabs.ParBG0;
+			ninja.PSHintInHand.gameObject.AddComponent<Animation>();
+			W.With<CSNinjaCustomer>(new[] { ninja.TrFriendNinja }, Widgets);
+			W.Blanks(ninja.csTutorialHint.runningProgressPrefab.AddComponent<CSRunningProgress>(), 16, Widgets);
+			// Sprite-font texts get a font holding every printable character.
+			uGUISpriteFont font = new uGUISpriteFont();
+			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString(), sprite = new Sprite() });
+			foreach (Component c in added)
+				foreach (DynamicSpriteText t in c.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = t.spriteFontAsset ?? font;
 			added.Clear();
 		}
 	}
