@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Player {
 	public static class GameScene {
 		// The game's own UI widgets on the screens' objects: blank ones where the builder links none.
-		static readonly Type[] Widgets = { typeof(DynamicSpriteText), typeof(DynamicImage), typeof(uGUISpriteLibrary), typeof(NotificationControl),
+		internal static readonly Type[] Widgets = { typeof(DynamicSpriteText), typeof(DynamicImage), typeof(uGUISpriteLibrary), typeof(NotificationControl),
 			typeof(uGUIPanelTweener), typeof(CSReuseablePicture), typeof(CCScrollList), typeof(ScrollRectWithEvents) };
 
 		static readonly System.Collections.Generic.List<Component> added = new System.Collections.Generic.List<Component>();
@@ -68,6 +68,7 @@ namespace Player {
 			Add<MountUIController>("MountUI");
 			Add<CSNameNinja>("Container_NameNinja");
 			Add<CSEnergyControl>("EnergyControl");
+			CollectionScreens.Build(btn);
 			added.Add(cam);
 			foreach (Component c in added) W.Blanks(c, 16, Widgets);
 			ninja.theSelectedTrailRender.gameObject.AddComponent<TrailRenderer>();

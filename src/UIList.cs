@@ -427,6 +427,8 @@ public abstract partial class UIList<TCell, TData> : MonoBehaviour where TCell :
 			rows += (int)columns * (cellBuffer * 2);
 			CellCount = (int)rows;
 		}
+		// No more cells than data: each cell is bound to Datas[DataIndex].
+		if(Datas != null && CellCount > Datas.Count) CellCount = Datas.Count;
 	}
 
 	/// <summary>

@@ -145,3 +145,59 @@ public class CollectionTests : IDisposable {
 		Assert.Equal("-1", Ask("GetDragonFeedReward", c => c.GetDragonFeedReward(me.Id, 0))[0]);
 	}
 }
+
+// The jobs of issue 13 run through the player's scenes, the real screens and the server stand-in.
+[Collection("engine")]
+public class CollectionJobTests : IDisposable {
+	Server server;
+
+	// Logs in as the guest whose account the server already holds (tutorial passed), on the main menu.
+	CSGlobalData Menu(Action<GameServer.Player> seed = null) {
+		Headless.Reset();
+		string dir = Path.Combine(Path.GetTempPath(), "coll-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		GameServer.Player p = new GameServer.Player { Id = 100001, SnId = SystemInfo.deviceUniqueIdentifier, Nickname = "T", Coin = 100000, Jade = 2000,
+			Energy = 5, Passed = new List<int> { 0 } };
+		p.NinjaLevels[0] = p.DragonLevels[0] = 1;
+		p.Weapons.Add(new GameServer.Weapon { InstId = 1, Role = 0, WeaponId = 501, Level = 1 });
+		p.NextWeaponInst = 10;
+		seed?.Invoke(p);
+		File.WriteAllText(Path.Combine(dir, "state.json"), JsonSerializer.Serialize(new[] { p }, new JsonSerializerOptions { IncludeFields = true }));
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		Environment.SetEnvironmentVariable("GAME_SERVER_STATE", Path.Combine(dir, "state.json"));
+		server = Server.Start(0);
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
+		global::Player.Scenes.Register();
+		Assert.True(Until(() => GameObject.Find("LoadingCamera/GuestLogin") != null, 15));
+		global::Player.Program.Click("LoadingCamera", "ClickGuestLogin", null);
+		Assert.True(Until(() => CSNinja.singleNinja != null && GameObject.Find("Ninja/coinText") != null, 30));
+		global::Player.Program.Wait(1f);
+		return PublicHolder.Instance.GlobalData;
+	}
+
+	static bool Until(Func<bool> done, double seconds) {
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		while (!done()) {
+			if (clock.Elapsed.TotalSeconds > seconds) return false;
+			global::Player.Program.Wait(0.1f);
+		}
+		return true;
+	}
+
+	static void Click(string obj, string method, string arg = null) {
+		global::Player.Program.Click(obj, method, arg);
+		global::Player.Program.Wait(1.5f);
+	}
+
+	public void Dispose() {
+		server?.Stop();
+	}
+
+	[Fact]
+	public void Diag() {
+		CSGlobalData g = Menu();
+		Click("BtnManager", "ClickNewWeapon");
+		Console.WriteLine(global::Player.Program.Screen());
+		var t = BanUIController.Instance.banWeaponSystem.weaponList.transform; while (t != null) { Console.WriteLine(t.name + " " + t.gameObject.activeSelf); t = t.parent; }
+	}
+}

@@ -1,0 +1,76 @@
+// The screens of the weapons, chests, fish lottery, ninjas and mounts (issue 13): the prefabs the menu opens, built as
+// the other screens (blank widgets), with the game's own sub-components, list cells and linked screens filled in.
+using System;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player {
+	// The lists' row layout (a horizontal layout group in the game's prefabs).
+	public class RowLayout : UnityEngine.UI.LayoutGroup { }
+
+	public static class CollectionScreens {
+		static uGUISpriteFont font;
+
+		public static void Build(CSBtnManager btn) {
+			font = new uGUISpriteFont();
+			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString(), sprite = new Sprite() });
+			// The screens hide the menu with the feedback button's container (not the button manager).
+			btn.feedbackButton = (uGUIPanelTweener)W.Blank("feedbackButton", W.Obj("feedbackContainer", btn.transform).transform, typeof(uGUIPanelTweener));
+			GameObject all = Prefab<BanAllWeapon>("BanAllWeapon").gameObject;
+			GameObject lottery = Prefab<CSWeaponLotteryInterface>("WeaponLottery", l => l.ObjBanAllWeapon = all).gameObject;
+			Prefab<BanUIController>("Ban/BanUIController", b => {
+				b.prefab_WeaponSystem = Prefab<BanWeaponSystem>("WeaponSystem", s => s.ObjBanAllWeapon = all).gameObject;
+				b.prefab_WeaponUpgrade = Prefab<BanWeaponUpgrade>("WeaponUpgrade", u => u.cellPrefab = Prefab<WeaponListCell>("UpgradeCell").gameObject).gameObject;
+				b.prefab_WeaponEvolute = Prefab<BanWeaponEvolute>("WeaponEvolute", e => e.cellPrefab = Prefab<WeaponListCell>("EvoluteCell").gameObject).gameObject;
+				b.prefab_DialogView = Prefab<BanDialogView>("DialogView").gameObject;
+				b.prefab_WeaponInfoView = Prefab<BanWeaponInfoView>("WeaponInfoView").gameObject;
+				b.prefab_EvoluteFXView = Prefab<BanEvoluteFXView>("EvoluteFXView").gameObject;
+				b.prefab_lotteryView = lottery;
+			});
+			btn.characterMenuPrefab = Prefab<CSCharacterControl>("CharacterMenu", c => c.characterWeaponPrefab = Prefab<CSCharacterWeapon>("CharacterWeapon").gameObject).gameObject;
+			btn.mountMenuPrefab = Prefab<MountUIController>("MountMenu").gameObject;
+			btn.storeMenu.tabs = new GameObject[Enum.GetValues(typeof(StoreType)).Length];
+			for (int i = 0; i < btn.storeMenu.tabs.Length; i++) btn.storeMenu.tabs[i] = W.Obj(((StoreType)i).ToString(), btn.storeMenu.transform, false);
+			btn.storeMenu.lottery = Fill(W.Add<CSLottery>("Lottery", btn.storeMenu.tabs[(int)StoreType.Lottery].transform), 3);
+			UnityEngine.Object.Instantiate(lottery).transform.parent = btn.storeMenu.tabs[(int)StoreType.Chest].transform;
+		}
+
+		static T Prefab<T>(string path, Action<T> links = null) where T : Component {
+			GameObject go = W.Obj(path);
+			go.AddComponent<RectTransform>();
+			T c = go.AddComponent<T>();
+			links?.Invoke(c);
+			Fill(c, 3);
+			Headless.RegisterPrefab(path, go);
+			return c;
+		}
+
+		// The builder's blanks, then blank game components (filled likewise) in the unset fields typed as one; a list gets a
+		// mask, a cell size and a cell prefab.
+		static T Fill<T>(T c, int depth) where T : Component {
+			W.Blanks(c, 16, GameScene.Widgets);
+			foreach (DynamicSpriteText t in c.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = t.spriteFontAsset ?? font;
+			for (Type t = c.GetType(); t != null && t.Assembly == typeof(CSNinja).Assembly; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					Type ft = f.FieldType;
+					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(HideInInspector)) || f.GetValue(c) != null) continue;
+					if (ft == typeof(UnityEngine.UI.LayoutGroup)) {
+						f.SetValue(c, W.Obj(f.Name, c.transform).AddComponent<RowLayout>());
+					} else if (ft == typeof(RectTransform)) {
+						RectTransform r = W.Obj(f.Name, c.transform).AddComponent<RectTransform>();
+						r.sizeDelta = new Vector2(600f, 500f);
+						f.SetValue(c, r);
+					} else if (depth > 0 && typeof(Component).IsAssignableFrom(ft) && ft.Assembly == typeof(CSNinja).Assembly && !ft.IsAbstract) {
+						bool cell = f.Name == "cellPrefab";
+						GameObject go = W.Obj(cell ? ft.Name : f.Name, cell ? null : c.transform);
+						go.AddComponent<RectTransform>();
+						f.SetValue(c, Fill(go.AddComponent(ft), depth - 1));
+						if (cell) Headless.RegisterPrefab(ft.Name, go);
+					}
+				}
+			FieldInfo size = c.GetType().GetField("cellSize");
+			if (size != null && (Vector2)size.GetValue(c) == Vector2.zero) size.SetValue(c, new Vector2(600f, 100f));
+			return c;
+		}
+	}
+}
