@@ -17,7 +17,12 @@ namespace Player {
 			// The screens hide the menu with the feedback button's container (not the button manager).
 			btn.feedbackButton = (uGUIPanelTweener)W.Blank("feedbackButton", W.Obj("feedbackContainer", btn.transform).transform, typeof(uGUIPanelTweener));
 			GameObject all = Prefab<BanAllWeapon>("BanAllWeapon").gameObject;
-			GameObject lottery = Prefab<CSWeaponLotteryInterface>("WeaponLottery", l => l.ObjBanAllWeapon = all).gameObject;
+			GameObject lottery = Prefab<CSWeaponLotteryInterface>("WeaponLottery", l => {
+				l.ObjBanAllWeapon = all;
+				CSWeaponLotteryResult result = (CSWeaponLotteryResult)W.Blank("lotteryResult", l.transform, typeof(CSWeaponLotteryResult));
+				result.weaponLotteryInterface = l;
+				l.lotteryResultContainer = Fill(result, 2).transform;
+			}).gameObject;
 			Prefab<BanUIController>("Ban/BanUIController", b => {
 				b.prefab_WeaponSystem = Prefab<BanWeaponSystem>("WeaponSystem", s => s.ObjBanAllWeapon = all).gameObject;
 				b.prefab_WeaponUpgrade = Prefab<BanWeaponUpgrade>("WeaponUpgrade", u => u.cellPrefab = Prefab<WeaponListCell>("UpgradeCell").gameObject).gameObject;
@@ -27,8 +32,19 @@ namespace Player {
 				b.prefab_EvoluteFXView = Prefab<BanEvoluteFXView>("EvoluteFXView").gameObject;
 				b.prefab_lotteryView = lottery;
 			});
+			// Made when first opened: unset (a destroyed object, so that no builder fills it).
+			GameObject none = new GameObject("none");
+			UnityEngine.Object.DestroyImmediate(none);
+			btn.theObjCharacter = btn.theObjDragon = none;
 			btn.characterMenuPrefab = Prefab<CSCharacterControl>("CharacterMenu", c => c.characterWeaponPrefab = Prefab<CSCharacterWeapon>("CharacterWeapon").gameObject).gameObject;
-			btn.mountMenuPrefab = Prefab<MountUIController>("MountMenu").gameObject;
+			btn.mountMenuPrefab = Prefab<MountUIController>("MountMenu", m => {
+				m.dragonLibrary = new uGUISpriteLibrary();
+				for (int i = 0; i < 5; i++) m.dragonLibrary.sprites.Add(new uGUISpriteLibrary.uGUISpriteLibraryEntry { id = i.ToString(), sprite = new Sprite() });
+			}).gameObject;
+			btn.ObjPurchasedHint = Prefab<CSPurchasedHint>("PurchasedHint").gameObject;
+			// The mounts' level-up plays on the ninja's transporters.
+			btn.csNinja.AnimTransporter = W.Many<SmoothMoves.BoneAnimation>("AnimTransporter", btn.csNinja.transform, 5);
+			foreach (SmoothMoves.BoneAnimation a in btn.csNinja.AnimTransporter) a.gameObject.AddComponent<Animation>();
 			btn.storeMenu.tabs = new GameObject[Enum.GetValues(typeof(StoreType)).Length];
 			for (int i = 0; i < btn.storeMenu.tabs.Length; i++) btn.storeMenu.tabs[i] = W.Obj(((StoreType)i).ToString(), btn.storeMenu.transform, false);
 			btn.storeMenu.lottery = Fill(W.Add<CSLottery>("Lottery", btn.storeMenu.tabs[(int)StoreType.Lottery].transform), 3);

@@ -193,11 +193,36 @@ public class CollectionJobTests : IDisposable {
 		server?.Stop();
 	}
 
+	const string Top = "BtnManager/menuContainerTopRoot/";
+
 	[Fact]
-	public void Diag() {
-		CSGlobalData g = Menu();
+	public void WeaponScreensUpgradeTheEquippedWeaponWithAHammer() {
+		CSGlobalData g = Menu(p => p.Items[201] = 2);
 		Click("BtnManager", "ClickNewWeapon");
+		Click(Top + "WeaponSystem(Clone)", "BtnUpgrade");
+		Click(Top + "WeaponUpgrade(Clone)", "OnTap", "0");
+		Click(Top + "WeaponUpgrade(Clone)", "BtnUpgrade");
+		global::Player.Program.Wait(3f);
 		Console.WriteLine(global::Player.Program.Screen());
-		var t = BanUIController.Instance.banWeaponSystem.weaponList.transform; while (t != null) { Console.WriteLine(t.name + " " + t.gameObject.activeSelf); t = t.parent; }
+		Assert.Equal(3, g.GetBanWeaponTempByInstID(1).curLevel);
+		Assert.Equal(99900ul, g.Bank.Coins);
+	}
+
+	[Fact]
+	public void MountScreenUnlocksRidesLevelsAndFeedsADragon() {
+		Menu(p => { p.Items[1001] = 20; p.Items[1002] = 20; });
+		Click("BtnManager", "ClickDragon");
+		Click(Top + "MountMenu(Clone)", "ClickDragon2");
+		Click(Top + "MountMenu(Clone)", "ClickChooseDragon");
+		Click(Top + "MountMenu(Clone)", "ClickBeastLevelUp");
+		Click(Top + "MountMenu(Clone)", "ClickFeedDragon");
+		Click(Top + "MountMenu(Clone)", "ClickDragonBackToShop");
+		Console.WriteLine(global::Player.Program.Screen());
+		CSGlobalData g = PublicHolder.Instance.GlobalData;
+		Assert.Equal(DragonName.GreenDragon, g.DragonInuse);
+		Assert.Equal(2, g.DragonList[2].Level);
+		Assert.Equal(1700ul, g.Bank.Jades);
+		Assert.True(g.DragonList[2].HasFeed);
+		Assert.Equal(3, g.Energy.Energy);
 	}
 }
