@@ -47,7 +47,12 @@ namespace Player {
 			foreach (SmoothMoves.BoneAnimation a in btn.csNinja.AnimTransporter) a.gameObject.AddComponent<Animation>();
 			btn.storeMenu.tabs = new GameObject[Enum.GetValues(typeof(StoreType)).Length];
 			for (int i = 0; i < btn.storeMenu.tabs.Length; i++) btn.storeMenu.tabs[i] = W.Obj(((StoreType)i).ToString(), btn.storeMenu.transform, false);
-			btn.storeMenu.lottery = Fill(W.Add<CSLottery>("Lottery", btn.storeMenu.tabs[(int)StoreType.Lottery].transform), 3);
+			CSLottery fish = W.Add<CSLottery>("Lottery", btn.storeMenu.tabs[(int)StoreType.Lottery].transform);
+			fish.ObjExchangeResult = fish.ObjLotteryResult = Prefab<CSLotteryResult>("LotteryResult").gameObject;
+			fish.CatAnim = W.Add<SmoothMoves.BoneAnimation>("CatAnim", fish.transform);
+			fish.CatAnim.gameObject.AddComponent<Animation>();
+			W.Obj("run", fish.CatAnim.transform);
+			btn.storeMenu.lottery = Fill(fish, 3);
 			UnityEngine.Object.Instantiate(lottery).transform.parent = btn.storeMenu.tabs[(int)StoreType.Chest].transform;
 		}
 

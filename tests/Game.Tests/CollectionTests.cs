@@ -150,6 +150,12 @@ public class CollectionTests : IDisposable {
 [Collection("engine")]
 public class CollectionJobTests : IDisposable {
 	Server server;
+	string state;
+
+	// The player's record as the server saved it.
+	GameServer.Player Saved() {
+		return JsonSerializer.Deserialize<List<GameServer.Player>>(File.ReadAllText(state), new JsonSerializerOptions { IncludeFields = true })[0];
+	}
 
 	// Logs in as the guest whose account the server already holds (tutorial passed), on the main menu.
 	CSGlobalData Menu(Action<GameServer.Player> seed = null) {
@@ -162,9 +168,10 @@ public class CollectionJobTests : IDisposable {
 		p.Weapons.Add(new GameServer.Weapon { InstId = 1, Role = 0, WeaponId = 501, Level = 1 });
 		p.NextWeaponInst = 10;
 		seed?.Invoke(p);
-		File.WriteAllText(Path.Combine(dir, "state.json"), JsonSerializer.Serialize(new[] { p }, new JsonSerializerOptions { IncludeFields = true }));
+		state = Path.Combine(dir, "state.json");
+		File.WriteAllText(state, JsonSerializer.Serialize(new[] { p }, new JsonSerializerOptions { IncludeFields = true }));
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-		Environment.SetEnvironmentVariable("GAME_SERVER_STATE", Path.Combine(dir, "state.json"));
+		Environment.SetEnvironmentVariable("GAME_SERVER_STATE", state);
 		server = Server.Start(0);
 		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
 		global::Player.Scenes.Register();
@@ -224,5 +231,45 @@ public class CollectionJobTests : IDisposable {
 		Assert.Equal(1700ul, g.Bank.Jades);
 		Assert.True(g.DragonList[2].HasFeed);
 		Assert.Equal(3, g.Energy.Energy);
+	}
+
+	[Fact]
+	public void NinjaScreenUnlocksLevelsAndChoosesANinjaAndSyncsOnClose() {
+		CSGlobalData g = Menu();
+		Click("BtnManager", "ClickCharacter");
+		CSCharacterControl menu = CSBtnManager.singleBtnManager.theObjCharacter.GetComponent<CSCharacterControl>();
+		menu.characterList.ScrollToIndex(1);
+		Click(Top + "CharacterMenu(Clone)", "OnCharacterListDragEnd");
+		Click(Top + "CharacterMenu(Clone)", "ClickUnlockNinja");
+		Click(Top + "CharacterMenu(Clone)", "ClickLevelUp");
+		Click(Top + "CharacterMenu(Clone)", "ClickChooseNinja");
+		Assert.Equal(91950ul, g.Bank.Coins);
+		Click(Top + "CharacterMenu(Clone)", "ClickCloseCharacter");
+		global::Player.Program.Wait(2f);
+		Console.WriteLine(global::Player.Program.Screen());
+		Assert.Null(GameObject.Find(Top + "CharacterMenu(Clone)"));
+		Assert.Equal(NinjaName.AJMD, g.ninjaInUse.NinjaName);
+		GameServer.Player p = Saved();
+		Assert.Equal((1, 2, 91950ul), (p.NinjaInUse, p.NinjaLevels[1], p.Coin));
+	}
+
+	[Fact]
+	public void FishStoreBuysFishDrawsAndExchanges() {
+		CSGlobalData g = Menu();
+		Click("BtnManager", "ClickLotteryOnMenu");
+		CSLottery fish = CSBtnManager.singleBtnManager.storeMenu.lottery;
+		Assert.True(fish.gameObject.activeInHierarchy);
+		Click("Store/Lottery/Lottery", "ClickBuyFishGift1");
+		Assert.Equal(100ul, g.Bank.Fishs);
+		Assert.Equal(1990ul, g.Bank.Jades);
+		Click("Store/Lottery/Lottery", "ClickLotteryBtn");
+		global::Player.Program.Wait(3f);
+		Assert.Equal(70ul, g.Bank.Fishs);
+		GameServer.Player p = Saved();
+		int slot = p.Exchange.FindIndex(o => o[0] == 1001 || o[0] == 103);
+		Click("Store/Lottery/Lottery", "ClickExchangeItemBtn" + (slot + 1));
+		Console.WriteLine(global::Player.Program.Screen());
+		Assert.Equal(p.Exchange[slot][1] - 1, Saved().Exchange[slot][1]);
+		Assert.Equal(70ul - (p.Exchange[slot][0] == 1001 ? 10ul : 20ul), g.Bank.Fishs);
 	}
 }
