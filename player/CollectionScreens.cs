@@ -21,6 +21,9 @@ namespace Player {
 				l.ObjBanAllWeapon = all;
 				CSWeaponLotteryResult result = (CSWeaponLotteryResult)W.Blank("lotteryResult", l.transform, typeof(CSWeaponLotteryResult));
 				result.weaponLotteryInterface = l;
+				result.chestRewardItemPrefab = Prefab<CSWeaponLotteryItem>("ChestRewardItem").gameObject;
+				result.TrSilverParent = W.Add<Animation>("TrSilverParent", result.transform).transform;
+				result.TrGoldParent = W.Add<Animation>("TrGoldParent", result.transform).transform;
 				l.lotteryResultContainer = Fill(result, 2).transform;
 			}).gameObject;
 			Prefab<BanUIController>("Ban/BanUIController", b => {
@@ -81,6 +84,8 @@ namespace Player {
 						RectTransform r = W.Obj(f.Name, c.transform).AddComponent<RectTransform>();
 						r.sizeDelta = new Vector2(600f, 500f);
 						f.SetValue(c, r);
+					} else if (ft == typeof(Animation)) {
+						f.SetValue(c, W.Add<Animation>(f.Name, c.transform));
 					} else if (depth > 0 && typeof(Component).IsAssignableFrom(ft) && ft.Assembly == typeof(CSNinja).Assembly && !ft.IsAbstract) {
 						bool cell = f.Name == "cellPrefab";
 						GameObject go = W.Obj(cell ? ft.Name : f.Name, cell ? null : c.transform);

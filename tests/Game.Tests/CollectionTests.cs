@@ -210,7 +210,6 @@ public class CollectionJobTests : IDisposable {
 		Click(Top + "WeaponUpgrade(Clone)", "OnTap", "0");
 		Click(Top + "WeaponUpgrade(Clone)", "BtnUpgrade");
 		global::Player.Program.Wait(3f);
-		Console.WriteLine(global::Player.Program.Screen());
 		Assert.Equal(3, g.GetBanWeaponTempByInstID(1).curLevel);
 		Assert.Equal(99900ul, g.Bank.Coins);
 	}
@@ -224,7 +223,6 @@ public class CollectionJobTests : IDisposable {
 		Click(Top + "MountMenu(Clone)", "ClickBeastLevelUp");
 		Click(Top + "MountMenu(Clone)", "ClickFeedDragon");
 		Click(Top + "MountMenu(Clone)", "ClickDragonBackToShop");
-		Console.WriteLine(global::Player.Program.Screen());
 		CSGlobalData g = PublicHolder.Instance.GlobalData;
 		Assert.Equal(DragonName.GreenDragon, g.DragonInuse);
 		Assert.Equal(2, g.DragonList[2].Level);
@@ -246,7 +244,6 @@ public class CollectionJobTests : IDisposable {
 		Assert.Equal(91950ul, g.Bank.Coins);
 		Click(Top + "CharacterMenu(Clone)", "ClickCloseCharacter");
 		global::Player.Program.Wait(2f);
-		Console.WriteLine(global::Player.Program.Screen());
 		Assert.Null(GameObject.Find(Top + "CharacterMenu(Clone)"));
 		Assert.Equal(NinjaName.AJMD, g.ninjaInUse.NinjaName);
 		GameServer.Player p = Saved();
@@ -268,8 +265,28 @@ public class CollectionJobTests : IDisposable {
 		GameServer.Player p = Saved();
 		int slot = p.Exchange.FindIndex(o => o[0] == 1001 || o[0] == 103);
 		Click("Store/Lottery/Lottery", "ClickExchangeItemBtn" + (slot + 1));
-		Console.WriteLine(global::Player.Program.Screen());
 		Assert.Equal(p.Exchange[slot][1] - 1, Saved().Exchange[slot][1]);
 		Assert.Equal(70ul - (p.Exchange[slot][0] == 1001 ? 10ul : 20ul), g.Bank.Fishs);
+	}
+
+	[Fact]
+	public void ChestStoreDrawsWeaponsAndOpensTheCatalogue() {
+		CSGlobalData g = Menu();
+		Click("BtnManager", "ClickNewWeapon");
+		Click(Top + "WeaponSystem(Clone)", "BtnCat");
+		const string chest = "Store/Chest/WeaponLottery(Clone)";
+		Click(chest, "ClickCoinLottery");
+		global::Player.Program.Wait(2f);
+		Assert.Equal(98000ul, g.Bank.Coins);
+		Click(chest, "ClickJadeLottery10");
+		global::Player.Program.Wait(2f);
+		Assert.Equal(1720ul, g.Bank.Jades);
+		Assert.Equal(12, g.list_BanWeaponTemp.Count);
+		Assert.Equal(12, Saved().Weapons.Count);
+		Click(chest, "ClickAllWeapon");
+		Assert.NotNull(BanAllWeapon.Instance);
+		Assert.False(GameObject.Find(chest));
+		Click(Top + "BanAllWeapon(Clone)", "BtnBack");
+		Assert.True(GameObject.Find(chest));
 	}
 }
