@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Player {
 	public static class GameScene {
 		// The game's own UI widgets on the screens' objects: blank ones where the builder links none.
-		internal static readonly Type[] Widgets = { typeof(DynamicSpriteText), typeof(DynamicImage), typeof(uGUISpriteLibrary), typeof(NotificationControl),
+		public static readonly Type[] Widgets = { typeof(DynamicSpriteText), typeof(DynamicImage), typeof(uGUISpriteLibrary), typeof(NotificationControl),
 			typeof(uGUIPanelTweener), typeof(CSReuseablePicture), typeof(CCScrollList), typeof(ScrollRectWithEvents) };
 
 		static readonly System.Collections.Generic.List<Component> added = new System.Collections.Generic.List<Component>();
@@ -38,6 +38,12 @@ namespace Player {
 			CSMainCamera cam = camGo.AddComponent<CSMainCamera>();
 			cam.TrUICamera = W.Add<Camera>("UICamera").transform;
 			cam.MatBackground = new Material[0];
+			// Touches reach the ninja through the UI event system and the screen-wide collider in front of the camera.
+			W.Add<UnityEngine.EventSystems.EventSystem>("EventSystem");
+			BoxCollider area = W.Add<BoxCollider>("ScreenArea", camGo.transform);
+			area.gameObject.tag = "screenArea";
+			area.transform.localPosition = new Vector3(0f, 0f, 100f);
+			area.size = new Vector3(100000f, 100000f, 1f);
 			CSNinja ninja = Add<CSNinja>("Ninja");
 			ninja.gameObject.AddComponent<Renderer>();
 			ninja.gameObject.AddComponent<Rigidbody>();
@@ -70,6 +76,7 @@ namespace Player {
 			Add<CSEnergyControl>("EnergyControl");
 			CollectionScreens.Build(btn);
 			added.Add(cam);
+			// Unlinked arrays get 16 blank elements: more than any fixed index the code reads (9 ninjas, 6 dragons, titles).
 			foreach (Component c in added) W.Blanks(c, 16, Widgets);
 			ninja.theSelectedTrailRender.gameObject.AddComponent<TrailRenderer>();
 			W.With<CSLineMove>(ninja.TrLines, Widgets);
