@@ -203,15 +203,28 @@ public class CollectionJobTests : IDisposable {
 	const string Top = "BtnManager/menuContainerTopRoot/";
 
 	[Fact]
-	public void WeaponScreensUpgradeTheEquippedWeaponWithAHammer() {
-		CSGlobalData g = Menu(p => p.Items[201] = 2);
+	public void WeaponScreensUpgradeTheEquippedWeaponToItsMaxAndEvolveIt() {
+		CSGlobalData g = Menu(p => {
+			p.Items[201] = 3;
+			p.Weapons[0].Level = 9;
+			p.Weapons.Add(new GameServer.Weapon { InstId = 2, Role = -1, WeaponId = 501, Level = 1 });
+		});
 		Click("BtnManager", "ClickNewWeapon");
 		Click(Top + "WeaponSystem(Clone)", "BtnUpgrade");
-		Click(Top + "WeaponUpgrade(Clone)", "OnTap", "0");
+		for (int i = 0; i < 3; i++) Click(Top + "WeaponUpgrade(Clone)", "OnTap", "0");
 		Click(Top + "WeaponUpgrade(Clone)", "BtnUpgrade");
 		global::Player.Program.Wait(3f);
-		Assert.Equal(3, g.GetBanWeaponTempByInstID(1).curLevel);
-		Assert.Equal(99900ul, g.Bank.Coins);
+		Assert.Equal(10, g.GetBanWeaponTempByInstID(1).curLevel);
+		Assert.Equal(99700ul, g.Bank.Coins);
+		Click(Top + "WeaponUpgrade(Clone)", "BtnBack");
+		Click(Top + "WeaponSystem(Clone)", "BtnEvolute");
+		Click(Top + "WeaponEvolute(Clone)", "BtnEvolute");
+		global::Player.Program.Wait(4f);
+		Assert.Equal(502, g.GetBanWeaponTempByInstID(1).id);
+		Assert.DoesNotContain(g.list_BanWeaponTemp, t => t.instID == 2);
+		Assert.Equal(98700ul, g.Bank.Coins);
+		GameServer.Weapon w = Saved().Weapons.Single();
+		Assert.Equal((502, 10), (w.WeaponId, w.Level));
 	}
 
 	[Fact]
