@@ -245,8 +245,8 @@ public class CollectionJobTests : IDisposable {
 	}
 
 	[Fact]
-	public void NinjaScreenUnlocksLevelsAndChoosesANinjaAndSyncsOnClose() {
-		CSGlobalData g = Menu();
+	public void NinjaScreenUnlocksLevelsArmsAndChoosesANinjaAndSyncsOnClose() {
+		CSGlobalData g = Menu(p => p.Weapons.Add(new GameServer.Weapon { InstId = 2, Role = -1, WeaponId = 505, Level = 1 }));
 		Click("BtnManager", "ClickCharacter");
 		CSCharacterControl menu = CSBtnManager.singleBtnManager.theObjCharacter.GetComponent<CSCharacterControl>();
 		menu.characterList.ScrollToIndex(1);
@@ -255,12 +255,17 @@ public class CollectionJobTests : IDisposable {
 		Click(Top + "CharacterMenu(Clone)", "ClickLevelUp");
 		Click(Top + "CharacterMenu(Clone)", "ClickChooseNinja");
 		Assert.Equal(91950ul, g.Bank.Coins);
+		Click(Top + "CharacterMenu(Clone)", "ClickChangeWeapon");
+		CSCharacterWeapon arms = GameObject.Find("BtnManager/altCanvas/CharacterWeapon(Clone)").GetComponent<CSCharacterWeapon>();
+		arms.ShowWeaponInfo(g.GetBanWeaponTempByInstID(2).ToBanWeapon());
+		Click("BtnManager/altCanvas/CharacterWeapon(Clone)", "ClickEquipWeapon");
+		Assert.Equal(1, g.GetBanWeaponTempByInstID(2).owner);
 		Click(Top + "CharacterMenu(Clone)", "ClickCloseCharacter");
 		global::Player.Program.Wait(2f);
 		Assert.Null(GameObject.Find(Top + "CharacterMenu(Clone)"));
 		Assert.Equal(NinjaName.AJMD, g.ninjaInUse.NinjaName);
 		GameServer.Player p = Saved();
-		Assert.Equal((1, 2, 91950ul), (p.NinjaInUse, p.NinjaLevels[1], p.Coin));
+		Assert.Equal((1, 2, 91950ul, 1), (p.NinjaInUse, p.NinjaLevels[1], p.Coin, p.Weapons[1].Role));
 	}
 
 	[Fact]
