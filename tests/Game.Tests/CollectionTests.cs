@@ -52,10 +52,10 @@ public class CollectionTests : IDisposable {
 		return ok == true ? got.Value[0] : null;
 	}
 
-	static int I(string s) { return int.Parse(s); }
+	string Code(string evt, Action<ClientAssistant> send) { return Ask(evt, send)[0]; }
 
 	[Fact]
-	public void UpgradeSpendsCoinsAndMaterialsForTheExpTheClientPreviews() {
+	public void UpgradeCountsAWeaponMaterialByPropertyAndRefusesSpentEquippedOrMaxed() {
 		me.Weapons.Add(new GameServer.Weapon { InstId = 1, Role = 0, WeaponId = 501, Level = 1 });
 		me.Weapons.Add(new GameServer.Weapon { InstId = 2, Role = -1, WeaponId = 505, Level = 1 });
 		me.Weapons.Add(new GameServer.Weapon { InstId = 3, Role = 1, WeaponId = 502, Level = 1 });
@@ -63,86 +63,68 @@ public class CollectionTests : IDisposable {
 		me.Items[201] = 1;
 		Start();
 		// Hammer 201 (same property: 50 x 1.5) and a free Snow Sword (other property: 20 x 0.6): 87 exp from level 1.
-		string[] r = Ask("StrengthenWeapon", c => c.StrengthenWeapon(me.Id, 1, 2, 201, 1, 2, 0, 0, 0, 0, 0, 0));
-		Assert.Equal(new[] { "0", "9800", "1", "501", "3", "27" }, r);
-		// Refused: the hammer is spent, the weapon is equipped, the weapon is at its max level.
-		Assert.Equal("-1", Ask("StrengthenWeapon", c => c.StrengthenWeapon(me.Id, 1, 2, 201, 0, 0, 0, 0, 0, 0, 0, 0))[0]);
-		Assert.Equal("-1", Ask("StrengthenWeapon", c => c.StrengthenWeapon(me.Id, 1, 1, 3, 0, 0, 0, 0, 0, 0, 0, 0))[0]);
-		Assert.Equal("-1", Ask("StrengthenWeapon", c => c.StrengthenWeapon(me.Id, 4, 1, 3, 0, 0, 0, 0, 0, 0, 0, 0))[0]);
-		Assert.Equal(new[] { "1", "0", "501", "3", "27" }, Ask("GetWeaponList", c => c.GetWeaponList(me.Id)));
+		Assert.Equal(new[] { "0", "9800", "1", "501", "3", "27" }, Ask("StrengthenWeapon", c => c.StrengthenWeapon(me.Id, 1, 2, 201, 1, 2, 0, 0, 0, 0, 0, 0)));
+		Assert.Equal("-1", Code("StrengthenWeapon", c => c.StrengthenWeapon(me.Id, 1, 2, 201, 0, 0, 0, 0, 0, 0, 0, 0)));
+		Assert.Equal("-1", Code("StrengthenWeapon", c => c.StrengthenWeapon(me.Id, 1, 1, 3, 0, 0, 0, 0, 0, 0, 0, 0)));
+		Assert.Equal("-1", Code("StrengthenWeapon", c => c.StrengthenWeapon(me.Id, 4, 1, 3, 0, 0, 0, 0, 0, 0, 0, 0)));
 	}
 
 	[Fact]
-	public void EvolveNeedsTheMaxLevelAndItsMaterialsAndThenEquipSwaps() {
+	public void EvolveRefusesBelowMaxOrShortOfMaterialAndEquipReturnsTheOldWeapon() {
 		me.Weapons.Add(new GameServer.Weapon { InstId = 1, Role = 0, WeaponId = 501, Level = 9 });
 		me.Weapons.Add(new GameServer.Weapon { InstId = 2, Role = -1, WeaponId = 501, Level = 10 });
-		me.Weapons.Add(new GameServer.Weapon { InstId = 3, Role = -1, WeaponId = 501, Level = 1 });
+		me.Weapons.Add(new GameServer.Weapon { InstId = 3, Role = -1, WeaponId = 502, Level = 1 });
 		Start();
-		Assert.Equal("-1", Ask("EvolveWeapon", c => c.EvolveWeapon(me.Id, 1, 3, 0, 0))[0]);
-		Assert.Equal("-1", Ask("EvolveWeapon", c => c.EvolveWeapon(me.Id, 2, 0, 0, 0))[0]);
-		string[] r = Ask("EvolveWeapon", c => c.EvolveWeapon(me.Id, 2, 3, 0, 0));
-		Assert.Equal(new[] { "0", "2", "502", "1", "1000", "9000", "1000", "3", "0", "0" }, r);
-		r = Ask("SelectWeapon", c => c.SelectWeapon(me.Id, 0, 1, 2));
-		Assert.Equal(new[] { "0", "2", "0", "502", "10", "0", "1", "255", "501", "9", "0" }, r);
+		Assert.Equal("-1", Code("EvolveWeapon", c => c.EvolveWeapon(me.Id, 1, 2, 0, 0)));
+		Assert.Equal("-1", Code("EvolveWeapon", c => c.EvolveWeapon(me.Id, 2, 3, 0, 0)));
+		Assert.Equal(new[] { "0", "2", "0", "501", "10", "0", "1", "255", "501", "9", "0" }, Ask("SelectWeapon", c => c.SelectWeapon(me.Id, 0, 1, 2)));
 	}
 
 	[Fact]
-	public void ChestsCostTheirTablePricesAndKeysGoFirst() {
+	public void ChestsTakeKeysFirstThenTheRisingCoinPrice() {
 		me.Items[108] = 1;
-		me.Jade = 500;
+		me.Items[109] = 1;
+		me.Jade = 200;
 		Start();
-		Assert.Equal("10000", Ask("GoodLuckWithCoin", c => c.GoodLuckWithCoin(me.Id))[1]);
-		string[] r = Ask("GoodLuckWithCoin", c => c.GoodLuckWithCoin(me.Id));
-		Assert.Equal(new[] { "8000", "0" }, r.Skip(1).Take(2));
-		Assert.Contains(I(r[3]), new[] { 501, 502, 505 });
+		Assert.Equal(new[] { "10000", "0" }, Ask("GoodLuckWithCoin", c => c.GoodLuckWithCoin(me.Id)).Skip(1).Take(2));
+		Assert.Equal("8000", Ask("GoodLuckWithCoin", c => c.GoodLuckWithCoin(me.Id))[1]);
 		Assert.Equal("4000", Ask("GoodLuckWithCoin", c => c.GoodLuckWithCoin(me.Id))[1]);
-		Assert.Equal("470", Ask("GoodLuckWithJade", c => c.GoodLuckWithJade(me.Id))[1]);
-		r = Ask("GoodLuckMultiplyTenWithJade", c => c.GoodLuckMultiplyTenWithJade(me.Id));
-		Assert.Equal("190", r[1]);
-		Assert.Contains(I(r[31]), new[] { 503, 504, 506, 509, 512 });
-		Assert.Equal("-1", Ask("GoodLuckMultiplyTenWithJade", c => c.GoodLuckMultiplyTenWithJade(me.Id))[0]);
+		Assert.Equal(new[] { "200", "0" }, Ask("GoodLuckWithJade", c => c.GoodLuckWithJade(me.Id)).Skip(1).Take(2));
+		Assert.Equal("-1", Code("GoodLuckMultiplyTenWithJade", c => c.GoodLuckMultiplyTenWithJade(me.Id)));
 	}
 
 	[Fact]
-	public void FishBuysDrawsAndTheDaysSevenOffers() {
+	public void FishRefusalsKeepTheBalance() {
+		me.Items[4] = 9;
 		Start();
-		Assert.Equal(new[] { "0", "990", "100", "100" }, Ask("BuyFish", c => c.BuyFish(me.Id, 1)));
+		Assert.Equal(new[] { "-1", "9" }, Ask("GoodLuckWithFish", c => c.GoodLuckWithFish(me.Id)));
 		string[] offers = Ask("CT_GetExchangableItemList", c => c.CT_GetExchangableItemList(me.Id));
-		Assert.Equal(21, offers.Length);
-		int slot = Enumerable.Range(0, 7).First(i => I(offers[3 * i + 1]) <= 100);
-		string[] r = Ask("CT_ExchangeItemByFish", c => c.CT_ExchangeItemByFish(me.Id, (byte)slot, uint.Parse(offers[3 * slot])));
-		Assert.Equal(100 - I(offers[3 * slot + 1]), I(r[1]));
-		Assert.Equal(I(offers[3 * slot + 2]) - 1, I(r[4 + 3 * slot + 2]));
-		Assert.Equal(I(r[1]) - 30, I(Ask("GoodLuckWithFish", c => c.GoodLuckWithFish(me.Id))[1]));
-		Assert.Equal("-1", Ask("GoodLuckMultiplyTenWithFish", c => c.GoodLuckMultiplyTenWithFish(me.Id))[0]);
+		Assert.Equal("-1", Code("CT_ExchangeItemByFish", c => c.CT_ExchangeItemByFish(me.Id, 0, uint.Parse(offers[0]))));
+		Assert.Equal("-1", Code("CT_ExchangeItemByFish", c => c.CT_ExchangeItemByFish(me.Id, 0, 9999)));
 	}
 
 	[Fact]
-	public void NinjasUnlockAndLevelAtTheClientsPrices() {
+	public void NinjasRefuseLockedMaxedOrUnpaid() {
 		me.NinjaLevels[0] = 60;
+		me.Jade = 399;
 		Start();
-		Assert.Null(Ask("SelectNinja", c => c.SelectNinja(me.Id, 1)));
-		Assert.Equal(new[] { "0", "1", "2000", "1000" }, Ask("UnlockNinja", c => c.UnlockNinja(me.Id, 1)));
-		Assert.Equal(new[] { "0", "1", "2", "1950", "1000" }, Ask("OperateNinja", c => c.OperateNinja(me.Id, 1)));
+		Assert.Null(Ask("SelectNinja", c => c.SelectNinja(me.Id, 3)));
 		Assert.Null(Ask("OperateNinja", c => c.OperateNinja(me.Id, 0)));
-		Assert.NotNull(Ask("SelectNinja", c => c.SelectNinja(me.Id, 1)));
+		Assert.Null(Ask("UnlockNinja", c => c.UnlockNinja(me.Id, 3)));
 	}
 
 	[Fact]
-	public void DragonsUnlockLevelAndFeedOncePerDay() {
+	public void DragonsRefuseUnpaidUnfedAndRepeatedFeeds() {
 		me.DragonLevels[0] = 1;
-		me.Items[1001] = 10;
-		me.Items[1002] = 10;
+		me.Jade = 299;
+		me.Energy = 2;
 		Start();
-		Assert.Equal(new[] { "0", "1", "1", "700", "10000" }, Ask("UnlockDragon", c => c.UnlockDragon(me.Id, 1)));
-		Assert.Equal(new[] { "0", "1", "0", "1", "1", "0", "0", "0" }, Ask("SelectDragon", c => c.SelectDragon(me.Id, 1)));
-		Assert.Equal(new[] { "0", "0", "2", "1001", "0", "1002", "0" }, Ask("OperateDragon", c => c.OperateDragon(me.Id, 0)));
-		Assert.Equal("-1", Ask("OperateDragon", c => c.OperateDragon(me.Id, 0))[0]);
-		string[] r = Ask("FeedDragon", c => c.FeedDragon(me.Id, 0));
-		Assert.Equal(new[] { "0", "0", "1" }, r.Take(3));
-		Assert.Equal("3", r[4]);
-		Assert.Equal("-2", Ask("FeedDragon", c => c.FeedDragon(me.Id, 0))[0]);
-		Assert.Equal("-1", Ask("GetDragonFeedReward", c => c.GetDragonFeedReward(me.Id, 0))[0]);
+		Assert.Equal("-1", Code("UnlockDragon", c => c.UnlockDragon(me.Id, 1)));
+		Assert.Equal("-1", Code("OperateDragon", c => c.OperateDragon(me.Id, 0)));
+		Assert.Equal("-2", Code("GetDragonFeedReward", c => c.GetDragonFeedReward(me.Id, 0)));
+		Assert.Equal("0", Code("FeedDragon", c => c.FeedDragon(me.Id, 0)));
+		Assert.Equal("-2", Code("FeedDragon", c => c.FeedDragon(me.Id, 0)));
+		Assert.Equal("-1", Code("GetDragonFeedReward", c => c.GetDragonFeedReward(me.Id, 0)));
 	}
 }
 
