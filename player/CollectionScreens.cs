@@ -35,6 +35,8 @@ namespace Player {
 				b.prefab_EvoluteFXView = Prefab<BanEvoluteFXView>("EvoluteFXView").gameObject;
 				b.prefab_lotteryView = lottery;
 			});
+			// The screens' replies end with a toast.
+			UnityEngine.Object.FindObjectOfType<CSReceiveRewardDialog>().ObjReceivedWord = Prefab<CSReceivedWord>("ReceivedWord").gameObject;
 			// Made when first opened: unset (a destroyed object, so that no builder fills it).
 			GameObject none = new GameObject("none");
 			UnityEngine.Object.DestroyImmediate(none);
