@@ -14,7 +14,6 @@ namespace Player {
 		public static List<Component> Build(CSNinja ninja, CSBtnManager btn) {
 			all = new List<Component>();
 			Texted(GameObject.Find("Container_NameNinja").GetComponent<CSNameNinja>());
-			GameObject.Find("ReceiveRewardDialog").GetComponent<CSReceiveRewardDialog>().ObjReceivedWord = Prefab<CSReceivedWord>("ReceivedWord");
 			ninja.dailyRewardPopup = Prefab<CS7DaysReward>("DailyRewardPopup");
 			btn.dailyBonusPrefab = Prefab<CS7DaysReward>("DailyBonus");
 			GameObject reward = Prefab<CSRewardDialog>("RewardDialog");
