@@ -272,8 +272,7 @@ namespace GameServer
 			return Row(43, c);
 		}
 
-		// No notices and no events are running: the client reads the notice URL/title from columns 0/3 and twelve
-		// columns per event.
+		// No notices are running: the client reads the notice URL/title from columns 0/3.
 		static Table GetCurrentOnlineNoticeInfo() {
 			return Rows(25, 4, new string[0][]);
 		}
