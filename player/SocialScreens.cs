@@ -48,13 +48,6 @@ namespace Player {
 			title.fameProgressBar = Texted(W.Add<ProgressBar>("FameProgress", title.transform));
 			ninja.STFriend = W.Add<SpriteText>("STFriend", ninja.transform);
 			ninja.STFriend.gameObject.AddComponent<Renderer>();
-			ninja.Anim_FriendNinja = W.Add<SmoothMoves.BoneAnimation>("FriendNinjaAnim", ninja.transform);
-			ninja.Anim_FriendNinja.gameObject.AddComponent<Animation>();
-			// Screens the menu makes itself, unset in the inspector (Unity's "None"): a destroyed object, which the code
-			// sees as null and the engine does not fill.
-			GameObject none = W.Obj("None");
-			UnityEngine.Object.DestroyImmediate(none);
-			btn.theAddFriend = btn.theDailyMission = none;
 			return all;
 		}
 
