@@ -208,8 +208,8 @@ public class SocialTests : IDisposable {
 		Assert.Equal("2", Req(14, id, 7)[2]);
 	}
 
-	// A Genin's dojo opens on the open title missions (Initiate and Generalist Training); the first one's bonus, at the end
-	// of its run, pays its fame (+2) once.
+	// A Genin's dojo opens on the open title missions (Initiate and Generalist Training); the first one starts its run and
+	// the run's bonus button (the run itself is the run job's) pays its fame (+2) once.
 	[Fact]
 	public void DojoTitleMissionIsPlayedAndPaysItsFameOnce() {
 		uint id = Start(before: Named, edit: players => {
