@@ -88,10 +88,6 @@ namespace GameServer
 			return p.Items.TryGetValue(id, out n) ? n : 0;
 		}
 
-		static long Elapsed(Player p) {
-			return p.Energy < Players.MaxEnergy ? Players.Now() - p.EnergySince : 0;
-		}
-
 		// "id x amount" pairs joined by '+', as the settings write rewards.
 		static int[][] Rewards(string s) {
 			return s.Split('+', StringSplitOptions.RemoveEmptyEntries).Select(r => r.Split('x').Select(int.Parse).ToArray()).ToArray();
@@ -229,7 +225,7 @@ namespace GameServer
 			switch ((MsgType)type) {
 				case MsgType.Energy:
 					p.Energy++;
-					return Row(10, 0, 0, p.Energy, Elapsed(p));
+					return Row(10, 0, 0, p.Energy, EnergyTimer(p));
 				case MsgType.ContinueBonus:
 					return Row(10, 0, 100, Credit(p, 2, 100));
 				case MsgType.AddFriendBonus:
@@ -242,7 +238,7 @@ namespace GameServer
 		// Every energy gift at once; then energy, timer.
 		static Table ExecAllMessages(Player p) {
 			p.Energy += p.Messages.RemoveAll(m => m.Type == (int)MsgType.Energy);
-			return Row(11, p.Energy, Elapsed(p));
+			return Row(11, p.Energy, EnergyTimer(p));
 		}
 
 		static void Say(Player to, Player from, MsgType type) {
@@ -302,7 +298,7 @@ namespace GameServer
 			p.Invited.Add(snId);
 			Credit(p, 2, InviteCoin);
 			p.Energy++;
-			return Row(32, 0, p.Jade, p.Coin, p.Energy, Elapsed(p));
+			return Row(32, 0, p.Jade, p.Coin, p.Energy, EnergyTimer(p));
 		}
 
 		// The league: the players of the player's pool by this week's score.
@@ -367,7 +363,7 @@ namespace GameServer
 					p.ExamTaken = 0;
 				} else Credit(p, 1, bonus[0]);
 			}
-			return exam ? Row(14, 0, p.Fame, p.Title, p.Energy, Elapsed(p))
+			return exam ? Row(14, 0, p.Fame, p.Title, p.Energy, EnergyTimer(p))
 				: Row(14, 0, p.Fame, p.Title, p.Jade, p.Coin, Held(p, 4), Held(p, 108), Held(p, 109));
 		}
 
