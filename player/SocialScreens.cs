@@ -24,6 +24,8 @@ namespace Player {
 			CSMsgControl msg = Texted(GameObject.Find("MsgControl").GetComponent<CSMsgControl>());
 			msg.SLMsg = List<MessageScrollList, MessageListCell, CSGlobalData.MsgUnit>("MessageList", msg.transform);
 			msg.ObjReward = Texted(W.Add<MessageRewardDialog>("MessageReward", msg.transform));
+			msg.ObjReward.ObjRewardTreasures = Array.ConvertAll(W.Many<MessageTreasureReward>("Treasure", msg.ObjReward.transform, 4), Texted);
+			msg.ObjReward.ObjRewardWeapons = Array.ConvertAll(W.Many<MessageWeaponReward>("Weapon", msg.ObjReward.transform, 4), Texted);
 			btn.addFriendPrefab = Prefab<CSAddFriend>("AddFriend");
 			GameObject[] bars = new GameObject[8];
 			for (int i = 0; i < bars.Length; i++) bars[i] = Prefab<ProgressBar>("FriendBonus" + i);

@@ -121,15 +121,17 @@ public class SocialTests : IDisposable {
 		Assert.Equal("-1", Req(41, id, 12, 346)[0]);
 	}
 
-	// A friend request from another player is accepted in the messages; the new friend shows in the friend list.
+	// In the messages a friend request from another player is accepted (the friend shows in the friend list) and a system
+	// mail's gift (500 coins) is credited, each once.
 	[Fact]
-	public void FriendRequestAcceptedInMessagesShowsTheFriend() {
+	public void MessagesAcceptAFriendAndCreditAMailOnce() {
 		uint other = 0;
 		uint id = Start(before: me => {
 			other = Account("other-device");
 			Req(22, other, "Kotaro");
 			Assert.Equal("0", Req(5, other, me)[0]);
-		});
+		}, edit: players => players[0]["Messages"].AsArray().Add(JsonNode.Parse(
+			"{\"Type\":10,\"Begin\":\"2020-01-01 00:00:00\",\"End\":\"2099-01-01 00:00:00\",\"Content\":\"Gift\",\"GiftCode\":\"1\",\"Kind\":2,\"Total\":500}")));
 		Player.Program.Click("BtnManager", "ClickMessage", null);
 		Assert.True(Until(() => CSMsgControl.SceneInstance.ActiveContainer.activeSelf, 5));
 		Player.Program.Click("MsgControl", "ClickFriendInfo", null);
@@ -138,6 +140,10 @@ public class SocialTests : IDisposable {
 		Assert.True(Until(() => Data.AllFriends.ListAllFriend.Exists(f => f.id == other), 5));
 		Assert.Equal(other.ToString(), Req(3, id)[0]);
 		Assert.Equal("-2", Req(46, id, other)[0]);
+		Player.Program.Click("MsgControl", "ClickShowSystem", null);
+		Player.Program.Click("MsgControl", "ClickReadMsg", "0");
+		Assert.True(Until(() => Data.Bank.Coins == 1500, 5));
+		Assert.Equal("-2", Req(10, id, 10, "2020-01-01 00:00:00", "2099-01-01 00:00:00", 1)[0]);
 	}
 
 	// Adds a player by the id the add-friend screen shows, then opens a friend's profile and deletes the friend.
