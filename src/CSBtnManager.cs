@@ -3486,6 +3486,7 @@ public class CSBtnManager : MonoBehaviour
 
     void ClickNinjaWars()
     {
+        GetRankStatus();
     }
     private void OnClickNinjaWars()
     {
@@ -3542,12 +3543,10 @@ public class CSBtnManager : MonoBehaviour
                 switch (result)
                 {
                     case (int)ServerErrorCode.errorGetDomainStatus:
-                        // Row 0 is read here even when the loop is on a later row i, so every
-                        // matching row applies row 0's data.
-                        domainSystem.ResetDomainState(tab.Value[0][2], tab.Value[0][3]);
+                        domainSystem.ResetDomainState(tab.Value[i][2], tab.Value[i][3]);
                         break;
                     case (int)ServerErrorCode.errorGetPvpStatus:
-                        domainSystem.ResetPvpState(tab.Value[0][2], tab.Value[0][3]);
+                        domainSystem.ResetPvpState(tab.Value[i][2], tab.Value[i][3]);
                         break;
                     default:
                         // A result code that is not recognised skips that row and moves on to the
@@ -3655,6 +3654,8 @@ public class CSBtnManager : MonoBehaviour
 
     public void showNinjaWarInterface()
     {
+        hideNinjaWarInterface();
+        TheNinjaWarsInterface = Instantiate(ObjNinjaWarsInterface);
     }
     public void hideNinjaWarInterface()
     {
