@@ -59,7 +59,7 @@ namespace Player {
 			Add<CSAudioControl>("AudioControl");
 			Add<CSReceiveRewardDialog>("ReceiveRewardDialog");
 			Add<CSMsgControl>("MsgControl");
-			Add<SettingsUIController>("SettingsUI");
+			AccountScreens.Build(btn, Add<SettingsUIController>("SettingsUI"));
 			Add<DojoUIController>("DojoUI");
 			Add<CustomExitDialog>("ExitDialog");
 			Add<MountUIController>("MountUI");

@@ -901,6 +901,7 @@ public partial class CSGlobalData : MonoBehaviour
 		this.GiftSys = new CSGlobalData.GiftSystem();
 		this.MsgSystem = new CSGlobalData.MessageSystem();
 		this.ActSystem = new CSGlobalData.ActivitySystem();
+		this.DoSystem = new CSGlobalData.DomainSystem();
 		this.myEncryptor = BitConverter.ToUInt32(new byte[]
 		{
 			0,

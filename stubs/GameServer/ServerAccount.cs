@@ -10,6 +10,8 @@ namespace GameServer
 		public byte EnergyFullHint;
 		public int Flag;
 		public string FlagReason = "";
+		// Waiting for a ninja war in this cost and speed mode (null: not waiting).
+		public PvpSide PvpQueued;
 	}
 
 	// One side of a ninja war: who, in which cost/speed mode, when the run was reported (0: not yet) and its result.
@@ -31,7 +33,6 @@ namespace GameServer
 	{
 		// Seconds a matched player has to run; a side that has not run by then scores nothing.
 		const int PvpRunTime = 300;
-		readonly List<PvpSide> mPvpQueue = new List<PvpSide>();
 		readonly List<PvpMatch> mMatches = new List<PvpMatch>();
 		ulong mNextMatch = 1;
 
@@ -48,7 +49,7 @@ namespace GameServer
 				case 503: rep = CheckAccountExist(a[0], a[1]); return true;
 				case 504: rep = FlagAccount(Find(a), a); return true;
 				case 10000: rep = ApplyForPvp(Find(a), int.Parse(a[1]), int.Parse(a[2]), uint.Parse(a[3])); return true;
-				case 10001: mPvpQueue.RemoveAll(s => s.Id == uint.Parse(a[0])); rep = null; return true;
+				case 10001: Find(a).PvpQueued = null; rep = null; return true;
 				default: rep = null; return false;
 			}
 		}
@@ -99,15 +100,13 @@ namespace GameServer
 		Table ApplyForPvp(Player p, int costMode, int speed, uint bestScore) {
 			PvpMatch m = OpenMatch(p.Id);
 			if (m == null) {
-				mPvpQueue.RemoveAll(s => s.Id == p.Id);
-				PvpSide me = new PvpSide { Id = p.Id, CostMode = costMode, Speed = speed, BestScore = bestScore };
-				PvpSide co = mPvpQueue.Where(s => s.CostMode == costMode && s.Speed == speed)
-					.OrderBy(s => Math.Abs((long)s.BestScore - bestScore)).FirstOrDefault();
-				if (co == null) mPvpQueue.Add(me);
-				else {
-					mPvpQueue.Remove(co);
-					m = new PvpMatch { Id = mNextMatch++, Expire = Players.Now() + PvpRunTime, Sides = new[] { co, me } };
+				p.PvpQueued = new PvpSide { Id = p.Id, CostMode = costMode, Speed = speed, BestScore = bestScore };
+				Player co = Accounts().Where(q => q != p && q.PvpQueued != null && q.PvpQueued.CostMode == costMode && q.PvpQueued.Speed == speed)
+					.OrderBy(q => Math.Abs((long)q.PvpQueued.BestScore - bestScore)).FirstOrDefault();
+				if (co != null) {
+					m = new PvpMatch { Id = mNextMatch++, Expire = Players.Now() + PvpRunTime, Sides = new[] { co.PvpQueued, p.PvpQueued } };
 					mMatches.Add(m);
+					co.PvpQueued = p.PvpQueued = null;
 				}
 			}
 			return Row(10000, m == null ? 0 : m.Id);
