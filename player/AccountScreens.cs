@@ -1,5 +1,5 @@
-// Scene "Game": the account and ninja-war screens: the Facebook link under the settings, the ninja-war prefabs
-// (choose, match, end, result, error) and the share screen the result opens.
+// Scene "Game": the account screens (the Facebook link under the settings, the exit dialog, force quit, online
+// notice, offer wall, achievements) and the ninja-war prefabs (choose, match, end, result, error, share).
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,16 +8,28 @@ namespace Player {
 	public static class AccountScreens {
 		static readonly Type[] Widgets = { typeof(DynamicSpriteText), typeof(DynamicImage), typeof(uGUISpriteLibrary), typeof(CSReuseablePicture),
 			typeof(CCNumericSprite), typeof(Text), typeof(Image), typeof(CanvasGroup), typeof(RectTransform) };
+		static uGUISpriteFont Font;
 
-		public static void Build(CSBtnManager btn, SettingsUIController settings) {
-			Screen(W.Add<FacebookUIController>("Facebook", settings.transform));
+		public static void Build(CSBtnManager btn, uGUISpriteFont font) {
+			Font = font;
+			Screen(W.Add<FacebookUIController>("Facebook", GameObject.Find("SettingsUI").transform));
+			GameObject.Find("ExitDialog").GetComponent<CustomExitDialog>().dialogPrefab = Prefab<CustomExitDialog>("ExitDialogPopup").gameObject;
+			W.Obj("Button_Dojo", btn.transform);
+			CSForceQuit quit = Prefab<CSForceQuit>("ForceQuit");
+			quit.contents = Array.ConvertAll(new[] { 0, 1, 2, 3 }, i => new AutoLocalizedString("ForceQuit" + i));
+			btn.forceQuitPrefab = quit.gameObject;
+			// The weapon screens' root, which the return to "Loading" tears down (a blank one unless registered already).
+			if (((GameObject)Resources.Load("Ban/BanUIController")).GetComponent<BanUIController>() == null) Prefab<BanUIController>("Ban/BanUIController");
+			btn.csNinja.ObjOnlineNotice = Prefab<CSOnlineNotice>("OnlineNotice").gameObject;
+			Screen(W.Add<CSOfferWall>("OfferWall", btn.transform));
+			W.Add<ShowAchievementUI>("Achievements", btn.transform);
+
 			GameObject share = Prefab<CSShareLogic>("ShareFriend").gameObject;
-			share.GetComponent<CSShareLogic>().pivotUpperRight.position = new Vector3(200f, 200f, 0f);
-			GameObject error = Prefab<CsNinjaWarError>("NinjaWarError").gameObject;
+			share.GetComponent<CSShareLogic>().pivotUpperRight.position = new Vector3(2f, 2f, 0f);
 			NinjaWarResult result = Prefab<NinjaWarResult>("NinjaWarResult");
 			result.ObjShareFriend = share;
 			CSNinjaWars wars = Prefab<CSNinjaWars>("NinjaWars");
-			wars.ObjNinjaWarError = error;
+			wars.ObjNinjaWarError = Prefab<CsNinjaWarError>("NinjaWarError").gameObject;
 			CSNinjaWarEnd end = Prefab<CSNinjaWarEnd>("NinjaWarEnd");
 			end.ObjNinjaWarResult = result.gameObject;
 			btn.ObjNinjaWarsInterface = Prefab<CSNinjaWarsChoose>("NinjaWarsInterface").gameObject;
@@ -26,7 +38,9 @@ namespace Player {
 		}
 
 		static T Prefab<T>(string name) where T : MonoBehaviour {
-			T c = Screen(W.Add<T>(name));
+			GameObject go = W.Obj(name);
+			go.AddComponent<RectTransform>();
+			T c = Screen(go.AddComponent<T>());
 			Headless.RegisterPrefab(name, c.gameObject);
 			return c;
 		}
@@ -43,6 +57,7 @@ namespace Player {
 				if (t != null) t.gameObject.AddComponent<Animation>();
 			}
 			foreach (CSReuseablePicture p in c.GetComponentsInChildren<CSReuseablePicture>(true)) p.gameObject.AddComponent<Renderer>();
+			foreach (DynamicSpriteText t in c.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = Font;
 			return c;
 		}
 	}

@@ -62,7 +62,7 @@ namespace Player {
 			Add<CSAudioControl>("AudioControl");
 			Add<CSReceiveRewardDialog>("ReceiveRewardDialog");
 			Add<CSMsgControl>("MsgControl");
-			AccountScreens.Build(btn, Add<SettingsUIController>("SettingsUI"));
+			Add<SettingsUIController>("SettingsUI");
 			Add<DojoUIController>("DojoUI");
 			Add<CustomExitDialog>("ExitDialog");
 			Add<MountUIController>("MountUI");
@@ -82,6 +82,7 @@ namespace Player {
 			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString(), sprite = new Sprite() });
 			foreach (Component c in added)
 				foreach (DynamicSpriteText t in c.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = t.spriteFontAsset ?? font;
+			AccountScreens.Build(btn, font);
 			added.Clear();
 		}
 	}
