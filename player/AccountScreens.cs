@@ -12,7 +12,9 @@ namespace Player {
 
 		public static void Build(CSBtnManager btn, uGUISpriteFont font) {
 			Font = font;
-			Screen(W.Add<FacebookUIController>("Facebook", GameObject.Find("SettingsUI").transform));
+			FacebookUIController fb = Screen(W.Add<FacebookUIController>("Facebook", GameObject.Find("SettingsUI").transform));
+			fb.overwriteDisplayObject.SetActive(false);
+			fb.disconnectDisplayObject.SetActive(false);
 			GameObject.Find("ExitDialog").GetComponent<CustomExitDialog>().dialogPrefab = Prefab<CustomExitDialog>("ExitDialogPopup").gameObject;
 			W.Obj("Button_Dojo", btn.transform);
 			CSForceQuit quit = Prefab<CSForceQuit>("ForceQuit");
