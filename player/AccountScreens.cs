@@ -20,6 +20,7 @@ namespace Player {
 			CSForceQuit quit = Prefab<CSForceQuit>("ForceQuit");
 			quit.contents = Array.ConvertAll(new[] { 0, 1, 2, 3 }, i => new AutoLocalizedString("ForceQuit" + i));
 			btn.forceQuitPrefab = quit.gameObject;
+			if (((GameObject)Resources.Load(SimpleDialog.ResourcesPath)).GetComponent<SimpleDialog>() == null) Prefab<SimpleDialog>(SimpleDialog.ResourcesPath);
 			// The weapon screens' root, which the return to "Loading" tears down (a blank one unless registered already).
 			if (((GameObject)Resources.Load("Ban/BanUIController")).GetComponent<BanUIController>() == null) Prefab<BanUIController>("Ban/BanUIController");
 			btn.csNinja.ObjOnlineNotice = Prefab<CSOnlineNotice>("OnlineNotice").gameObject;
@@ -27,9 +28,12 @@ namespace Player {
 			W.Add<ShowAchievementUI>("Achievements", btn.transform);
 
 			GameObject share = Prefab<CSShareLogic>("ShareFriend").gameObject;
-			share.GetComponent<CSShareLogic>().pivotUpperRight.position = new Vector3(2f, 2f, 0f);
+			// The captured frame: corners in front of the main camera.
+			Vector3 front = GameObject.Find("Main Camera").transform.position + Vector3.forward * 10f;
+			share.GetComponent<CSShareLogic>().pivotLowerLeft.position = front - Vector3.one;
+			share.GetComponent<CSShareLogic>().pivotUpperRight.position = front + Vector3.one;
 			NinjaWarResult result = Prefab<NinjaWarResult>("NinjaWarResult");
-			result.ObjShareFriend = share;
+			result.ObjShareFriend = btn.csNinja.sharePicturePrefab = share;
 			CSNinjaWars wars = Prefab<CSNinjaWars>("NinjaWars");
 			wars.ObjNinjaWarError = Prefab<CsNinjaWarError>("NinjaWarError").gameObject;
 			CSNinjaWarEnd end = Prefab<CSNinjaWarEnd>("NinjaWarEnd");
