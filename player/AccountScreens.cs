@@ -17,6 +17,10 @@ namespace Player {
 			fb.disconnectDisplayObject.SetActive(false);
 			GameObject.Find("ExitDialog").GetComponent<CustomExitDialog>().dialogPrefab = Prefab<CustomExitDialog>("ExitDialogPopup").gameObject;
 			W.Obj("Button_Dojo", btn.transform);
+			GameObject.Find("CallBackEvent").GetComponent<CSCallBackEvent>().TrNetConnectedBoard.SetActive(false);
+			// The continue board is made by a death in a run, none is in the scene: a destroyed one, which the engine
+			// stand-in leaves in place and the code's checks take for none.
+			UnityEngine.Object.DestroyImmediate(btn.csNinja.theContinueBoard = new GameObject("ContinueBoard"));
 			CSForceQuit quit = Prefab<CSForceQuit>("ForceQuit");
 			quit.contents = Array.ConvertAll(new[] { 0, 1, 2, 3 }, i => new AutoLocalizedString("ForceQuit" + i));
 			btn.forceQuitPrefab = quit.gameObject;

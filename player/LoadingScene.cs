@@ -18,6 +18,7 @@ namespace Player {
 			holder.NetworkCallback = holderGo.AddComponent<CSNetWorkCallBack>();
 
 			GameObject camGo = W.Obj("LoadingCamera");
+			camGo.tag = "MainCamera";
 			camGo.AddComponent<Camera>();
 			CSLoading l = camGo.AddComponent<CSLoading>();
 			Transform t = camGo.transform;

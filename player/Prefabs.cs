@@ -9,7 +9,7 @@ namespace Player {
 		public static void Register() {
 			Swrve = Prefab("SwrvePrefab_Android", typeof(SwrveComponent));
 			QuickLoading = Prefab("QuickLoading", typeof(CSQuickLoadingYixin));
-			W.Blanks(QuickLoading.GetComponent<CSQuickLoadingYixin>(), 0);
+			W.Blanks(QuickLoading.GetComponent<CSQuickLoadingYixin>(), 16);
 			ServerBtn = Prefab("ServerBtn", typeof(CSServerBtn));
 			ServerBtn.GetComponent<CSServerBtn>().serverName = W.Add<Text>("Name", ServerBtn.transform);
 			ParBG0 = Prefab("parBG0", typeof(CSParBG0));

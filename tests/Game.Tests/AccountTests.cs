@@ -14,16 +14,15 @@ public class AccountTests : IDisposable {
 	string state;
 	CSGlobalData Data { get { return PublicHolder.Instance.GlobalData; } }
 
-	// Returning players (first tutorial passed) with these sign-ins (0: this device's guest); the sign-in stand-ins
-	// sign in as user. Waits for the login buttons.
-	void Start(string user, params (uint id, int snType, string snId)[] accounts) {
+	// Returning players (first tutorial passed, fields as JSON, see Acc); the sign-in stand-ins sign in as user.
+	// Waits for the login buttons.
+	void Start(string user, params string[] accounts) {
 		Headless.Reset();
+		Facebook.Unity.FB.LogOut();
+		SocialManager.UseFacebook = false;
 		string dir = Path.Combine(Path.GetTempPath(), "account-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
-		state = Path.Combine(dir, "state.json");
-		File.WriteAllText(state, "[" + string.Join(",", accounts.Select(a => "{\"Id\":" + a.id + ",\"SnType\":" + a.snType + ",\"SnId\":\""
-			+ (a.snType == 0 ? SystemInfo.deviceUniqueIdentifier : a.snId) + "\",\"Nickname\":\"N" + a.id + "\",\"NinjaLevels\":[1,0,0,0,0,0,0,0,0],"
-			+ "\"DragonLevels\":[1,0,0,0,0],\"Coin\":1000,\"Energy\":5,\"Passed\":[0],\"Cup\":100,\"Weapons\":[{\"InstId\":1,\"WeaponId\":501,\"Level\":1}]}")) + "]");
+		File.WriteAllText(state = Path.Combine(dir, "state.json"), "[" + string.Join(",", accounts) + "]");
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
 		Environment.SetEnvironmentVariable("GAME_SERVER_STATE", state);
 		Environment.SetEnvironmentVariable("GAME_SIGNIN_USER", user);
@@ -31,6 +30,13 @@ public class AccountTests : IDisposable {
 		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
 		Player.Scenes.Register();
 		Assert.True(Until(() => GameObject.Find("LoadingCamera/GuestLogin") != null, 15));
+	}
+
+	// An account signed in as snId (snType 0: this device's guest).
+	static string Acc(uint id, int snType, string snId = null, string more = "") {
+		return "{\"Id\":" + id + ",\"SnType\":" + snType + ",\"SnId\":\"" + (snType == 0 ? SystemInfo.deviceUniqueIdentifier : snId) + "\",\"Nickname\":\"N" + id
+			+ "\",\"NinjaLevels\":[1,0,0,0,0,0,0,0,0],\"DragonLevels\":[1,0,0,0,0],\"Coin\":1000,\"Energy\":5,\"Passed\":[0],\"Cup\":100,"
+			+ "\"Weapons\":[{\"InstId\":1,\"WeaponId\":501,\"Level\":1}]" + more + "}";
 	}
 
 	void LogIn(string button, uint id) {
@@ -76,7 +82,7 @@ public class AccountTests : IDisposable {
 
 	[Fact]
 	public void FacebookLoginFromTheLoadingScreenUsesTheSignInsAccount() {
-		Start("fb1", (100002, 1, "fb1"));
+		Start("fb1", Acc(100002, 1, "fb1"));
 		LogIn("ClickFacebookLogin", 100002);
 		Assert.Equal(1, Data.mySnType);
 		Assert.Equal("facebook", PlayerPrefs.GetString("accountLoginType"));
@@ -94,7 +100,7 @@ public class AccountTests : IDisposable {
 
 	[Fact]
 	public void GuestLinksToFacebookKeepsTheAccountThenUnlinks() {
-		Start("fbnew", (100001, 0, null));
+		Start("fbnew", Acc(100001, 0));
 		LogIn("ClickGuestLogin", 100001);
 		Click("BtnManager", "ClickSetting");
 		Click("SettingsUI", "ClickFacebookLogin");
@@ -109,7 +115,7 @@ public class AccountTests : IDisposable {
 
 	[Fact]
 	public void LinkingToAFacebookIdWithAnAccountOffersItAndSwitchesToIt() {
-		Start("fb2", (100001, 0, null), (100002, 1, "fb2"));
+		Start("fb2", Acc(100001, 0), Acc(100002, 1, "fb2"));
 		LogIn("ClickGuestLogin", 100001);
 		Click("BtnManager", "ClickSetting");
 		Click("SettingsUI", "ClickFacebookLogin");
@@ -123,12 +129,111 @@ public class AccountTests : IDisposable {
 
 	[Fact]
 	public void SwitchingOntoATakenSignInOrFromNoAccountIsRefused() {
-		Start("fb3", (100001, 0, null), (100002, 1, "fb3"));
+		Start("fb3", Acc(100001, 0), Acc(100002, 1, "fb3"));
 		LogIn("ClickGuestLogin", 100001);
 		CSNetWorkCallBack cb = PublicHolder.Instance.NetworkCallback;
 		Assert.Equal("-1", Ask(h => cb.Callback_SwitchAccount_Event += h, () => Data.client.SwitchAccount(Data.DeviceInfo, 1, "fb3"))[0]);
 		Assert.Equal("-1", Ask(h => cb.Callback_SwitchAccount_Event += h, () => Data.client.SwitchAccount("nobody", 1, "fb4"))[0]);
 		Assert.Equal("0", Ask(h => cb.Callback_CheckAccount_Event += h, () => Data.client.CheckAccount(1, "fb3"))[0]);
 		Assert.Equal("-1", Ask(h => cb.Callback_CheckAccount_Event += h, () => Data.client.CheckAccount(1, "fb4"))[0]);
+	}
+
+	[Fact]
+	public void SettingsAreKeptAndTheEnergyReminderGoesToTheServerOnClose() {
+		Start(null, Acc(100001, 0));
+		LogIn("ClickGuestLogin", 100001);
+		Click("BtnManager", "ClickSetting");
+		foreach (string m in new[] { "ClickChangeMusicOnOffState", "ClickChangeSoundOnOffState", "ClickChangeFanTuanRemindState",
+			"ClickChangeOperationModeToUpDown", "ClickVersionInfo", "ClickFAQ", "ClickCloseSetting" }) Click("SettingsUI", m);
+		Assert.Equal("1", PlayerPrefs.GetString("isMusicOn"));
+		Assert.Equal("1", PlayerPrefs.GetString("isSoundEffect"));
+		Assert.Equal(1, PlayerPrefs.GetInt("iOperationMode"));
+		Assert.EndsWith(" 1.0.0", SettingsUIController.SceneInstance.STVersion.text);
+		Assert.True(Until(() => Account(100001).GetProperty("EnergyFullHint").GetInt32() == 1, 5));
+	}
+
+	[Fact]
+	public void ForumPagesGoToTheWebView() {
+		Start(null, Acc(100001, 0));
+		Click("LoadingCamera", "ClickCustomerService");
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<UniWebView>()?.url == "http://forum.example/forum-63-1.html", 2));
+		LogIn("ClickGuestLogin", 100001);
+		Click("BtnManager", "ClickSetting");
+		Click("SettingsUI", "ClickGameForun");
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<UniWebView>()?.url == "http://community.game.example", 2));
+	}
+
+	[Fact]
+	public void ShareToFacebookCapturesTheScreenAndPostsIt() {
+		Start("fb1", Acc(100002, 1, "fb1"));
+		LogIn("ClickFacebookLogin", 100002);
+		CaptureScreenRequestType captured = CaptureScreenRequestType.CSRT_None;
+		PublishChannelHandler.Singleton.EventOnEndCaptureScreenEvent += t => captured = t;
+		Click("Ninja", "ClickShareBtn");
+		Click("ShareFriend(Clone)", "ClickShareToFacebook");
+		Assert.True(Until(() => GameObject.Find("BasicDialog(Clone)/title") != null, 3));
+		Assert.Equal(CaptureScreenRequestType.CSRT_ShareToFacebook, captured);
+		Assert.Equal("Picture Shared", GameObject.Find("BasicDialog(Clone)/title").GetComponent<UnityEngine.UI.Text>().text);
+	}
+
+	[Fact]
+	public void UnlockingWarpReportsTheAchievementForTheSignedInUser() {
+		Start("ach", Acc(100001, 0, null, ",\"Fame\":100000000"));
+		LogIn("ClickGuestLogin", 100001);
+		Click("BtnManager", "ClickWindNextBtn");
+		double progress = -1;
+		SocialManager.Instance.GetAchievementProgress("ACHIEVEMENT_ID_WARP_SPEED", p => progress = p);
+		Assert.Equal(100, progress);
+		Click("BtnManager/Achievements", "ShowUI");
+	}
+
+	[Fact]
+	public void WithoutAdsTheOfferWallAndTheCoinCheckGrantNothing() {
+		Start(null, Acc(100001, 0));
+		LogIn("ClickGuestLogin", 100001);
+		Assert.True(InterstitialHandler.noAdsFound);
+		Click("BtnManager/OfferWall", "ClickOfferWall");
+		Player.Program.Wait(11);
+		Assert.Equal(0ul, Data.Bank.Jades);
+		Assert.Equal(0, Account(100001).GetProperty("Jade").GetInt32());
+	}
+
+	void Back() {
+		Headless.SetKey(KeyCode.Escape, true);
+		Player.Program.Wait(0.04f);
+		Headless.SetKey(KeyCode.Escape, false);
+		Player.Program.Wait(1.1f);
+	}
+
+	[Fact]
+	public void BackClosesTheOpenScreenThenOffersToExitAndQuits() {
+		Start(null, Acc(100001, 0));
+		LogIn("ClickGuestLogin", 100001);
+		Click("BtnManager", "ClickSetting");
+		Player.Program.Wait(0.3f);
+		Back();
+		Assert.False(SettingsUIController.SceneInstance.activeContainer.activeSelf);
+		Back();
+		Click("ExitDialogPopup(Clone)", "OnExitTrue");
+		Assert.True(Headless.QuitRequested);
+	}
+
+	[Fact]
+	public void ForceQuitLogsInAgainAndTheReconnectBoardReconnects() {
+		Start(null, Acc(100001, 0));
+		LogIn("ClickGuestLogin", 100001);
+		CSBtnManager.singleBtnManager.GenForceQuit((int)CSForceQuit.ForceQuitType.DataMisMatch, -1);
+		Click("ForceQuit(Clone)", "ClickForceQuit");
+		Assert.True(Until(() => Application.loadedLevelName == "Loading", 5));
+		Assert.True(Until(AtMenu(100001), 30));
+		int port = server.Port;
+		server.Stop();
+		Click("BtnManager", "ClickNinjaWars");
+		GameObject board = CSCallBackEvent.singleCallBack.TrNetConnectedBoard;
+		Assert.True(Until(() => board.activeSelf, 15));
+		server = GameServer.Server.Start(port);
+		Click("CallBackEvent", "ClickReconnectNet");
+		Assert.True(Until(() => Data.client.IsNetworkValid, 10));
+		Assert.False(board.activeSelf);
 	}
 }
