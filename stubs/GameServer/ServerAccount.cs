@@ -143,14 +143,16 @@ namespace GameServer
 			return Row(funcId, -1, Players.Week(), left, left);
 		}
 
-		// The run of a war counts once, at the time it is reported (see FinishGame4's match id).
-		public void PvpRunFinished(Player p, ulong matchId, uint score, uint distance) {
-			PvpMatch m = OpenMatch(p.Id);
-			PvpSide s = m == null || m.Id != matchId ? null : m.Sides.First(x => x.Id == p.Id);
-			if (s == null || s.Finish != 0) return;
-			s.Finish = Players.Now();
-			s.Score = score;
-			s.Distance = distance;
+		// The run of a war counts once, at the time it is reported (FinishGame4 carries the war id).
+		public void PvpRunFinished(uint playerId, ulong matchId, uint score, uint distance) {
+			lock (mPlayers) {
+				PvpMatch m = OpenMatch(playerId);
+				PvpSide s = m == null || m.Id != matchId ? null : m.Sides.First(x => x.Id == playerId);
+				if (s == null || s.Finish != 0) return;
+				s.Finish = Players.Now();
+				s.Score = score;
+				s.Distance = distance;
+			}
 		}
 
 		// A run counts when it was reported before the war's end; the higher score wins, and on equal scores the

@@ -236,4 +236,46 @@ public class AccountTests : IDisposable {
 		Assert.True(Until(() => Data.client.IsNetworkValid, 10));
 		Assert.False(board.activeSelf);
 	}
+
+	// A player of another device waiting for a war (speed 0: classic).
+	static string Waiting(uint id, int speed) {
+		return Acc(id, 1, "other" + id, ",\"PvpQueued\":{\"Id\":" + id + ",\"Speed\":" + speed + "}");
+	}
+
+	[Fact]
+	public void NinjaWarMatchesTheWaitingPlayerAndShowsTheWin() {
+		Start(null, Acc(100001, 0), Waiting(100002, 0));
+		LogIn("ClickGuestLogin", 100001);
+		Click("BtnManager", "ClickNinjaWars");
+		Assert.True(Until(() => GameObject.Find("NinjaWarsInterface(Clone)") != null, 5));
+		Click("NinjaWarsInterface(Clone)", "ClickClassicMode");
+		Click("BtnManager", "ClickPlayBtn");
+		Assert.True(Until(() => Data.PvpMathchId != 0, 5));
+		Assert.Equal("N100002", System.Text.Encoding.UTF8.GetString(Data.CoData.roleName));
+		server.PvpRunFinished(100002, Data.PvpMathchId, 900, 100);
+		server.PvpRunFinished(100001, Data.PvpMathchId, 1000, 120);
+		UnityEngine.Object.Instantiate(CSBtnManager.singleBtnManager.ObjNinjaWarsEnd);
+		Assert.True(Until(() => GameObject.Find("NinjaWarResult(Clone)") != null, 5));
+		Assert.Equal("+30", GameObject.Find("NinjaWarResult(Clone)").GetComponent<NinjaWarResult>().WinCupAmount.Text);
+		Assert.Equal(130ul, Data.Bank.Cups);
+	}
+
+	[Fact]
+	public void WarsMatchTheSameModeOnlyAndSettleEachSideOnceWhenOver() {
+		Start(null, Acc(100001, 0), Waiting(100002, 1));
+		LogIn("ClickGuestLogin", 100001);
+		CSNetWorkCallBack cb = PublicHolder.Instance.NetworkCallback;
+		Func<byte, string[]> apply = speed => Ask(h => cb.Callback_ApplyForPvp_Event += h, () => Data.client.ApplyForPvp(100001, 0, speed, 0));
+		Func<ulong, string[]> bill = war => Ask(h => cb.Callback_MakeBillOfPvp_Event += h, () => Data.client.MakeBillOfPvp(100001, war));
+		Assert.Equal("0", apply(0)[0]);
+		ulong id = ulong.Parse(apply(1)[0]);
+		Assert.NotEqual(0ul, id);
+		server.PvpRunFinished(100001, id, 500, 50);
+		Assert.Null(bill(id));
+		server.PvpRunFinished(100002, id, 800, 80);
+		string[] lost = bill(id);
+		Assert.Equal(new[] { "0", "20", "80" }, new[] { lost[0], lost[7], lost[8] });
+		Assert.Equal("-1", bill(id)[0]);
+		Assert.Equal(1, Account(100001).GetProperty("PvpCount").GetInt32());
+	}
 }
