@@ -249,6 +249,7 @@ public class AccountTests : IDisposable {
 		Click("BtnManager", "ClickNinjaWars");
 		Assert.True(Until(() => GameObject.Find("NinjaWarsInterface(Clone)") != null, 5));
 		Click("NinjaWarsInterface(Clone)", "ClickClassicMode");
+		Player.Program.Wait(0.6f);
 		Click("BtnManager", "ClickPlayBtn");
 		Assert.True(Until(() => Data.PvpMathchId != 0, 5));
 		Assert.Equal("N100002", System.Text.Encoding.UTF8.GetString(Data.CoData.roleName));
@@ -257,7 +258,7 @@ public class AccountTests : IDisposable {
 		UnityEngine.Object.Instantiate(CSBtnManager.singleBtnManager.ObjNinjaWarsEnd);
 		Assert.True(Until(() => GameObject.Find("NinjaWarResult(Clone)") != null, 5));
 		Assert.Equal("+30", GameObject.Find("NinjaWarResult(Clone)").GetComponent<NinjaWarResult>().WinCupAmount.Text);
-		Assert.Equal(130ul, Data.Bank.Cups);
+		Assert.Equal(130, Account(100001).GetProperty("Cup").GetInt32());
 	}
 
 	[Fact]
