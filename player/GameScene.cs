@@ -74,6 +74,7 @@ namespace Player {
 			Add<MountUIController>("MountUI");
 			Add<CSNameNinja>("Container_NameNinja");
 			Add<CSEnergyControl>("EnergyControl");
+			CollectionScreens.Build(btn);
 			added.Add(cam);
 			// Unlinked arrays get 16 blank elements: more than any fixed index the code reads (9 ninjas, 6 dragons, titles).
 			foreach (Component c in added) W.Blanks(c, 16, Widgets);
