@@ -24,9 +24,6 @@ namespace Player {
 			CSForceQuit quit = Prefab<CSForceQuit>("ForceQuit");
 			quit.contents = Array.ConvertAll(new[] { 0, 1, 2, 3 }, i => new AutoLocalizedString("ForceQuit" + i));
 			btn.forceQuitPrefab = quit.gameObject;
-			if (((GameObject)Resources.Load(SimpleDialog.ResourcesPath)).GetComponent<SimpleDialog>() == null) Prefab<SimpleDialog>(SimpleDialog.ResourcesPath);
-			// The weapon screens' root, which the return to "Loading" tears down (a blank one unless registered already).
-			if (((GameObject)Resources.Load("Ban/BanUIController")).GetComponent<BanUIController>() == null) Prefab<BanUIController>("Ban/BanUIController");
 			btn.csNinja.ObjOnlineNotice = Prefab<CSOnlineNotice>("OnlineNotice").gameObject;
 			Screen(W.Add<CSOfferWall>("OfferWall", btn.transform));
 			W.Add<ShowAchievementUI>("Achievements", btn.transform);
