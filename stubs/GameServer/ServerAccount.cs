@@ -40,7 +40,7 @@ namespace GameServer
 		bool HandleAccount(int funcId, string[] a, out Table rep) {
 			switch (funcId) {
 				case 8: Find(a).EnergyFullHint = byte.Parse(a[1]); rep = null; return true;
-				case 38: rep = Row(38, AccountOf(a[0], a[1]) != null ? 0 : -1); return true;
+				case 38: rep = Row(38, AccountOf(a[0], a[1]) != null ? 0 : -1); return true;	// 0: the sign-in has an account
 				case 39: rep = SwitchAccount(a[0], byte.Parse(a[1]), a[2]); return true;
 				case 87: rep = DomainRankStatus(); return true;
 				case 99: rep = PvpWaitingInfo(Find(a), ulong.Parse(a[1])); return true;
@@ -169,7 +169,7 @@ namespace GameServer
 			PvpMatch m = OpenMatch(p.Id);
 			if (m == null || m.Id != matchId) return NoWar(101);
 			int i = m.Sides[0].Id == p.Id ? 0 : 1;
-			if (m.Sides[i].Finish == 0 || m.Sides[1 - i].Finish == 0 && Players.Now() < m.Expire) return Fail(101, "war not over");
+			if (Players.Now() < m.Expire && m.Sides.Any(s => s.Finish == 0)) return Fail(101, "war not over");
 			Player co = mPlayers.Get(m.Sides[1 - i].Id);
 			double expect = 1 / (1 + Math.Pow(10, ((double)co.Cup - p.Cup) / 400));
 			bool won = Won(m, i);
