@@ -90,8 +90,8 @@ namespace Player {
 			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString(), sprite = new Sprite() });
 			foreach (Component c in added)
 				foreach (DynamicSpriteText t in c.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = t.spriteFontAsset ?? font;
-			AccountScreens.Build(btn, font);
 			added.Clear();
+			AccountScreens.Build(btn, font);
 		}
 	}
 }
