@@ -91,8 +91,11 @@ namespace GameServer
 		// The ninja wars run by the week: row 10 the domain, row 11 the PvP, each with the seconds until it closes
 		// and until it opens again (the next week's, at once).
 		static Table DomainRankStatus() {
-			long left = (Players.Week() * 7 + 4) * 86400 - Players.Now();
-			return Rows(87, 4, new[] { Cells(10, Players.Week(), left, left), Cells(11, Players.Week(), left, left) });
+			return Rows(87, 4, new[] { Cells(10, Players.Week(), WeekLeft(), WeekLeft()), Cells(11, Players.Week(), WeekLeft(), WeekLeft()) });
+		}
+
+		static long WeekLeft() {
+			return (Players.Week() * 7 + 4) * 86400 - Players.Now();
 		}
 
 		// Queues the player for a war in its cost and speed mode, or matches it with the queued player of the same
@@ -138,9 +141,8 @@ namespace GameServer
 			return Rows(99, 29, new[] { Cells(m.Id, m.Expire, Players.Now()).Concat(Side(m, 0)).Concat(Side(m, 1)).ToArray() });
 		}
 
-		Table NoWar(int funcId) {
-			long left = (Players.Week() * 7 + 4) * 86400 - Players.Now();
-			return Row(funcId, -1, Players.Week(), left, left);
+		static Table NoWar(int funcId) {
+			return Row(funcId, -1, Players.Week(), WeekLeft(), WeekLeft());
 		}
 
 		// The run of a war counts once, at the time it is reported (FinishGame4 carries the war id).
