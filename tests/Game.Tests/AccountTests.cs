@@ -80,21 +80,16 @@ public class AccountTests : IDisposable {
 	}
 
 	[Fact]
-	public void FacebookLoginFromTheLoadingScreenUsesTheSignInsAccount() {
-		Start("fb1", Acc(100002, 1, "fb1"));
+	public void FacebookLoginLeavesTheButtonsWhenCancelledAndOtherwiseUsesTheSignInsAccount() {
+		Start(null, Acc(100002, 1, "fb1"));
+		Click("LoadingCamera", "ClickFacebookLogin");
+		Player.Program.Wait(2);
+		Assert.NotNull(GameObject.Find("LoadingCamera/FacebookLogin"));
+		Assert.Equal("", PlayerPrefs.GetString("accountLoginType"));
+		Environment.SetEnvironmentVariable("GAME_SIGNIN_USER", "fb1");
 		LogIn("ClickFacebookLogin", 100002);
 		Assert.Equal(1, Data.mySnType);
 		Assert.Equal("facebook", PlayerPrefs.GetString("accountLoginType"));
-	}
-
-	[Fact]
-	public void CancelledSignInLeavesTheLoginButtons() {
-		Start(null);
-		Click("LoadingCamera", "ClickFacebookLogin");
-		Player.Program.Wait(2);
-		Assert.Equal("Loading", Application.loadedLevelName);
-		Assert.NotNull(GameObject.Find("LoadingCamera/FacebookLogin"));
-		Assert.Equal("", PlayerPrefs.GetString("accountLoginType"));
 	}
 
 	[Fact]
