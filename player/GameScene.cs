@@ -93,6 +93,7 @@ namespace Player {
 				foreach (DynamicSpriteText t in c.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = t.spriteFontAsset ?? font;
 			RunPrefabs.Wire(ninja, btn);
 			added.Clear();
+			AccountScreens.Build(btn, font);
 		}
 	}
 }
