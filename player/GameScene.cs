@@ -74,7 +74,9 @@ namespace Player {
 			Add<MountUIController>("MountUI");
 			Add<CSNameNinja>("Container_NameNinja");
 			Add<CSEnergyControl>("EnergyControl");
+			CollectionScreens.Build(btn);
 			added.Add(cam);
+			added.AddRange(SocialScreens.Build(ninja, btn));
 			// Unlinked arrays get 16 blank elements: more than any fixed index the code reads (9 ninjas, 6 dragons, titles).
 			foreach (Component c in added) W.Blanks(c, 16, Widgets);
 			ninja.theSelectedTrailRender.gameObject.AddComponent<TrailRenderer>();
@@ -91,6 +93,7 @@ namespace Player {
 				foreach (DynamicSpriteText t in c.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = t.spriteFontAsset ?? font;
 			RunPrefabs.Wire(ninja, btn);
 			added.Clear();
+			AccountScreens.Build(btn, font);
 		}
 	}
 }
