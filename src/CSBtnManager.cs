@@ -3481,7 +3481,7 @@ public class CSBtnManager : MonoBehaviour
 
     void ClickTimeLimitGift()
     {
-
+        csNinja.ClickTimeLimitGift();
     }
 
     void ClickNinjaWars()

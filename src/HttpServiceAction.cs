@@ -117,7 +117,7 @@ public class HttpServiceAction : MonoBehaviour {
 	}
 
 	static string getServerAddr(){
-
+		return System.Environment.GetEnvironmentVariable("GAME_WEBSERVICES_URL") ?? "http://127.0.0.1:60002/";
 		switch (PublicHolder.Instance.GlobalData.theServerType) 
 		{
             case ServerType.OurServer:

@@ -159,7 +159,7 @@ namespace GameServer
 		// which the client's build must carry (CSLoading FirstVer.SecondVer.ThirdVer) so that no update is forced.
 		static Table GetServerInfo() {
 			string[] v = (Environment.GetEnvironmentVariable("GAME_CLIENT_VERSION") ?? "1.0.0").Split('.');
-			return Row(80, 3, v[0], v[1], v[2], string.Empty, 0);
+			return Row(80, 3, v[0], v[1], v[2], string.Empty, 1);
 		}
 
 		Table PlayerLogin(string[] a) {

@@ -1,6 +1,6 @@
 // Stand-in for the Unibill in-app purchase plug-in. Billing is not rebuilt: every purchase the
 // game starts answers failed (the device has no billing service). Only a test's own call to
-// Unibiller.CompletePurchase makes one succeed. Virtual currency balances are kept in PlayerPrefs.
+// Unibiller.CompletePurchase makes one succeed; the store then knows its receipt as paid. Virtual currency balances are kept in PlayerPrefs.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -35,6 +35,7 @@ public static class Unibiller {
 
 	static readonly Dictionary<string, PurchasableItem> items = new Dictionary<string, PurchasableItem>();
 	static readonly List<UnibillError> errors = new List<UnibillError>();
+	static readonly Dictionary<string, string> paid = new Dictionary<string, string>();
 
 	public static bool Initialised { get; private set; }
 
@@ -70,7 +71,14 @@ public static class Unibiller {
 	public static void CompletePurchase(string purchasableId, string receipt) {
 		PurchasableItem item = GetPurchasableItemById(purchasableId);
 		item.receipt = receipt;
+		lock (paid) paid[receipt] = purchasableId;
 		if (onPurchaseCompleteEvent != null) onPurchaseCompleteEvent(new PurchaseEvent(item, receipt));
+	}
+
+	// The store's answer to a server that checks a posted receipt: paid for this item, and not checked before.
+	public static bool ConsumeReceipt(string purchasableId, string receipt) {
+		string id;
+		lock (paid) return receipt != null && paid.TryGetValue(receipt, out id) && id == purchasableId && paid.Remove(receipt);
 	}
 
 	public static void restoreTransactions() {
