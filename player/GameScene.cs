@@ -30,6 +30,15 @@ namespace Player {
 			return list;
 		}
 
+		// A prefab holding the screen (its fields blanked with the scene's).
+		static GameObject ShopPrefab<T>(string name) where T : Component {
+			GameObject go = W.Obj(name);
+			go.AddComponent<RectTransform>();
+			added.Add(go.AddComponent<T>());
+			Headless.RegisterPrefab(name, go);
+			return go;
+		}
+
 		public static void Build() {
 			Add<CSCallBackEvent>("CallBackEvent");
 			GameObject camGo = W.Obj("Main Camera");
@@ -68,6 +77,29 @@ namespace Player {
 			Add<MountUIController>("MountUI");
 			Add<CSNameNinja>("Container_NameNinja");
 			Add<CSEnergyControl>("EnergyControl");
+			// The store's tabs in StoreType order (the buy dialog's jade and silver pages: six packs, three tab buttons;
+			// the energy refill), shown by the store, and the prefabs the shop screens open.
+			CSBuyDialog[] buy = { Add<CSBuyDialog>("JadeTab"), Add<CSBuyDialog>("SilverTab") };
+			btn.storeMenu.tabs = new[] { buy[0].gameObject, buy[1].gameObject, Add<CSEnergyControl>("EnergyTab").gameObject, W.Obj("ChestTab"), W.Obj("LotteryTab") };
+			foreach (GameObject tab in btn.storeMenu.tabs) tab.SetActive(false);
+			GameObject reward = ShopPrefab<CSPurchasedJadeReward>("PurchasedJadeReward"), firstChange = ShopPrefab<CSFirstChangeCoin>("FirstChangeCoin");
+			foreach (CSBuyDialog b in buy) {
+				b.PSBuyOutLook = W.Many<PackedSprite>("PSBuyOutLook", b.transform, 6);
+				b.STBuyNum = W.Many<SpriteText>("STBuyNum", b.transform, 6);
+				b.STBuyCost = W.Many<SpriteText>("STBuyCost", b.transform, 6);
+				b.PSBuyBtnState = W.Many<PackedSprite>("PSBuyBtnState", b.transform, 3);
+				b.ObjPurchasedJadeReward = reward;
+				b.ObjFirstChangeCoin = firstChange;
+			}
+			btn.lowRankEnergyPrefab = ShopPrefab<CSEnergyControl>("LowRankEnergy");
+			btn.lowRankEnergyPrefab.GetComponent<CSEnergyControl>().isPrefab = true;
+			btn.insufficientCurrencyPrefab = ShopPrefab<CSBuyCoin>("BuyCoin");
+			ninja.acceptEnergyPrefab = ShopPrefab<CSAcceptEnergy>("AcceptEnergy");
+			ninja.ObjLimitBtn = ShopPrefab<CSTimeLimitGift>("TimeLimitGiftBtn");
+			// The ninja menu, hidden in the scene (an unlinked field would be filled with a blank object); the stores
+			// ask it for unsent ninja changes.
+			btn.theObjCharacter = Add<CSCharacterControl>("CharacterMenu").gameObject;
+			btn.theObjCharacter.SetActive(false);
 			added.Add(cam);
 			foreach (Component c in added) W.Blanks(c, 16, Widgets);
 			ninja.theSelectedTrailRender.gameObject.AddComponent<TrailRenderer>();

@@ -13,6 +13,7 @@ namespace Player {
 		public static int Main(string[] args) {
 			GameServer.Server server = null;
 			if (Environment.GetEnvironmentVariable("GAME_SERVER_EMBED") == "1") server = GameServer.Server.Start(Settings.ServerPort);
+			if (server != null) server.ServeWebServices(Settings.WebServicesUrl);
 			Scenes.Register();
 			Headless.Step(Frame);
 			TextReader input = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
