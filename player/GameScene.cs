@@ -1,5 +1,6 @@
 // Scene "Game" (build index 1): the ninja, the menu buttons and the screens.
 using System;
+using System.Linq;
 using UnityEngine;
 
 namespace Player {
@@ -30,11 +31,14 @@ namespace Player {
 			return list;
 		}
 
-		// A prefab holding the screen (its fields blanked with the scene's).
+		static readonly Type[] ShopWidgets = Widgets.Concat(new[] { typeof(CCTipsHint), typeof(CCNumericSprite), typeof(CSSkillProgress) }).ToArray();
+
+		// A prefab holding the screen, its fields and its widgets' fields blanked.
 		static GameObject ShopPrefab<T>(string name) where T : Component {
 			GameObject go = W.Obj(name);
 			go.AddComponent<RectTransform>();
-			added.Add(go.AddComponent<T>());
+			W.Blanks(go.AddComponent<T>(), 16, ShopWidgets);
+			foreach (MonoBehaviour m in go.GetComponentsInChildren<MonoBehaviour>(true)) W.Blanks(m, 16, ShopWidgets);
 			Headless.RegisterPrefab(name, go);
 			return go;
 		}
@@ -96,6 +100,7 @@ namespace Player {
 			btn.insufficientCurrencyPrefab = ShopPrefab<CSBuyCoin>("BuyCoin");
 			ninja.acceptEnergyPrefab = ShopPrefab<CSAcceptEnergy>("AcceptEnergy");
 			ninja.ObjLimitBtn = ShopPrefab<CSTimeLimitGift>("TimeLimitGiftBtn");
+			UnityEngine.Object.FindObjectOfType<CSReceiveRewardDialog>().ObjReceivedWord = ShopPrefab<CSReceivedWord>("ReceivedWord");
 			// The ninja menu, hidden in the scene (an unlinked field would be filled with a blank object); the stores
 			// ask it for unsent ninja changes.
 			btn.theObjCharacter = Add<CSCharacterControl>("CharacterMenu").gameObject;

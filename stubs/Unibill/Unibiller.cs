@@ -1,6 +1,6 @@
 // Stand-in for the Unibill in-app purchase plug-in. Billing is not rebuilt: every purchase the
 // game starts answers failed (the device has no billing service). Only a test's own call to
-// Unibiller.CompletePurchase makes one succeed; the store then knows its receipt as paid. Virtual currency balances are kept in PlayerPrefs.
+// Unibiller.CompletePurchase makes the next purchase of an item succeed; the store then knows its receipt as paid. Virtual currency balances are kept in PlayerPrefs.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -35,7 +35,7 @@ public static class Unibiller {
 
 	static readonly Dictionary<string, PurchasableItem> items = new Dictionary<string, PurchasableItem>();
 	static readonly List<UnibillError> errors = new List<UnibillError>();
-	static readonly Dictionary<string, string> paid = new Dictionary<string, string>();
+	static readonly Dictionary<string, string> approved = new Dictionary<string, string>(), paid = new Dictionary<string, string>();
 
 	public static bool Initialised { get; private set; }
 
@@ -60,19 +60,24 @@ public static class Unibiller {
 		return item;
 	}
 
+	// Fails unless the test has paid for this purchase (CompletePurchase); then it completes with that receipt.
 	public static void initiatePurchase(string purchasableId, string developerPayload = "") {
 		PurchasableItem item = GetPurchasableItemById(purchasableId);
+		string receipt;
+		if (approved.TryGetValue(purchasableId, out receipt) && approved.Remove(purchasableId)) {
+			item.receipt = receipt;
+			lock (paid) paid[receipt] = purchasableId;
+			if (onPurchaseCompleteEvent != null) onPurchaseCompleteEvent(new PurchaseEvent(item, receipt));
+			return;
+		}
 		Debug.Log("[Unibill] purchase of " + purchasableId + " failed: no billing service");
 		errors.Add(UnibillError.GOOGLEPLAY_BILLING_UNAVAILABLE);
 		if (onPurchaseFailed != null) onPurchaseFailed(item);
 	}
 
-	// For tests only: completes a purchase of the item as if the store had been paid.
+	// For tests only: the store is paid for the next purchase of the item, which completes with this receipt.
 	public static void CompletePurchase(string purchasableId, string receipt) {
-		PurchasableItem item = GetPurchasableItemById(purchasableId);
-		item.receipt = receipt;
-		lock (paid) paid[receipt] = purchasableId;
-		if (onPurchaseCompleteEvent != null) onPurchaseCompleteEvent(new PurchaseEvent(item, receipt));
+		approved[purchasableId] = receipt;
 	}
 
 	// The store's answer to a server that checks a posted receipt: paid for this item, and not checked before.

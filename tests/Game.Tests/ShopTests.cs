@@ -1,0 +1,177 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json;
+using UnityEngine;
+using Xunit;
+
+// The shop's jobs (issue 12) through the player's scenes, the real screens and the in-process server with its web services.
+[Collection("engine")]
+public class ShopTests : IDisposable {
+	const string Receipt = "{\"json\":\"{}\",\"signature\":\"\"}";
+	GameServer.Server server;
+	HttpListener web;
+	string state;
+
+	CSGlobalData Data { get { return PublicHolder.Instance.GlobalData; } }
+
+	// A returning guest (tutorial passed) with these account fields (and any more accounts), logged in to the main menu.
+	void LogIn(string fields, string more = "") {
+		Headless.Reset();
+		string dir = Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		state = Path.Combine(dir, "state.json");
+		File.WriteAllText(state, "[{\"Id\":100001,\"SnId\":\"" + SystemInfo.deviceUniqueIdentifier + "\",\"Nickname\":\"Me\",\"NicknameSets\":1,"
+			+ "\"NinjaLevels\":[1,0,0,0,0,0,0,0,0],\"DragonLevels\":[1,0,0,0,0],\"Passed\":[0],\"NotPassed\":[],\"Coin\":1000,"
+			+ "\"EnergySince\":" + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ",\"Weapons\":[{\"InstId\":1,\"WeaponId\":501,\"Level\":1}],"
+			+ "\"NextWeaponInst\":2," + fields + "}" + more + "]");
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		Environment.SetEnvironmentVariable("GAME_SERVER_STATE", state);
+		server = GameServer.Server.Start(0);
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+		free.Stop();
+		web = server.ServeWebServices(url);
+		Environment.SetEnvironmentVariable("GAME_WEBSERVICES_URL", url);
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
+		Player.Scenes.Register();
+		Assert.True(Until(() => GameObject.Find("LoadingCamera/GuestLogin") != null));
+		Player.Program.Click("LoadingCamera", "ClickGuestLogin", null);
+		Assert.True(Until(() => CSNinja.singleNinja != null && Data.PurchasedJadeRewards != null && CSCallBackEvent.singleCallBack != null));
+		Player.Program.Wait(1f);
+	}
+
+	public void Dispose() {
+		web.Stop();
+		server.Stop();
+		foreach (string name in new[] { "GAME_DATA_DIR", "GAME_SERVER_STATE", "GAME_SERVER_PORT", "GAME_WEBSERVICES_URL" })
+			Environment.SetEnvironmentVariable(name, null);
+	}
+
+	static bool Until(Func<bool> done, double seconds = 20) {
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!done()) {
+			if (clock.Elapsed.TotalSeconds > seconds) return false;
+			Player.Program.Wait(0.1f);
+		}
+		return true;
+	}
+
+	static void Click(string obj, string method, string arg = null) {
+		Player.Program.Click(obj, method, arg);
+		Player.Program.Wait(0.1f);
+	}
+
+	// The last toast shown.
+	static string Toast() {
+		CSReceivedWord w = UnityEngine.Object.FindObjectOfType<CSReceivedWord>();
+		return w == null ? null : w.messageText.text;
+	}
+
+	JsonElement Account(uint id) {
+		return JsonDocument.Parse(File.ReadAllText(state)).RootElement.EnumerateArray().First(p => p.GetProperty("Id").GetUInt32() == id);
+	}
+
+	[Fact]
+	public void EnergyPurchaseFailsUnpaidAPaidOneResyncsAndARiceBallRefills() {
+		LogIn("\"Energy\":1,\"Jade\":20");
+		CSBtnManager.singleBtnManager.ClickShowSoul();
+		Click("LowRankEnergy(Clone)", "ClickMoneyBuyEntergy");
+		Assert.Equal("Payment failed.", Toast());
+		Data.Energy.Reset("0", "0");
+		Unibiller.CompletePurchase("sms_energy5", Receipt);
+		Click("LowRankEnergy(Clone)", "ClickMoneyBuyEntergy");
+		Assert.True(Until(() => Data.Energy.Energy == 1));
+		Click("LowRankEnergy(Clone)", "ClickFunTuanBtn");
+		Assert.True(Until(() => Data.Energy.Energy == 6));
+		Assert.Equal(20ul, Data.Bank.Jades);
+	}
+
+	[Fact]
+	public void EnergyGoesToAFriendOnceAndARefusalIsKept() {
+		LogIn("\"Friends\":[{\"Id\":100002}]", ",{\"Id\":100002,\"SnId\":\"pal\",\"Nickname\":\"Pal\",\"Friends\":[{\"Id\":100001}]}");
+		CSNinja.singleNinja.UpdateFriendList();
+		Func<LeaderboardFriendCell[]> cells = () => UnityEngine.Object.FindObjectsOfType(typeof(LeaderboardFriendCell)).Cast<LeaderboardFriendCell>().Where(c => c.Data != null).ToArray();
+		Assert.True(Until(() => cells().Length == 2));
+		LeaderboardFriendCell pal = cells().First(c => c.Data.id == 100002), me = cells().First(c => c.Data.id == 100001);
+		pal.ClickSendEnergyBtn();
+		pal.ClickSendEnergyBtn();
+		me.ClickSendEnergyBtn();
+		Player.Program.Wait(0.1f);
+		Click("AcceptEnergy(Clone)", "ClickRejectEnergy");
+		Assert.True(Until(() => Account(100001).GetProperty("RejectEnergy").GetBoolean()));
+		JsonElement[] got = Account(100002).GetProperty("Messages").EnumerateArray().ToArray();
+		Assert.Single(got);
+		Assert.Equal((int)MsgType.Energy, got[0].GetProperty("Type").GetInt32());
+		Assert.Equal(100001u, got[0].GetProperty("Sender").GetUInt32());
+	}
+
+	[Fact]
+	public void JadePurchaseFailsUnpaidAndAPaidOneIsCreditedDoubleThroughTheReceiptPost() {
+		LogIn("\"Jade\":20");
+		CSBtnManager.singleBtnManager.ClickShowJade();
+		Click("JadeTab", "ClickShowJade");
+		Click("JadeTab", "ClickBuyView0");
+		Click("JadeTab", "ClickConfirmBuyJade");
+		Assert.Equal("Payment failed.", Toast());
+		Assert.Equal(20ul, Data.Bank.Jades);
+		Unibiller.CompletePurchase("com.zenvalor_na.nmd2.jade_001", Receipt);
+		CSBtnManager.singleBtnManager.isBtnNotWork = false;
+		Click("JadeTab", "ClickConfirmBuyJade");
+		Assert.True(Until(() => Data.Bank.Jades == 140));
+		Assert.Equal(60, Data.PurchasedJadeRewards.TotalJade);
+	}
+
+	[Fact]
+	public void JadeBuysCoinsAtTheTablesRateDoubleOnTheDaysFirstAndNotWithoutTheJade() {
+		LogIn("\"Jade\":250");
+		CSBtnManager.singleBtnManager.ClickShowCoins();
+		Click("SilverTab", "ClickShowCoins");
+		foreach (string pack in new[] { "ClickBuyView1", "ClickBuyView1" }) {
+			CSBtnManager.singleBtnManager.isBtnNotWork = false;
+			Click("SilverTab", pack);
+			Click("SilverTab", "ClickConfirmChangeCoin");
+			Player.Program.Wait(1f);
+		}
+		Assert.Equal(50ul, Data.Bank.Jades);
+		Assert.Equal(1000ul + 22000 + 11000, Data.Bank.Coins);
+		CSBtnManager.singleBtnManager.isBtnNotWork = false;
+		Click("SilverTab", "ClickBuyView2");
+		Click("SilverTab", "ClickConfirmChangeCoin");
+		Assert.True(Until(() => GameObject.Find("BuyCoin(Clone)") != null));
+		Assert.Equal(50ul, Data.Bank.Jades);
+	}
+
+	[Fact]
+	public void PurchaseRewardTiersAreTakenOnceEachInTurn() {
+		LogIn("\"Jade\":20,\"PurchasedJade\":60");
+		CSBtnManager.singleBtnManager.ClickShowJade();
+		Click("JadeTab", "ClickShowJade");
+		Click("PurchasedJadeReward(Clone)", "ClickAcceptBtn");
+		Assert.True(Until(() => Data.Bank.Coins == 11000));
+		Assert.Equal(1, Data.PurchasedJadeRewards.AcceptTag);
+		Click("PurchasedJadeReward(Clone)", "ClickAcceptBtn");
+		Player.Program.Wait(1f);
+		Assert.Equal(1, Account(100001).GetProperty("JadeBonusTaken").GetInt32());
+		Assert.Equal(11000ul, Data.Bank.Coins);
+	}
+
+	[Fact]
+	public void TimeLimitGiftButtonFetchesTheShopPackageAndShowsTheGiftButton() {
+		LogIn("\"Jade\":20");
+		// Synced while the menu was hidden (as in a run), the gift waits for the button.
+		GameObject menu = CSBtnManager.singleBtnManager.menuContainerBottomRoot.gameObject;
+		menu.SetActive(false);
+		CSNinja.singleNinja.isSyncTimeGift = true;
+		menu.SetActive(true);
+		Player.Program.Wait(1f);
+		Assert.Null(GameObject.Find("TimeLimitGiftBtn(Clone)"));
+		Click("BtnManager", "ClickTimeLimitGift");
+		Assert.True(Until(() => GameObject.Find("TimeLimitGiftBtn(Clone)") != null));
+		Assert.True(Data.AllTimerGift.GetEndTimeGiftTime() > DateTime.Now.AddDays(2));
+	}
+}
