@@ -160,6 +160,42 @@ public class ShopTests : IDisposable {
 		Assert.Equal(11000ul, Data.Bank.Coins);
 	}
 
+	// The receipt post as the buy dialog sends it, then the bank as the game reads it back.
+	ulong PostReceipt(string receipt, bool paid) {
+		if (paid) {
+			Unibiller.CompletePurchase("com.zenvalor_na.nmd2.jade_001", receipt);
+			NA_IAPManager.Instance.PurchaseIAP("com.zenvalor_na.nmd2.jade_001");
+		}
+		bool done = false;
+		HttpServiceAction.googlePlayPurchaseAction(Data.myId, "com.zenvalor_na.nmd2.jade_001", receipt, false, "", "0.99", w => done = true);
+		Assert.True(Until(() => done));
+		Data.SyncBankInfoFromServer();
+		Player.Program.Wait(1f);
+		return Data.Bank.Jades;
+	}
+
+	[Fact]
+	public void OnlyAPaidReceiptIsCreditedOnlyOnceAndOnlyTheFirstBuyOfAPackDoubles() {
+		LogIn("\"Jade\":20");
+		string[] receipts = { Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), Guid.NewGuid().ToString() };
+		Assert.Equal(20ul, PostReceipt(receipts[0], false));
+		Assert.Equal(140ul, PostReceipt(receipts[1], true));
+		Assert.Equal(140ul, PostReceipt(receipts[1], false));
+		Assert.Equal(200ul, PostReceipt(receipts[2], true));
+	}
+
+	[Fact]
+	public void FromLevelFiveARiceBallCostsTwentyJadeAndWithoutThemTheJadeStoreIsOffered() {
+		LogIn("\"Energy\":1,\"Jade\":30,\"Fame\":40");
+		CSBtnManager.singleBtnManager.ClickShowSoul();
+		Click("EnergyTab", "ClickFunTuanBtn");
+		Assert.True(Until(() => Data.Energy.Energy == 6));
+		Assert.Equal(10ul, Data.Bank.Jades);
+		Click("EnergyTab", "ClickFunTuanBtn");
+		Assert.NotNull(GameObject.Find("BuyCoin(Clone)"));
+		Assert.Equal(6, Data.Energy.Energy);
+	}
+
 	[Fact]
 	public void TimeLimitGiftButtonFetchesTheShopPackageAndShowsTheGiftButton() {
 		LogIn("\"Jade\":20");
