@@ -34,9 +34,11 @@ public class JadeBuyDialog : MonoBehaviour {
 			return;
 		isHandlePayCallBack = false;
 		CSCallBackEvent.singleCallBack.HideWaitBuy();
-		// The server grants the jade; the bank is read back from it.
+		// The web services grant the jade for the store's receipt, as for the buy dialog; the bank is read back after.
 		if(PayStatus == CCChannelPayStatus.PayStatus_PaySuccess) {
-			PublicHolder.Instance.GlobalData.SyncBankInfoFromServer();
+			PurchasableItem item = Unibiller.GetPurchasableItemById(PublicHolder.Instance.GlobalData.productID[iBuyView]);
+			HttpServiceAction.googlePlayPurchaseAction(PublicHolder.Instance.GlobalData.myId, item.Id, item.receipt, PublicHolder.Instance.GlobalData.FirstBuyJadeTag[iBuyView] == "0",
+				item.isoCurrencySymbol, item.priceInLocalCurrency + "", www => PublicHolder.Instance.GlobalData.SyncBankInfoFromServer());
 			ClickClose();
 		} else {
 			CSReceiveRewardDialog.Instance.ShowReceivedWord(PayDescription, 2f);
