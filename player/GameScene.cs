@@ -51,6 +51,12 @@ namespace Player {
 			CSMainCamera cam = camGo.AddComponent<CSMainCamera>();
 			cam.TrUICamera = W.Add<Camera>("UICamera").transform;
 			cam.MatBackground = new Material[0];
+			// Touches reach the ninja through the UI event system and the screen-wide collider in front of the camera.
+			W.Add<UnityEngine.EventSystems.EventSystem>("EventSystem");
+			BoxCollider area = W.Add<BoxCollider>("ScreenArea", camGo.transform);
+			area.gameObject.tag = "screenArea";
+			area.transform.localPosition = new Vector3(0f, 0f, 100f);
+			area.size = new Vector3(100000f, 100000f, 1f);
 			CSNinja ninja = Add<CSNinja>("Ninja");
 			ninja.gameObject.AddComponent<Renderer>();
 			ninja.gameObject.AddComponent<Rigidbody>();
@@ -106,6 +112,7 @@ namespace Player {
 			btn.theObjCharacter = Add<CSCharacterControl>("CharacterMenu").gameObject;
 			btn.theObjCharacter.SetActive(false);
 			added.Add(cam);
+			// Unlinked arrays get 16 blank elements: more than any fixed index the code reads (9 ninjas, 6 dragons, titles).
 			foreach (Component c in added) W.Blanks(c, 16, Widgets);
 			ninja.theSelectedTrailRender.gameObject.AddComponent<TrailRenderer>();
 			W.With<CSLineMove>(ninja.TrLines, Widgets);
