@@ -43,7 +43,11 @@ namespace GameServer
 
 		// Energy, seconds since the next point began to recover (0 when full).
 		static Table GetEnergyInfo(Player p) {
-			return Row(122, p.Energy, p.Energy < Players.MaxEnergy ? Players.Now() - p.EnergySince : 0);
+			return Row(122, p.Energy, Recovering(p));
+		}
+
+		static long Recovering(Player p) {
+			return p.Energy < Players.MaxEnergy ? Players.Now() - p.EnergySince : 0;
 		}
 
 		// A rice ball adds a full bar (to at most 99), one of the day's allowance; it costs 20 jade from level 5 on.
@@ -55,8 +59,9 @@ namespace GameServer
 				p.Jade -= (ulong)cost;
 				p.FanTuanLeft--;
 				p.Energy = Math.Min(EnergyCap, p.Energy + Players.MaxEnergy);
+				p.EnergySince = Players.Now();
 			}
-			return Row(62, code, p.Energy, p.Energy < Players.MaxEnergy ? Players.Now() - p.EnergySince : 0, p.Jade, p.Coin);
+			return Row(62, code, p.Energy, Recovering(p), p.Jade, p.Coin);
 		}
 
 		// A friend who takes gifts gets a free-energy message, once every 90 minutes per friend; no reply.

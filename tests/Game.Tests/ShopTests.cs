@@ -46,8 +46,8 @@ public class ShopTests : IDisposable {
 	}
 
 	public void Dispose() {
-		web.Stop();
-		server.Stop();
+		if (web != null) web.Stop();
+		if (server != null) server.Stop();
 		foreach (string name in new[] { "GAME_DATA_DIR", "GAME_SERVER_STATE", "GAME_SERVER_PORT", "GAME_WEBSERVICES_URL" })
 			Environment.SetEnvironmentVariable(name, null);
 	}
