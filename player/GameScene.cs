@@ -106,6 +106,9 @@ namespace Player {
 			btn.insufficientCurrencyPrefab = ShopPrefab<CSBuyCoin>("BuyCoin");
 			ninja.acceptEnergyPrefab = ShopPrefab<CSAcceptEnergy>("AcceptEnergy");
 			ninja.ObjLimitBtn = ShopPrefab<CSTimeLimitGift>("TimeLimitGiftBtn");
+			btn.playButtonEnergy = W.Add<Animation>("playButtonEnergy", btn.transform); // the energy on the play button (ShowFanTuan)
+			btn.playButtonEnergy.gameObject.AddComponent<CanvasGroup>();
+			btn.playButtonEnergy.gameObject.AddComponent<UnityEngine.UI.Image>();
 			UnityEngine.Object.FindObjectOfType<CSReceiveRewardDialog>().ObjReceivedWord = ShopPrefab<CSReceivedWord>("ReceivedWord");
 			// The ninja menu, hidden in the scene (an unlinked field would be filled with a blank object); the stores
 			// ask it for unsent ninja changes.
