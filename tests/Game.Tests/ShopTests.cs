@@ -61,8 +61,8 @@ public class ShopTests : IDisposable {
 		return true;
 	}
 
-	static void Click(string obj, string method, string arg = null) {
-		Player.Program.Click(obj, method, arg);
+	static void Click(string obj, string method) {
+		Player.Program.Click(obj, method, null);
 		Player.Program.Wait(0.1f);
 	}
 
