@@ -87,13 +87,13 @@ namespace Player {
 			Add<MountUIController>("MountUI");
 			Add<CSNameNinja>("Container_NameNinja");
 			Add<CSEnergyControl>("EnergyControl");
-			// The store's tabs in StoreType order (the buy dialog's jade and silver pages: six packs, three tab buttons;
-			// the energy refill), shown by the store, and the prefabs the shop screens open.
-			CSBuyDialog[] buy = { Add<CSBuyDialog>("JadeTab"), Add<CSBuyDialog>("SilverTab") };
-			btn.storeMenu.tabs = new[] { buy[0].gameObject, buy[1].gameObject, Add<CSEnergyControl>("EnergyTab").gameObject, W.Obj("ChestTab"), W.Obj("LotteryTab") };
-			foreach (GameObject tab in btn.storeMenu.tabs) tab.SetActive(false);
+			CollectionScreens.Build(btn);
+			// The shop's pages in the store's tabs (the buy dialog's jade and silver pages: six packs, three tab buttons;
+			// the energy refill) and the prefabs the shop screens open.
 			GameObject reward = ShopPrefab<CSPurchasedJadeReward>("PurchasedJadeReward"), firstChange = ShopPrefab<CSFirstChangeCoin>("FirstChangeCoin");
-			foreach (CSBuyDialog b in buy) {
+			foreach (StoreType page in new[] { StoreType.Jade, StoreType.Silver }) {
+				CSBuyDialog b = btn.storeMenu.tabs[(int)page].AddComponent<CSBuyDialog>();
+				added.Add(b);
 				b.PSBuyOutLook = W.Many<PackedSprite>("PSBuyOutLook", b.transform, 6);
 				b.STBuyNum = W.Many<SpriteText>("STBuyNum", b.transform, 6);
 				b.STBuyCost = W.Many<SpriteText>("STBuyCost", b.transform, 6);
@@ -101,6 +101,7 @@ namespace Player {
 				b.ObjPurchasedJadeReward = reward;
 				b.ObjFirstChangeCoin = firstChange;
 			}
+			added.Add(btn.storeMenu.tabs[(int)StoreType.Energy].AddComponent<CSEnergyControl>());
 			btn.lowRankEnergyPrefab = ShopPrefab<CSEnergyControl>("LowRankEnergy");
 			btn.lowRankEnergyPrefab.GetComponent<CSEnergyControl>().isPrefab = true;
 			btn.insufficientCurrencyPrefab = ShopPrefab<CSBuyCoin>("BuyCoin");
@@ -109,11 +110,6 @@ namespace Player {
 			btn.playButtonEnergy = W.Add<Animation>("playButtonEnergy", btn.transform); // the energy on the play button (ShowFanTuan)
 			btn.playButtonEnergy.gameObject.AddComponent<CanvasGroup>();
 			btn.playButtonEnergy.gameObject.AddComponent<UnityEngine.UI.Image>();
-			UnityEngine.Object.FindObjectOfType<CSReceiveRewardDialog>().ObjReceivedWord = ShopPrefab<CSReceivedWord>("ReceivedWord");
-			// The ninja menu, hidden in the scene (an unlinked field would be filled with a blank object); the stores
-			// ask it for unsent ninja changes.
-			btn.theObjCharacter = Add<CSCharacterControl>("CharacterMenu").gameObject;
-			btn.theObjCharacter.SetActive(false);
 			added.Add(cam);
 			// Unlinked arrays get 16 blank elements: more than any fixed index the code reads (9 ninjas, 6 dragons, titles).
 			foreach (Component c in added) W.Blanks(c, 16, Widgets);

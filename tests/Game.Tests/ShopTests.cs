@@ -114,14 +114,14 @@ public class ShopTests : IDisposable {
 	public void JadePurchaseFailsUnpaidAndAPaidOneIsCreditedDoubleThroughTheReceiptPost() {
 		LogIn("\"Jade\":20");
 		CSBtnManager.singleBtnManager.ClickShowJade();
-		Click("JadeTab", "ClickShowJade");
-		Click("JadeTab", "ClickBuyView0");
-		Click("JadeTab", "ClickConfirmBuyJade");
+		Click("Jade", "ClickShowJade");
+		Click("Jade", "ClickBuyView0");
+		Click("Jade", "ClickConfirmBuyJade");
 		Assert.Equal("Payment failed.", Toast());
 		Assert.Equal(20ul, Data.Bank.Jades);
 		Unibiller.CompletePurchase("com.zenvalor_na.nmd2.jade_001", Receipt);
 		CSBtnManager.singleBtnManager.isBtnNotWork = false;
-		Click("JadeTab", "ClickConfirmBuyJade");
+		Click("Jade", "ClickConfirmBuyJade");
 		Assert.True(Until(() => Data.Bank.Jades == 140));
 		Assert.Equal(60, Data.PurchasedJadeRewards.TotalJade);
 	}
@@ -130,18 +130,18 @@ public class ShopTests : IDisposable {
 	public void JadeBuysCoinsAtTheTablesRateDoubleOnTheDaysFirstAndNotWithoutTheJade() {
 		LogIn("\"Jade\":250");
 		CSBtnManager.singleBtnManager.ClickShowCoins();
-		Click("SilverTab", "ClickShowCoins");
+		Click("Silver", "ClickShowCoins");
 		foreach (string pack in new[] { "ClickBuyView1", "ClickBuyView1" }) {
 			CSBtnManager.singleBtnManager.isBtnNotWork = false;
-			Click("SilverTab", pack);
-			Click("SilverTab", "ClickConfirmChangeCoin");
+			Click("Silver", pack);
+			Click("Silver", "ClickConfirmChangeCoin");
 			Player.Program.Wait(1f);
 		}
 		Assert.Equal(50ul, Data.Bank.Jades);
 		Assert.Equal(1000ul + 22000 + 11000, Data.Bank.Coins);
 		CSBtnManager.singleBtnManager.isBtnNotWork = false;
-		Click("SilverTab", "ClickBuyView2");
-		Click("SilverTab", "ClickConfirmChangeCoin");
+		Click("Silver", "ClickBuyView2");
+		Click("Silver", "ClickConfirmChangeCoin");
 		Assert.True(Until(() => GameObject.Find("BuyCoin(Clone)") != null));
 		Assert.Equal(50ul, Data.Bank.Jades);
 	}
@@ -150,7 +150,7 @@ public class ShopTests : IDisposable {
 	public void PurchaseRewardTiersAreTakenOnceEachInTurn() {
 		LogIn("\"Jade\":20,\"PurchasedJade\":60");
 		CSBtnManager.singleBtnManager.ClickShowJade();
-		Click("JadeTab", "ClickShowJade");
+		Click("Jade", "ClickShowJade");
 		Click("PurchasedJadeReward(Clone)", "ClickAcceptBtn");
 		Assert.True(Until(() => Data.Bank.Coins == 11000));
 		Assert.Equal(1, Data.PurchasedJadeRewards.AcceptTag);
@@ -188,10 +188,10 @@ public class ShopTests : IDisposable {
 	public void FromLevelFiveARiceBallCostsTwentyJadeAndWithoutThemTheJadeStoreIsOffered() {
 		LogIn("\"Energy\":1,\"Jade\":30,\"Fame\":40");
 		CSBtnManager.singleBtnManager.ClickShowSoul();
-		Click("EnergyTab", "ClickFunTuanBtn");
+		Click("Energy", "ClickFunTuanBtn");
 		Assert.True(Until(() => Data.Energy.Energy == 6));
 		Assert.Equal(10ul, Data.Bank.Jades);
-		Click("EnergyTab", "ClickFunTuanBtn");
+		Click("Energy", "ClickFunTuanBtn");
 		Assert.NotNull(GameObject.Find("BuyCoin(Clone)"));
 		Assert.Equal(6, Data.Energy.Energy);
 	}
