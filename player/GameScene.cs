@@ -1,6 +1,5 @@
 // Scene "Game" (build index 1): the ninja, the menu buttons and the screens.
 using System;
-using System.Linq;
 using UnityEngine;
 
 namespace Player {
@@ -29,18 +28,6 @@ namespace Player {
 			Headless.RegisterPrefab(typeof(C).Name, cell);
 			typeof(UIList<C, D>).GetField("cellPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(list, cell.GetComponent<C>());
 			return list;
-		}
-
-		static readonly Type[] ShopWidgets = Widgets.Concat(new[] { typeof(CCTipsHint), typeof(CCNumericSprite), typeof(CSSkillProgress) }).ToArray();
-
-		// A prefab holding the screen, its fields and its widgets' fields blanked.
-		static GameObject ShopPrefab<T>(string name) where T : Component {
-			GameObject go = W.Obj(name);
-			go.AddComponent<RectTransform>();
-			W.Blanks(go.AddComponent<T>(), 16, ShopWidgets);
-			foreach (MonoBehaviour m in go.GetComponentsInChildren<MonoBehaviour>(true)) W.Blanks(m, 16, ShopWidgets);
-			Headless.RegisterPrefab(name, go);
-			return go;
 		}
 
 		public static void Build() {
@@ -88,28 +75,7 @@ namespace Player {
 			Add<CSNameNinja>("Container_NameNinja");
 			Add<CSEnergyControl>("EnergyControl");
 			CollectionScreens.Build(btn);
-			// The shop's pages in the store's tabs (the buy dialog's jade and silver pages: six packs, three tab buttons;
-			// the energy refill) and the prefabs the shop screens open.
-			GameObject reward = ShopPrefab<CSPurchasedJadeReward>("PurchasedJadeReward"), firstChange = ShopPrefab<CSFirstChangeCoin>("FirstChangeCoin");
-			foreach (StoreType page in new[] { StoreType.Jade, StoreType.Silver }) {
-				CSBuyDialog b = btn.storeMenu.tabs[(int)page].AddComponent<CSBuyDialog>();
-				added.Add(b);
-				b.PSBuyOutLook = W.Many<PackedSprite>("PSBuyOutLook", b.transform, 6);
-				b.STBuyNum = W.Many<SpriteText>("STBuyNum", b.transform, 6);
-				b.STBuyCost = W.Many<SpriteText>("STBuyCost", b.transform, 6);
-				b.PSBuyBtnState = W.Many<PackedSprite>("PSBuyBtnState", b.transform, 3);
-				b.ObjPurchasedJadeReward = reward;
-				b.ObjFirstChangeCoin = firstChange;
-			}
-			added.Add(btn.storeMenu.tabs[(int)StoreType.Energy].AddComponent<CSEnergyControl>());
-			btn.lowRankEnergyPrefab = ShopPrefab<CSEnergyControl>("LowRankEnergy");
-			btn.lowRankEnergyPrefab.GetComponent<CSEnergyControl>().isPrefab = true;
-			btn.insufficientCurrencyPrefab = ShopPrefab<CSBuyCoin>("BuyCoin");
-			ninja.acceptEnergyPrefab = ShopPrefab<CSAcceptEnergy>("AcceptEnergy");
-			ninja.ObjLimitBtn = ShopPrefab<CSTimeLimitGift>("TimeLimitGiftBtn");
-			btn.playButtonEnergy = W.Add<Animation>("playButtonEnergy", btn.transform); // the energy on the play button (ShowFanTuan)
-			btn.playButtonEnergy.gameObject.AddComponent<CanvasGroup>();
-			btn.playButtonEnergy.gameObject.AddComponent<UnityEngine.UI.Image>();
+			ShopScreens.Build(btn);
 			added.Add(cam);
 			// Unlinked arrays get 16 blank elements: more than any fixed index the code reads (9 ninjas, 6 dragons, titles).
 			foreach (Component c in added) W.Blanks(c, 16, Widgets);

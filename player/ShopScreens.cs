@@ -1,0 +1,47 @@
+// The shop's screens (issue 12): the buy dialog's jade and silver pages and the energy refill in the store's tabs, and
+// the prefabs the shop screens open (purchase rewards, first exchange, low-rank energy, short currency, energy refusal,
+// time-limited gift button), built as the other screens (blank widgets).
+using System;
+using System.Linq;
+using UnityEngine;
+
+namespace Player {
+	public static class ShopScreens {
+		static readonly Type[] Widgets = GameScene.Widgets.Concat(new[] { typeof(CCTipsHint), typeof(CCNumericSprite), typeof(CSSkillProgress) }).ToArray();
+
+		public static void Build(CSBtnManager btn) {
+			GameObject reward = Prefab<CSPurchasedJadeReward>("PurchasedJadeReward"), firstChange = Prefab<CSFirstChangeCoin>("FirstChangeCoin");
+			foreach (StoreType page in new[] { StoreType.Jade, StoreType.Silver }) {
+				CSBuyDialog b = btn.storeMenu.tabs[(int)page].AddComponent<CSBuyDialog>();
+				// Six packs, three tab buttons.
+				b.PSBuyOutLook = W.Many<PackedSprite>("PSBuyOutLook", b.transform, 6);
+				b.STBuyNum = W.Many<SpriteText>("STBuyNum", b.transform, 6);
+				b.STBuyCost = W.Many<SpriteText>("STBuyCost", b.transform, 6);
+				b.PSBuyBtnState = W.Many<PackedSprite>("PSBuyBtnState", b.transform, 3);
+				b.ObjPurchasedJadeReward = reward;
+				b.ObjFirstChangeCoin = firstChange;
+				W.Blanks(b, 16, Widgets);
+			}
+			W.Blanks(btn.storeMenu.tabs[(int)StoreType.Energy].AddComponent<CSEnergyControl>(), 16, Widgets);
+			btn.lowRankEnergyPrefab = Prefab<CSEnergyControl>("LowRankEnergy");
+			btn.lowRankEnergyPrefab.GetComponent<CSEnergyControl>().isPrefab = true;
+			btn.insufficientCurrencyPrefab = Prefab<CSBuyCoin>("BuyCoin");
+			btn.csNinja.acceptEnergyPrefab = Prefab<CSAcceptEnergy>("AcceptEnergy");
+			btn.csNinja.ObjLimitBtn = Prefab<CSTimeLimitGift>("TimeLimitGiftBtn");
+			// The energy on the play button (ShowFanTuan).
+			btn.playButtonEnergy = W.Add<Animation>("playButtonEnergy", btn.transform);
+			btn.playButtonEnergy.gameObject.AddComponent<CanvasGroup>();
+			btn.playButtonEnergy.gameObject.AddComponent<UnityEngine.UI.Image>();
+		}
+
+		// A prefab holding the screen, its fields and its widgets' fields blanked.
+		static GameObject Prefab<T>(string name) where T : Component {
+			GameObject go = W.Obj(name);
+			go.AddComponent<RectTransform>();
+			W.Blanks(go.AddComponent<T>(), 16, Widgets);
+			foreach (MonoBehaviour m in go.GetComponentsInChildren<MonoBehaviour>(true)) W.Blanks(m, 16, Widgets);
+			Headless.RegisterPrefab(name, go);
+			return go;
+		}
+	}
+}
