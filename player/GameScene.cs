@@ -92,6 +92,7 @@ namespace Player {
 			foreach (Component c in added)
 				foreach (DynamicSpriteText t in c.GetComponentsInChildren<DynamicSpriteText>(true)) t.spriteFontAsset = t.spriteFontAsset ?? font;
 			added.Clear();
+			AccountScreens.Build(btn, font);
 		}
 	}
 }
