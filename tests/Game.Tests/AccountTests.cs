@@ -35,7 +35,7 @@ public class AccountTests : IDisposable {
 	static string Acc(uint id, int snType, string snId = null, string more = "") {
 		return "{\"Id\":" + id + ",\"SnType\":" + snType + ",\"SnId\":\"" + (snType == 0 ? SystemInfo.deviceUniqueIdentifier : snId) + "\",\"Nickname\":\"N" + id
 			+ "\",\"NinjaLevels\":[1,0,0,0,0,0,0,0,0],\"DragonLevels\":[1,0,0,0,0],\"Coin\":1000,\"Energy\":5,\"Passed\":[0],\"Cup\":100,"
-			+ "\"Weapons\":[{\"InstId\":1,\"WeaponId\":501,\"Level\":1}]" + more + "}";
+			+ "\"LoginRewardDay\":" + GameServer.Players.Today() + ",\"Weapons\":[{\"InstId\":1,\"WeaponId\":501,\"Level\":1}]" + more + "}";
 	}
 
 	void LogIn(string button, uint id) {
