@@ -75,6 +75,7 @@ namespace Player {
 			Add<CSNameNinja>("Container_NameNinja");
 			Add<CSEnergyControl>("EnergyControl");
 			CollectionScreens.Build(btn);
+			ShopScreens.Build(btn);
 			added.Add(cam);
 			added.AddRange(SocialScreens.Build(ninja, btn));
 			// Unlinked arrays get 16 blank elements: more than any fixed index the code reads (9 ninjas, 6 dragons, titles).

@@ -21,6 +21,7 @@ namespace Player {
 					Environment.SetEnvironmentVariable("GAME_SERVER_STATE", System.IO.Path.Combine(dir, "gameserver.json"));
 				}
 				server = GameServer.Server.Start(Settings.ServerPort);
+				server.ServeWebServices(Settings.WebServicesUrl);
 			}
 			Scenes.Register();
 			Headless.Step(Frame);

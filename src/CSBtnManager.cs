@@ -3483,7 +3483,7 @@ public class CSBtnManager : MonoBehaviour
 
     void ClickTimeLimitGift()
     {
-
+        csNinja.ClickTimeLimitGift();
     }
 
     void ClickNinjaWars()
