@@ -15,9 +15,8 @@ namespace Player {
 			ninja.preGameShopIsUsingImages = W.Many<UnityEngine.UI.Image>("preGameShopIsUsingImages", ninja.transform, 6);
 			ninja.preGameShopBuyButtons = W.Many<Transform>("preGameShopBuyButtons", ninja.transform, 6);
 			ninja.preGameShopIsUsingBkgs = W.Many<Transform>("preGameShopIsUsingBkgs", ninja.transform, 6);
-			// The egg's reward flies to its place; what was bought or won is told in a toast.
+			// The egg's reward flies to its place.
 			btn.treasureRewardTreasureContainer.gameObject.AddComponent<CSTreasureMove>();
-			UnityEngine.Object.FindObjectOfType<CSReceiveRewardDialog>().ObjReceivedWord = Asset("ReceivedWord", typeof(CSReceivedWord));
 			// The ninja jumps from the menu (which shakes on landing) into the run.
 			btn.TrNinja = ninja.transform;
 			btn.TrMenu = W.Obj("TrMenu", btn.transform).transform;
