@@ -140,6 +140,7 @@ public class RunJobTests : IDisposable {
 	}
 
 	public void Dispose() {
+		AndroidBackButtonHandler.enableBackButton = true;
 		if (server != null) server.Stop();
 		foreach (string name in new[] { "GAME_DATA_DIR", "GAME_SERVER_STATE", "GAME_SERVER_PORT" }) Environment.SetEnvironmentVariable(name, null);
 	}
@@ -165,14 +166,7 @@ public class RunJobTests : IDisposable {
 		Click("BtnManager", "ClickPlayBtn");
 		Assert.True(Until(Playing, 20));
 		Assert.Equal(4, data.Energy.Energy);
-		float ground = ninja.transform.position.y;
-		Assert.True(Until(() => {
-			Headless.SetTouches(new Touch { position = new Vector2(1000f, 300f), phase = TouchPhase.Began });
-			Player.Program.Wait(0.05f);
-			Headless.SetTouches();
-			return ninja.transform.position.y > ground;
-		}, 5));
-		Assert.True(Until(Finished, 150));
+		Assert.True(Until(Finished, 60));
 		Assert.True(ninja.Score_Total > 0 && ninja.flDistance > 0);
 		Assert.Equal((uint)ninja.Score_Total, data.myBestScore);
 		Assert.Equal(1000ul + (uint)ninja.CoinTotal, data.Bank.Coins);
@@ -210,7 +204,7 @@ public class RunJobTests : IDisposable {
 	}
 
 	[Fact]
-	public void ContinuesWithAStrangerThenAnOwnNinjaThenForJade() {
+	public void ContinuesWithAStrangerThenAnOwnNinjaThenForJadeAndATapJumps() {
 		LogIn(",\"Fame\":45,\"Title\":1,\"NinjaLevels\":[1,1,0,0,0,0,0,0,0]", ",{\"Id\":100002,\"SnId\":\"other\",\"Nickname\":\"Kai\",\"NinjaLevels\":[3,0,0,0,0,0,0,0,0]}");
 		Click("BtnManager", "ClickNormalNextBtn");
 		Click("BtnManager", "ClickPlayBtn");
@@ -224,6 +218,14 @@ public class RunJobTests : IDisposable {
 		Assert.True(Until(() => GameObject.Find("revivalMenu(Clone)") != null, 60));
 		Click("revivalMenu(Clone)", "ClickMoneyContinue");
 		Assert.True(Until(() => GameObject.Find("revivalMenu(Clone)") == null && !ninja.isDying && Playing(), 10));
+		PropertyInfo jumps = typeof(CSNinja).GetProperty("TotalJumpCount", BindingFlags.Instance | BindingFlags.NonPublic);
+		int before = (int)jumps.GetValue(ninja);
+		Assert.True(Until(() => {
+			Headless.SetTouches(new Touch { position = new Vector2(1000f, 300f), phase = TouchPhase.Began });
+			Player.Program.Wait(0.05f);
+			Headless.SetTouches();
+			return (int)jumps.GetValue(ninja) > before;
+		}, 5));
 	}
 
 	[Fact]
