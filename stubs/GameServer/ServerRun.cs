@@ -35,7 +35,10 @@ namespace GameServer
 		bool HandleRun(int funcId, string[] a, out Table rep) {
 			switch (funcId) {
 				case 102: rep = StartGame2(Find(a), a); return true;
-				case 90: rep = FinishGame4(Find(a), a); return true;
+				case 90:
+					rep = FinishGame4(Find(a), a);
+					if (a[93] != "0") PvpRunFinished(uint.Parse(a[0]), ulong.Parse(a[93]), uint.Parse(a[4]), uint.Parse(a[6]));
+					return true;
 				case 58: rep = BuySkillBalls(Find(a), int.Parse(a[1]), int.Parse(a[2])); return true;
 				case 57: rep = OpenMiracleEgg(Find(a)); return true;
 				case 45: rep = GetStrangerToContinue(Find(a)); return true;
