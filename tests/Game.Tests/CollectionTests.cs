@@ -284,7 +284,7 @@ public class CollectionJobTests : IDisposable {
 		Assert.Equal(12, g.list_BanWeaponTemp.Count);
 		Assert.Equal(12, Saved().Weapons.Count);
 		Click(chest, "ClickAllWeapon");
-		Assert.NotNull(BanAllWeapon.Instance);
+		Assert.Equal(41, BanAllWeapon.Instance.list_AllWeapon.Count);
 		Assert.False(GameObject.Find(chest));
 		Click(Top + "BanAllWeapon(Clone)", "BtnBack");
 		Assert.True(GameObject.Find(chest));
