@@ -12,7 +12,8 @@ namespace Player {
 		public static void Build(CSBtnManager btn) {
 			GameObject reward = Prefab<CSPurchasedJadeReward>("PurchasedJadeReward"), firstChange = Prefab<CSFirstChangeCoin>("FirstChangeCoin");
 			foreach (StoreType page in new[] { StoreType.Jade, StoreType.Silver }) {
-				CSBuyDialog b = btn.storeMenu.tabs[(int)page].AddComponent<CSBuyDialog>();
+				// The pages destroy themselves when done: each tab makes its page from the page's prefab when opened.
+				CSBuyDialog b = W.Obj(page.ToString()).AddComponent<CSBuyDialog>();
 				// Six packs, three tab buttons.
 				b.PSBuyOutLook = W.Many<PackedSprite>("PSBuyOutLook", b.transform, 6);
 				b.STBuyNum = W.Many<SpriteText>("STBuyNum", b.transform, 6);
@@ -21,8 +22,10 @@ namespace Player {
 				b.ObjPurchasedJadeReward = reward;
 				b.ObjFirstChangeCoin = firstChange;
 				W.Blanks(b, 16, Widgets);
+				Headless.RegisterPrefab(page.ToString(), b.gameObject);
+				btn.storeMenu.tabs[(int)page].AddComponent<StoreTab>().page = b.gameObject;
 			}
-			W.Blanks(btn.storeMenu.tabs[(int)StoreType.Energy].AddComponent<CSEnergyControl>(), 16, Widgets);
+			btn.storeMenu.tabs[(int)StoreType.Energy].AddComponent<StoreTab>().page = Prefab<CSEnergyControl>("Energy");
 			btn.lowRankEnergyPrefab = Prefab<CSEnergyControl>("LowRankEnergy");
 			btn.lowRankEnergyPrefab.GetComponent<CSEnergyControl>().isPrefab = true;
 			btn.insufficientCurrencyPrefab = Prefab<CSBuyCoin>("BuyCoin");
@@ -42,6 +45,30 @@ namespace Player {
 			foreach (MonoBehaviour m in go.GetComponentsInChildren<MonoBehaviour>(true)) W.Blanks(m, 16, Widgets);
 			Headless.RegisterPrefab(name, go);
 			return go;
+		}
+	}
+
+	// A store tab: shown, it makes its page (the buy dialog moves itself under the camera); closing it removes the page,
+	// and a page that closed itself closes the store.
+	public class StoreTab : MonoBehaviour {
+		public GameObject page;
+		GameObject shown;
+		bool made;
+
+		void OnEnable() {
+			made = false;
+		}
+
+		void Update() {
+			if (!made) {
+				made = true;
+				shown = (GameObject)Instantiate(page);
+				shown.transform.parent = transform;
+			} else if (shown == null) transform.parent.GetComponent<Store>().ClickCloseStore();
+		}
+
+		void OnDisable() {
+			Destroy(shown);
 		}
 	}
 }

@@ -113,15 +113,15 @@ public class ShopTests : IDisposable {
 	[Fact]
 	public void JadePurchaseFailsUnpaidAndAPaidOneIsCreditedDoubleThroughTheReceiptPost() {
 		LogIn("\"Jade\":20");
-		CSBtnManager.singleBtnManager.ClickShowJade();
-		Click("Jade", "ClickShowJade");
-		Click("Jade", "ClickBuyView0");
-		Click("Jade", "ClickConfirmBuyJade");
+		Click("BtnManager", "ClickShowJade");
+		Click("Jade(Clone)", "ClickShowJade");
+		Click("Jade(Clone)", "ClickBuyView0");
+		Click("Jade(Clone)", "ClickConfirmBuyJade");
 		Assert.Equal("Payment failed.", Toast());
 		Assert.Equal(20ul, Data.Bank.Jades);
 		Unibiller.CompletePurchase("com.zenvalor_na.nmd2.jade_001", Receipt);
 		CSBtnManager.singleBtnManager.isBtnNotWork = false;
-		Click("Jade", "ClickConfirmBuyJade");
+		Click("Jade(Clone)", "ClickConfirmBuyJade");
 		Assert.True(Until(() => Data.Bank.Jades == 140));
 		Assert.Equal(60, Data.PurchasedJadeRewards.TotalJade);
 	}
@@ -129,19 +129,22 @@ public class ShopTests : IDisposable {
 	[Fact]
 	public void JadeBuysCoinsAtTheTablesRateDoubleOnTheDaysFirstAndNotWithoutTheJade() {
 		LogIn("\"Jade\":250");
-		CSBtnManager.singleBtnManager.ClickShowCoins();
-		Click("Silver", "ClickShowCoins");
+		// Each exchange in the store opened anew: the success panel closes the page and the store.
 		foreach (string pack in new[] { "ClickBuyView1", "ClickBuyView1" }) {
 			CSBtnManager.singleBtnManager.isBtnNotWork = false;
-			Click("Silver", pack);
-			Click("Silver", "ClickConfirmChangeCoin");
+			Click("BtnManager", "ClickShowCoins");
+			Click("Silver(Clone)", "ClickShowCoins");
+			Click("Silver(Clone)", pack);
+			Click("Silver(Clone)", "ClickConfirmChangeCoin");
 			Player.Program.Wait(1f);
+			Click("Silver(Clone)", "ClickBuySuccess");
 		}
 		Assert.Equal(50ul, Data.Bank.Jades);
 		Assert.Equal(1000ul + 22000 + 11000, Data.Bank.Coins);
 		CSBtnManager.singleBtnManager.isBtnNotWork = false;
-		Click("Silver", "ClickBuyView2");
-		Click("Silver", "ClickConfirmChangeCoin");
+		Click("BtnManager", "ClickShowCoins");
+		Click("Silver(Clone)", "ClickBuyView2");
+		Click("Silver(Clone)", "ClickConfirmChangeCoin");
 		Assert.True(Until(() => GameObject.Find("BuyCoin(Clone)") != null));
 		Assert.Equal(50ul, Data.Bank.Jades);
 	}
@@ -149,8 +152,8 @@ public class ShopTests : IDisposable {
 	[Fact]
 	public void PurchaseRewardTiersAreTakenOnceEachInTurn() {
 		LogIn("\"Jade\":20,\"PurchasedJade\":60");
-		CSBtnManager.singleBtnManager.ClickShowJade();
-		Click("Jade", "ClickShowJade");
+		Click("BtnManager", "ClickShowJade");
+		Click("Jade(Clone)", "ClickShowJade");
 		Click("PurchasedJadeReward(Clone)", "ClickAcceptBtn");
 		Assert.True(Until(() => Data.Bank.Coins == 11000));
 		Assert.Equal(1, Data.PurchasedJadeRewards.AcceptTag);
@@ -187,11 +190,14 @@ public class ShopTests : IDisposable {
 	[Fact]
 	public void FromLevelFiveARiceBallCostsTwentyJadeAndWithoutThemTheJadeStoreIsOffered() {
 		LogIn("\"Energy\":1,\"Jade\":30,\"Fame\":40");
-		CSBtnManager.singleBtnManager.ClickShowSoul();
-		Click("Energy", "ClickFunTuanBtn");
+		Click("BtnManager", "ClickShowSoul");
+		Click("Energy(Clone)", "ClickFunTuanBtn");
 		Assert.True(Until(() => Data.Energy.Energy == 6));
 		Assert.Equal(10ul, Data.Bank.Jades);
-		Click("Energy", "ClickFunTuanBtn");
+		// The page closed and the store opened anew.
+		Click("Energy(Clone)", "ClickCloseBuyEnergy");
+		Click("BtnManager", "ClickShowSoul");
+		Click("Energy(Clone)", "ClickFunTuanBtn");
 		Assert.NotNull(GameObject.Find("BuyCoin(Clone)"));
 		Assert.Equal(6, Data.Energy.Energy);
 	}
