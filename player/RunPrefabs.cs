@@ -53,6 +53,11 @@ namespace Player {
 			ninja.summaryRoot.gameObject.SetActive(false);
 			ninja.summaryScoreDetailPrefab = Board<CSScoreDetail>("summaryScoreDetail", 0);
 			ninja.xpGainedPrefab = Board<CSLevelUpLogic>("xpGained", 0);
+			// The new title after a level-up: its picture from a library of the ten titles (CSGlobalData.strTitleName), a reward per title.
+			ninja.newTitlePrefab = ninja.ObjNewTitle = Board<CSNewTitle>("NewTitle", 16);
+			CSTitleControl title = ninja.newTitlePrefab.GetComponent<CSNewTitle>().titleControl = (CSTitleControl)W.Blank("titleControl", ninja.newTitlePrefab.transform, typeof(CSTitleControl));
+			title.titleLibrary = new uGUISpriteLibrary();
+			for (int i = 0; i < 10; i++) title.titleLibrary.sprites.Add(new uGUISpriteLibrary.uGUISpriteLibraryEntry { id = i.ToString(), sprite = new Sprite() });
 			ninja.EnemyToScore = Asset("EnemyToScore", typeof(CSEnemyToScore));
 			ninja.p_coinTrail = Asset("coinTrail", typeof(CSCoin_Trail));
 			// What the skill balls and revivals bring: the screen clear, the guard blade after a revival, the thunder shield, the ice sword, the magnet's coin follower; the dragons that carry to a new scene.

@@ -245,4 +245,15 @@ public class RunJobTests : IDisposable {
 		Assert.Equal(1, data.TargetTitle);
 		Assert.Equal(45u, data.Title.Fame);
 	}
+
+	[Fact]
+	public void TheNewTitleWindowShowsTheNextTitleAndClosingItGivesIt() {
+		LogIn();
+		Click("BtnManager", "ClickTitleUp");
+		CSTitleControl shown = GameObject.Find("NewTitle(Clone)").GetComponent<CSNewTitle>().titleControl;
+		Assert.Same(shown.titleLibrary.GetSpriteByID("1"), shown.titleImage.sprite);
+		Click("NewTitle(Clone)", "ClickCloseNewTitle");
+		Assert.Null(GameObject.Find("NewTitle(Clone)"));
+		Assert.Equal(TitleName.XiaRen, data.Title.Title);
+	}
 }
