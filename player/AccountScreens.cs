@@ -35,6 +35,12 @@ namespace Player {
 			share.GetComponent<CSShareLogic>().pivotUpperRight.position = front + Vector3.one;
 			NinjaWarResult result = Prefab<NinjaWarResult>("NinjaWarResult");
 			result.ObjShareFriend = btn.csNinja.sharePicturePrefab = share;
+			// The board the history button opens with the next war of the history (its own prefab: a link to the board's own
+			// prefab would point at the board itself once it is made).
+			NinjaWarResult detail = Prefab<NinjaWarResult>("NinjaWarResultDetail");
+			detail.ObjShareFriend = share;
+			detail.ObjNinjaWarResult = result.gameObject;
+			result.ObjNinjaWarResult = detail.gameObject;
 			CSNinjaWars wars = Prefab<CSNinjaWars>("NinjaWars");
 			wars.ObjNinjaWarError = Prefab<CsNinjaWarError>("NinjaWarError").gameObject;
 			CSNinjaWarEnd end = Prefab<CSNinjaWarEnd>("NinjaWarEnd");
