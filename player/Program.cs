@@ -32,7 +32,7 @@ namespace Player {
 				if (a.Length == 0 || a[0].StartsWith("#")) continue;
 				Console.WriteLine("> " + line);
 				try {
-					if (!Command(a)) Console.WriteLine("usage: click OBJECT METHOD [ARG] | tap X Y | swipe up|down|left|right | screen | wait N | quit");
+					if (!Command(a)) Console.WriteLine("usage: click OBJECT METHOD [ARG] | type OBJECT TEXT | tap X Y | swipe up|down|left|right | key KEY | screen | wait N | quit");
 				} catch (Exception e) {
 					Console.WriteLine(e.Message);
 				}
@@ -49,6 +49,11 @@ namespace Player {
 					Click(a[1], a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null);
 					Headless.Step(Frame);
 					return true;
+				case "type":
+					if (a.Length < 3) return false;
+					Text(a[1]).text = string.Join(" ", a.Skip(2));
+					Headless.Step(Frame);
+					return true;
 				case "tap":
 					if (a.Length < 3) return false;
 					Tap(new Vector2(float.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(a[2], System.Globalization.CultureInfo.InvariantCulture)));
@@ -56,6 +61,10 @@ namespace Player {
 				case "swipe":
 					if (a.Length < 2) return false;
 					Swipe(a[1]);
+					return true;
+				case "key":
+					if (a.Length < 2) return false;
+					Key((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true));
 					return true;
 				case "screen":
 					Console.Write(Screen());
@@ -83,7 +92,7 @@ namespace Player {
 
 		// A button press: SendMessage to the named object, the argument converted to the receiver's parameter type.
 		public static void Click(string obj, string method, string arg) {
-			GameObject go = GameObject.Find(obj);
+			GameObject go = Find(obj);
 			if (go == null) throw new ArgumentException("no active object " + obj);
 			object value = arg;
 			if (arg != null)
@@ -93,6 +102,36 @@ namespace Player {
 					if (m != null) { value = Convert.ChangeType(arg, m.GetParameters()[0].ParameterType); break; }
 				}
 			go.SendMessage(method, value);
+		}
+
+		// The text field on the object (what the code reads as typed).
+		static UnityEngine.UI.Text Text(string obj) {
+			GameObject go = Find(obj);
+			if (go == null) throw new ArgumentException("no active object " + obj);
+			UnityEngine.UI.Text t = go.GetComponent<UnityEngine.UI.Text>();
+			if (t == null) throw new ArgumentException("no text field on " + obj);
+			return t;
+		}
+
+		// An active object by name or path (as GameObject.Find); a part NAME#n is the n-th of the active objects of that
+		// name beside each other (under one parent or at the root), as the screen lists them.
+		static GameObject Find(string obj) {
+			if (!obj.Contains('#')) return GameObject.Find(obj);
+			string[] parts = obj.TrimStart('/').Split('/');
+			foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform))) {
+				int i = parts.Length - 1;
+				for (Transform p = t; i >= 0 && p != null && (parts[i].Contains('#') ? Name(p) : p.name) == parts[i]; i--) p = p.parent;
+				if (i < 0) return t.gameObject;
+			}
+			return null;
+		}
+
+		// A key pressed for a frame and released the next (the device's Back key is Escape).
+		static void Key(KeyCode key) {
+			Headless.SetKey(key, true);
+			Headless.Step(Frame);
+			Headless.SetKey(key, false);
+			Headless.Step(Frame);
 		}
 
 		// One frame with the finger (touch, mode 0) and the mouse button (mode 1) down at the point, one with it lifted.
@@ -135,7 +174,14 @@ namespace Player {
 		}
 
 		static string Path(Transform t) {
-			return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+			return t.parent == null ? Name(t) : Path(t.parent) + "/" + Name(t);
+		}
+
+		// The name, with #n when active objects beside it share it: the n-th of them.
+		static string Name(Transform t) {
+			var same = (t.parent != null ? t.parent.Cast<Transform>() : UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(x => x.parent == null))
+				.Where(x => x.name == t.name && x.gameObject.activeInHierarchy).ToList();
+			return same.Count > 1 ? t.name + "#" + (same.IndexOf(t) + 1) : t.name;
 		}
 	}
 }
