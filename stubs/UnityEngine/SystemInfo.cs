@@ -8,11 +8,12 @@ using System.Text;
 namespace UnityEngine {
 	public static class SystemInfo {
 		static string id;
+		// A data dir is one install: the id of this machine, user and the data dir the program first reads it with.
 		public static string deviceUniqueIdentifier {
 			get {
 				if (id == null) {
 					string machine = File.Exists("/etc/machine-id") ? File.ReadAllText("/etc/machine-id").Trim() : Environment.MachineName;
-					id = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(machine + "/" + Environment.UserName))).ToLowerInvariant();
+					id = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(machine + "/" + Environment.UserName + "/" + Path.GetFullPath(PlayerPrefs.DataDir())))).ToLowerInvariant();
 				}
 				return id;
 			}
