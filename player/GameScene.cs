@@ -72,7 +72,8 @@ namespace Player {
 			Add<DojoUIController>("DojoUI");
 			Add<CustomExitDialog>("ExitDialog");
 			Add<MountUIController>("MountUI");
-			Add<CSNameNinja>("Container_NameNinja");
+			// The settings' rename opens the name board.
+			GameObject.Find("SettingsUI").GetComponent<SettingsUIController>().ObjNameNinja = Add<CSNameNinja>("Container_NameNinja");
 			Add<CSEnergyControl>("EnergyControl");
 			CollectionScreens.Build(btn);
 			ShopScreens.Build(btn);
