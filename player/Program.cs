@@ -42,7 +42,7 @@ namespace Player {
 			return 0;
 		}
 
-		static bool Command(string[] a) {
+		public static bool Command(string[] a) {
 			switch (a[0]) {
 				case "click":
 					if (a.Length < 3) return false;

@@ -103,6 +103,27 @@ public class SocialTests : IDisposable {
 		Assert.Equal("-1", Req(44, id)[0]);
 	}
 
+	// From the settings the name board renames (typed as the player's command does): a name another player has is refused,
+	// a free one is set and the settings' free rename is used up.
+	[Fact]
+	public void SettingsRenameRefusesATakenNameAndSetsAFreeOne() {
+		uint id = Start(before: me => {
+			Named(me);
+			Req(22, Account("other-device"), "Kotaro");
+		});
+		Assert.True(Until(() => !CSBtnManager.singleBtnManager.isBtnNotWork, 5));
+		Player.Program.Click("BtnManager", "ClickSetting", null);
+		Player.Program.Wait(0.3f);
+		Player.Program.Click("SettingsUI", "ClickChangeNickName", null);
+		Player.Program.Command(new[] { "type", "STUserName", "Kotaro" });
+		Player.Program.Click("Container_NameNinja", "ClickNameBoardOK", null);
+		Assert.True(Until(() => GameObject.Find("STUserName").GetComponent<UnityEngine.UI.Text>().text == "", 5));
+		Player.Program.Command(new[] { "type", "STUserName", "Hattori" });
+		Player.Program.Click("Container_NameNinja", "ClickNameBoardOK", null);
+		Assert.True(Until(() => !SettingsUIController.SceneInstance.TrChangeNickNameFree.gameObject.activeSelf, 5));
+		Assert.Equal("Hattori", Req(2, id)[1]);
+	}
+
 	// The code "212345" is game 12, sequence 345 (CSActivityCode's form); the server's code table gives its reward once.
 	[Fact]
 	public void GiftCodeFromTheServersTableIsRewardedOnce() {
