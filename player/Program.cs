@@ -107,9 +107,8 @@ namespace Player {
 		// The text field on the object (what the code reads as typed).
 		static UnityEngine.UI.Text Text(string obj) {
 			GameObject go = Find(obj);
-			if (go == null) throw new ArgumentException("no active object " + obj);
-			UnityEngine.UI.Text t = go.GetComponent<UnityEngine.UI.Text>();
-			if (t == null) throw new ArgumentException("no text field on " + obj);
+			UnityEngine.UI.Text t = go == null ? null : go.GetComponent<UnityEngine.UI.Text>();
+			if (t == null) throw new ArgumentException("no active text field " + obj);
 			return t;
 		}
 
