@@ -246,7 +246,7 @@ public partial class CSNinja : MonoBehaviour {
 				// product id
 				int gift_id;
 				// Rows with an unreadable id are skipped. The other columns become 0 if they can't
-				// be parsed, and every row needs at least 15 columns.
+				// be parsed, and every row needs at least 15 columns (a gift it adds, 24).
 				if(!int.TryParse( _tab.Value[i][0], out gift_id )){
 					continue;
 				}
@@ -312,6 +312,9 @@ public partial class CSNinja : MonoBehaviour {
 					if( (props_id1 > 0 && props_num1 > 0) || (props_id2 > 0 && props_num2 > 0) || (props_id3 > 0 && props_num3 > 0) || (people_sword_id > 0 && people_sword_num > 0) ){
 						PublicHolder.Instance.GlobalData.AllTimerGift.Add_TimerGift(gift_id, gift_sp_price, gift_ExpirDay, gp_price, coin_type, coin_amount, product_name, 
 							props_id1, props_num1, props_id2, props_num2, props_id3, props_num3, people_sword_id, people_sword_num);
+						// columns 15-23: the offer the gift button and its window show
+						PublicHolder.Instance.GlobalData.LimitGift.ResetLimitGift(_tab.Value[i][15], _tab.Value[i][16], _tab.Value[i][17], _tab.Value[i][18],
+							_tab.Value[i][19], _tab.Value[i][20], _tab.Value[i][21], _tab.Value[i][22], _tab.Value[i][23]);
 					}
 				}
 			}

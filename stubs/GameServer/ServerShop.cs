@@ -129,16 +129,20 @@ namespace GameServer
 		}
 
 		// The starter pack (productID 6, $4.99; 320 jade and five of each of the wind, fire and thunder scrolls) is
-		// offered for three days from the first ask, until bought. Columns as CSNinja.OnInitialTimerGift reads them.
+		// offered for three days from the first ask (PackageOffered), until bought. Columns as CSNinja.OnInitialTimerGift
+		// reads them (days left), then as TimeLimitGift.ResetLimitGift: id, count left, end, price, jade price, message pay
+		// (0 off), title, seconds left, content.
 		static Table GetShopPackage(Player p) {
 			if (p.PackageOffered == 0) p.PackageOffered = Players.Now();
-			long days = PackageDays - (Players.Now() - p.PackageOffered) / 86400;
+			long end = p.PackageOffered + PackageDays * 86400L, left = end - Players.Now();
 			int bought;
 			p.Items.TryGetValue((int)TreasureName.StarterPackage, out bought);
-			IEnumerable<string[]> rows = days > 0 && bought == 0 ? new[] { Cells((int)TreasureName.StarterPackage, 499, days, 0,
-				(int)TreasureName.Jade, JadeOfProduct[1], 6, (int)TreasureName.Wind, 5, (int)TreasureName.Fire, 5, (int)TreasureName.Thunder, 5, 0, 0) }
+			IEnumerable<string[]> rows = left > 0 && bought == 0 ? new[] { Cells((int)TreasureName.StarterPackage, 499, (left + 86399) / 86400, 0,
+				(int)TreasureName.Jade, JadeOfProduct[1], 6, (int)TreasureName.Wind, 5, (int)TreasureName.Fire, 5, (int)TreasureName.Thunder, 5, 0, 0,
+				(int)TreasureName.StarterPackage, 1, Time(end), 499 / 100m, 0, 0, "Starter Package", left,
+				JadeOfProduct[1] + " jade and 5 each of the wind, fire and thunder scrolls") }
 				: new string[0][];
-			return Rows(94, 15, rows);
+			return Rows(94, 24, rows);
 		}
 
 		// Serves the web services at prefix (e.g. http://127.0.0.1:60002/) until the listener is stopped.
