@@ -28,6 +28,7 @@ namespace Player {
 			btn.insufficientCurrencyPrefab = Prefab<CSBuyCoin>("BuyCoin");
 			btn.csNinja.acceptEnergyPrefab = Prefab<CSAcceptEnergy>("AcceptEnergy");
 			btn.csNinja.ObjLimitBtn = Prefab<CSTimeLimitGift>("TimeLimitGiftBtn");
+			btn.csNinja.ObjLimitBtn.GetComponent<CSTimeLimitGift>().ObjLimitGiftInterface = Prefab<CSTimeLimitInterface>("TimeLimitInterface");
 			// The energy on the play button (ShowFanTuan).
 			btn.playButtonEnergy = W.Add<Animation>("playButtonEnergy", btn.transform);
 			btn.playButtonEnergy.gameObject.AddComponent<CanvasGroup>();
