@@ -210,4 +210,26 @@ public class ShopTests : IDisposable {
 		Assert.True(Until(() => GameObject.Find("TimeLimitGiftBtn(Clone)") != null));
 		Assert.True(Data.AllTimerGift.GetEndTimeGiftTime() > DateTime.Now.AddDays(2));
 	}
+
+	// A player who names the ninja at the start: past the start popups the gift syncs (FuncId 94); its button stays while the
+	// server's offer lasts (ending 20 s after the start here), opens the offer's window, which closes, and goes at the end.
+	[Fact]
+	public void TimeLimitGiftButtonShowsTheServersOfferUntilItEnds() {
+		LogIn("\"Nickname\":\"\",\"NicknameSets\":0,\"PackageOffered\":" + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3 * 86400 + 20));
+		GameObject.Find("Container_NameNinja").GetComponent<CSNameNinja>().STUserName.text = "Hanzo";
+		Player.Program.Wait(0.1f);
+		Click("Container_NameNinja", "ClickNameBoardOK");
+		Assert.True(Until(() => GameObject.Find("DailyRewardPopup(Clone)") != null));
+		Click("DailyRewardPopup(Clone)", "ClickConfirmGetReward");
+		Assert.True(Until(() => GameObject.Find("TimeLimitGiftBtn(Clone)") != null));
+		Player.Program.Wait(3f);
+		Click("TimeLimitGiftBtn(Clone)", "ClickTimeLimitGift");
+		CSTimeLimitInterface window = UnityEngine.Object.FindObjectOfType<CSTimeLimitInterface>();
+		Assert.Equal("Starter Package", window.STTitle.Text);
+		Assert.Equal("1", window.STLeftCount.Text);
+		Click("TimeLimitInterface(Clone)", "ClickCloseTimeGift");
+		Assert.Null(UnityEngine.Object.FindObjectOfType<CSTimeLimitInterface>());
+		Assert.True(Until(() => GameObject.Find("TimeLimitGiftBtn(Clone)") == null, 30));
+		Assert.True(Data.LimitGift.CheckIfTimeUp());
+	}
 }
