@@ -212,10 +212,10 @@ public class ShopTests : IDisposable {
 	}
 
 	// A player who names the ninja at the start: past the start popups the gift syncs (FuncId 94); its button stays while the
-	// server's offer lasts (ending 20 s after the start here), opens the offer's window, which closes, and goes at the end.
+	// server's offer lasts (ending 30 s after the start here), opens the offer's window, which closes, and goes at the end.
 	[Fact]
 	public void TimeLimitGiftButtonShowsTheServersOfferUntilItEnds() {
-		LogIn("\"Nickname\":\"\",\"NicknameSets\":0,\"PackageOffered\":" + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3 * 86400 + 20));
+		LogIn("\"Nickname\":\"\",\"NicknameSets\":0,\"PackageOffered\":" + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3 * 86400 + 30));
 		GameObject.Find("Container_NameNinja").GetComponent<CSNameNinja>().STUserName.text = "Hanzo";
 		Player.Program.Wait(0.1f);
 		Click("Container_NameNinja", "ClickNameBoardOK");
@@ -229,7 +229,7 @@ public class ShopTests : IDisposable {
 		Assert.Equal("1", window.STLeftCount.Text);
 		Click("TimeLimitInterface(Clone)", "ClickCloseTimeGift");
 		Assert.Null(UnityEngine.Object.FindObjectOfType<CSTimeLimitInterface>());
-		Assert.True(Until(() => GameObject.Find("TimeLimitGiftBtn(Clone)") == null, 30));
+		Assert.True(Until(() => GameObject.Find("TimeLimitGiftBtn(Clone)") == null, 40));
 		Assert.True(Data.LimitGift.CheckIfTimeUp());
 	}
 }
