@@ -51,6 +51,7 @@ namespace Player {
 			ninja.NinjaAnim.gameObject.AddComponent<Animation>();
 			foreach (string bone in new[] { "head", "body", "arm2", "point", "run", "skirt", "sword" }) W.Obj(bone, ninja.NinjaAnim.transform);
 			CSBtnManager btn = Add<CSBtnManager>("BtnManager");
+			UnityEngine.Object.FindObjectOfType<CSCallBackEvent>().csBtnManager = btn;
 			ninja.csCamera = cam;
 			ninja.csEnemy = Add<CSEnemyInit>("EnemyInit");
 			ninja.csBtnManager = btn;
@@ -80,6 +81,9 @@ namespace Player {
 			added.AddRange(SocialScreens.Build(ninja, btn));
 			// Unlinked arrays get 16 blank elements: more than any fixed index the code reads (9 ninjas, 6 dragons, titles).
 			foreach (Component c in added) W.Blanks(c, 16, Widgets);
+			// One black cover for the menu and the run (the button manager fades it in, the ninja out); the pause countdown in its container.
+			btn.theBlack = ninja.theBlack;
+			btn.pauseMenuCountdown.transform.parent = btn.pauseMenuCountdownContainer.transform;
 			ninja.theSelectedTrailRender.gameObject.AddComponent<TrailRenderer>();
 			W.With<CSLineMove>(ninja.TrLines, Widgets);
 			W.With<CSNinjaShadowBehaviour>(ninja.theShadow, Widgets);
