@@ -41,7 +41,11 @@ namespace Player {
 			GameObject none = new GameObject("none");
 			UnityEngine.Object.DestroyImmediate(none);
 			btn.theObjCharacter = btn.theObjDragon = none;
-			btn.characterMenuPrefab = Prefab<CSCharacterControl>("CharacterMenu", c => c.characterWeaponPrefab = Prefab<CSCharacterWeapon>("CharacterWeapon").gameObject).gameObject;
+			btn.characterMenuPrefab = Prefab<CSCharacterControl>("CharacterMenu", c => {
+				c.characterWeaponPrefab = Prefab<CSCharacterWeapon>("CharacterWeapon").gameObject;
+				c.characterDetailPrefab = Prefab<CSCharacterDetail>("CharacterDetail").gameObject;
+				c.unlockArchimedesPrefab = Prefab<CSUnlockArchimedes>("UnlockArchimedes").gameObject;
+			}).gameObject;
 			btn.mountMenuPrefab = Prefab<MountUIController>("MountMenu", m => {
 				m.dragonLibrary = new uGUISpriteLibrary();
 				for (int i = 0; i < 5; i++) m.dragonLibrary.sprites.Add(new uGUISpriteLibrary.uGUISpriteLibraryEntry { id = i.ToString(), sprite = new Sprite() });
