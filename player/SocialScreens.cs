@@ -40,7 +40,10 @@ namespace Player {
 			dojo.SLTutorial = List<DojoTutorialScrollList, DojoMissionTutorialCell, CSGlobalData.TutorialProperty>("DojoTutorials", dojo.transform);
 			btn.dailyMissionPrefab = Prefab<CSDailyMission>("DailyMission");
 			CSDailyMission missions = btn.dailyMissionPrefab.GetComponent<CSDailyMission>();
-			missions.eventList = List<EventScrollList, EventCell, CSGlobalData.ActivityUnit>("EventList", missions.transform, cell => cell.ObjReward = reward);
+			missions.eventList = List<EventScrollList, EventCell, CSGlobalData.ActivityUnit>("EventList", missions.transform, cell => {
+				cell.ObjReward = reward;
+				cell.activityProgressContainer = Texted(W.Add<ProgressBar>("ActivityProgress", cell.progressContainer));
+			});
 			missions.taskProgress = Texted(W.Add<ProgressBar>("TaskProgress", missions.transform));
 			missions.normalRewardPreviewImage = Texted(W.Add<DynamicImage>("NormalRewardPreview", missions.transform)).gameObject.AddComponent<Image>();
 			missions.emergencyRewardPreviewImage = Texted(W.Add<EmergencyRewardSprite>("EmergencyRewardPreview", missions.transform)).gameObject.AddComponent<Image>();
