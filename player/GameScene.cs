@@ -90,6 +90,8 @@ namespace Player {
 			foreach (Transform line in ninja.TrLines) line.GetComponent<CSLineMove>().parBG0 = Prefabs.ParBG0;
 			ninja.PSHintInHand.gameObject.AddComponent<Animation>();
 			W.With<CSNinjaCustomer>(new[] { ninja.TrFriendNinja }, Widgets);
+			// The friend ninja's bone animation is the one its CSNinjaCustomer plays (its Animation comes with the run's parts).
+			ninja.Anim_FriendNinja = ninja.TrFriendNinja.GetComponent<CSNinjaCustomer>().Anim_Customer;
 			W.Blanks(ninja.csTutorialHint.runningProgressPrefab.AddComponent<CSRunningProgress>(), 16, Widgets);
 			// Sprite-font texts get a font holding every printable character.
 			uGUISpriteFont font = new uGUISpriteFont();
