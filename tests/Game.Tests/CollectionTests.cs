@@ -237,6 +237,8 @@ public class CollectionJobTests : IDisposable {
 		Click(Top + "CharacterMenu(Clone)", "ClickLevelUp");
 		Click(Top + "CharacterMenu(Clone)", "ClickChooseNinja");
 		Assert.Equal(91950ul, g.Bank.Coins);
+		Click(Top + "CharacterMenu(Clone)", "ClickShowDetail");
+		Assert.Contains("Run Like The Wind", GameObject.Find("BtnManager/altCanvas/CharacterDetail(Clone)").GetComponent<CSCharacterDetail>().characterSkill.text);
 		Click(Top + "CharacterMenu(Clone)", "ClickChangeWeapon");
 		CSCharacterWeapon arms = GameObject.Find("BtnManager/altCanvas/CharacterWeapon(Clone)").GetComponent<CSCharacterWeapon>();
 		arms.ShowWeaponInfo(g.GetBanWeaponTempByInstID(2).ToBanWeapon());

@@ -166,6 +166,10 @@ public class RunJobTests : IDisposable {
 		Click("BtnManager", "ClickPlayBtn");
 		Assert.True(Until(Playing, 20));
 		Assert.Equal(4, data.Energy.Energy);
+		Click("BtnManager", "ClickPauseBtn");
+		Assert.Equal(0f, Time.timeScale);
+		Click("BtnManager", "ClickResumeBtn");
+		Assert.True(Until(() => Time.timeScale == 1f, 5));
 		Assert.True(Until(Finished, 60));
 		Assert.True(ninja.Score_Total > 0 && ninja.flDistance > 0);
 		Assert.Equal((uint)ninja.Score_Total, data.myBestScore);
@@ -185,6 +189,11 @@ public class RunJobTests : IDisposable {
 		Assert.True(Until(Playing, 20));
 		Assert.True(Until(Finished, 60));
 		Assert.Equal((uint)ninja.Score_Total, data.myBestScore);
+		// The connection lost after the run: the board's "return to menu" goes back to the menu.
+		Click("CallBackEvent", "ShowNetDisconnectBoard");
+		Click("CallBackEvent", "ClickReturnToMenu");
+		Assert.Equal(GameState.GameMenu, data.theGameState);
+		Assert.False(CSCallBackEvent.singleCallBack.TrNetConnectedBoard.activeSelf);
 	}
 
 	[Fact]
@@ -205,7 +214,10 @@ public class RunJobTests : IDisposable {
 
 	[Fact]
 	public void ContinuesWithAStrangerThenAnOwnNinjaThenForJadeAndATapJumps() {
-		LogIn(",\"Fame\":45,\"Title\":1,\"NinjaLevels\":[1,1,0,0,0,0,0,0,0]", ",{\"Id\":100002,\"SnId\":\"other\",\"Nickname\":\"Kai\",\"NinjaLevels\":[3,0,0,0,0,0,0,0,0]}");
+		// A friend of the week's ranking, used for a continue lately (so not offered to continue), is met in the run.
+		LogIn(",\"Fame\":45,\"Title\":1,\"NinjaLevels\":[1,1,0,0,0,0,0,0,0],\"Friends\":[{\"Id\":100003,\"Borrowed\":" + GameServer.Players.Now() + "}]",
+			",{\"Id\":100002,\"SnId\":\"other\",\"Nickname\":\"Kai\",\"NinjaLevels\":[3,0,0,0,0,0,0,0,0]},{\"Id\":100003,\"SnId\":\"friend\",\"Nickname\":\"Aki\","
+			+ "\"ThisWeekScore\":300,\"ScoreWeek\":" + GameServer.Players.Week() + ",\"Friends\":[{\"Id\":100001}]}");
 		Click("BtnManager", "ClickNormalNextBtn");
 		Click("BtnManager", "ClickPlayBtn");
 		Assert.True(Until(() => GameObject.Find("revivalMenu(Clone)") != null, 60));
@@ -226,6 +238,8 @@ public class RunJobTests : IDisposable {
 			Headless.SetTouches();
 			return (int)jumps.GetValue(ninja) > before;
 		}, 5));
+		// The friend met in the run has been passed and parked, none left to meet.
+		Assert.True(Until(() => !ninja.TrFriendNinja.gameObject.activeSelf && ninja.iFriendIndex == -1, 5));
 	}
 
 	[Fact]

@@ -236,11 +236,11 @@ public class SocialTests : IDisposable {
 	}
 
 	// The missions panel opens on the events: a ready event of the server's list (id 7, login type 0, target 0: 1000 coins)
-	// and the monthly card's 60 jade are taken once; then today's first mission, its target reached in the day's runs, pays
-	// its 200 coins and the second follows, not yet reached.
+	// and the monthly card's 60 jade are taken once, an event not reached (8) shows its progress; then today's first
+	// mission, its target reached in the day's runs, pays its 200 coins and the second follows, not yet reached.
 	[Fact]
 	public void MissionsPanelPaysTheEventTheCardAndTheReachedMission() {
-		uint id = Start(events: "7:0:0:2x1000:Welcome", before: Named, edit: players => {
+		uint id = Start(events: "7:0:0:2x1000:Welcome;8:2:5000:2x500:Far", before: Named, edit: players => {
 			players[0]["MissionDay"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 * 86400;
 			players[0]["MissionAmount"] = 1000000;
 			players[0]["MonthlyDays"] = 30;
@@ -249,6 +249,7 @@ public class SocialTests : IDisposable {
 		Player.Program.Click("BtnManager", "ClickMission", null);
 		Assert.True(Until(() => Cell(7) != null && Cell(0) != null && !CSBtnManager.singleBtnManager.isBtnNotWork, 5));
 		Assert.Equal("Welcome", Cell(7).titleText.text);
+		Assert.Equal("0%", Cell(8).activityProgressContainer.label.text);
 		Cell(7).ClickReadActivityBtn();
 		Assert.True(Until(() => Data.Bank.Coins == 2700, 5));
 		Cell(0).ClickReadActivityBtn();
