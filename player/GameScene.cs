@@ -51,6 +51,7 @@ namespace Player {
 			ninja.NinjaAnim.gameObject.AddComponent<Animation>();
 			foreach (string bone in new[] { "head", "body", "arm2", "point", "run", "skirt", "sword" }) W.Obj(bone, ninja.NinjaAnim.transform);
 			CSBtnManager btn = Add<CSBtnManager>("BtnManager");
+			UnityEngine.Object.FindObjectOfType<CSCallBackEvent>().csBtnManager = btn;
 			ninja.csCamera = cam;
 			ninja.csEnemy = Add<CSEnemyInit>("EnemyInit");
 			ninja.csBtnManager = btn;
@@ -81,12 +82,17 @@ namespace Player {
 			added.AddRange(SocialScreens.Build(ninja, btn));
 			// Unlinked arrays get 16 blank elements: more than any fixed index the code reads (9 ninjas, 6 dragons, titles).
 			foreach (Component c in added) W.Blanks(c, 16, Widgets);
+			// One black cover for the menu and the run (the button manager fades it in, the ninja out); the pause countdown in its container.
+			btn.theBlack = ninja.theBlack;
+			btn.pauseMenuCountdown.transform.parent = btn.pauseMenuCountdownContainer.transform;
 			ninja.theSelectedTrailRender.gameObject.AddComponent<TrailRenderer>();
 			W.With<CSLineMove>(ninja.TrLines, Widgets);
 			W.With<CSNinjaShadowBehaviour>(ninja.theShadow, Widgets);
 			foreach (Transform line in ninja.TrLines) line.GetComponent<CSLineMove>().parBG0 = Prefabs.ParBG0;
 			ninja.PSHintInHand.gameObject.AddComponent<Animation>();
 			W.With<CSNinjaCustomer>(new[] { ninja.TrFriendNinja }, Widgets);
+			// The friend ninja's bone animation is the one its CSNinjaCustomer plays (its Animation comes with the run's parts).
+			ninja.Anim_FriendNinja = ninja.TrFriendNinja.GetComponent<CSNinjaCustomer>().Anim_Customer;
 			W.Blanks(ninja.csTutorialHint.runningProgressPrefab.AddComponent<CSRunningProgress>(), 16, Widgets);
 			// Sprite-font texts get a font holding every printable character.
 			uGUISpriteFont font = new uGUISpriteFont();
