@@ -205,7 +205,14 @@ public class RunJobTests : IDisposable {
 
 	[Fact]
 	public void ContinuesWithAStrangerThenAnOwnNinjaThenForJadeAndATapJumps() {
-		LogIn(",\"Fame\":45,\"Title\":1,\"NinjaLevels\":[1,1,0,0,0,0,0,0,0]", ",{\"Id\":100002,\"SnId\":\"other\",\"Nickname\":\"Kai\",\"NinjaLevels\":[3,0,0,0,0,0,0,0,0]}");
+		LogIn(",\"Fame\":45,\"Title\":1,\"Coin\":9000", ",{\"Id\":100002,\"SnId\":\"other\",\"Nickname\":\"Kai\",\"NinjaLevels\":[3,0,0,0,0,0,0,0,0]}");
+		// The second ninja is unlocked in the ninja menu, its list scrolled to it.
+		const string menu = "BtnManager/menuContainerTopRoot/CharacterMenu(Clone)";
+		Click("BtnManager", "ClickCharacter");
+		Player.Program.Click(menu + "/characterList", "SetSelected", "1");
+		Click(menu, "OnCharacterListDragEnd");
+		Click(menu, "ClickUnlockNinja");
+		Click(menu, "ClickCloseCharacter");
 		Click("BtnManager", "ClickNormalNextBtn");
 		Click("BtnManager", "ClickPlayBtn");
 		Assert.True(Until(() => GameObject.Find("revivalMenu(Clone)") != null, 60));
