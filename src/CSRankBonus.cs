@@ -135,6 +135,7 @@ public class CSRankBonus : MonoBehaviour
         }
         else
         {
+            iRank = _Rank + 1;
             ShowRewardBoard();
         }
 	}

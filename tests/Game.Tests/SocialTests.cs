@@ -187,6 +187,7 @@ public class SocialTests : IDisposable {
 			}
 		});
 		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<CSRankBonus>() != null, 5));
+		Assert.Equal("1", UnityEngine.Object.FindObjectOfType<CSRankBonus>().rankText.Text);
 		Player.Program.Click("RankingPopup(Clone)", "ClickConfirmScore", null);
 		Assert.True(Until(() => !CSNinja.singleNinja.isBonus, 5));
 		Assert.Equal("110", Req(2, id)[3]);
