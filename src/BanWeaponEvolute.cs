@@ -271,6 +271,7 @@ public class BanWeaponEvolute : MonoBehaviour {
             selectedBanWeapon.SelectWeapon(false);
         }
         selectedBanWeapon = banWeapon;
+        selectedWeaponTemp = banWeapon.banWeaponTemp;
 
         banWeapon.SelectWeapon(true);
 

@@ -190,6 +190,8 @@ public class CollectionJobTests : IDisposable {
 			p.Items[201] = 3;
 			p.Weapons[0].Level = 9;
 			p.Weapons.Add(new GameServer.Weapon { InstId = 2, Role = -1, WeaponId = 501, Level = 1 });
+			p.Weapons.Add(new GameServer.Weapon { InstId = 3, Role = -1, WeaponId = 505, Level = 15 });
+			p.Weapons.Add(new GameServer.Weapon { InstId = 4, Role = -1, WeaponId = 505, Level = 1 });
 		});
 		Click("BtnManager", "ClickNewWeapon");
 		Click(Top + "WeaponSystem(Clone)", "BtnUpgrade");
@@ -205,8 +207,13 @@ public class CollectionJobTests : IDisposable {
 		Assert.Equal(502, g.GetBanWeaponTempByInstID(1).id);
 		Assert.DoesNotContain(g.list_BanWeaponTemp, t => t.instID == 2);
 		Assert.Equal(98700ul, g.Bank.Coins);
-		GameServer.Weapon w = Saved().Weapons.Single();
-		Assert.Equal((502, 10), (w.WeaponId, w.Level));
+		// The other weapon tapped on the evolve screen is the one evolved.
+		Click(Top + "WeaponEvolute(Clone)", "OnTap", "0");
+		Click(Top + "WeaponEvolute(Clone)", "BtnEvolute");
+		global::Player.Program.Wait(4f);
+		Assert.Equal(506, g.GetBanWeaponTempByInstID(3).id);
+		Assert.Equal(95700ul, g.Bank.Coins);
+		Assert.Equal(new[] { (502, 10), (506, 15) }, Saved().Weapons.Select(w => (w.WeaponId, w.Level)));
 	}
 
 	[Fact]
