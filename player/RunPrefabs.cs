@@ -52,6 +52,9 @@ namespace Player {
 			ninja.summaryRoot = (RectTransform)W.Blank("summaryRoot", ninja.transform, typeof(RectTransform));
 			ninja.summaryRoot.gameObject.SetActive(false);
 			ninja.summaryScoreDetailPrefab = Board<CSScoreDetail>("summaryScoreDetail", 0);
+			// The popup of a score that passes a rival of the league or a friend; its friends' block plays the pass clip.
+			ninja.passFriendPrefab = Board<CSPassFriendLogic>("passFriend", 1);
+			ninja.passFriendPrefab.GetComponent<CSPassFriendLogic>().friendsContainer.gameObject.AddComponent<Animation>();
 			ninja.xpGainedPrefab = Board<CSLevelUpLogic>("xpGained", 0);
 			ninja.EnemyToScore = Asset("EnemyToScore", typeof(CSEnemyToScore));
 			ninja.p_coinTrail = Asset("coinTrail", typeof(CSCoin_Trail));
