@@ -159,7 +159,8 @@ public class RunJobTests : IDisposable {
 
 	[Fact]
 	public void ClassicRunCountsScoreCoinsAndDistanceAndBanksThem() {
-		LogIn();
+		LogIn("", ",{\"Id\":100002,\"SnId\":\"other\",\"Nickname\":\"Kai\"}");
+		Click("Ninja", "UpdateRankCompetition");
 		Click("BtnManager", "ClickWindNextBtn");
 		Assert.False(data.isSpeedMode);
 		Click("BtnManager", "ClickNormalNextBtn");
@@ -172,6 +173,8 @@ public class RunJobTests : IDisposable {
 		Assert.Equal(1000ul + (uint)ninja.CoinTotal, data.Bank.Coins);
 		Assert.Equal(((int)ninja.flDistance).ToString(), ninja.distanceText.text);
 		Assert.Equal(data.GetPerformByScore((uint)ninja.Score_Total), ninja.Curpn);
+		// The new best passes the other player of the league.
+		Assert.True(Until(() => GameObject.Find("passFriend(Clone)") != null, 10));
 	}
 
 	[Fact]
