@@ -52,6 +52,9 @@ namespace Player {
 			ninja.summaryRoot = (RectTransform)W.Blank("summaryRoot", ninja.transform, typeof(RectTransform));
 			ninja.summaryRoot.gameObject.SetActive(false);
 			ninja.summaryScoreDetailPrefab = Board<CSScoreDetail>("summaryScoreDetail", 0);
+			// The popup of a score that passes a rival of the league or a friend; its friends' block plays the pass clip.
+			ninja.passFriendPrefab = Board<CSPassFriendLogic>("passFriend", 1);
+			ninja.passFriendPrefab.GetComponent<CSPassFriendLogic>().friendsContainer.gameObject.AddComponent<Animation>();
 			ninja.xpGainedPrefab = Board<CSLevelUpLogic>("xpGained", 0);
 			// The new title after a level-up: its picture from a library of the ten titles (CSGlobalData.strTitleName), a reward per title.
 			ninja.newTitlePrefab = ninja.ObjNewTitle = Board<CSNewTitle>("NewTitle", 16);

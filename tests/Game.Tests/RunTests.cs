@@ -159,7 +159,8 @@ public class RunJobTests : IDisposable {
 
 	[Fact]
 	public void ClassicRunCountsScoreCoinsAndDistanceAndBanksThem() {
-		LogIn();
+		LogIn("", ",{\"Id\":100002,\"SnId\":\"other\",\"Nickname\":\"Kai\"}");
+		Click("Ninja", "UpdateRankCompetition");
 		Click("BtnManager", "ClickWindNextBtn");
 		Assert.False(data.isSpeedMode);
 		Click("BtnManager", "ClickNormalNextBtn");
@@ -176,6 +177,8 @@ public class RunJobTests : IDisposable {
 		Assert.Equal(1000ul + (uint)ninja.CoinTotal, data.Bank.Coins);
 		Assert.Equal(((int)ninja.flDistance).ToString(), ninja.distanceText.text);
 		Assert.Equal(data.GetPerformByScore((uint)ninja.Score_Total), ninja.Curpn);
+		// The new best passes the other player of the league.
+		Assert.True(Until(() => GameObject.Find("passFriend(Clone)") != null, 10));
 	}
 
 	[Fact]
@@ -215,9 +218,16 @@ public class RunJobTests : IDisposable {
 	[Fact]
 	public void ContinuesWithAStrangerThenAnOwnNinjaThenForJadeAndATapJumps() {
 		// A friend of the week's ranking, used for a continue lately (so not offered to continue), is met in the run.
-		LogIn(",\"Fame\":45,\"Title\":1,\"NinjaLevels\":[1,1,0,0,0,0,0,0,0],\"Friends\":[{\"Id\":100003,\"Borrowed\":" + GameServer.Players.Now() + "}]",
+		LogIn(",\"Fame\":45,\"Title\":1,\"Coin\":9000,\"Friends\":[{\"Id\":100003,\"Borrowed\":" + GameServer.Players.Now() + "}]",
 			",{\"Id\":100002,\"SnId\":\"other\",\"Nickname\":\"Kai\",\"NinjaLevels\":[3,0,0,0,0,0,0,0,0]},{\"Id\":100003,\"SnId\":\"friend\",\"Nickname\":\"Aki\","
 			+ "\"ThisWeekScore\":300,\"ScoreWeek\":" + GameServer.Players.Week() + ",\"Friends\":[{\"Id\":100001}]}");
+		// The second ninja is unlocked in the ninja menu, its list scrolled to it.
+		const string menu = "BtnManager/menuContainerTopRoot/CharacterMenu(Clone)";
+		Click("BtnManager", "ClickCharacter");
+		Player.Program.Click(menu + "/characterList", "SetSelected", "1");
+		Click(menu, "OnCharacterListDragEnd");
+		Click(menu, "ClickUnlockNinja");
+		Click(menu, "ClickCloseCharacter");
 		Click("BtnManager", "ClickNormalNextBtn");
 		Click("BtnManager", "ClickPlayBtn");
 		Assert.True(Until(() => GameObject.Find("revivalMenu(Clone)") != null, 60));
