@@ -174,7 +174,7 @@ public enum TradingState { Trading_Paying, Trading_NeedRetry, Trading_Success, T
 // mySnType: 0 guest, 1 and 2 the social logins with a profile picture.
 public enum SnsType { Weibo = 1, WeiXin = 2 }
 
-public enum eSnType { SnType_Facebook = 1 }
+public enum eSnType { SnType_Facebook = 1, SnType_GooglePlus = 2 }
 
 // Columns of the CheckAccountExist reply.
 public enum eAccountExistTable { Id, Sndid, Snalias, Sntype, Snicoimg }
