@@ -93,6 +93,21 @@ public class AccountTests : IDisposable {
 	}
 
 	[Fact]
+	public void GooglePlusLoginLeavesTheButtonsWhenCancelledAndOtherwiseMovesTheDevicesGuestOntoTheSignIn() {
+		Start(null, Acc(100001, 0));
+		Click("LoadingCamera", "ClickGooglePlusLogin");
+		Player.Program.Wait(2);
+		Assert.NotNull(GameObject.Find("LoadingCamera/GooglePlusLogin"));
+		Environment.SetEnvironmentVariable("GAME_SIGNIN_USER", "gp1");
+		Click("LoadingCamera", "ClickGooglePlusLogin");
+		Assert.True(Until(() => CSLoading.Instance.TrTypeOfDialog[(int)DialogType.TransferGuestToYixin].gameObject.activeInHierarchy, 10));
+		LogIn("ClickTransferSure", 100001);
+		Assert.Equal("gp1", Account(100001).GetProperty("SnId").GetString());
+		Assert.Equal(2, Data.mySnType);
+		Assert.Equal("googleplus", PlayerPrefs.GetString("accountLoginType"));
+	}
+
+	[Fact]
 	public void GuestLinksToFacebookKeepsTheAccountThenUnlinks() {
 		Start("fbnew", Acc(100001, 0));
 		LogIn("ClickGuestLogin", 100001);
