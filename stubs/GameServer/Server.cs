@@ -155,9 +155,14 @@ namespace GameServer
 			return Time(DateTimeOffset.FromUnixTimeSeconds(unix).LocalDateTime);
 		}
 
-		// Mode 3 = version check; the version is the current client release, GAME_CLIENT_VERSION (default 1.0.0),
-		// which the client's build must carry (CSLoading FirstVer.SecondVer.ThirdVer) so that no update is forced.
+		// Mode 1 = maintenance, the text of GAME_SERVER_MAINTENANCE; else mode 2 = the server list at GAME_SERVER_LIST_URL
+		// (lines "tag name ip port payIp payPort"); else mode 3 = version check; the version is the current client
+		// release, GAME_CLIENT_VERSION (default 1.0.0), which the client's build must carry (CSLoading
+		// FirstVer.SecondVer.ThirdVer) so that no update is forced.
 		static Table GetServerInfo() {
+			string maintenance = Environment.GetEnvironmentVariable("GAME_SERVER_MAINTENANCE"), list = Environment.GetEnvironmentVariable("GAME_SERVER_LIST_URL");
+			if (!string.IsNullOrEmpty(maintenance)) return Row(80, 1, maintenance);
+			if (!string.IsNullOrEmpty(list)) return Row(80, 2, list);
 			string[] v = (Environment.GetEnvironmentVariable("GAME_CLIENT_VERSION") ?? "1.0.0").Split('.');
 			return Row(80, 3, v[0], v[1], v[2], string.Empty, 1);
 		}

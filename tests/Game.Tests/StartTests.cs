@@ -54,6 +54,29 @@ public class StartTests {
 	}
 
 	[Fact]
+	public void ServerListShowsAButtonPerServerAndThePickedOneIsTheGamesServer() {
+		Headless.Reset();
+		string dir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "servers.txt"), "1 One 127.0.0.1 7001 127.0.0.1 7002\n2 Two 127.0.0.1 7003 127.0.0.1 7004\n");
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		Environment.SetEnvironmentVariable("GAME_SERVER_LIST_URL", new Uri(Path.Combine(dir, "servers.txt")).AbsoluteUri);
+		GameServer.Server server = GameServer.Server.Start(0);
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
+		try {
+			Player.Scenes.Register();
+			Assert.True(Until(() => GameObject.Find("LoadingCamera/ServerButtons/1") != null, 15));
+			Assert.Equal("Two", GameObject.Find("LoadingCamera/ServerButtons/1/Name").GetComponent<UnityEngine.UI.Text>().text);
+			Player.Program.Click("1", "Click", null);
+			Assert.Equal(7003, PublicHolder.Instance.GlobalData.myServerPort);
+			Assert.Null(GameObject.Find("LoadingCamera/ServerButtons"));
+		} finally {
+			Environment.SetEnvironmentVariable("GAME_SERVER_LIST_URL", null);
+			Stop(server);
+		}
+	}
+
+	[Fact]
 	public void FrozenAccountLoginShowsTheFreezeDialog() {
 		string device = SystemInfo.deviceUniqueIdentifier;
 		GameServer.Server server = StartAndLogInAsGuest("[{\"Id\":100001,\"SnType\":0,\"SnId\":\"" + device
