@@ -277,9 +277,11 @@ namespace GameServer
 			return Row(43, c);
 		}
 
-		// No notices are running: the client reads the notice URL/title from columns 0/3.
+		// The notices of the setting GAME_SERVER_NOTICES, the addresses the web view opens joined by ';', each numbered
+		// from 1: the client reads the notice URL/id from columns 0/3.
 		static Table GetCurrentOnlineNoticeInfo() {
-			return Rows(25, 4, new string[0][]);
+			return Rows(25, 4, (Environment.GetEnvironmentVariable("GAME_SERVER_NOTICES") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries)
+				.Select((url, i) => Cells(url, "", "", i + 1)));
 		}
 
 		static Table ReadSystemActivity(Player p) {

@@ -49,6 +49,7 @@ public class AccountTests : IDisposable {
 
 	public void Dispose() {
 		Environment.SetEnvironmentVariable("GAME_SIGNIN_USER", null);
+		Environment.SetEnvironmentVariable("GAME_SERVER_NOTICES", null);
 		if (server != null) server.Stop();
 	}
 
@@ -162,11 +163,14 @@ public class AccountTests : IDisposable {
 	}
 
 	[Fact]
-	public void ForumPagesGoToTheWebView() {
+	public void TheServersNoticeAndForumPagesGoToTheWebView() {
+		Environment.SetEnvironmentVariable("GAME_SERVER_NOTICES", "http://news.example/1.html");
 		Start(null, Acc(100001, 0));
 		Click("LoadingCamera", "ClickCustomerService");
 		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<UniWebView>()?.url == "http://forum.example/forum-63-1.html", 2));
 		LogIn("ClickGuestLogin", 100001);
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<UniWebView>()?.url == "http://news.example/1.html", 5));
+		Click("OnlineNotice(Clone)", "ClickCloseNoticeSystem");
 		Click("BtnManager", "ClickSetting");
 		Click("SettingsUI", "ClickGameForun");
 		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<UniWebView>()?.url == "http://community.game.example", 2));
