@@ -1,6 +1,7 @@
 // Stand-in for the Swrve analytics SDK (SwrveComponent, SwrveSDK, SwrveConfig, SwrveResourceManager,
 // IapRewards and the listener interfaces). There is no Swrve server: each call is written to the
-// log, and resources (A/B-tested values) are never downloaded, so their defaults apply.
+// log, and resources (A/B-tested values) are never downloaded, so their defaults apply. The one push
+// or custom button action of the setting GAME_SWRVE_PUSH reaches the listeners once, in the game's scene.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -85,6 +86,7 @@ public class IapRewards {
 
 public class SwrveComponent : MonoBehaviour {
 	static SwrveComponent instance;
+	bool pushed;
 	public SwrveUnity.SwrveSDK SDK = new SwrveUnity.SwrveSDK();
 	public SwrveUnity.SwrveConfig Config = new SwrveUnity.SwrveConfig();
 
@@ -99,6 +101,19 @@ public class SwrveComponent : MonoBehaviour {
 
 	void Awake() {
 		if (instance == null) instance = this;
+	}
+
+	// GAME_SWRVE_PUSH "key=value": a push opened with that field (e.g. launch_at=mount), or with the key "action" an
+	// in-app message's custom button pressed; delivered once, on the first frame after the start scene has given way.
+	void Update() {
+		string push = Environment.GetEnvironmentVariable("GAME_SWRVE_PUSH");
+		if (pushed || Application.loadedLevel == 0 || string.IsNullOrEmpty(push)) return;
+		pushed = true;
+		string key = push.Split('=')[0], value = push.Substring(Math.Min(push.Length, key.Length + 1));
+		Debug.Log("[Swrve] " + (key == "action" ? "custom button " : "push opened ") + push);
+		if (key == "action" && SDK.GlobalCustomButtonListener != null) SDK.GlobalCustomButtonListener.OnAction(value);
+		else if (key != "action" && SDK.PushNotificationListener != null)
+			SDK.PushNotificationListener.OnOpenedFromPushNotification(new Dictionary<string, object> { { key, value } });
 	}
 
 	public void Init(int appId, string apiKey) {

@@ -50,6 +50,7 @@ public class AccountTests : IDisposable {
 	public void Dispose() {
 		Environment.SetEnvironmentVariable("GAME_SIGNIN_USER", null);
 		Environment.SetEnvironmentVariable("GAME_SERVER_NOTICES", null);
+		Environment.SetEnvironmentVariable("GAME_SWRVE_PUSH", null);
 		if (server != null) server.Stop();
 	}
 
@@ -187,6 +188,15 @@ public class AccountTests : IDisposable {
 		Assert.True(Until(() => GameObject.Find("BasicDialog(Clone)/title") != null, 3));
 		Assert.Equal(CaptureScreenRequestType.CSRT_ShareToFacebook, captured);
 		Assert.Equal("Picture Shared", GameObject.Find("BasicDialog(Clone)/title").GetComponent<UnityEngine.UI.Text>().text);
+	}
+
+	[Fact]
+	public void APushOpenedOnTheMenuRoutesToItsScreen() {
+		Environment.SetEnvironmentVariable("GAME_SWRVE_PUSH", "launch_at=mount");
+		Start(null, Acc(100001, 0));
+		LogIn("ClickGuestLogin", 100001);
+		Assert.True(Until(() => GameObject.Find("MountMenu(Clone)") != null, 5));
+		Assert.Equal("", SwrveManager.menuRoutingDestination);
 	}
 
 	[Fact]
