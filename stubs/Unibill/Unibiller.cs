@@ -1,5 +1,5 @@
 // Stand-in for the Unibill in-app purchase plug-in. Billing is not rebuilt: every purchase the
-// game starts answers failed (the device has no billing service). Only a test's own call to
+// game starts answers failed (the device has no billing service: no items are loaded). Only a test's own call to
 // Unibiller.CompletePurchase makes the next purchase of an item succeed; the store then knows its receipt as paid. Virtual currency balances are kept in PlayerPrefs.
 using System;
 using System.Collections.Generic;
@@ -48,16 +48,10 @@ public static class Unibiller {
 		if (onBillerReady != null) onBillerReady(UnibillState.SUCCESS);
 	}
 
-	// The store knows no prices: an item carries only the id it is asked for.
+	// Without a billing service no items are loaded (null); only an item a test has paid for is known, by its id alone,
+	// until the server has checked the receipt.
 	public static PurchasableItem GetPurchasableItemById(string id) {
-		if (string.IsNullOrEmpty(id)) return null;
-		PurchasableItem item;
-		if (!items.TryGetValue(id, out item)) {
-			item = new PurchasableItem { Id = id, LocalId = id, name = id, description = string.Empty,
-				isoCurrencySymbol = string.Empty, localizedPriceString = string.Empty };
-			items[id] = item;
-		}
-		return item;
+		lock (paid) return id != null && (approved.ContainsKey(id) || paid.ContainsValue(id)) ? items[id] : null;
 	}
 
 	// Fails unless the test has paid for this purchase (CompletePurchase); then it completes with that receipt.
@@ -78,6 +72,9 @@ public static class Unibiller {
 	// For tests only: the store is paid for the next purchase of the item, which completes with this receipt.
 	public static void CompletePurchase(string purchasableId, string receipt) {
 		approved[purchasableId] = receipt;
+		if (!items.ContainsKey(purchasableId))
+			items[purchasableId] = new PurchasableItem { Id = purchasableId, LocalId = purchasableId, name = purchasableId, description = string.Empty,
+				isoCurrencySymbol = string.Empty, localizedPriceString = string.Empty };
 	}
 
 	// The store's answer to a server that checks a posted receipt: paid for this item, and not checked before.

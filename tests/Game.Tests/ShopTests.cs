@@ -81,7 +81,7 @@ public class ShopTests : IDisposable {
 		LogIn("\"Energy\":1,\"Jade\":20");
 		CSBtnManager.singleBtnManager.ClickShowSoul();
 		Click("LowRankEnergy(Clone)", "ClickMoneyBuyEntergy");
-		Assert.Equal("Payment failed.", Toast());
+		Assert.Equal("Selected item is not a valid purchasable item. Failed to purchase.", Toast());
 		Data.Energy.Reset("0", "0");
 		Unibiller.CompletePurchase("sms_energy5", Receipt);
 		Click("LowRankEnergy(Clone)", "ClickMoneyBuyEntergy");
@@ -116,8 +116,9 @@ public class ShopTests : IDisposable {
 		CSBtnManager.singleBtnManager.ClickShowJade();
 		Click("Jade", "ClickShowJade");
 		Click("Jade", "ClickBuyView0");
+		Assert.Equal("$0.99", GameObject.Find("Jade").GetComponent<CSBuyDialog>().STBuyJadeCost.Text);
 		Click("Jade", "ClickConfirmBuyJade");
-		Assert.Equal("Payment failed.", Toast());
+		Assert.Equal("Selected item is not a valid purchasable item. Failed to purchase.", Toast());
 		Assert.Equal(20ul, Data.Bank.Jades);
 		Unibiller.CompletePurchase("com.zenvalor_na.nmd2.jade_001", Receipt);
 		CSBtnManager.singleBtnManager.isBtnNotWork = false;
