@@ -193,6 +193,8 @@ public class AccountTests : IDisposable {
 	[Fact]
 	public void APushOpenedOnTheMenuRoutesToItsScreen() {
 		Environment.SetEnvironmentVariable("GAME_SWRVE_PUSH", "launch_at=mount");
+		// A new launch: the managers of an earlier test in this process, whose Swrve holds the listeners, are gone.
+		typeof(InitializationManager).GetField("hasInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		Start(null, Acc(100001, 0));
 		LogIn("ClickGuestLogin", 100001);
 		Assert.True(Until(() => GameObject.Find("MountMenu(Clone)") != null, 5));
