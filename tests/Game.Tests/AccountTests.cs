@@ -49,6 +49,8 @@ public class AccountTests : IDisposable {
 
 	public void Dispose() {
 		Environment.SetEnvironmentVariable("GAME_SIGNIN_USER", null);
+		Environment.SetEnvironmentVariable("GAME_SERVER_NOTICES", null);
+		Environment.SetEnvironmentVariable("GAME_SWRVE_PUSH", null);
 		if (server != null) server.Stop();
 	}
 
@@ -90,6 +92,21 @@ public class AccountTests : IDisposable {
 		LogIn("ClickFacebookLogin", 100002);
 		Assert.Equal(1, Data.mySnType);
 		Assert.Equal("facebook", PlayerPrefs.GetString("accountLoginType"));
+	}
+
+	[Fact]
+	public void GooglePlusLoginLeavesTheButtonsWhenCancelledAndOtherwiseMovesTheDevicesGuestOntoTheSignIn() {
+		Start(null, Acc(100001, 0));
+		Click("LoadingCamera", "ClickGooglePlusLogin");
+		Player.Program.Wait(2);
+		Assert.NotNull(GameObject.Find("LoadingCamera/GooglePlusLogin"));
+		Environment.SetEnvironmentVariable("GAME_SIGNIN_USER", "gp1");
+		Click("LoadingCamera", "ClickGooglePlusLogin");
+		Assert.True(Until(() => CSLoading.Instance.TrTypeOfDialog[(int)DialogType.TransferGuestToYixin].gameObject.activeInHierarchy, 10));
+		LogIn("ClickTransferSure", 100001);
+		Assert.Equal("gp1", Account(100001).GetProperty("SnId").GetString());
+		Assert.Equal(2, Data.mySnType);
+		Assert.Equal("googleplus", PlayerPrefs.GetString("accountLoginType"));
 	}
 
 	[Fact]
@@ -147,11 +164,14 @@ public class AccountTests : IDisposable {
 	}
 
 	[Fact]
-	public void ForumPagesGoToTheWebView() {
+	public void TheServersNoticeAndForumPagesGoToTheWebView() {
+		Environment.SetEnvironmentVariable("GAME_SERVER_NOTICES", "http://news.example/1.html");
 		Start(null, Acc(100001, 0));
 		Click("LoadingCamera", "ClickCustomerService");
 		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<UniWebView>()?.url == "http://forum.example/forum-63-1.html", 2));
 		LogIn("ClickGuestLogin", 100001);
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<UniWebView>()?.url == "http://news.example/1.html", 5));
+		Click("OnlineNotice(Clone)", "ClickCloseNoticeSystem");
 		Click("BtnManager", "ClickSetting");
 		Click("SettingsUI", "ClickGameForun");
 		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<UniWebView>()?.url == "http://community.game.example", 2));
@@ -168,6 +188,17 @@ public class AccountTests : IDisposable {
 		Assert.True(Until(() => GameObject.Find("BasicDialog(Clone)/title") != null, 3));
 		Assert.Equal(CaptureScreenRequestType.CSRT_ShareToFacebook, captured);
 		Assert.Equal("Picture Shared", GameObject.Find("BasicDialog(Clone)/title").GetComponent<UnityEngine.UI.Text>().text);
+	}
+
+	[Fact]
+	public void APushOpenedOnTheMenuRoutesToItsScreen() {
+		Environment.SetEnvironmentVariable("GAME_SWRVE_PUSH", "launch_at=mount");
+		// A new launch: the managers of an earlier test in this process, whose Swrve holds the listeners, are gone.
+		typeof(InitializationManager).GetField("hasInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		Start(null, Acc(100001, 0));
+		LogIn("ClickGuestLogin", 100001);
+		Assert.True(Until(() => GameObject.Find("MountMenu(Clone)") != null, 5));
+		Assert.Equal("", SwrveManager.menuRoutingDestination);
 	}
 
 	[Fact]
