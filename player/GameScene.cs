@@ -58,7 +58,6 @@ namespace Player {
 			ninja.leaderboardRankedScrollList = List<LeaderboardRankedScrollList, LeaderboardRankedCell, CSGlobalData.CompetitionProperty>("LeaderboardRanked");
 			ninja.skillUpgrade = Add<CSSkillUpgarde>("SkillUpgrade");
 			ninja.characterDataContainer = Add<CSCharacterData>("CharacterData");
-			ninja.csTutorialHint = Add<CSTutorialHint>("TutorialHint");
 			// One price and one badge per pre-run boost (ListOpenCost).
 			ninja.preGameShopPrices = W.Many<DynamicSpriteText>("preGameShopPrices", ninja.transform, 6);
 			ninja.preGameShopNotifications = W.Many<NotificationControl>("preGameShopNotifications", ninja.transform, 6);
@@ -86,7 +85,6 @@ namespace Player {
 			foreach (Transform line in ninja.TrLines) line.GetComponent<CSLineMove>().parBG0 = Prefabs.ParBG0;
 			ninja.PSHintInHand.gameObject.AddComponent<Animation>();
 			W.With<CSNinjaCustomer>(new[] { ninja.TrFriendNinja }, Widgets);
-			W.Blanks(ninja.csTutorialHint.runningProgressPrefab.AddComponent<CSRunningProgress>(), 16, Widgets);
 			// Sprite-font texts get a font holding every printable character.
 			uGUISpriteFont font = new uGUISpriteFont();
 			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString(), sprite = new Sprite() });

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Player {
 	public static class RunPrefabs {
 		static readonly string[] Kinds = { "enemy", "small", "coin", "item_fire", "item_thunder", "item_water", "item_roll", "item_boost",
-			"item_bigCoin", "item_autoCoin", "item_upgradeTool" };
+			"item_bigCoin", "item_autoCoin", "item_upgradeTool", "tutorialHint" };
 
 		public static void Wire(CSNinja ninja, CSBtnManager btn) {
 			// The pre-run menu: the feedback button sits in its own container; the play button's energy art fades.
@@ -33,6 +33,8 @@ namespace Player {
 			btn.playButtonEnergy = W.Add<Animation>("playButtonEnergy", btn.transform);
 			btn.playButtonEnergy.gameObject.AddComponent<CanvasGroup>();
 			btn.playButtonEnergy.gameObject.AddComponent<UnityEngine.UI.Image>();
+			// The upper line the ninja runs on and lands back on after a jump (the code's -32: boost end, customer ninja).
+			ninja.flUpYvalue = -32f;
 			ninja.NinjaColider = ninja.gameObject.AddComponent<CapsuleCollider>();
 			ninja.NinjaColider.radius = 5f;
 			ninja.NinjaColider.height = 60f;
@@ -73,6 +75,21 @@ namespace Player {
 			W.With<CSDragonMove>(ninja.Transporter, GameScene.Widgets);
 			W.With<Animation>(ninja.AnimTransporter);
 			ninja.csEnemy.Prefabs = Array.ConvertAll(Kinds, Prefab);
+			// A tutorial's hints and results: made by the run from its prefab (and destroyed at the menu). Its sentences, one
+			// shown at a time, are the tutorial sheet's words; the two pass conditions move in one container.
+			CSTutorialHint hint = Board<CSTutorialHint>("TutorialHint", 16).GetComponent<CSTutorialHint>();
+			hint.gameObject.AddComponent<CSOnEnable>();
+			hint.animation.gameObject.AddComponent<Animation>();
+			hint.passConditionContainer1.parent = hint.passConditionContainer2.parent = W.Obj("passCondition", hint.transform).transform;
+			AutoLocalizedStringArray words = new AutoLocalizedStringArray("TUTORIAL_TEXT", "Gameplay Tutorial", hint.textContainers.Length);
+			for (int i = 0; i < words.Length; i++) {
+				W.Add<UnityEngine.UI.Text>("Text", hint.textContainers[i]).gameObject.AddComponent<LocalizedText>().localizedString = words.array[i];
+				hint.textContainers[i].gameObject.SetActive(false);
+			}
+			hint.runningProgressPrefab = Board<CSRunningProgress>("runningProgress", 16);
+			hint.firstPassTutorialPrefab = Board<CSFirstPassTutorial>("firstPassTutorial", 0);
+			hint.titleExamResultPrefab = Board<CSTitleExamResult>("titleExamResult", 0);
+			ninja.gameplayTutorialPrefab = hint.gameObject;
 			// The camera follows the ninja; the level's objects come in at the view's right edge.
 			ninja.csCamera.TargetNinja = ninja.transform;
 			ninja.csCamera.offsetX = 100f;
@@ -110,7 +127,8 @@ namespace Player {
 			return go;
 		}
 
-		// An enemy kills (saw), a small one chases (spider); items are picked up by their tag; coins are pulled in by distance.
+		// An enemy kills (saw), a small one chases (spider); items are picked up by their tag; coins are pulled in by distance;
+		// a tutorial hint (CSEndObject, its fields from the level) is met in any lane and hides its marker.
 		static GameObject Prefab(string kind) {
 			GameObject go = new GameObject(kind);
 			go.tag = kind == "enemy" ? "enemy_saw" : kind == "small" ? "enemy_spider" : kind;
@@ -120,7 +138,8 @@ namespace Player {
 				if (kind == "item_upgradeTool") go.AddComponent<CSItem_useful>();
 				BoxCollider c = go.AddComponent<BoxCollider>();
 				c.isTrigger = true;
-				c.size = new Vector3(20f, 30f, 200f);
+				c.size = new Vector3(20f, kind == "tutorialHint" ? 1000f : 30f, 200f);
+				if (kind == "tutorialHint") go.AddComponent<CSEndObject>().TrTutorialHint = W.Obj("marker", go.transform).transform;
 			}
 			Headless.RegisterPrefab("Run/" + kind, go);
 			return go;
