@@ -87,6 +87,7 @@ namespace Player {
 				hint.textContainers[i].gameObject.SetActive(false);
 			}
 			hint.runningProgressPrefab = Board<CSRunningProgress>("runningProgress", 16);
+			hint.runningProgressPrefab.GetComponent<CSRunningProgress>().progressBar = W.Add<ProgressBar>("progressBar", hint.runningProgressPrefab.transform);
 			hint.firstPassTutorialPrefab = Board<CSFirstPassTutorial>("firstPassTutorial", 0);
 			hint.titleExamResultPrefab = Board<CSTitleExamResult>("titleExamResult", 0);
 			ninja.gameplayTutorialPrefab = hint.gameObject;
