@@ -226,10 +226,11 @@ public class SocialTests : IDisposable {
 		Player.Program.Click("BtnManager", "ClickTutorialOnMenu", null);
 		Assert.True(DojoUIController.SceneInstance.isShowTitleMission);
 		DojoMissionDailyCell cell = (DojoMissionDailyCell)UnityEngine.Object.FindObjectsOfType(typeof(DojoMissionDailyCell)).First(c => ((DojoMissionDailyCell)c).Data.Index == 0);
+		Assert.True(Until(() => !CSBtnManager.singleBtnManager.isBtnNotWork, 10));
 		cell.OnClick();
 		Assert.Equal(GameMode.Tutorial, Data.theGameMode);
-		Assert.True(Until(() => !CSBtnManager.singleBtnManager.isBtnNotWork, 10));
-		Player.Program.Click("TutorialHint", "ClickAcceptBonus", null);
+		Assert.True(Until(() => GameObject.Find("TutorialHint(Clone)") != null, 15));
+		Player.Program.Click("TutorialHint(Clone)", "ClickAcceptBonus", null);
 		Assert.True(Until(() => Data.Tutorial.ListOfTitleMission[0].State == TutorialState.Passed, 5));
 		Assert.Equal("202", Req(2, id)[3]);
 		Assert.Equal("-1", Req(53, id, 1)[0]);

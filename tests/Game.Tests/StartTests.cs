@@ -53,6 +53,29 @@ public class StartTests {
 		}
 	}
 
+	// A new guest's first run is tutorial 1: its hints show the sentence and hand control back; a tap as the saw comes
+	// jumps it, the goal's coins pass the tutorial, and its pass (FuncId 14) pays the jade and lands on the menu.
+	[Fact]
+	public void NewGuestPassesTutorialOneByTappingAndLandsOnTheMenu() {
+		GameServer.Server server = StartAndLogInAsGuest(null);
+		try {
+			Assert.True(Until(() => CSNinja.singleNinja != null && CSNinja.isFreeMove, 40));
+			GameObject saw = PublicHolder.Instance.GlobalData.AllEnemys[0];
+			Assert.True(Until(() => saw.transform.position.x - CSNinja.singleNinja.transform.position.x < 80f, 10));
+			Headless.SetTouches(new Touch { position = new Vector2(1000f, 700f), phase = TouchPhase.Began });
+			Player.Program.Wait(0.05f);
+			Headless.SetTouches();
+			Assert.True(Until(() => GameObject.Find("firstPassTutorial(Clone)") != null, 30));
+			Assert.Equal(3f, CSNinja.singleNinja.CoinNum);
+			Player.Program.Click("firstPassTutorial(Clone)", "ClickFinishFirstTutorial", null);
+			Assert.True(Until(() => CSBtnManager.singleBtnManager.menuRoot.gameObject.activeInHierarchy, 10));
+			Assert.Equal(25ul, PublicHolder.Instance.GlobalData.Bank.Jades);
+			Assert.Equal(TutorialState.Passed, CSNinja.singleNinja.SelectedTP.State);
+		} finally {
+			Stop(server);
+		}
+	}
+
 	[Fact]
 	public void FrozenAccountLoginShowsTheFreezeDialog() {
 		string device = SystemInfo.deviceUniqueIdentifier;
