@@ -25,6 +25,8 @@ public class StartTests {
 
 	static void Stop(GameServer.Server server) {
 		server.Stop();
+		// The menu's name board (a new guest's) turns the back button off.
+		AndroidBackButtonHandler.enableBackButton = true;
 		foreach (string name in new[] { "GAME_DATA_DIR", "GAME_SERVER_STATE", "GAME_SERVER_PORT" }) Environment.SetEnvironmentVariable(name, null);
 	}
 
