@@ -59,7 +59,6 @@ namespace Player {
 			ninja.leaderboardRankedScrollList = List<LeaderboardRankedScrollList, LeaderboardRankedCell, CSGlobalData.CompetitionProperty>("LeaderboardRanked");
 			ninja.skillUpgrade = Add<CSSkillUpgarde>("SkillUpgrade");
 			ninja.characterDataContainer = Add<CSCharacterData>("CharacterData");
-			ninja.csTutorialHint = Add<CSTutorialHint>("TutorialHint");
 			// One price and one badge per pre-run boost (ListOpenCost).
 			ninja.preGameShopPrices = W.Many<DynamicSpriteText>("preGameShopPrices", ninja.transform, 6);
 			ninja.preGameShopNotifications = W.Many<NotificationControl>("preGameShopNotifications", ninja.transform, 6);
@@ -93,7 +92,6 @@ namespace Player {
 			W.With<CSNinjaCustomer>(new[] { ninja.TrFriendNinja }, Widgets);
 			// The friend ninja's bone animation is the one its CSNinjaCustomer plays (its Animation comes with the run's parts).
 			ninja.Anim_FriendNinja = ninja.TrFriendNinja.GetComponent<CSNinjaCustomer>().Anim_Customer;
-			W.Blanks(ninja.csTutorialHint.runningProgressPrefab.AddComponent<CSRunningProgress>(), 16, Widgets);
 			// Sprite-font texts get a font holding every printable character.
 			uGUISpriteFont font = new uGUISpriteFont();
 			for (char ch = ' '; ch <= '~'; ch++) font.characters.Add(new uGUISpriteFont.uGUISpriteCharacter { id = ch.ToString(), sprite = new Sprite() });
