@@ -140,7 +140,9 @@ public class RunJobTests : IDisposable {
 	}
 
 	public void Dispose() {
+		// Statics a new launch starts without: a test may end in a run's scene change.
 		AndroidBackButtonHandler.enableBackButton = true;
+		CSNinja.isChangingBG = false;
 		if (server != null) server.Stop();
 		foreach (string name in new[] { "GAME_DATA_DIR", "GAME_SERVER_STATE", "GAME_SERVER_PORT" }) Environment.SetEnvironmentVariable(name, null);
 	}
