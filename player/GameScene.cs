@@ -89,6 +89,8 @@ namespace Player {
 			W.With<CSNinjaShadowBehaviour>(ninja.theShadow, Widgets);
 			foreach (Transform line in ninja.TrLines) line.GetComponent<CSLineMove>().parBG0 = Prefabs.ParBG0;
 			ninja.PSHintInHand.gameObject.AddComponent<Animation>();
+			// The menu's title, shown again on the way back from the Dojo.
+			W.With<CSTitleControl>(new[] { ninja.menuTitle }, Widgets);
 			W.With<CSNinjaCustomer>(new[] { ninja.TrFriendNinja }, Widgets);
 			// The friend ninja's bone animation is the one its CSNinjaCustomer plays (its Animation comes with the run's parts).
 			ninja.Anim_FriendNinja = ninja.TrFriendNinja.GetComponent<CSNinjaCustomer>().Anim_Customer;
