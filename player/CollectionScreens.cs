@@ -35,6 +35,25 @@ namespace Player {
 				b.prefab_EvoluteFXView = Prefab<BanEvoluteFXView>("EvoluteFXView").gameObject;
 				b.prefab_lotteryView = lottery;
 			});
+			// The new players' weapon guide (issue 26): its reward panel (back takes it, as Close), its finish panel (back finishes),
+			// the guide's arrow and dialog, and the menu buttons its steps 0, 10 and 11 point at (ninja menu, classic mode, play).
+			btn.csNinja.ObjNewWeaponReward = GuidePanel("NewWeaponReward", 3, "ClickCloseBtn", "Take");
+			btn.csNinja.ObjNewWeaponFinish = GuidePanel("NewWeaponFinish", 2, "ClickFinishBtn", "Finish");
+			CSWeaponGuide guide = W.Add<CSWeaponGuide>("WeaponGuide");
+			guide.gameObject.AddComponent<RectTransform>();
+			guide.targetObjectContainer = W.Obj("targetObjectContainer", guide.transform).AddComponent<RectTransform>();
+			guide.animationContainer = W.Obj("animationContainer", guide.transform).AddComponent<RectTransform>();
+			guide.arrowAnimation = W.Add<Animation>("arrow", guide.animationContainer);
+			guide.dialogContainer = W.Obj("dialogContainer", guide.transform).AddComponent<RectTransform>();
+			guide.topText = W.Add<UnityEngine.UI.Text>("topText", guide.dialogContainer);
+			guide.middleText = W.Add<UnityEngine.UI.Text>("middleText", guide.dialogContainer);
+			guide.bottomText = W.Add<UnityEngine.UI.Text>("bottomText", guide.dialogContainer);
+			Headless.RegisterPrefab("WeaponGuide", guide.gameObject);
+			btn.csNinja.weaponTutorialPrefab = guide.gameObject;
+			btn.gameModesButtonContainer = (uGUIPanelTweener)W.Blank("gameModesButtonContainer", btn.transform, typeof(uGUIPanelTweener));
+			btn.playButtonNormal = W.Button("playButtonNormal", btn.transform, "Play").transform;
+			btn.csNinja.weaponTutorialObjects = new[] { W.Button("characterButton", btn.transform, "Ninja", true).transform,
+				W.Button("normalModeButton", btn.gameModesButtonContainer.transform, "Classic", true).transform, btn.playButtonNormal };
 			// The screens' replies end with a toast.
 			UnityEngine.Object.FindObjectOfType<CSReceiveRewardDialog>().ObjReceivedWord = Prefab<CSReceivedWord>("ReceivedWord").gameObject;
 			// Made when first opened: unset (a destroyed object, so that no builder fills it).
@@ -63,6 +82,14 @@ namespace Player {
 			W.Obj("run", fish.CatAnim.transform);
 			btn.storeMenu.lottery = Fill(fish, 3);
 			UnityEngine.Object.Instantiate(lottery).transform.parent = btn.storeMenu.tabs[(int)StoreType.Chest].transform;
+		}
+
+		// A weapon guide panel: its back-button type and its button, named as the method it sends.
+		static GameObject GuidePanel(string path, int backButtonType, string method, string label) {
+			return Prefab<CSNewWeaponReward>(path, p => {
+				p.backButtonType = backButtonType;
+				W.Button(method, p.transform, label, true);
+			}).gameObject;
 		}
 
 		static T Prefab<T>(string path, Action<T> links = null) where T : Component {

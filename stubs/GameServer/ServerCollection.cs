@@ -20,6 +20,9 @@ namespace GameServer
 		static readonly Random Rng = new Random();
 		const int WeaponBag = 99, Fish = 4, KeySilver = 108, KeyGold = 109, Feather = 106, Meat = 1001, Milk = 1002, FishDraw = 30, FishDraw10 = 298;
 		static readonly int[] FeedRewardItems = { 101, 102, 105, 104, 103, 0, 201 };
+		// The new players' weapon guide (issue 26): its weapon, and what its reward (coins, iron hammers) and its finish (jade,
+		// iron hammers, silver keys) pay.
+		const int SnowSword = 505, IronHammer = 201, GuideCoins = 2000, GuideHammers = 5, FinishJade = 50, FinishHammers = 5, FinishKeys = 1;
 		// By dragon position: what pays the unlock (0 nothing, 1 jade, else the item: 106 feathers, 4 fish) and how much.
 		static readonly int[] DragonUnlock = { 0, 0, 1, 300, 1, 680, Feather, 100, Fish, 2998 };
 
@@ -60,6 +63,9 @@ namespace GameServer
 				case 96: rep = OperateDragon(Find(a), int.Parse(a[1])); return true;
 				case 77: rep = FeedDragon(Find(a), int.Parse(a[1])); return true;
 				case 78: rep = GetDragonFeedReward(Find(a), int.Parse(a[1])); return true;
+				case 97: rep = TakeUpgradeBenifit(Find(a), int.Parse(a[1])); return true;
+				// InitBetaUser: no reply.
+				case 124: rep = null; return true;
 				default: rep = null; return false;
 			}
 		}
@@ -390,6 +396,25 @@ namespace GameServer
 			p.DragonFeedEnd[d] = 0;
 			p.DragonFeedNum[d]--;
 			return Row(78, 0, d, 0, 0, type, p.DragonLevels[d], p.Items[item], 0, p.Coin, p.Jade, p.DragonFeedNum[d]);
+		}
+
+		// The weapon guide's panels: type 2 while the guide is on gives the Snow Sword, coins and iron hammers, ends the guide
+		// and makes the finish due; type 3 while the finish is due pays jade, iron hammers and silver keys. Else refused.
+		static Table TakeUpgradeBenifit(Player p, int type) {
+			if (type == 2 && p.WeaponGuide) {
+				p.WeaponGuide = false;
+				p.WeaponGuideDone = true;
+				Weapon w = NewWeapon(p, SnowSword);
+				p.Coin += GuideCoins;
+				p.Items[IronHammer] = Count(p, IronHammer) + GuideHammers;
+				return Row(97, 1, w.InstId, p.Coin, p.Items[IronHammer]);
+			}
+			if (type != 3 || !p.WeaponGuideDone) return Row(97, -1);
+			p.WeaponGuideDone = false;
+			p.Jade += FinishJade;
+			p.Items[IronHammer] = Count(p, IronHammer) + FinishHammers;
+			p.Items[KeySilver] = Count(p, KeySilver) + FinishKeys;
+			return Row(97, 1, p.Jade, p.Items[IronHammer], p.Items[KeySilver]);
 		}
 	}
 }
