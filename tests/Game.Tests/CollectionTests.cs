@@ -216,6 +216,45 @@ public class CollectionJobTests : IDisposable {
 		Assert.Equal(new[] { (502, 10), (506, 15) }, Saved().Weapons.Select(w => (w.WeaponId, w.Level)));
 	}
 
+	// A new player at level 3 (issue 26): the guide's reward gives the Snow Sword, coins and hammers, the guide leads to its
+	// upgrade with a hammer; the next start's finish panel pays; a second take of either is refused.
+	[Fact]
+	public void WeaponGuideRewardLeadsToAnUpgradeAndTheFinishPaysOnce() {
+		CSGlobalData g = Menu(p => { p.Fame = 10; p.WeaponGuide = true; p.LoginRewardDay = Players.Today(); });
+		Assert.True(Until(() => GameObject.Find("NewWeaponReward(Clone)") != null, 10));
+		Click("NewWeaponReward(Clone)", "ClickCloseBtn");
+		Assert.Equal((505, 102000ul, 5), (g.GetBanWeaponTempByInstID(10).id, g.Bank.Coins, (int)g.Treasure.TreasureAmount(TreasureName.Hammer_Iron)));
+		const string arms = "BtnManager/altCanvas/CharacterWeapon(Clone)";
+		Click("BtnManager", "ClickCharacter");
+		Click(Top + "CharacterMenu(Clone)", "ClickChangeWeapon");
+		Click("BtnManager/altCanvas/WeaponGuide(Clone)/targetObjectContainer/CharacterWeaponCell(Clone)", "ClickChangeWeapon");
+		Click(arms, "ClickEquipWeapon");
+		Click(arms, "ClickGoToWeaponView");
+		Click(Top + "WeaponUpgrade(Clone)", "OnTap", "0");
+		Click(Top + "WeaponUpgrade(Clone)", "BtnUpgrade");
+		global::Player.Program.Wait(3f);
+		Assert.Equal((2, 7), (g.GetBanWeaponTempByInstID(10).curLevel, (int)CSNinja.singleNinja.theNewWeaponGuide.GetComponent<CSWeaponGuide>().step));
+		// The next start, on the saved state: the saved guest logs in by itself.
+		server.Stop();
+		Headless.Reset();
+		server = Server.Start(0);
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
+		global::Player.Scenes.Register();
+		Assert.True(Until(() => GameObject.Find("NewWeaponFinish(Clone)") != null, 40));
+		Click("NewWeaponFinish(Clone)", "ClickFinishBtn");
+		g = PublicHolder.Instance.GlobalData;
+		Assert.Equal((2050ul, 1), (g.Bank.Jades, (int)g.Treasure.TreasureAmount(TreasureName.Key_Silver)));
+		// Both panels shown again: the server refuses.
+		g.isNewWeaponGuide = true;
+		Click("Ninja", "UpdateRankCompetition");
+		Click("NewWeaponReward(Clone)", "ClickCloseBtn");
+		(g.isNewWeaponGuide, g.isNewWeaponFinish) = (false, true);
+		Click("Ninja", "UpdateRankCompetition");
+		Click("NewWeaponFinish(Clone)", "ClickFinishBtn");
+		GameServer.Player s = Saved();
+		Assert.Equal((2, 101900ul, 2050ul, 9, false, false), (s.Weapons.Count, s.Coin, s.Jade, s.Items[201], s.WeaponGuide, s.WeaponGuideDone));
+	}
+
 	[Fact]
 	public void MountScreenUnlocksRidesLevelsAndFeedsADragon() {
 		Menu(p => { p.Items[1001] = 20; p.Items[1002] = 20; });
