@@ -57,7 +57,11 @@ namespace Player {
 			btn.storeMenu.tabs = new GameObject[Enum.GetValues(typeof(StoreType)).Length];
 			for (int i = 0; i < btn.storeMenu.tabs.Length; i++) btn.storeMenu.tabs[i] = W.Obj(((StoreType)i).ToString(), btn.storeMenu.transform, false);
 			CSLottery fish = W.Add<CSLottery>("Lottery", btn.storeMenu.tabs[(int)StoreType.Lottery].transform);
-			fish.ObjExchangeResult = fish.ObjLotteryResult = Prefab<CSLotteryResult>("LotteryResult").gameObject;
+			// The result: its accept button, and a ten-fish draw's items (one reward item each, under lotteryResult10).
+			fish.ObjExchangeResult = fish.ObjLotteryResult = Prefab<CSLotteryResult>("LotteryResult", r => {
+				r.acceptButton = W.Button("acceptButton", r.transform, "OK", true).gameObject.AddComponent<RectTransform>();
+				r.Obj10LotterReward = Prefab<CS10LotterRewardItem>("10LotterRewardItem").gameObject;
+			}).gameObject;
 			fish.CatAnim = W.Add<SmoothMoves.BoneAnimation>("CatAnim", fish.transform);
 			fish.CatAnim.gameObject.AddComponent<Animation>();
 			W.Obj("run", fish.CatAnim.transform);
