@@ -62,6 +62,8 @@ namespace Player {
 				r.acceptButton = W.Button("acceptButton", r.transform, "OK", true).gameObject.AddComponent<RectTransform>();
 				r.Obj10LotterReward = Prefab<CS10LotterRewardItem>("10LotterRewardItem").gameObject;
 			}).gameObject;
+			// The fish packs (the page's and the not-enough-fish dialog's buy button); a pack bought shows in the result.
+			btn.purchaseFishPrefab = Prefab<CSFishGift>("FishGift", g => g.ObjExchangeResult = fish.ObjLotteryResult).gameObject;
 			fish.CatAnim = W.Add<SmoothMoves.BoneAnimation>("CatAnim", fish.transform);
 			fish.CatAnim.gameObject.AddComponent<Animation>();
 			W.Obj("run", fish.CatAnim.transform);

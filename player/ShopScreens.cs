@@ -29,6 +29,13 @@ namespace Player {
 			btn.lowRankEnergyPrefab = Prefab<CSEnergyControl>("LowRankEnergy");
 			btn.lowRankEnergyPrefab.GetComponent<CSEnergyControl>().isPrefab = true;
 			btn.insufficientCurrencyPrefab = Prefab<CSBuyCoin>("BuyCoin");
+			// The not-enough-fish dialog shows as made (ShowBuyCoin(3) fills nothing): its text, its buy and close buttons.
+			btn.insufficientFishPrefab = Prefab<CSBuyCoin>("BuyFish");
+			CSBuyCoin buyFish = btn.insufficientFishPrefab.GetComponent<CSBuyCoin>();
+			buyFish.descriptionText = W.Add<UnityEngine.UI.Text>("descriptionText", buyFish.transform);
+			buyFish.descriptionText.text = "Not enough fish. Buy some?";
+			W.Button("BuyBtn", buyFish.transform, "Buy", true);
+			W.Button("CloseBtn", buyFish.transform, "Close", true);
 			btn.csNinja.acceptEnergyPrefab = Prefab<CSAcceptEnergy>("AcceptEnergy");
 			btn.csNinja.ObjLimitBtn = Prefab<CSTimeLimitGift>("TimeLimitGiftBtn");
 			btn.csNinja.ObjLimitBtn.GetComponent<CSTimeLimitGift>().ObjLimitGiftInterface = Prefab<CSTimeLimitInterface>("TimeLimitInterface");
