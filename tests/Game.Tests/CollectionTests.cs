@@ -276,6 +276,23 @@ public class CollectionJobTests : IDisposable {
 		Click("Store/Lottery/Lottery", "ClickExchangeItemBtn" + (slot + 1));
 		Assert.Equal(p.Exchange[slot][1] - 1, Saved().Exchange[slot][1]);
 		Assert.Equal(70ul - (p.Exchange[slot][0] == 1001 ? 10ul : 20ul), g.Bank.Fishs);
+		// Short of fish, the ten-fish draw's dialog opens the fish packs; then it shows the ten items drawn, and closes.
+		Click("Store/Lottery/Lottery", "Click10LotteryBtn");
+		Click("BtnManager/altCanvas/BuyFish(Clone)", "ClickBuyFishDialog");
+		Click("BtnManager/altCanvas/FishGift(Clone)", "ClickBuyFishGift2");
+		Click("BtnManager/altCanvas/LotteryResult(Clone)", "ClickAcceptBtn");
+		p = Saved();
+		Click("Store/Lottery/Lottery", "Click10LotteryBtn");
+		global::Player.Program.Wait(2f);
+		GameServer.Player q = Saved();
+		IEnumerable<int> got = q.Items.Where(i => i.Key != 4).SelectMany(i => Enumerable.Repeat(i.Key, i.Value - p.Items.GetValueOrDefault(i.Key)))
+			.Concat(q.Weapons.Skip(p.Weapons.Count).Select(w => w.WeaponId));
+		var ten = UnityEngine.Object.FindObjectsOfType(typeof(CS10LotterRewardItem)).Cast<CS10LotterRewardItem>().ToList();
+		Assert.Equal(got.Select(id => BanDataManager.Instance.GetItem(id).PictrueID).OrderBy(n => n), ten.Select(i => i.itemImage.spriteName).OrderBy(n => n));
+		Assert.Equal(Enumerable.Repeat("x1", 10), ten.Select(i => i.itemQuantity.Text));
+		// The exchange's result is still open beside it.
+		Click("Store/LotteryResult(Clone)#2", "ClickAcceptBtn");
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(CS10LotterRewardItem)));
 	}
 
 	[Fact]
