@@ -54,9 +54,22 @@ namespace Player {
 			ninja.summaryRoot = (RectTransform)W.Blank("summaryRoot", ninja.transform, typeof(RectTransform));
 			ninja.summaryRoot.gameObject.SetActive(false);
 			ninja.summaryScoreDetailPrefab = Board<CSScoreDetail>("summaryScoreDetail", 0);
+			// The score detail's rank bar: its fill and its numbers.
+			ProgressBar rank = ninja.summaryScoreDetailPrefab.GetComponent<CSScoreDetail>().ninjaLevelProgressBar = W.Add<ProgressBar>("ninjaLevelProgressBar", ninja.summaryScoreDetailPrefab.transform);
+			rank.fill = W.Add<UnityEngine.UI.Image>("fill", rank.transform);
+			rank.label = W.Add<UnityEngine.UI.Text>("label", rank.transform);
 			// The popup of a score that passes a rival of the league or a friend; its friends' block plays the pass clip.
 			ninja.passFriendPrefab = Board<CSPassFriendLogic>("passFriend", 1);
 			ninja.passFriendPrefab.GetComponent<CSPassFriendLogic>().friendsContainer.gameObject.AddComponent<Animation>();
+			// A passed friend's ninja: parked above the run until shown, it runs in the lines' container from the ninja's right,
+			// falls once past the ninja and is cut down on touching him (a trigger tagged as an enemy ninja).
+			CSNinjaCustomer friend = ninja.TrFriendNinja.GetComponent<CSNinjaCustomer>();
+			friend.TrNinja = friend.TrFallPoint = ninja.transform;
+			ninja.TrFriendNinja.position = new Vector3(0f, 200f, 0f);
+			ninja.TrFriendNinja.gameObject.tag = "enemy_ninja";
+			BoxCollider body = ninja.TrFriendNinja.gameObject.AddComponent<BoxCollider>();
+			body.isTrigger = true;
+			body.size = new Vector3(20f, 30f, 200f);
 			ninja.xpGainedPrefab = Board<CSLevelUpLogic>("xpGained", 0);
 			// The new title after a level-up: its picture from a library of the ten titles (CSGlobalData.strTitleName), a reward per title.
 			ninja.newTitlePrefab = ninja.ObjNewTitle = Board<CSNewTitle>("NewTitle", 16);
@@ -74,6 +87,13 @@ namespace Player {
 			ninja.dragonProgressBarPrefab.GetComponent<CSChangeBGCD>().starAnimation.gameObject.AddComponent<Animation>();
 			W.With<CSOnEnable>(new[] { ninja.ObjCloud }, GameScene.Widgets);
 			W.With<CSCloudControl>(new[] { ninja.ObjCloud }, GameScene.Widgets);
+			// The cloud of the dragon ride plays its clips (Anim_cloud1 up, Anim_cloud2 down), steers the ninja, starts the
+			// run's level builder in the sky (the dragon gold) and sends two kinds of passing clouds.
+			CSCloudControl cloud = ninja.ObjCloud.GetComponent<CSCloudControl>();
+			ninja.ObjCloud.AddComponent<Animation>();
+			cloud.TrNinja = ninja.transform;
+			cloud.csInit = ninja.csEnemy;
+			cloud.ObjCloud = new[] { Asset("cloud1", typeof(CSCloudMove)), Asset("cloud2", typeof(CSCloudMove)) };
 			ninja.ObjClearScreen = Asset("ClearScreen", typeof(CSClearScreen));
 			ninja.ObjClearScreen_Fire = Asset("ClearScreen_Fire", typeof(CSClearScreen));
 			ninja.ObjClearScreen_Music = Asset("ClearScreen_Music", typeof(CSClearScreen));

@@ -11,7 +11,8 @@ using UnityEngine;
 /// just right of TrFixTarget (the right edge of the view), under the ninja's line container.
 /// Extra args: a CSEnemy_Blade's or CSBamboo's height, a CSItem_useful's tool tag, a CSEndObject's
 /// tutorial hint fields. When the last object of the game is built (tutorial aside) the dragon is
-/// called for a new scene; building starts the game over after it lands.
+/// called for a new scene; building starts the game over in the sky (the ride's gold), and when
+/// that ends the dragon flies down and the game starts over in the new scene.
 /// </summary>
 public class CSEnemyInit : MonoBehaviour {
 	public static Queue<GameObject> qCoinTrail = new Queue<GameObject>();
@@ -99,7 +100,12 @@ public class CSEnemyInit : MonoBehaviour {
 		}
 		if (iNext >= entries.Count && entries.Count > 0 && !isSceneCalled && gd.theGameMode != GameMode.Tutorial) {
 			isSceneCalled = true;
-			CSNinja.singleNinja.GoToNewScene(Mathf.Max(1, (int)(totalPosAdd + fGameLength - fRun)));
+			if (!CSNinja.isChangingBG) CSNinja.singleNinja.GoToNewScene(Mathf.Max(1, (int)(totalPosAdd + fGameLength - fRun)));
+			else {
+				// The game built in the sky (the dragon gold) ends the ride: the dragon flies down, and the game goes on in the new scene.
+				CSNinja.singleNinja.ObjCloud.GetComponent<CSCloudControl>().DragonFlyDownForNewScene();
+				StartInitEnemy();
+			}
 		}
 	}
 
