@@ -61,10 +61,11 @@ namespace Player {
 			// The popup of a score that passes a rival of the league or a friend; its friends' block plays the pass clip.
 			ninja.passFriendPrefab = Board<CSPassFriendLogic>("passFriend", 1);
 			ninja.passFriendPrefab.GetComponent<CSPassFriendLogic>().friendsContainer.gameObject.AddComponent<Animation>();
-			// A passed friend's ninja: parked above the run until shown, it runs in the lines' container from the ninja's right,
-			// falls once past the ninja and is cut down on touching him (a trigger tagged as an enemy ninja).
+			// A passed friend's ninja: parked above the run in the scene's root until shown, it runs in the lines' container
+			// from the ninja's right, falls once past him and is cut down on touching him (a trigger tagged as an enemy ninja).
 			CSNinjaCustomer friend = ninja.TrFriendNinja.GetComponent<CSNinjaCustomer>();
 			friend.TrNinja = friend.TrFallPoint = ninja.transform;
+			ninja.TrFriendNinja.parent = null;
 			ninja.TrFriendNinja.position = new Vector3(0f, 200f, 0f);
 			ninja.TrFriendNinja.gameObject.tag = "enemy_ninja";
 			BoxCollider body = ninja.TrFriendNinja.gameObject.AddComponent<BoxCollider>();

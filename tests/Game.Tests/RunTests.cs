@@ -218,6 +218,23 @@ public class RunJobTests : IDisposable {
 	}
 
 	[Fact]
+	public void ARushedRunRidesTheDragonToTheNextSceneAndGoesOnThere() {
+		LogIn();
+		Click("BtnManager", "ClickNormalNextBtn");
+		Click("Ninja", "ClickOpenItem0");
+		Assert.True(Until(() => data.Treasure.TreasureAmount(TreasureName.OpenRush) == 1, 5));
+		Click("BtnManager", "ClickPlayBtn");
+		// The end of the level groups calls the dragon: the ride to the sky, its gold, the flight down.
+		Assert.True(Until(() => CSNinja.isChangingBG, 60));
+		Assert.True(Until(() => !CSNinja.isChangingBG, 60));
+		Assert.Equal(2, CSNinja.intSceneChoice);
+		Assert.True(Playing());
+		// The run goes on in the new scene, the game built again ahead of the ninja.
+		float landed = ninja.flDistance;
+		Assert.True(Until(() => ninja.flDistance > landed + 5 && Array.Exists(UnityEngine.Object.FindObjectsOfType(typeof(CSEnemy)), e => ((CSEnemy)e).transform.position.x > ninja.transform.position.x), 20));
+	}
+
+	[Fact]
 	public void ContinuesWithAStrangerThenAnOwnNinjaThenForJadeAndATapJumps() {
 		// A friend of the week's ranking, used for a continue lately (so not offered to continue), is met in the run.
 		LogIn(",\"Fame\":45,\"Title\":1,\"Coin\":9000,\"Friends\":[{\"Id\":100003,\"Borrowed\":" + GameServer.Players.Now() + "}]",
@@ -232,6 +249,9 @@ public class RunJobTests : IDisposable {
 		Click(menu, "ClickCloseCharacter");
 		Click("BtnManager", "ClickNormalNextBtn");
 		Click("BtnManager", "ClickPlayBtn");
+		// The friend's ninja, its best passed, runs on screen with its name.
+		CSNinjaCustomer friend = ninja.TrFriendNinja.GetComponent<CSNinjaCustomer>();
+		Assert.True(Until(() => friend.isShowOnScreen && friend.STName.Text == "Aki" && ninja.TrFriendNinja.gameObject.activeInHierarchy, 20));
 		Assert.True(Until(() => GameObject.Find("revivalMenu(Clone)") != null, 60));
 		Assert.False(GameObject.Find("revivalMenu(Clone)").GetComponent<CSContinueNinjaLogic>().watchAdButton.activeSelf);
 		Click("revivalMenu(Clone)", "ClickCtuCharacter0");
@@ -263,7 +283,14 @@ public class RunJobTests : IDisposable {
 		Assert.Equal(TitleName.XiaRen, data.Title.Title);
 		Click("Ninja", "ClickSkipScoreAdd");
 		Click("Ninja", "ClickScoreDetail");
-		Assert.Equal(((int)ninja.Score_Total).ToString(), GameObject.Find("summaryScoreDetail(Clone)").GetComponent<CSScoreDetail>().totalScore.Text);
+		CSScoreDetail detail = GameObject.Find("summaryScoreDetail(Clone)").GetComponent<CSScoreDetail>();
+		Assert.Equal(((int)ninja.Score_Total).ToString(), detail.totalScore.Text);
+		// The rank and its bar: fame still needed of the gap between two ranks.
+		Assert.Equal("Rank " + data.Title.CurrentLevelIndex, detail.ninjaLevel.text);
+		Assert.Equal((float)data.Title.LevelFameLeft + "/" + (float)data.Title.FameGapBetween2Level, detail.ninjaLevelProgressBar.label.text);
+		Assert.Equal(Mathf.Clamp01((float)data.Title.LevelFameLeft / data.Title.FameGapBetween2Level), detail.ninjaLevelProgressBar.fill.fillAmount);
+		Click("summaryScoreDetail(Clone)", "ClickCloseScoreDetail");
+		Assert.Null(GameObject.Find("summaryScoreDetail(Clone)"));
 		ninja.InitLevelUp();
 		Player.Program.Wait(2f);
 		Click("xpGained(Clone)", "ClickLevelUpEnsure");
