@@ -1,6 +1,7 @@
 // Stand-in for the game server (not rebuilt): the requests of runs: start, finish, boosts, continue, results (issue 11).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using DataFormat;
 
 namespace GameServer
@@ -42,7 +43,7 @@ namespace GameServer
 				case 58: rep = BuySkillBalls(Find(a), int.Parse(a[1]), int.Parse(a[2])); return true;
 				case 57: rep = OpenMiracleEgg(Find(a)); return true;
 				case 45: rep = GetStrangerToContinue(Find(a)); return true;
-				case 65: rep = PayContinueFee(Find(a), int.Parse(a[2])); return true;
+				case 65: rep = PayContinueFee(Find(a), a[1] == "1", int.Parse(a[2])); return true;
 				case 502: rep = BuyResurrection(Find(a), ulong.Parse(a[1])); return true;
 				case 59: { Player p = Find(a); rep = Row(59, Fame(p), p.Title); return true; }
 				default: rep = null; return false;
@@ -156,11 +157,17 @@ namespace GameServer
 			return Rows(45, 7, rows);
 		}
 
+		// A run the client has started: a classic run by its start token; an exam (the client's titleExam) taken and not
+		// passed yet; else a title mission open (its run starts without a request).
+		static bool InRun(Player p, bool exam) {
+			return p.GameToken != 0 || (exam ? p.ExamTaken != 0 : p.TitleMissions.Any(m => m % 2 == 1));
+		}
+
 		// Continue n of this run: 1 a stranger for 100 coins, 5 a friend or after an ad for nothing, else an own ninja for jade.
 		// -1 no run, -2 coins or -3 jade short; then jade, coins.
-		static Table PayContinueFee(Player p, int n) {
+		static Table PayContinueFee(Player p, bool exam, int n) {
 			int code = 0;
-			if (p.GameToken == 0) code = -1;
+			if (!InRun(p, exam)) code = -1;
 			else if (n == 1 && p.Coin < 100) code = -2;
 			else if (n == 1) p.Coin -= 100;
 			else if (n != 5) {
@@ -171,9 +178,9 @@ namespace GameServer
 			return Row(65, code, p.Jade, p.Coin);
 		}
 
-		// The one extra life of a run, for the jade the client names (10, or 0 after an ad).
+		// The one extra life of a run (the request names none), for the jade the client names (10, or 0 after an ad).
 		static Table BuyResurrection(Player p, ulong jade) {
-			if (p.GameToken == 0 || p.Revived) return Fail(502, "no revive left");
+			if (!InRun(p, true) && !InRun(p, false) || p.Revived) return Fail(502, "no revive left");
 			if (p.Jade < jade) return Fail(502, "not enough jade");
 			p.Jade -= jade;
 			p.Revived = true;

@@ -335,6 +335,7 @@ namespace GameServer
 			else p.Coin -= (ulong)cost;
 			if (!p.NotPassed.Contains(index)) p.NotPassed.Add(index);
 			p.ExamTaken = exam;
+			p.Revived = false;
 			return Row(60, 0, p.Jade, p.Coin);
 		}
 
