@@ -137,8 +137,7 @@ namespace Player {
 		}
 
 		// An enemy kills (saw), a small one chases (spider); items are picked up by their tag; coins are pulled in by distance;
-		// a tutorial hint (CSEndObject, its fields from the level) is met in any lane and hides its marker. Their boxes are thin
-		// about the ninja's z 0, so a touch's ray from the camera (z 0) meets the screen's collider, not an object in view.
+		// a tutorial hint (CSEndObject, its fields from the level) is met in any lane and hides its marker.
 		static GameObject Prefab(string kind) {
 			GameObject go = new GameObject(kind);
 			go.tag = kind == "enemy" ? "enemy_saw" : kind == "small" ? "enemy_spider" : kind;
@@ -148,7 +147,7 @@ namespace Player {
 				if (kind == "item_upgradeTool") go.AddComponent<CSItem_useful>();
 				BoxCollider c = go.AddComponent<BoxCollider>();
 				c.isTrigger = true;
-				c.size = new Vector3(20f, kind == "tutorialHint" ? 1000f : 30f, 0.5f);
+				c.size = new Vector3(20f, kind == "tutorialHint" ? 1000f : 30f, 200f);
 				if (kind == "tutorialHint") go.AddComponent<CSEndObject>().TrTutorialHint = W.Obj("marker", go.transform).transform;
 			}
 			Headless.RegisterPrefab("Run/" + kind, go);
