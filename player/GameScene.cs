@@ -38,11 +38,12 @@ namespace Player {
 			CSMainCamera cam = camGo.AddComponent<CSMainCamera>();
 			cam.TrUICamera = W.Add<Camera>("UICamera").transform;
 			cam.MatBackground = new Material[0];
-			// Touches reach the ninja through the UI event system and the screen-wide collider in front of the camera.
+			// Touches reach the ninja through the UI event system and the screen-wide collider in front of the camera: past its
+			// near plane (-1000, CSMainCamera) and before the level's objects, so a touch's ray meets it first.
 			W.Add<UnityEngine.EventSystems.EventSystem>("EventSystem");
 			BoxCollider area = W.Add<BoxCollider>("ScreenArea", camGo.transform);
 			area.gameObject.tag = "screenArea";
-			area.transform.localPosition = new Vector3(0f, 0f, 100f);
+			area.transform.localPosition = new Vector3(0f, 0f, -500f);
 			area.size = new Vector3(100000f, 100000f, 1f);
 			CSNinja ninja = Add<CSNinja>("Ninja");
 			ninja.gameObject.AddComponent<Renderer>();
