@@ -236,8 +236,57 @@ public class SocialTests : IDisposable {
 		Assert.Equal("2", Req(14, id, 7)[2]);
 	}
 
-	// A Genin's dojo opens on the open title missions (Initiate and Generalist Training); the first one starts its run and
-	// the run's bonus button (the run itself is the run job's) pays its fame (+2) once.
+	// Runs frames until done, a tap on the right half (a jump) as a ground enemy comes near the ninja on its line.
+	static bool Jumping(Func<bool> done, double seconds) {
+		CSNinja ninja = CSNinja.singleNinja;
+		CSGlobalData d = PublicHolder.Instance.GlobalData;
+		for (int frames = (int)(seconds * 30); !done(); Player.Program.Wait(Player.Program.Frame)) {
+			if (frames-- == 0) return false;
+			if (ninja.transform.position.y == ninja.flUpYvalue && d.AllEnemys.Concat(d.AllSmallEnemys).Any(e => e != null && e.transform.position.y < 0
+				&& e.transform.position.x > ninja.transform.position.x && e.transform.position.x - ninja.transform.position.x < 80f)) {
+				Headless.SetTouches(new Touch { position = new Vector2(1000f, 300f), phase = TouchPhase.Began });
+				Player.Program.Wait(Player.Program.Frame);
+				Headless.SetTouches();
+			}
+		}
+		return true;
+	}
+
+	// Issue 29: a Student of rank 12 with a second ninja jumps the exam's enemies (a saw behind an item too), then dies and
+	// continues with that ninja (3 jade, the exam's continue), jumps the rest and passes: FuncId 14 gives the title, the
+	// new-title window closes on it and the dojo lists the title missions it opens.
+	[Fact]
+	public void TitleExamRunIsPassedAfterAContinueAndItsTitleUpOpensTitleMissions() {
+		uint id = Start(before: Named, edit: players => {
+			players[0]["Title"] = 1;
+			players[0]["Fame"] = 120;
+			players[0]["Jade"] = 300;
+			players[0]["NinjaLevels"] = new JsonArray(1, 1, 0, 0, 0, 0, 0, 0, 0);
+		});
+		Player.Program.Click("BtnManager", "ClickOpenMenuTitle", null);
+		Player.Program.Click("NinjaTitle(Clone)", "ClickTitleExam", null);
+		Assert.True(Until(() => Data.theGameState == GameState.Gaming, 15));
+		Assert.True(Jumping(() => CSNinja.singleNinja.flDistance > 150f, 40));
+		Assert.True(Until(() => GameObject.Find("revivalMenu(Clone)") != null, 20));
+		Player.Program.Click("revivalMenu(Clone)", "ClickCtuCharacter0", null);
+		Assert.True(Until(() => Data.Bank.Jades == 297 && GameObject.Find("revivalMenu(Clone)") == null, 5));
+		Assert.True(Jumping(() => GameObject.Find("titleExamResult(Clone)") != null, 60));
+		Assert.True(GameObject.Find("titleExamResult(Clone)").GetComponent<CSTitleExamResult>().successContainer.gameObject.activeSelf);
+		Player.Program.Click("titleExamResult(Clone)", "ClickTitleExamSuccess", null);
+		Assert.True(Until(() => GameObject.Find("NewTitle(Clone)") != null, 10));
+		Player.Program.Wait(1f);
+		CSTitleControl shown = GameObject.Find("NewTitle(Clone)").GetComponent<CSNewTitle>().titleControl;
+		Assert.Same(shown.titleLibrary.GetSpriteByID("2"), shown.titleImage.sprite);
+		Player.Program.Click("NewTitle(Clone)", "ClickCloseNewTitle", null);
+		Assert.Equal(TitleName.Genin, Data.Title.Title);
+		Assert.Equal("2", Req(2, id)[56]);
+		Assert.True(Until(() => Data.Tutorial.ListOfTitleMission[1].State == TutorialState.NotPassed, 5));
+		Player.Program.Click("BtnManager", "ClickTutorialOnMenu", null);
+		Assert.True(DojoUIController.SceneInstance.isShowTitleMission);
+	}
+
+	// A Genin's dojo opens on the open title missions (Initiate and Generalist Training); the first one's run, its enemies
+	// jumped, ends on the bonus button that pays its fame (+2) once.
 	[Fact]
 	public void DojoTitleMissionIsPlayedAndPaysItsFameOnce() {
 		uint id = Start(before: Named, edit: players => {
@@ -251,7 +300,8 @@ public class SocialTests : IDisposable {
 		Assert.True(Until(() => !CSBtnManager.singleBtnManager.isBtnNotWork, 10));
 		cell.OnClick();
 		Assert.Equal(GameMode.Tutorial, Data.theGameMode);
-		Assert.True(Until(() => GameObject.Find("TutorialHint(Clone)") != null, 15));
+		Assert.True(Jumping(() => Data.theGameState == GameState.GameOver, 60));
+		Assert.True(GameObject.Find("TutorialHint(Clone)").GetComponent<CSTutorialHint>().successContainer.gameObject.activeInHierarchy);
 		Player.Program.Click("TutorialHint(Clone)", "ClickAcceptBonus", null);
 		Assert.True(Until(() => Data.Tutorial.ListOfTitleMission[0].State == TutorialState.Passed, 5));
 		Assert.Equal("202", Req(2, id)[3]);
