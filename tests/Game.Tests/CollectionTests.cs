@@ -234,9 +234,10 @@ public class CollectionJobTests : IDisposable {
 		Click(Top + "WeaponUpgrade(Clone)", "BtnUpgrade");
 		global::Player.Program.Wait(3f);
 		Assert.Equal((2, 7), (g.GetBanWeaponTempByInstID(10).curLevel, (int)CSNinja.singleNinja.theNewWeaponGuide.GetComponent<CSWeaponGuide>().step));
-		// The next start, on the saved state: the saved guest logs in by itself.
+		// The next start, on the saved state: the saved guest logs in by itself (a new launch, the guide's static unset).
 		server.Stop();
 		Headless.Reset();
+		CSWeaponGuide.menuTutorialInProgress = false;
 		server = Server.Start(0);
 		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
 		global::Player.Scenes.Register();

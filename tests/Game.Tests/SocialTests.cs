@@ -252,7 +252,7 @@ public class SocialTests : IDisposable {
 		return true;
 	}
 
-	// Issue 29: a Student of rank 12 with a second ninja jumps the exam's enemies (a saw behind an item too), then dies and
+	// A Student of rank 12 with a second ninja jumps the exam's enemies (a saw behind an item too), then dies and
 	// continues with that ninja (3 jade, the exam's continue), jumps the rest and passes: FuncId 14 gives the title, the
 	// new-title window closes on it and the dojo lists the title missions it opens.
 	[Fact]
