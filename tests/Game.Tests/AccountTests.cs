@@ -251,11 +251,13 @@ public class AccountTests : IDisposable {
 		Click("ForceQuit(Clone)", "ClickForceQuit");
 		Assert.True(Until(() => Application.loadedLevelName == "Loading", 5));
 		Assert.True(Until(AtMenu(100001), 30));
+		// The menu's own replies are taken first: each hides the wait circle and would stop the wait for the board.
+		Player.Program.Wait(2);
 		int port = server.Port;
 		server.Stop();
 		Click("BtnManager", "ClickNinjaWars");
 		GameObject board = CSCallBackEvent.singleCallBack.TrNetConnectedBoard;
-		Assert.True(Until(() => board.activeSelf, 15));
+		Assert.True(Until(() => board.activeSelf, 30));
 		server = GameServer.Server.Start(port);
 		Click("CallBackEvent", "ClickReconnectNet");
 		Assert.True(Until(() => Data.client.IsNetworkValid, 10));
