@@ -47,7 +47,7 @@ namespace Player {
 			area.size = new Vector3(100000f, 100000f, 1f);
 			CSNinja ninja = Add<CSNinja>("Ninja");
 			ninja.gameObject.AddComponent<Renderer>();
-			ninja.gameObject.AddComponent<Rigidbody>();
+			ninja.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 			ninja.NinjaAnim = W.Add<SmoothMoves.BoneAnimation>("NinjaAnim", ninja.transform);
 			ninja.NinjaAnim.gameObject.AddComponent<Animation>();
 			foreach (string bone in new[] { "head", "body", "arm2", "point", "run", "skirt", "sword" }) W.Obj(bone, ninja.NinjaAnim.transform);

@@ -515,9 +515,7 @@ public class CSBtnManager : MonoBehaviour
                         TrMenu.gameObject.GetComponent<Animation>().Stop();
                         isNinjaJumpDown2 = false;
                         theBlack.SetActive(true);
-                        // The iTween callback and the Invoke both call GamePlay, so GamePlay may
-                        // run twice.
-                        iTween.ColorTo(theBlack, iTween.Hash("a", 1, "time", 0.2f, "oncomplete", "GamePlay", "oncompletetarget", gameObject));
+                        iTween.ColorTo(theBlack, iTween.Hash("a", 1, "time", 0.2f));
                         Invoke("GamePlay", 0.201f);
                         isNinjaJumpToPlay = false;
                     }

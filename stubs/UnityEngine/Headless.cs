@@ -58,6 +58,7 @@ namespace UnityEngine {
 			while (Time.fixedTime + Time.fixedDeltaTime <= Time.time) {
 				Time.fixedTime += Time.fixedDeltaTime;
 				Each("FixedUpdate");
+				Physics.Simulate(Time.fixedDeltaTime);
 			}
 			Physics.Triggers();
 			var due = invokes.FindAll(i => i.at <= Time.time);

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: colliders, Rigidbody, Ray and Physics. No simulation runs; Raycast tests box colliders only;
-// trigger contacts are found by overlapping the colliders' world boxes each frame.
+// Stand-in for the Unity engine: colliders, Rigidbody, Ray and Physics. Bodies only fall (gravity and velocity, no collisions);
+// Raycast tests box colliders only; trigger contacts are found by overlapping the colliders' world boxes each frame.
 using System;
 using System.Collections.Generic;
 
@@ -53,9 +53,11 @@ namespace UnityEngine {
 	}
 
 	public class Rigidbody : Component {
+		internal static readonly List<Rigidbody> all = new List<Rigidbody>();
 		public Vector3 velocity;
 		public bool isKinematic;
 		public bool useGravity = true;
+		public Rigidbody() { lock (all) all.Add(this); }
 	}
 
 	public struct Ray {
@@ -71,6 +73,20 @@ namespace UnityEngine {
 
 	public static class Physics {
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
+		// One fixed step: a body that is not kinematic gains gravity's velocity (when it uses gravity) and moves by its
+		// velocity; a kinematic one keeps no velocity of its own.
+		internal static void Simulate(float deltaTime) {
+			List<Rigidbody> list;
+			lock (Rigidbody.all) { Rigidbody.all.RemoveAll(r => r == null); list = new List<Rigidbody>(Rigidbody.all); }
+			foreach (Rigidbody r in list) {
+				if (r.isKinematic) { r.velocity = Vector3.zero; continue; }
+				if (!r.gameObject.activeInHierarchy || r.transform.root.gameObject.asset) continue;
+				if (r.useGravity) r.velocity += gravity * deltaTime;
+				r.transform.position += r.velocity * deltaTime;
+			}
+		}
 
 		// Sends OnTriggerEnter(other) to both objects once when two colliders start to overlap, one being a trigger and
 		// one object (or a parent) holding a Rigidbody, as Unity does.

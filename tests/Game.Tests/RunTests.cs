@@ -173,6 +173,13 @@ public class RunJobTests : IDisposable {
 		Assert.Equal(0f, Time.timeScale);
 		Click("BtnManager", "ClickResumeBtn");
 		Assert.True(Until(() => Time.timeScale == 1f, 5));
+		// Two hits by a small enemy: the first starts the line chase, the second drops the ninja off its line to its death.
+		Collider spider = new GameObject("spider").AddComponent<BoxCollider>();
+		(spider.tag, spider.transform.position) = ("enemy_spider", new Vector3(0f, 100000f, 0f));
+		Assert.True(Until(() => { ninja.SendMessage("OnTriggerEnter", spider); return ninja.isDying; }, 10));
+		Assert.True((bool)typeof(CSNinja).GetField("isLineFallOver", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ninja));
+		// It falls off the screen, which brings the continue board, then the results.
+		Assert.True(Until(() => ninja.transform.position.y < -400f, 10));
 		Assert.True(Until(Finished, 60));
 		Assert.True(ninja.Score_Total > 0 && ninja.flDistance > 0);
 		Assert.Equal((uint)ninja.Score_Total, data.myBestScore);
@@ -232,6 +239,10 @@ public class RunJobTests : IDisposable {
 		// The run goes on in the new scene, the game built again ahead of the ninja.
 		float landed = ninja.flDistance;
 		Assert.True(Until(() => ninja.flDistance > landed + 5 && Array.Exists(UnityEngine.Object.FindObjectsOfType(typeof(CSEnemy)), e => ((CSEnemy)e).transform.position.x > ninja.transform.position.x), 20));
+		// The rush is reported spent once: the server holds none for the next run.
+		Assert.True(Until(Finished, 90));
+		string state = File.ReadAllText(Environment.GetEnvironmentVariable("GAME_SERVER_STATE"));
+		Assert.Equal(0, System.Text.Json.JsonSerializer.Deserialize<List<GameServer.Player>>(state, new System.Text.Json.JsonSerializerOptions { IncludeFields = true })[0].Items[101]);
 	}
 
 	[Fact]
