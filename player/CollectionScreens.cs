@@ -60,8 +60,10 @@ namespace Player {
 			GameObject none = new GameObject("none");
 			UnityEngine.Object.DestroyImmediate(none);
 			btn.theObjCharacter = btn.theObjDragon = none;
+			// The ninja menu's change-weapon button and the weapon screen's equip button (the guide's steps 1 and 3 point at them).
 			btn.characterMenuPrefab = Prefab<CSCharacterControl>("CharacterMenu", c => {
-				c.characterWeaponPrefab = Prefab<CSCharacterWeapon>("CharacterWeapon").gameObject;
+				c.changeWeaponButton = W.Button("changeWeaponButton", c.transform, "Weapon", true).transform;
+				c.characterWeaponPrefab = Prefab<CSCharacterWeapon>("CharacterWeapon", w => w.equipButton = W.Button("equipButton", w.transform, "Equip").transform).gameObject;
 				c.characterDetailPrefab = Prefab<CSCharacterDetail>("CharacterDetail").gameObject;
 				c.unlockArchimedesPrefab = Prefab<CSUnlockArchimedes>("UnlockArchimedes").gameObject;
 			}).gameObject;

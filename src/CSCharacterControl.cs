@@ -17,6 +17,7 @@ public class CSCharacterControl : MonoBehaviour {
 	public GameObject lockedContainer;
 	public Text unlockCost;
 	public GameObject levelUpButton;
+	public Transform changeWeaponButton;
 	public Text levelUpCoin;
 	public Text levelUpJade;
 	public GameObject selectedMark;
@@ -43,6 +44,8 @@ public class CSCharacterControl : MonoBehaviour {
 		currentNinja = PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName;
 		characterList.ScrollToIndex((int)currentNinja);
 		UpdateNinjaLvView(currentNinja);
+		if(PublicHolder.Instance.GlobalData.isNewWeaponGuide && PublicHolder.Instance.GlobalData.Title.CurrentLevelIndex >= 2)
+			CSNinja.singleNinja.ShowNewWeaponGuide(changeWeaponButton, 1);
 	}
 
 	private void OnCharacterListDragEnd() {
@@ -155,8 +158,11 @@ public class CSCharacterControl : MonoBehaviour {
 	}
 
 	public void ShowNewWeaponInfo(BanWeapon weapon) {
-		if(theWeapon != null)
-			theWeapon.GetComponent<CSCharacterWeapon>().ShowWeaponInfo(weapon);
+		if(theWeapon == null)
+			return;
+		theWeapon.GetComponent<CSCharacterWeapon>().ShowWeaponInfo(weapon);
+		if(PublicHolder.Instance.GlobalData.isNewWeaponGuide && PublicHolder.Instance.GlobalData.Title.CurrentLevelIndex >= 2)
+			CSNinja.singleNinja.ShowNewWeaponGuide(theWeapon.GetComponent<CSCharacterWeapon>().equipButton, 3);
 	}
 
 	public bool IsNinjaOperated() {

@@ -224,10 +224,16 @@ public class CollectionJobTests : IDisposable {
 		Assert.True(Until(() => GameObject.Find("NewWeaponReward(Clone)") != null, 10));
 		Click("NewWeaponReward(Clone)", "ClickCloseBtn");
 		Assert.Equal((505, 102000ul, 5), (g.GetBanWeaponTempByInstID(10).id, g.Bank.Coins, (int)g.Treasure.TreasureAmount(TreasureName.Hammer_Iron)));
-		const string arms = "BtnManager/altCanvas/CharacterWeapon(Clone)";
+		const string arms = "BtnManager/altCanvas/CharacterWeapon(Clone)", guide = "BtnManager/altCanvas/WeaponGuide(Clone)/targetObjectContainer/";
 		Click("BtnManager", "ClickCharacter");
+		// Step 1's text and arrow on the ninja menu's change-weapon button, step 3's on the equip button once the Snow Sword is picked.
+		CSWeaponGuide steps = CSNinja.singleNinja.theNewWeaponGuide.GetComponent<CSWeaponGuide>();
+		Assert.Equal((1, "CSWIN_WORDS_IN_WEAPON_GUIDE_002", true), ((int)steps.step, steps.middleText.text, steps.animationContainer.gameObject.activeSelf));
+		Assert.NotNull(GameObject.Find(guide + "changeWeaponButton"));
 		Click(Top + "CharacterMenu(Clone)", "ClickChangeWeapon");
-		Click("BtnManager/altCanvas/WeaponGuide(Clone)/targetObjectContainer/CharacterWeaponCell(Clone)", "ClickChangeWeapon");
+		Click(guide + "CharacterWeaponCell(Clone)", "ClickChangeWeapon");
+		Assert.Equal((3, "CSWIN_WORDS_IN_WEAPON_GUIDE_004", true), ((int)steps.step, steps.topText.text, steps.animationContainer.gameObject.activeSelf));
+		Assert.NotNull(GameObject.Find(guide + "equipButton"));
 		Click(arms, "ClickEquipWeapon");
 		Click(arms, "ClickGoToWeaponView");
 		Click(Top + "WeaponUpgrade(Clone)", "OnTap", "0");
