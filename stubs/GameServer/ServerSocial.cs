@@ -75,7 +75,7 @@ namespace GameServer
 			switch (id) {
 				case 1: return (long)(p.Jade += (ulong)n);
 				case 2: return (long)(p.Coin += (ulong)n);
-				case 3: return p.Fame += (uint)n;
+				case 3: p.Fame += (uint)n; return Fame(p);
 				default:
 					int have;
 					p.Items.TryGetValue(id, out have);
@@ -135,7 +135,6 @@ namespace GameServer
 			if (p.MissionIndex > 5) return Row(54, -4);
 			if (p.MissionAmount < Convert.ToUInt32(c[4])) return Row(54, -2);
 			Credit(p, 3, Convert.ToInt32(c[7]));
-			Fame(p);
 			Credit(p, Convert.ToInt32(c[8]), Convert.ToInt32(c[9]));
 			p.MissionIndex++;
 			p.MissionAmount = 0;
@@ -382,12 +381,14 @@ namespace GameServer
 			return Row(funcId, p.TitleMissions.Cast<object>().ToArray());
 		}
 
-		// Group 1-4: once open pays fame (group + 1) as DojoMissionDailyCell shows; then fame, title, hammers, fish. -1 passed, -2 not open.
+		// Group 1-4: once open pays fame (group + 1) as DojoMissionDailyCell shows and the 10 iron hammers of CSTutorialHint's result;
+		// then fame, title, hammers, fish. -1 passed, -2 not open.
 		static Table PassTitleMission(Player p, int group) {
 			if (group < 1 || group > 4 || p.TitleMissions[group - 1] == 0) return Row(53, -2);
 			if (p.TitleMissions[group - 1] % 2 == 0) return Row(53, -1);
 			p.TitleMissions[group - 1]++;
 			Credit(p, 3, group + 1);
+			Credit(p, 201, 10);
 			return Row(53, 0, p.Fame, p.Title, Held(p, 201), Held(p, 4));
 		}
 	}

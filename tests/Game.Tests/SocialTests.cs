@@ -252,14 +252,12 @@ public class SocialTests : IDisposable {
 		return true;
 	}
 
-	// A Student of rank 12 with a second ninja jumps the exam's enemies (a saw behind an item too), then dies and
-	// continues with that ninja (3 jade, the exam's continue), jumps the rest and passes: FuncId 14 gives the title, the
-	// new-title window closes on it and the dojo lists the title missions it opens.
+	// A Student of rank 12 by a gift code's fame (its title given with it) with a second ninja jumps the exam's enemies
+	// (a saw behind an item too), then dies and continues with that ninja (3 jade, the exam's continue), jumps the rest
+	// and passes: FuncId 14 gives the title, the new-title window closes on it and the dojo lists the title missions it opens.
 	[Fact]
 	public void TitleExamRunIsPassedAfterAContinueAndItsTitleUpOpensTitleMissions() {
-		uint id = Start(before: Named, edit: players => {
-			players[0]["Title"] = 1;
-			players[0]["Fame"] = 120;
+		uint id = Start("12.345=3x120", before: me => { Named(me); Req(41, me, 12, 345); }, edit: players => {
 			players[0]["Jade"] = 300;
 			players[0]["NinjaLevels"] = new JsonArray(1, 1, 0, 0, 0, 0, 0, 0, 0);
 		});
@@ -286,9 +284,9 @@ public class SocialTests : IDisposable {
 	}
 
 	// A Genin's dojo opens on the open title missions (Initiate and Generalist Training); the first one's run, its enemies
-	// jumped, ends on the bonus button that pays its fame (+2) once.
+	// jumped, ends on the bonus button that pays its fame (+2) and the ten iron hammers its result shows once.
 	[Fact]
-	public void DojoTitleMissionIsPlayedAndPaysItsFameOnce() {
+	public void DojoTitleMissionIsPlayedAndPaysItsFameAndHammersOnce() {
 		uint id = Start(before: Named, edit: players => {
 			players[0]["Title"] = 2;
 			players[0]["Fame"] = 200;
@@ -305,7 +303,9 @@ public class SocialTests : IDisposable {
 		Player.Program.Click("TutorialHint(Clone)", "ClickAcceptBonus", null);
 		Assert.True(Until(() => Data.Tutorial.ListOfTitleMission[0].State == TutorialState.Passed, 5));
 		Assert.Equal("202", Req(2, id)[3]);
+		Assert.Equal(10, Data.Treasure.TreasureAmount(TreasureName.Hammer_Iron));
 		Assert.Equal("-1", Req(53, id, 1)[0]);
+		Assert.Equal(new[] { "201", "10" }, Req(104, id));
 	}
 
 	// The missions panel opens on the events: a ready event of the server's list (id 7, login type 0, target 0: 1000 coins)
