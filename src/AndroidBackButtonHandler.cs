@@ -20,14 +20,18 @@ public class AndroidBackButtonHandler : MonoBehaviour {
     public static bool enableBackButton = true;
 
     /// <summary>
-    /// Only claims the singleton when none exists yet. A later scene copy stays alive but does not
-    /// replace the first one.
+    /// Only claims the singleton when none exists yet. A later scene copy removes itself and does
+    /// not replace the first one.
     /// </summary>
     void Start ()
     {
         if (_instance == null)
         {
             _instance = this;
+        }
+        else if (_instance != this)
+        {
+            Destroy(this);
         }
     }
 
