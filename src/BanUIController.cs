@@ -621,6 +621,8 @@ public class BanUIController : MonoBehaviour
     {
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
         PublicHolder.Instance.NetworkCallback.Callback_StrengthenWeapon_Event -= WeaponUpgradeAnswer;
+        // The busy flag is cleared for every reply, so later upgrade requests are accepted.
+        b_Inconnecting = false;
         Debug.LogWarning(tab);
 
         if(isSuccess && tab != null)
@@ -645,10 +647,6 @@ public class BanUIController : MonoBehaviour
                 
                 WeaponStrengthenAck ack = new WeaponStrengthenAck();
                 
-                // The busy flag is cleared only on the success path. After a failed code, a false
-                // isSuccess or a null table, b_Inconnecting stays true and later upgrade requests
-                // are ignored.
-                b_Inconnecting = false;
                 ulong weaponInstId = 0;
                 if(!ulong.TryParse(tab.Value[0][2], out weaponInstId))
                     weaponInstId = 0;
@@ -691,7 +689,8 @@ public class BanUIController : MonoBehaviour
 				
 				#region swrve
 				string weap_str = "" + weaponId;
-				IDToEnglishDatabase.database.TryGetValue((int)weaponId, out weap_str);
+				if (!IDToEnglishDatabase.database.TryGetValue((int)weaponId, out weap_str))
+					weap_str = "" + weaponId;
 				
 				// usedMaterials[0] throws if the upgrade was sent with no materials. The loop that
 				// follows names the rest material_2, material_3 and so on.
