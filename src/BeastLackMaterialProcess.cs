@@ -260,6 +260,7 @@
             return;
             }
             CSBtnManager.singleBtnManager.DisableBtn(0.5f);
+            AndroidBackButtonHandler.Instance.RemoveLastEvent();
             CSBtnManager.singleBtnManager.showLotteryInterface(false);
             Destroy(gameObject);
         }
