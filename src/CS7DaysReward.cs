@@ -10,6 +10,7 @@ using DataFormat;
 public class CS7DaysReward : MonoBehaviour {
 	
 	public bool wasShownFromButton = false;
+	private bool backEventAdded = false;
 	//Reward main content container
 	public Transform[] rewardContainers = new Transform[0];
 	
@@ -43,6 +44,8 @@ public class CS7DaysReward : MonoBehaviour {
 		}else{
 			AndroidBackButtonHandler.Instance.AddEvent(ClickGet7DaysReward);
 		}
+
+		backEventAdded = true;
 
 		ShowDailyReward();
 	}
@@ -85,6 +88,7 @@ public class CS7DaysReward : MonoBehaviour {
 		// The back-button handler is removed before the request, so a second back press cannot
 		// claim again.
 		AndroidBackButtonHandler.Instance.RemoveLastEvent();
+		backEventAdded = false;
 		
 		// Buttons stay disabled up to 5 seconds or until OnTakeLoginReward re-enables them.
 		CSBtnManager.singleBtnManager.DisableBtn(5.0f);
@@ -245,7 +249,10 @@ public class CS7DaysReward : MonoBehaviour {
 	}
 
 	public void ClickConfirmGetReward(){
-		AndroidBackButtonHandler.Instance.RemoveLastEvent();
+		if(backEventAdded){
+			AndroidBackButtonHandler.Instance.RemoveLastEvent();
+			backEventAdded = false;
+		}
 		
 		Destroy(gameObject);
 	}
