@@ -23,6 +23,7 @@ public class CSAcceptEnergy : MonoBehaviour {
 		};
 		SwrveComponent.Instance.SDK.NamedEvent ("gameplay.friend_action."+"decline_energy",eParameters);
 
+		AndroidBackButtonHandler.Instance.RemoveLastEvent();
 		Destroy(gameObject);
 	}
 	
