@@ -571,6 +571,10 @@ public class CSContinueNinjaLogic : MonoBehaviour
         {
             CSReceiveRewardDialog.Instance.ShowReceivedWord(message, 2f);
             CSNinja.singleNinja.isContinueForCoin = false;
+            if (result != -2 && result != -3)
+            {
+                StartCountDownFromPrevious();
+            }
         }
     }
 
@@ -754,6 +758,11 @@ public class CSContinueNinjaLogic : MonoBehaviour
 
     public void ClickMoneyContinue()
     {
+        if (CSBtnManager.singleBtnManager.isBtnNotWork)
+        {
+            return;
+        }
+        CSBtnManager.singleBtnManager.DisableBtn(1f);
         // The jade check runs on the client before any network call. If jade is short, the buy
         // screen opens and the countdown stops.
         if (!hasWatchedAd && PublicHolder.Instance.GlobalData.Bank.Jades < 10ul)
