@@ -855,6 +855,7 @@ public class CSDailyMission : MonoBehaviour
         {
             PublicHolder.Instance.GlobalData.TheMonthlyCard.ResetMonthCard(tab.Value[0][0], tab.Value[0][1]);
         }
+        ShowActivityScroll();
     }
 
     private void ShowActivityView()
@@ -869,7 +870,7 @@ public class CSDailyMission : MonoBehaviour
         SwrveComponent.Instance.SDK.NamedEvent("ui.interaction." + payload["event_subtype"], payload);
 
         // The monthly card is synced from the server when the gift box is shown but the card
-        // hasn't been received. The scroll list is not built on that path.
+        // hasn't been received. The scroll list is built on that path once the reply arrives.
         if (!PublicHolder.Instance.GlobalData.TheMonthlyCard.isGetMonthlyCard && PublicHolder.Instance.GlobalData.isShowGiftBox)
         {
             SyncMonthlyCardInfo();
