@@ -1104,7 +1104,7 @@ private byte preDragon;
 				else
 				{
 					PublicHolder.Instance.GlobalData.Logger(string.Format("{0} itemData is null", dragonName), true);
-					txFlyBonusNextValue.Text = string.Format("-->(" + PublicHolder.Instance.WordsInNinja.StrWordsInDragonControl[0] + " {0}%)", (int)(GetFlyBonus(dragonName, nextItem) * 0.35));
+					txFlyBonusNextValue.Text = string.Format("-->(" + PublicHolder.Instance.WordsInNinja.StrWordsInDragonControl[0] + " {0}%)", (int)(GetFlyBonus(dragonName, curAddItem) * 0.35));
 					txFeedBonusNextValue.Text = string.Empty;
 				}
 			}
