@@ -50,6 +50,8 @@ public class CSFriend : CCListItem
 	int FriendWeaponRank = 1;
 
 	protected CSGlobalData.FriendProperty mLastData;
+
+	private Action<bool> mIconRelease;
 	// ==========================================
 	/// <summary>
 	/// 数据刷新;
@@ -59,6 +61,10 @@ public class CSFriend : CCListItem
 	public override void SetContent (object content,int dataIdx)
 	{
 		base.SetContent (content , dataIdx);
+		if (null != mIconRelease) {
+			mIconRelease (false);
+			mIconRelease = null;
+		}
         
 		//显示Youxin头像;
 		CSGlobalData.FriendProperty fpp = mDataHold as CSGlobalData.FriendProperty;
@@ -87,7 +93,14 @@ public class CSFriend : CCListItem
 
 						// The icon is downloaded at 64x64. The renderer stays hidden until
 						// OnYixinIconRetrievedOver runs and unsubscribes itself.
-						PublishChannelHandler.Singleton.InGameFriends [fpp.SnID].OnIconRetrived += OnYixinIconRetrievedOver;
+						var guy = PublishChannelHandler.Singleton.InGameFriends [fpp.SnID];
+						guy.OnIconRetrived += OnYixinIconRetrievedOver;
+						mIconRelease = (bool done) => {
+							guy.OnIconRetrived -= OnYixinIconRetrievedOver;
+							if (done) {
+								guy.IsGetIcon = true;
+							}
+						};
 						PublishChannelHandler.Singleton.StartRetriveGuyProfileIcon (PublishChannelHandler.Singleton.InGameFriends [fpp.SnID], 64 , 64);
 					}
 				} else {
@@ -103,6 +116,9 @@ public class CSFriend : CCListItem
 
 	private void OnYixinIconRetrievedOver(UnityEngine.Texture2D icon)
 	{
+		if (null == mIconRelease) {
+			return;
+		}
 		if (null != icon) {
 			TrYixinHead.GetComponent<Renderer> ().enabled = true;
 			TrYixinHead.GetComponent<Renderer> ().material.mainTexture = icon;
@@ -115,10 +131,10 @@ public class CSFriend : CCListItem
 			return;
 		}
 		// The handler is removed and the icon is marked as fetched, so the next SetContent uses
-		// the cached ProfileTex instead of downloading again. This step depends on the row still
-		// holding the same friend's data.
-		PublishChannelHandler.Singleton.InGameFriends [fpp.SnID].OnIconRetrived -= OnYixinIconRetrievedOver;
-		PublishChannelHandler.Singleton.InGameFriends [fpp.SnID].IsGetIcon = true;
+		// the cached ProfileTex instead of downloading again. This step uses the friend captured
+		// when the handler was added.
+		mIconRelease (true);
+		mIconRelease = null;
 	}
 
 	/// <summary>
