@@ -58,6 +58,9 @@ public class CSFriend_Country : CCListItem
 	}
 	
 	protected CSGlobalData.DomainProperty mLastData;
+
+	// Entry whose details are being requested; only one request is outstanding at a time.
+	private static CSGlobalData.DomainProperty sPendingEntry;
 	
 	public CSGlobalData.DomainProperty DomainProperty
 	{
@@ -156,6 +159,14 @@ public class CSFriend_Country : CCListItem
 			{
 				if (DomainProperty.CharDetails == null)
 				{
+					if (sPendingEntry != null)
+					{
+						return;
+					}
+					sPendingEntry = DomainProperty;
+					// A request the wait circle gives up on must not block later taps.
+					CSCallBackEvent.singleCallBack.onNetworkTimeout -= ClearPendingEntry;
+					CSCallBackEvent.singleCallBack.onNetworkTimeout += ClearPendingEntry;
 					if (!PublicHolder.Instance.GlobalData.client.HeartBeat())
 					{
 						PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent -= OnClickFriendBtnEntry;
@@ -180,7 +191,7 @@ public class CSFriend_Country : CCListItem
 
 	#region OnClickFriendBtn
 	/// <summary>
-	/// Continues after an optional reconnect and requests the player's details by the row's ID. On
+	/// Continues after an optional reconnect and requests the tapped entry's details by its ID. On
 	/// failure the wait circle is simply hidden.
 	/// </summary>
 	private void OnClickFriendBtnEntry(bool isSuccess)
@@ -192,8 +203,18 @@ public class CSFriend_Country : CCListItem
 			PublicHolder.Instance.NetworkCallback.Callback_GetPlayerDetailInfo_Event -= OnClickFriendBtn;
 			PublicHolder.Instance.NetworkCallback.Callback_GetPlayerDetailInfo_Event += OnClickFriendBtn;
 			CSCallBackEvent.singleCallBack.isShowWaitCircle = true;
-			PublicHolder.Instance.GlobalData.client.GetPlayerDetailInfo(DomainProperty.ID);
+			PublicHolder.Instance.GlobalData.client.GetPlayerDetailInfo(sPendingEntry.ID);
 		}
+		else
+		{
+			ClearPendingEntry();
+		}
+	}
+
+	private static void ClearPendingEntry()
+	{
+		CSCallBackEvent.singleCallBack.onNetworkTimeout -= ClearPendingEntry;
+		sPendingEntry = null;
 	}
 	
 	/// <summary>
@@ -206,7 +227,9 @@ public class CSFriend_Country : CCListItem
 	{
 		CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
 		PublicHolder.Instance.NetworkCallback.Callback_GetPlayerDetailInfo_Event -= OnClickFriendBtn;
-		if (isSuccess&&tab!=null) 
+		CSGlobalData.DomainProperty entry = sPendingEntry;
+		ClearPendingEntry();
+		if (isSuccess&&tab!=null&&entry!=null) 
 		{
 			MobileClient.TableManager tableManager = MobileClient.SystemEnv.GetInstance().GetManager<MobileClient.TableManager>();
 			var WeaponTable = tableManager.GetTable<MobileClient.WeaponTable>();
@@ -276,8 +299,8 @@ public class CSFriend_Country : CCListItem
 			}
 			charDetails = new CSGlobalData.CharacterDetails(FriendDetail, list, myCup);
 			// The result is cached on the entry so that later taps skip the request.
-			DomainProperty.CharDetails = charDetails;
-			CSNinja.singleNinja.ClickDomainInfo(DomainProperty);
+			entry.CharDetails = charDetails;
+			CSNinja.singleNinja.ClickDomainInfo(entry);
 		}
 	}
 	#endregion
