@@ -31,6 +31,8 @@ public class CSFriend_CountryBest : CCListItem
 
   protected CSGlobalData.DomainProperty mLastData;
 
+  CSGlobalData.DomainProperty mPendingData;
+
   public override void RefeshItemContent()
   {
     UpdateView();
@@ -89,6 +91,7 @@ public class CSFriend_CountryBest : CCListItem
       // detail view.
       if (DomainProperty.CharDetails == null)
       {
+        mPendingData = DomainProperty;
         // With no live connection, reconnect first and continue from the status-changed event. The
         // unsubscribe before subscribe keeps repeated taps from registering the handler twice.
         if (!PublicHolder.Instance.GlobalData.client.HeartBeat())
@@ -122,7 +125,7 @@ public class CSFriend_CountryBest : CCListItem
       PublicHolder.Instance.NetworkCallback.Callback_GetPlayerDetailInfo_Event -= OnClickFriendBtn;
       PublicHolder.Instance.NetworkCallback.Callback_GetPlayerDetailInfo_Event += OnClickFriendBtn;
       CSCallBackEvent.singleCallBack.isShowWaitCircle = true;
-      PublicHolder.Instance.GlobalData.client.GetPlayerDetailInfo(DomainProperty.ID, true);
+      PublicHolder.Instance.GlobalData.client.GetPlayerDetailInfo(mPendingData.ID, true);
     }
   }
 
@@ -212,8 +215,8 @@ public class CSFriend_CountryBest : CCListItem
 
       detail = new CSGlobalData.CharacterDetails(listFriend, listDragon, highestScore);
 
-      DomainProperty.CharDetails = detail;
-      CSNinja.singleNinja.ClickDomainInfo(DomainProperty);
+      mPendingData.CharDetails = detail;
+      CSNinja.singleNinja.ClickDomainInfo(mPendingData);
     }
   }
 
