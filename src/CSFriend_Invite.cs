@@ -37,7 +37,17 @@ public class CSFriend_Invite : CCListItem
     {
       // The icon arrives asynchronously; OnYixinIconRetrievedOver draws it and marks the info as
       // fetched.
-      info.OnIconRetrived += OnYixinIconRetrievedOver;
+      info.OnIconRetrived += icon =>
+      {
+        if (ReferenceEquals(mDataHold, info))
+        {
+          OnYixinIconRetrievedOver(icon);
+        }
+        else
+        {
+          info.IsGetIcon = true;
+        }
+      };
       PublishChannelHandler.Singleton.StartRetriveGuyProfileIcon(info, 64, 64);
     }
     else
@@ -131,14 +141,14 @@ public class CSFriend_Invite : CCListItem
   void OnSendFriendInvite(bool isSuccess)
   {
     print(" on send friend invite");
+    CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
+    PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent -= OnSendFriendInvite;
+
     // The row may have been unbound by the time the callback fires.
     if (CSSocialGuyInfo == null)
     {
       return;
     }
-
-    CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
-    PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent -= OnSendFriendInvite;
 
     if (isSuccess)
     {
@@ -169,13 +179,13 @@ public class CSFriend_Invite : CCListItem
   void OnIniviteFriendToOurGame(bool isSuccess, DataFormat.Table tab)
   {
     print("OnIniviteFriendToOurGame  on send friend invite");
+    CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
+    PublicHolder.Instance.NetworkCallback.Callback_IniviteFriendToOurGame_Event -= OnIniviteFriendToOurGame;
+
     if (CSSocialGuyInfo == null)
     {
       return;
     }
-
-    CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
-    PublicHolder.Instance.NetworkCallback.Callback_IniviteFriendToOurGame_Event -= OnIniviteFriendToOurGame;
 
     if (isSuccess && tab.Value != null && tab.Value.Count > 0)
     {
