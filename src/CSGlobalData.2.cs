@@ -823,8 +823,8 @@ public partial class CSGlobalData:MonoBehaviour
 			}
 			else
 			{
-				// tab is indexed on failure as well, so a failed login with no rows throws here.
-				Logger("Login Failed:" + tab.Value[0][0], true);
+				// The first cell is logged only when the failure table has one.
+				Logger("Login Failed:" + ((tab != null && tab.Value != null && tab.Value.Count > 0 && tab.FieldCount > 0) ? tab.Value[0][0] : string.Empty), true);
 			}
 
 		}
@@ -895,13 +895,14 @@ public partial class CSGlobalData:MonoBehaviour
 			DateTime dt;
             
 			System.Globalization.DateTimeFormatInfo dtFormat = new System.Globalization.DateTimeFormatInfo();
-            // Only LongDatePattern is set, so Convert.ToDateTime may not follow this pattern. A
+            // The compact pattern is tried first, then Convert.ToDateTime. A
             // failed parse lands in the catch and uses local time.
             dtFormat.LongDatePattern = "yyyyMMddHHmmss";
             
 			try
 			{
-                dt = Convert.ToDateTime(timeString, dtFormat);
+                if (!DateTime.TryParseExact(timeString, "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dt))
+                    dt = Convert.ToDateTime(timeString, dtFormat);
 			}
 			catch
 			{
