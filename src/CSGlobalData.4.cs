@@ -202,7 +202,7 @@ public partial class CSGlobalData : MonoBehaviour
 		}
 		else
 		{
-			Logger(" fail on get login reward" + tab.Value[0][0], true);
+			Logger(" fail on get login reward" + ((tab != null && tab.Value != null && tab.Value.Count > 0 && tab.FieldCount > 0) ? tab.Value[0][0] : string.Empty), true);
 		}
 		
 		// The system-loading chain continues here whether or not the login record arrived, so a
