@@ -643,9 +643,9 @@ public partial class CSGlobalData : UnityEngine.MonoBehaviour {
 		public bool AddPiece(uint iPiece = 1){
 			if(!IsLocked)
 				return false;
-			if(iHavePiece + iPiece >= iUnlockCost)
+			if(iHavePiece + iPiece >= UnlockCost)
 			{
-				iHavePiece = iUnlockCost;
+				iHavePiece = UnlockCost;
 				Unlock();
 				return true;
 			}
