@@ -1070,7 +1070,7 @@ public partial class CSGlobalData : MonoBehaviour
             {
                 listFriend.RemoveAt(_idx);
             }
-            for (int i = _idx; i < listFriend.Count; i++)
+            for (int i = Math.Max(_idx, 0); i < listFriend.Count; i++)
             {
                 listFriend[i].Idx = i;
             }
