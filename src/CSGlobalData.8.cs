@@ -720,7 +720,7 @@ public partial class CSGlobalData : MonoBehaviour
 			// bar grew.
 			mPreLevelFameLeft = mLevelFameLeft;
 			mPreFameGapBetween2Level = mFameGapBetween2Level;
-			if (mCurrentLevelIndex < mLevelCount - 1)
+			if (mCurrentLevelIndex < mLevelCount)
 			{
 				// Gap between this level's threshold and the previous one. With thresholds 100 and
 				// 300 and a fame of 150, the gap is 200 and left is 50.
@@ -729,7 +729,7 @@ public partial class CSGlobalData : MonoBehaviour
 			}
 			else
 			{
-				// From the second-to-last level upward, gap and left are both fixed at 1 so the
+				// At max level, gap and left are both fixed at 1 so the
 				// bar reads as full.
 				mFameGapBetween2Level = 1;
 				mLevelFameLeft = 1;
@@ -1399,6 +1399,12 @@ public partial class CSGlobalData : MonoBehaviour
 				num1 = 0;
 			}
 			mActivityId = num1;
+
+			DateTime endDate;
+			if (DateTime.TryParse(_endValid, out endDate))
+			{
+				mEndValid = endDate;
+			}
 
 			mActivityTitle = _msgTitle;
 			mActivityContent = _msgContent;
