@@ -919,6 +919,13 @@ public partial class CSGlobalData : MonoBehaviour
 			500
 		};
 		this.mTargetTitle = (0 ^ this.myintSecretor);
+		this.mflCurSkill = 0f - this.myfloatSecretor;
+		this.mCurrentTitleExamIndex = (0 ^ this.myintSecretor);
+		this.mTotalHammerAdd = (0 ^ this.myintSecretor);
+		this.mGetFeatherNum = (0 ^ this.myintSecretor);
+		this.mMeatAndMilkNum = (0 ^ this.myintSecretor);
+		this.mWeaponHammerNum = (0 ^ this.myintSecretor);
+		this.mPvPCount = (0 ^ this.myintSecretor);
 		this.isNeedLoadDailyMissionFromServer = true;
 		this.weaponTemp_Default = new BanWeaponTemp(501, 1, 0uL);
 		this.Certainly5StarWeaponTime = DateTime.Now;
