@@ -980,7 +980,7 @@ public class CSLoading: MonoBehaviour
         // start.
         if (!needsToReloadScene)
         {
-            StartCoroutine(loadScene());
+            StartCoroutine("loadScene");
         }
         ChangeTipsContents();
     }
@@ -1294,7 +1294,7 @@ public class CSLoading: MonoBehaviour
         // Whatever the result, including failure, timeout and an existing account, the code below
         // moves on to the Facebook login. Only a "-1" ID, meaning a new account, sends the Swrve
         // and Adjust events.
-        if (isSuccess && tab != null)
+        if (isSuccess && tab != null && tab.Value != null && tab.Value.Count > 0)
         {
             if(tab != null)
             {
