@@ -232,9 +232,8 @@ public class CSLottery : MonoBehaviour {
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
         if (isSuccess == true)
         {
-            // Blocks input from the moment the request goes out. The single-draw handler clears
-            // and resets it, and the ten-draw handler leaves it on until ShowLotteryResult hides
-            // it.
+            // Blocks input from the moment the request goes out. Both draw handlers clear it and
+            // set it again on success, and ShowLotteryResult then hides it.
             disableTouchLayer.gameObject.SetActive(true);
             CSCallBackEvent.singleCallBack.isShowWaitCircle = true;
             if (!is10Lottery)
@@ -402,6 +401,7 @@ public class CSLottery : MonoBehaviour {
         PublicHolder.Instance.GlobalData.Logger(" on 10 lottery entry " + isSuccess.ToString() + " tab is " + tab, false);
         PublicHolder.Instance.NetworkCallback.Callback_GoodLuckMultiplyTenWithFish_Event -= On10LotteryEntry;
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
+        disableTouchLayer.gameObject.SetActive(false);
         if (isSuccess && tab != null)
         {
             int tempNum = -1;
@@ -415,6 +415,7 @@ public class CSLottery : MonoBehaviour {
             if (tempNum == 0)
             {
 
+                disableTouchLayer.gameObject.SetActive(true);
                 lotteryItemDataList.Clear();
                 int deltaOfHC1 = 0;
                 int deltaOfSC2 = 0;
