@@ -17,9 +17,14 @@ public class CSMenuTitleLevel : MonoBehaviour
 
 	void Start()
 	{
-		// Subscribed once in Start and never removed, so later rank changes also refresh this
+		// Subscribed once in Start and removed in OnDestroy, so later rank changes also refresh this
 		// panel.
 		PublicHolder.Instance.GlobalData.OnTitleLevelChange += TitleLevelChange;
+	}
+
+	void OnDestroy()
+	{
+		PublicHolder.Instance.GlobalData.OnTitleLevelChange -= TitleLevelChange;
 	}
 
 	void TitleLevelChange()
