@@ -403,10 +403,10 @@ public class CSMsgControl : MonoBehaviour
 				}
 				break;
 			}
-			// gameObject is never assigned here, so this condition rests only on the message type.
-			// Gift-code types reach this line after ShowRewardFromTab, and ShowReward then runs on
-			// the same dialog as well.
-			if (gameObject == null && this.currentUsingMsgUnit.MsgType != MsgType.Energy && this.currentUsingMsgUnit.MsgType != MsgType.ContinueBonus && this.currentUsingMsgUnit.MsgType != MsgType.PaidInfo)
+			// gameObject is never assigned here, so this condition rests on the message type and on
+			// whether a failure text was set. Gift-code types already used ShowRewardFromTab and are
+			// skipped here.
+			if (gameObject == null && string.IsNullOrEmpty(text) && this.currentUsingMsgUnit.MsgType != MsgType.Energy && this.currentUsingMsgUnit.MsgType != MsgType.ContinueBonus && this.currentUsingMsgUnit.MsgType != MsgType.PaidInfo && this.currentUsingMsgUnit.MsgType != MsgType.SystemForYouNotPopUp && this.currentUsingMsgUnit.MsgType != MsgType.SystemForYouPopUp && this.currentUsingMsgUnit.MsgType != MsgType.ActivityReward)
 			{
 				ObjReward.gameObject.SetActive(true);
 				ObjReward.ShowReward(DicReward, text2, text3, text4);
