@@ -35,6 +35,11 @@ public class CSMsgUnit : CCListItem {
 	{
 		base.SetContent (content, dataIdx);
 
+		// Drop any icon callback still pending for the friend previously bound to this item.
+		if (snID != null && PublishChannelHandler.Singleton != null && PublishChannelHandler.Singleton.InGameFriends != null && PublishChannelHandler.Singleton.InGameFriends.ContainsKey(snID))
+			PublishChannelHandler.Singleton.InGameFriends[snID].OnIconRetrived -= OnYixinIconRetrievedOver;
+		snID = null;
+
 		// The base call stores the content in mDataHold, so the cast has to come after it.
 		CSGlobalData.MsgUnit msg = mDataHold as CSGlobalData.MsgUnit;
 		if(msg == null)
