@@ -64,15 +64,11 @@ public class CSNameNinja:MonoBehaviour {
 
     public GameObject activeContainer = null;
 	/// <summary>
-	/// Confirms the entered name. The back button state is restored first, so it is undone even
-	/// when validation fails and returns early.
+	/// Confirms the entered name. The back button state is restored when the server reply closes
+	/// the dialog.
 	/// </summary>
 	public void ClickNameBoardOK()
     {
-        if (isReNameNinja)
-            AndroidBackButtonHandler.Instance.RemoveLastEvent();
-        else
-            AndroidBackButtonHandler.enableBackButton = true;
 
 
         _prevNickName = PublicHolder.Instance.GlobalData.myNickName;
@@ -109,7 +105,7 @@ public class CSNameNinja:MonoBehaviour {
 
     }
     /// <summary>
-    /// Second step after the connection check; on failure only the wait circle is hidden.
+    /// Second step after the connection check; on failure the wait circle is hidden and the previous name is restored.
     /// </summary>
     void OnClickNameBoardOK(bool isSuccess)
     {
@@ -122,6 +118,8 @@ public class CSNameNinja:MonoBehaviour {
             PublicHolder.Instance.NetworkCallback.Callback_SetNickname_Event += OnSetNickname;
             PublicHolder.Instance.GlobalData.client.SetNickname(PublicHolder.Instance.GlobalData.myId, PublicHolder.Instance.GlobalData.myNickName);
         }
+        else
+            PublicHolder.Instance.GlobalData.myNickName = _prevNickName;
     }
 
 	public SettingsUIController csSetting;
@@ -170,6 +168,11 @@ public class CSNameNinja:MonoBehaviour {
 
                     PublicHolder.Instance.GlobalData.iSetNickNameCount++;
 
+                    if (isReNameNinja)
+                        AndroidBackButtonHandler.Instance.RemoveLastEvent();
+                    else
+                        AndroidBackButtonHandler.enableBackButton = true;
+
                     if (!isReNameNinja)
                     {
                         activeContainer.SetActive(false);
@@ -195,11 +198,17 @@ public class CSNameNinja:MonoBehaviour {
                 case -1:
                     ninjaName = string.Empty;
                     STUserName.text = string.Empty;
+                    PublicHolder.Instance.GlobalData.myNickName = _prevNickName;
                     CSReceiveRewardDialog.Instance.ShowReceivedWord(PublicHolder.Instance.WordsInNinja.StrWordsInNameNinja[2], 4);
                     break;
 
                 case -2:
                     CSReceiveRewardDialog.Instance.ShowReceivedWord(PublicHolder.Instance.WordsInNinja.StrWordsInNameNinja[3], 4);
+                    PublicHolder.Instance.GlobalData.myNickName = _prevNickName;
+                    if (isReNameNinja)
+                        AndroidBackButtonHandler.Instance.RemoveLastEvent();
+                    else
+                        AndroidBackButtonHandler.enableBackButton = true;
 
                     PublicHolder.Instance.GlobalData.Bank.Reset(tab.Value[0][2], tab.Value[0][1]);
             		activeContainer.SetActive(false);
@@ -209,6 +218,7 @@ public class CSNameNinja:MonoBehaviour {
         else
         {
             print(" on set nick name fail : " );
+            PublicHolder.Instance.GlobalData.myNickName = _prevNickName;
         }
     }
 
