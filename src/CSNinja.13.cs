@@ -356,6 +356,7 @@ public partial class CSNinja : MonoBehaviour
         //初始化BonusContainer
         bonusContainer.Hide(0f, 0f, true);
         int iSceneList = 0;
+        bool _isLessonScene = false;
 
         iUpgradeToolTag1 = 0;
         iUpgradeToolTag2 = 0;
@@ -373,6 +374,7 @@ public partial class CSNinja : MonoBehaviour
                 if (!PublicHolder.Instance.GlobalData.isTitleExam && !SelectedTP.Name.Contains(PublicHolder.Instance.WordsInNinja.StrWordsInNinja[18]))
                 {
                     iSceneList = SelectedTP.UseScene;
+                    _isLessonScene = true;
                     PublicHolder.Instance.GlobalData.ninjaInUse.HandleNinja(new CSGlobalData.NinjaProperty(SelectedTP.UseNinja, 0, (int)SelectedTP.UseSword, 0, 0), new CSGlobalData.DragonProperty((DragonName)(iDragonIndex + 1), 0));
                     ChangeNinjaOutLook((int)PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName,true, PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex);
                 }
@@ -383,11 +385,11 @@ public partial class CSNinja : MonoBehaviour
                 }
             }
 
-            // This overrides the tutorial-set scene: first play always uses scene 0, otherwise
-            // iSceneNum + 1.
+            // First play always uses scene 0. Otherwise a lesson's own scene is kept, and
+            // lessons without one use iSceneNum + 1.
             if (isFirstPlayGame)
                 iSceneList = 0;
-            else
+            else if (!_isLessonScene)
                 iSceneList = (iSceneNum + 1);
         }
         else
