@@ -189,9 +189,9 @@ public partial class CSNinja : MonoBehaviour
             return;
         }
         PublicHolder.Instance.GlobalData.Logger("AJMD   POS8", false);
-        // tab.ToString() is called before the null check below, so a null tab throws here.
+        // A null tab is logged as "null" before the null check below.
         PublicHolder.Instance.GlobalData.Logger("AJMD        on check sn account 1" + isSuccess +
-                                                " tab is " + tab.ToString(), false);
+                                                " tab is " + (null != tab ? tab.ToString() : "null"), false);
         // Unsubscribe before handling, so the result is processed once per request.
         PublicHolder.Instance.NetworkCallback.Callback_CheckAccount_Event -= OnCheckSnAccount;
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
