@@ -179,13 +179,10 @@ public partial class CSNinja : MonoBehaviour
 
 	public  void ClickFriendBtn(int _idx, bool isRankList = false)
 	{
-        // The friend index is checked against AllFriends.Count but read from ListAllFriend, and
-        // the rank index is checked against AllCompetitions.Count. If either collection is empty,
-        // both views are refused.
-        if ((!isRankList && (_idx < 0 || _idx >= PublicHolder.Instance.GlobalData.AllFriends.Count)) ||
-            (isRankList && (_idx < 0 || _idx >= PublicHolder.Instance.GlobalData.AllCompetitions.Count)) ||
-            PublicHolder.Instance.GlobalData.AllFriends.Count == 0 ||
-            PublicHolder.Instance.GlobalData.AllCompetitions.Count == 0)
+        // Each index is checked against the list it is read from, ListAllFriend or
+        // ListAllCompetition.
+        if ((!isRankList && (_idx < 0 || _idx >= PublicHolder.Instance.GlobalData.AllFriends.ListAllFriend.Count)) ||
+            (isRankList && (_idx < 0 || _idx >= PublicHolder.Instance.GlobalData.AllCompetitions.ListAllCompetition.Count)))
         {
             return;
         }
@@ -729,10 +726,10 @@ public partial class CSNinja : MonoBehaviour
 
         int successFlag = 0;
 
-        // If the call failed or the table is empty, successFlag stays 0 and the success branch
-        // indexes into tab. That branch depends on the server sending a full row whenever the flag
+        // If the call failed or the table is missing or empty, successFlag becomes -3 and nothing
+        // changes. The success branch depends on the server sending a full row whenever the flag
         // is 0.
-        if (isSuccess && tab != null && tab.Value.Count > 0 && !int.TryParse(tab.Value[0][0], out successFlag))
+        if (!isSuccess || tab == null || tab.Value.Count <= 0 || !int.TryParse(tab.Value[0][0], out successFlag))
         {
             successFlag = -3;
         }
