@@ -66,9 +66,8 @@ public partial class CSNinja : MonoBehaviour
 
 			if (num == 3)
 			{
-				// Note the branch sense: a false isEnemy counts toward KillEnemy and a true one
-				// toward Obstacle.
-				if (!isEnemy)
+				// A true isEnemy counts toward KillEnemy and a false one toward Obstacle.
+				if (isEnemy)
 				{
 					KillEnemy++;
 					KillEnemyScore += iAddScore;
@@ -86,9 +85,9 @@ public partial class CSNinja : MonoBehaviour
 			iAddScore = 0;
 
 		// In Baifa mode the score added is iIfBaifaAddScore (2x base), while the popup shows
-		// iAddScore (1.5x base); e.g. base 200 gives 400 added and 300 shown. For num other than 3
-		// iIfBaifaAddScore stays 0, so nothing is added.
-		if (!CheckIfBaifaInSkill())
+		// iAddScore (1.5x base); e.g. base 200 gives 400 added and 300 shown. When
+		// iIfBaifaAddScore stays 0 (num other than 3, or a Sigui kill), iAddScore is added.
+		if (!CheckIfBaifaInSkill() || iIfBaifaAddScore == 0)
 			AddScoreBase(iAddScore);
 		else
 			AddScoreBase(iIfBaifaAddScore);
