@@ -325,8 +325,8 @@ public class CSNinjaWarEnd : MonoBehaviour {
 				}
 				
 				int CoTitle = 0;
-				if (!int.TryParse(tab.Value[0][11 + coBaseline], out title)) {
-					title = 0;
+				if (!int.TryParse(tab.Value[0][11 + coBaseline], out CoTitle)) {
+					CoTitle = 0;
 				}
 				int CoWin = 0;
 				if (!int.TryParse(tab.Value[0][12 + coBaseline], out CoWin)) {
@@ -378,7 +378,7 @@ public class CSNinjaWarEnd : MonoBehaviour {
 				MyData.ninjaIndex = (UInt32)ninjaIndex;
 				MyData.godDresses = (UInt32)clothIndex;
 				MyData.pvpMode = (UInt32)pvpMode;
-				MyData.title = (UInt32)win;
+				MyData.title = (UInt32)title;
 
 				CoData.roleId = ((coBaseline != 0)? OpponentID : TempID);
 				CoData.pvpMode = (UInt32)(PublicHolder.Instance.GlobalData.isSpeedMode? 0 : 1);
@@ -388,7 +388,7 @@ public class CSNinjaWarEnd : MonoBehaviour {
 				CoData.ninjaIndex = (UInt32)CoNinjaIndex;
 				CoData.godDresses = (UInt32)CoClothIndex;
 				CoData.pvpMode = (UInt32)pvpMode;
-				CoData.title = (UInt32)CoWin;
+				CoData.title = (UInt32)CoTitle;
 
 				CoNickName = Encoding.UTF8.GetBytes(CoPvpName);
 				
