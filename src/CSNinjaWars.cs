@@ -275,8 +275,10 @@ public class CSNinjaWars : MonoBehaviour {
         // Stops the timeout so the apply reply and the cancel cannot both run TryGetReadyPvpInfo.
         CancelInvoke("PvpMatchCancel");
         PublicHolder.Instance.NetworkCallback.Callback_ApplyForPvp_Event -= OnPvPMatchEntry;
-        // Reads tab without a null check even when isSuccess is false.
-        Debug.LogWarning(tab.ToString());
+        // Logs tab only when present; a failed reply may carry no table.
+        if (tab != null) {
+            Debug.LogWarning(tab.ToString());
+        }
         TryGetReadyPvpInfo(false);
     }
 
