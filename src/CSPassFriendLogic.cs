@@ -431,6 +431,9 @@ public class CSPassFriendLogic : MonoBehaviour {
 	/// </summary>
 	void OnDestroy()
 	{
+		if (_fpFriend != null && PublishChannelHandler.Singleton != null && PublishChannelHandler.Singleton.InGameFriends != null && PublishChannelHandler.Singleton.InGameFriends.ContainsKey(_fpFriend.SnID)) {
+			PublishChannelHandler.Singleton.InGameFriends[_fpFriend.SnID].OnIconRetrived -= OnYixinIconRetrievedOver;
+		}
 		CSNinja.singleNinja.ShowBackMenuBtn ();
 	}
 
