@@ -89,6 +89,7 @@ public class CSProgress : MonoBehaviour {
         TrProgress.gameObject.GetComponent<Renderer>().material.mainTextureOffset = new Vector2(1 - newScore / fFixedProgress, 0);
 		TrProgress.localPosition = new Vector3(fStartX + fDis * (newScore / fFixedProgress), TrProgress.localPosition.y, TrProgress.localPosition.z);
         // Always the "n/max" format, even when isPercent was requested.
-        STProgress.Text = ((int)newScore).ToString() + "/" + fFixedProgress.ToString();
+        if (STProgress != null)
+            STProgress.Text = ((int)newScore).ToString() + "/" + fFixedProgress.ToString();
     }
 }
