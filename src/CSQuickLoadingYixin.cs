@@ -159,6 +159,7 @@ public class CSQuickLoadingYixin : MonoBehaviour
             // Clearing the field stops ClickCloseWebView from closing it a second time; the cancel
             // is reported as a login status.
             _webView = null;
+            Destroy(gameObject);
             return true;
         }
         return false;
