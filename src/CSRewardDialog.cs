@@ -25,8 +25,8 @@ public class CSRewardDialog : MonoBehaviour
 
 	public void ShowRewardFromTab(Table tab, string _content)
 	{
-		// Registered before parsing so the back button can close the dialog even if it later
-		// destroys itself for empty content.
+		// Registered before parsing; it is removed again if the dialog later destroys itself
+		// for empty content.
 		AndroidBackButtonHandler.Instance.AddEvent(CloseDialog);
 		didAddBackEvent = true;
 
@@ -227,6 +227,7 @@ public class CSRewardDialog : MonoBehaviour
 
 	public void ShowReward(Dictionary<int, int> _dic, string _sfame, string _stitle, string _content)
 	{
+		if(!didAddBackEvent)
 		AndroidBackButtonHandler.Instance.AddEvent(CloseDialog);
 		didAddBackEvent = true;
 
@@ -310,6 +311,9 @@ public class CSRewardDialog : MonoBehaviour
 		{
 			// With neither rewards nor text there is nothing to show, so the dialog removes
 			// itself.
+			if(didAddBackEvent)
+			AndroidBackButtonHandler.Instance.RemoveLastEvent();
+			didAddBackEvent = false;
 			Destroy(gameObject);
 		}
 	}
