@@ -447,6 +447,6 @@ public class CSSetting : MonoBehaviour
 
     void ClickUpdateHistory()
     {
-        Application.OpenURL("www.game.example");
+        Application.OpenURL("http://www.game.example");
     }
 }
