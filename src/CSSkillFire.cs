@@ -32,9 +32,8 @@ public class CSSkillFire : MonoBehaviour
         mTimeSinceCD -= deltaTime;
     }
     /// <summary>
-    /// Looks for enemies within 300 units that no other fireball already targets. Every enemy that
-    /// becomes the nearest so far is added to EnemeyInAttack, so farther ones passed over earlier
-    /// in the scan also stay reserved even though no fireball goes to them.
+    /// Looks for enemies within 300 units that no other fireball already targets. Only the enemy that
+    /// is finally chosen as the nearest is added to EnemeyInAttack.
     /// </summary>
     public bool FindTarget()
     {
@@ -57,8 +56,6 @@ public class CSSkillFire : MonoBehaviour
             {
                 NearestObject = obj;
                 fMinDistance = distance;
-
-                mParentSkill.EnemeyInAttack.Add(obj);
             }
         }
 
@@ -79,8 +76,6 @@ public class CSSkillFire : MonoBehaviour
 
                     NearestObject = obj;
                     fMinDistance = distance;
-
-                    mParentSkill.EnemeyInAttack.Add(obj);
                 }
             }
         }
@@ -106,6 +101,7 @@ public class CSSkillFire : MonoBehaviour
             // Maps the target to its fireball so the parent skill can find the ball for that
             // enemy.
             mParentSkill.SubFireballAndTarget[NearestObject] = fireball_scprit;
+            mParentSkill.EnemeyInAttack.Add(NearestObject);
 
             gameObject.SetActive(false);
             
