@@ -68,6 +68,10 @@ public class CSSkillFireBuff : MonoBehaviour {
 	public float Radius = 10;
 	public float RotateSpeed = 30;// degrees per second
 
+	void Awake () {
+		mSkillTime += PublicHolder.Instance.GlobalData.myfloatSecretor;
+	}
+
 	// Use this for initialization
 	void Start () {
 		isDestroy = false;
@@ -126,7 +130,7 @@ public class CSSkillFireBuff : MonoBehaviour {
 
 		// Rotating the parent carries every child fire around the ring at RotateSpeed degrees per
 		// second.
-		transform.RotateAroundLocal (Vector3.up,RotateSpeed * dt);
+		transform.RotateAroundLocal (Vector3.up,Mathf.Deg2Rad * RotateSpeed * dt);
 
 		// begin to time to update fire
 		if (TimeBegin < SkillTime) {
