@@ -8,6 +8,8 @@ public class CSTitleExamResult : MonoBehaviour {
 
 	public Transform successContainer;
 	public Text successDescription;
+
+	private bool backEventRemoved;
 	
 	/// <summary>
 	/// Each result pushes one back-button event; both click handlers pop it first.
@@ -40,7 +42,10 @@ public class CSTitleExamResult : MonoBehaviour {
 	}
 	
 	public void ClickTitleExamSuccess() {
-		AndroidBackButtonHandler.Instance.RemoveLastEvent();
+		if (!backEventRemoved) {
+			backEventRemoved = true;
+			AndroidBackButtonHandler.Instance.RemoveLastEvent();
+		}
 
 		// With no live connection, waits for the network status event and starts a reconnect
 		// before sending the pass.
