@@ -67,6 +67,9 @@ public class CSTransferGuestToYixin : MonoBehaviour {
 		// destroyed object.
 		PublicHolder.Instance.NetworkCallback.Callback_SwitchAccount_Event -= this.OnSwitchAccount;
 		
+		if (!isSuccess)
+			return;
+		
 		CSNinja.singleNinja.DoYixinLogin();
 		
 		Destroy(this.gameObject);
