@@ -882,6 +882,7 @@ public class CSTutorialHint : MonoBehaviour
     public void BackToTutorialScene() {
         if (recordedBackEvent) {
             AndroidBackButtonHandler.Instance.RemoveLastEvent();
+            recordedBackEvent = false;
         }
         CSBtnManager.singleBtnManager.isBtnNotWork = false;
         Time.timeScale = 1f;
@@ -952,6 +953,7 @@ public class CSTutorialHint : MonoBehaviour
     public void ClickAcceptBonus() {
         if (recordedBackEvent) {
             AndroidBackButtonHandler.Instance.RemoveLastEvent();
+            recordedBackEvent = false;
         }
         if (CSBtnManager.singleBtnManager.isBtnNotWork) {
             return;
