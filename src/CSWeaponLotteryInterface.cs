@@ -748,12 +748,14 @@ public class CSWeaponLotteryInterface : MonoBehaviour {
 				//方法开始前调用一次
 				weaponList.Clear ();
 				PublicHolder.Instance.GlobalData.Bank.ResetJade (tab.Value[0][1],true);
+				PublicHolder.Instance.GlobalData.Treasure.Reset(TreasureName.Key_Gold, tab.Value[0][2]);
+				RefreshKeyCount();
 				drawAgainGoldKey.localScale = Vector3.zero;
 				drawAgainSilverKey.localScale = Vector3.zero;
 				drawAgainPurchaseContainer.localScale = Vector3.one;
 
 				uint _count1 = 0;
-				if (UInt32.TryParse(tab.Value[0][3], out _count1))
+				if (!UInt32.TryParse(tab.Value[0][3], out _count1))
 				{
 					_count1 = 0;
 				}
