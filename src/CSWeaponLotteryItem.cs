@@ -46,6 +46,7 @@ public class CSWeaponLotteryItem : MonoBehaviour {
 		if (int.Parse (_itemName) > 201)
         {
             
+			itemImage.gameObject.SetActive(true);
 			itemImage.SetSprite(_itemId);
 		}else
 		{
@@ -86,6 +87,7 @@ public class CSWeaponLotteryItem : MonoBehaviour {
 		{
 
 
+			hammerName.gameObject.SetActive(true);
 			hammerName.SetSprite(_itemName);
 		}else
 		{
