@@ -150,8 +150,10 @@ public class CSWeaponLotteryResult : MonoBehaviour {
 
 
 		// Only cfgIds above 500 are weapons; lower ids are materials, so WeaponRank and WeaponLv
-		// keep whatever the previous draw left.
+		// stay at zero for them.
 		if (weaponList.Count == 1) {
+			WeaponRank = 0;
+			WeaponLv = 0;
 			WeaponLotteryItem = new ItemLocalizationWrapper(itemtable.GetRecordByKey(weaponList[0].cfgId));
 			if (weaponList[0].cfgId > 500) {
 				weaponTableItem = new WeaponLocalizationWrapper(weaponTable.GetRecordByKey(weaponList[0].cfgId));
