@@ -705,7 +705,7 @@ public class ChannelOther : IChannel , IChannelAndroidCallbackPlugin
 	}
 	
 	public virtual bool hasLogin(){
-		return PublishChannelHandler.Singleton.AnrdoidPlguinInstance.Call<bool>("ResetCommonProp");
+		return PublishChannelHandler.Singleton.AnrdoidPlguinInstance.Call<bool>("HasLogin");
     }
 	
 	public virtual string getChannel(){
