@@ -261,7 +261,7 @@ public class CharacterList : UIList<CharacterCell, int>
             }
             else if (layoutType == UIListLayoutType.Horizontal)
             {
-                container.anchoredPosition = new Vector2(index * (cellSize.x + cellSpacing.x), 0);
+                container.anchoredPosition = new Vector2(-(index * (cellSize.x + cellSpacing.x)) - selectedTargetYOffset, 0);
             }
             if (this.onShowIndexComplete != null)
                 this.onShowIndexComplete();
