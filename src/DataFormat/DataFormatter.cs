@@ -178,10 +178,10 @@ namespace DataFormat
             {
                 return 0;
             }
-            int num = (this.mBlockCount % this.mFieldCount);
+            int num = ((this.mFieldCount == 0) ? 0 : (this.mBlockCount % this.mFieldCount));
             if ((num <= 0))
             {
-                this.mRecordCount = (this.mBlockCount / this.mFieldCount);
+                this.mRecordCount = ((this.mFieldCount == 0) ? 0 : (this.mBlockCount / this.mFieldCount));
             }
             else
             {
