@@ -56,6 +56,9 @@ public class DojoMissionDailyCell : UICell<DojoMissionDailyCell, CSGlobalData.Tu
 			}
 		}
 
+		isLocked = _data.State == TutorialState.Locked;
+		hasPassed = _data.State == TutorialState.Passed;
+
 		if (_data.State == TutorialState.Locked)
 		{
 			isLocked = true;
@@ -130,8 +133,8 @@ public class DojoMissionDailyCell : UICell<DojoMissionDailyCell, CSGlobalData.Tu
 			if( againContainer != null )
 			{
                 againContainer.SetActive(false);
-                // hasPassed is set only when againContainer exists, and it is never reset, so a
-                // reused cell keeps blocking clicks.
+                // hasPassed is also set from the state above, so it holds whether or not
+                // againContainer exists.
                 hasPassed = true;
             }
         }
