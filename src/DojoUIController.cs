@@ -66,10 +66,7 @@ public class DojoUIController : MonoBehaviour {
 		// data.
 		PublicHolder.Instance.GlobalData.Tutorial.InitTutorialSystem();
 
-		if (PublicHolder.Instance.GlobalData.Tutorial.CheckAnyTitleMission ())
-		{
-			isShowTitleMission = true;
-		}
+		isShowTitleMission = PublicHolder.Instance.GlobalData.Tutorial.CheckAnyTitleMission ();
 
 		// The current mode is saved here and put back in MockOnDestroy when the screen closes.
 		PreGameMode = PublicHolder.Instance.GlobalData.theGameMode;
