@@ -88,6 +88,7 @@ public class DynamicSpriteText : MonoBehaviour {
 		}
 		// Marks which positions differ from the previous characters, so only those sprites are
 		// reassigned.
+		var prevChars = new List<char>(_text);
 		_change = new bool[chars.Length];
 		//TRIM
 		for(int i = 0; i < chars.Length; i++)
@@ -118,6 +119,7 @@ public class DynamicSpriteText : MonoBehaviour {
 				continue;
 
 			_text.Add(chars[i]);
+			_change[_text.Count - 1] = _text.Count > prevChars.Count || prevChars[_text.Count - 1] != chars[i];
 			text += chars[i].ToString();
 		}
 		// Syncing the previous text stops Update from treating the filtered text as a new change.
@@ -255,7 +257,7 @@ public class DynamicSpriteText : MonoBehaviour {
 			for(int i = 0; i < _text.Count; i++)
 			{
 				_images[i].rectTransform.SetPivotAndAnchors(new Vector2(0.5f,0.5f));
-				_images[i].rectTransform.anchoredPosition = new Vector2( totalWidth - (_images[i].sprite.border.x * sizeList[i].y / _images[i].sprite.texture.height) * factor + 1, 0);
+				_images[i].rectTransform.anchoredPosition = new Vector2( totalWidth + sizeList[i].x * 0.5f - (_images[i].sprite.border.x * sizeList[i].y / _images[i].sprite.texture.height) * factor + 1, 0);
 				totalWidth += sizeList[i].x;
 			}
 			for(int i = 0; i < _text.Count; i++)
