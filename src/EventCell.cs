@@ -41,7 +41,8 @@ public class EventCell : UICell<EventCell, CSGlobalData.ActivityUnit>
         }
         treasureImage.SetSprite(Data.GiftLooking.ToString());
 
-        rewardButton.onClick.AddListener(() => ClickReadActivityBtn());
+        rewardButton.onClick.RemoveListener(ClickReadActivityBtn);
+        rewardButton.onClick.AddListener(ClickReadActivityBtn);
 
 
         if (!Data.IsMonthlyCard)
