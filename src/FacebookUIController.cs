@@ -180,6 +180,7 @@ public class FacebookUIController : MonoBehaviour {
 	/// </summary>
 	private void _OnCheckIfAccountExists(bool isSuccess, Table tab) {
 		Debug.Log ("[x] FacebookUIController ---> _OnCheckIfAccountExists: isSuccess: " + isSuccess);
+		CSCallBackEvent.singleCallBack.onNetworkTimeout -= this._OnAccountExistsNetworkTimeout;
 		PublicHolder.Instance.NetworkCallback.Callback_CheckAccountExist_Event -= new CSNetWorkCallBack.CallbackDelegate(_OnCheckIfAccountExists);
 		CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
 		if (isSuccess && tab != null) {
