@@ -16,6 +16,7 @@ public class ItemManager : MonoBehaviour {
     
     private static ItemManager instance;
 	private bool hasInstantiatedItems = false;
+	private bool hasLoadedConsumables = false;
 
 	public static ItemManager GetInstance() {
 
@@ -44,7 +45,7 @@ public class ItemManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (!hasInstantiatedItems && Application.loadedLevel == 1)
+        if (!hasInstantiatedItems && hasLoadedConsumables && Application.loadedLevel == 1)
         {
             InstantiateUGUIItems();
         }
@@ -167,11 +168,15 @@ public class ItemManager : MonoBehaviour {
                 WWW www = WWW.LoadFromCacheOrDownload(bundleURL, version);
                 yield return www;
                 if (www.error != null)
-                    throw new Exception("WWW download had an error:" + www.error);
+                {
+                    Debug.LogError("WWW download had an error:" + www.error);
+                    continue;
+                }
 
                 consumableItems.Add(new ConsumableItem(itemID, price, description, name_index, skill_index, base_time, www.assetBundle));
             }
         }
+        hasLoadedConsumables = true;
     }
 
     IEnumerator LoadNinjaItems()
@@ -200,7 +205,10 @@ public class ItemManager : MonoBehaviour {
                 WWW www = WWW.LoadFromCacheOrDownload(bundleURL, version);
                 yield return www;
                 if (www.error != null)
-                    throw new Exception("WWW download had an error:" + www.error);
+                {
+                    Debug.LogError("WWW download had an error:" + www.error);
+                    continue;
+                }
 
                 ninjaItems.Add(new NinjaItem(pictureID, namePictureID, movementType, rate));
             }
@@ -233,7 +241,10 @@ public class ItemManager : MonoBehaviour {
                 WWW www = WWW.LoadFromCacheOrDownload(bundleURL, version);
                 yield return www;
                 if (www.error != null)
-                    throw new Exception("WWW download had an error:" + www.error);
+                {
+                    Debug.LogError("WWW download had an error:" + www.error);
+                    continue;
+                }
 
                 skinItems.Add(new SkinItem(pictureID, namePictureID, moveRate, boostTime));
             }
@@ -271,7 +282,10 @@ public class ItemManager : MonoBehaviour {
                 WWW www = WWW.LoadFromCacheOrDownload(bundleURL, version);
                 yield return www;
                 if (www.error != null)
-                    throw new Exception("WWW download had an error:" + www.error);
+                {
+                    Debug.LogError("WWW download had an error:" + www.error);
+                    continue;
+                }
 
                 weaponItems.Add(new WeaponItem(pictureID, namePictureID,star,maxLevel,skillID,targetID,advUseWeaponID,advUseWeaponCount,initialEXP));
             }
@@ -311,7 +325,10 @@ public class ItemManager : MonoBehaviour {
                 WWW www = WWW.LoadFromCacheOrDownload(bundleURL, 2);
                 yield return www;
                 if (www.error != null)
-                    throw new Exception("WWW download had an error:" + www.error);
+                {
+                    Debug.LogError("WWW download had an error:" + www.error);
+                    continue;
+                }
 
                 mountItems.Add(new MountItem(pictureID,namePictureID,scoreAdd,distance,scoreAdd1,moneyAdd1,scoreAdd2,moneyAdd2));
             }
