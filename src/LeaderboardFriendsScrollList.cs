@@ -38,9 +38,24 @@ public class LeaderboardFriendCell : UICell < LeaderboardFriendCell , CSGlobalDa
 	/// </summary>
 	protected CSGlobalData.FriendProperty _prevFriendProperty = null;
 
+	/// <summary>
+	/// Friend whose avatar fetch this cell is currently subscribed to.
+	/// </summary>
+	private CSGlobalData.FriendProperty _iconFriend = null;
+
 	protected override void _Refresh()
 	{
 		base._Refresh() ;
+
+		// Stop listening for the icon fetch of the last refresh; a pending one is subscribed again below.
+		if (_iconFriend != null)
+		{
+			if (PublishChannelHandler.Singleton != null && PublishChannelHandler.Singleton.InGameFriends != null && PublishChannelHandler.Singleton.InGameFriends.ContainsKey(_iconFriend.SnID))
+			{
+				PublishChannelHandler.Singleton.InGameFriends [_iconFriend.SnID].OnIconRetrived -= OnYixinIconRetrievedOver;
+			}
+			_iconFriend = null;
+		}
 
 		if ( Data == null ) 
 		{
@@ -76,6 +91,7 @@ public class LeaderboardFriendCell : UICell < LeaderboardFriendCell , CSGlobalDa
 						// Subscribes before starting the fetch so a callback raised during
 						// StartRetriveGuyProfileIcon is not lost; the handler removes itself and
 						// sets IsGetIcon once it runs.
+						_iconFriend = Data;
 						PublishChannelHandler.Singleton.InGameFriends [Data.SnID].OnIconRetrived += OnYixinIconRetrievedOver;
 						PublishChannelHandler.Singleton.StartRetriveGuyProfileIcon (PublishChannelHandler.Singleton.InGameFriends [Data.SnID], 64, 64);
 					}
@@ -199,23 +215,25 @@ public class LeaderboardFriendCell : UICell < LeaderboardFriendCell , CSGlobalDa
 	/// </summary>
 	private void OnYixinIconRetrievedOver(Texture2D icon)
 	{
-		if (icon != null) {
+		// Only a cell still showing the friend the fetch was started for takes the icon.
+		bool isSameFriend = Data != null && _iconFriend != null && Equals(_iconFriend.SnID, Data.SnID);
+		if (icon != null && isSameFriend) {
 			playerIcon.gameObject.SetActive (true);
 			playerIcon.texture = icon;
-		} else {
+		} else if (isSameFriend) {
 			playerIcon.texture = playerIconDefault;
 		}
 
-		// With Data gone the handler stays subscribed and IsGetIcon stays false, because SnID
-		// cannot be read.
-		if (Data == null) 
+		// Without a tracked friend there is no SnID to release the handler from.
+		if (_iconFriend == null) 
 		{
-			dataErrorObject.SetActive(true);
+			if (Data == null) dataErrorObject.SetActive(true);
 			return ;
 		}
 
-		PublishChannelHandler.Singleton.InGameFriends [Data.SnID].OnIconRetrived -= OnYixinIconRetrievedOver;
-		PublishChannelHandler.Singleton.InGameFriends [Data.SnID].IsGetIcon = true;
+		PublishChannelHandler.Singleton.InGameFriends [_iconFriend.SnID].OnIconRetrived -= OnYixinIconRetrievedOver;
+		PublishChannelHandler.Singleton.InGameFriends [_iconFriend.SnID].IsGetIcon = true;
+		_iconFriend = null;
 	}
 
 	void Update()
