@@ -129,12 +129,7 @@ public class MessageRewardDialog : MonoBehaviour {
         }
 
         // With no rewards, only the text is shown, or the dialog closes when the text is empty.
-        if (DicReward.Count > 0)
-            ShowReward(DicReward, sFame, sTitle, _content);
-        else
-        {
-            ShowContentInMiddle(_content);
-        }
+        ShowReward(DicReward, sFame, sTitle, _content);
 
         // Currency totals are only sent when they increase.
         if (sc1_change > 0)
@@ -181,6 +176,8 @@ public class MessageRewardDialog : MonoBehaviour {
         Count = Mathf.Clamp(Count, 0, 4);
         sFame = _sfame;
         sTitle = _stitle;
+        for (int i = 0; i < ObjRewardWeapons.Length; i++) ObjRewardWeapons[i].gameObject.SetActive(false);
+        for (int i = 0; i < ObjRewardTreasures.Length; i++) ObjRewardTreasures[i].gameObject.SetActive(false);
         if (Count > 0)
         {
             ShowCount(Count);
@@ -306,6 +303,7 @@ public class MessageRewardDialog : MonoBehaviour {
                 CSNinja.singleNinja.InitLevelUp();
             }
         }
+        isFameAdd = false;
         // Notifies listeners of the bank change only once the dialog closes.
         PublicHolder.Instance.GlobalData.Bank.OnChange();
         CSBtnManager.singleBtnManager.CheckMenuNewLogoState();
