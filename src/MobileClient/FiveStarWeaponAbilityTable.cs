@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 
 namespace MobileClient
 {
@@ -44,10 +45,10 @@ namespace MobileClient
 				Instance.WeaponID = Convert.ToUInt32( node.Attributes["WeaponID"].Value );
 				Instance.Ability_1 = Convert.ToString( node.Attributes["Ability_1"].Value );
 				Instance.Ability_2 = Convert.ToString( node.Attributes["Ability_2"].Value );
-				// float.Parse uses the current culture, so on a device whose locale uses a comma
-				// decimal separator a value written as 1.5 parses differently or throws.
-				Instance.Figure_1 = float.Parse( node.Attributes["Figure_1"].Value );
-				Instance.Figure_2 = float.Parse( node.Attributes["Figure_2"].Value );
+				// Figures are written with a dot decimal separator, so they are parsed with the
+				// invariant culture regardless of the device locale.
+				Instance.Figure_1 = float.Parse( node.Attributes["Figure_1"].Value, CultureInfo.InvariantCulture );
+				Instance.Figure_2 = float.Parse( node.Attributes["Figure_2"].Value, CultureInfo.InvariantCulture );
 				m_vecData.Add( Instance );
 				
 			// A repeated WeaponID overwrites the earlier entry in the map.
