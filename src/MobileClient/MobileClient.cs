@@ -186,8 +186,16 @@ namespace MobileClient
             {
                 return 0;
             }
-            // Copies forward byte by byte, so on the same array with the destination after the
-            // source and overlapping, later bytes read data that was already overwritten.
+            // Copies backward when the destination lies after the source in the same array, so
+            // overlapping ranges keep their original bytes.
+            if (destBuf == srcBuf && nDestOffset > nSrcOffset)
+            {
+                for (int i = nLen - 1; i >= 0; --i)
+                {
+                    destBuf[nDestOffset + i] = srcBuf[i + nSrcOffset];
+                }
+                return nLen;
+            }
             for (int i = 0; i < nLen; ++i)//逐个byte拷贝
             {
                 destBuf[nDestOffset + i] = srcBuf[i + nSrcOffset];
