@@ -82,6 +82,7 @@ namespace MobileClient
 				return false;
 			}
 			// Rows are appended, so ClearData must come first to avoid duplicates.
+			ClearData();
 			return Load(m_strFileName);
 		}
 
