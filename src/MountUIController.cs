@@ -728,7 +728,7 @@ public class MountUIController : MonoBehaviour
 				else
 				{
 					PublicHolder.Instance.GlobalData.Logger(string.Format("{0} itemData is null", tempName), true);
-                    txFlyBonusNextValue.text = String.Format("--> (" + PublicHolder.Instance.WordsInNinja.StrWordsInDragonControl[0] + " {0}%)", (int)(GetFlyBonus(tempName, itemNextData) * 0.35));
+                    txFlyBonusNextValue.text = String.Format("--> (" + PublicHolder.Instance.WordsInNinja.StrWordsInDragonControl[0] + " {0}%)", (int)(PublicHolder.Instance.GlobalData.DragonList[(int) tempName].DragonScoreAdd(false) * 0.35));
 					txFeedBonusNextValue.text = string.Empty;
 				}
 			}
@@ -1454,7 +1454,7 @@ public class MountUIController : MonoBehaviour
 	/// </summary>
 	private void OnOperateDragon(bool isSuccess, DataFormat.Table tab)
 	{
-		PublicHolder.Instance.GlobalData.Logger(" on operate dragon " + isSuccess.ToString() + " tab is " + tab.ToString(), false);
+		PublicHolder.Instance.GlobalData.Logger(" on operate dragon " + isSuccess.ToString() + " tab is " + (tab != null ? tab.ToString() : "null"), false);
 		PublicHolder.Instance.NetworkCallback.Callback_OperateDragon_Event -= OnOperateDragon;
 		
 		CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
