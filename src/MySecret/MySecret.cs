@@ -10,6 +10,7 @@ namespace MySecret
         public MyInt()
         {
             mSecretor = BitConverter.ToInt32(new byte[4]{(byte)UnityEngine.Random.Range(0,256),(byte)UnityEngine.Random.Range(0,256),(byte)UnityEngine.Random.Range(0,256),(byte)UnityEngine.Random.Range(0,256)},0);       
+            mValue = mSecretor;
         }
     }
 
