@@ -47,7 +47,7 @@ public class NinjaItem
     }
 }
 
-public class SkinItem : MonoBehaviour
+public class SkinItem
 {
     public int pictureID { get; private set; }
     public int namePictureID { get; private set; }
