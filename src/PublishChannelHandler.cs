@@ -183,6 +183,9 @@ public class PublishChannelHandler : MonoBehaviour
             case PublishChannelTypes.Channel_IOS_JailBreak_91:
             case PublishChannelTypes.Channel_IOS_JailBreak_kuaiyong:
             case PublishChannelTypes.Channel_IOS_JailBreak_tongbutui:
+                {
+                    mChannel = channelObj.AddComponent<ChannelOther>();
+                }
                 break;
             #endregion
 
