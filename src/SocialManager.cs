@@ -608,7 +608,10 @@ public class SocialManager : MonoBehaviour
 		if (FB.IsLoggedIn)
 		{
 			PlayerPrefs.SetString("accountLoginType", "facebook");
-			_CheckPermissions(_OnCheckPublishPermissions);
+			if (AccessToken.CurrentAccessToken != null && new List<string>(AccessToken.CurrentAccessToken.Permissions).Contains("publish_actions"))
+				_CheckPermissions(_OnCheckPublishPermissions);
+			else
+				Debug.Log("[x] SocialManager ---> Publish permission declined.");
 		}
 		else
 			Debug.Log("[x] SocialManager ---> Login cancelled or failed.");
