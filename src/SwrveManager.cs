@@ -113,7 +113,7 @@ public class CustomPushNotificationListener : ISwrvePushNotificationListener
             if (message.Contains("Mount") == true)
             {
     
-                SwrveManager.menuRoutingDestination = message;
+                SwrveManager.menuRoutingDestination = SwrveManager.routeMountsString;
                 SwrveManager.HandleMenuRouteRequest();
             }
         }
