@@ -133,7 +133,7 @@ public abstract partial class UIList<TCell, TData> : MonoBehaviour where TCell :
 			if(layoutType == UIListLayoutType.Vertical) {
 				position = new Vector2(0, index * (cellSize.y + cellSpacing.y));				
 			} else if(layoutType == UIListLayoutType.Horizontal) {
-				position = new Vector2(index * (cellSize.x + cellSpacing.x), 0);	
+				position = new Vector2(-index * (cellSize.x + cellSpacing.x), 0);	
 			} else if(layoutType == UIListLayoutType.Grid) {
 				position = new Vector2(0, _GetGridPosition(index).y * (cellSize.y + cellSpacing.y));
 			}
@@ -153,7 +153,7 @@ public abstract partial class UIList<TCell, TData> : MonoBehaviour where TCell :
 			if(layoutType == UIListLayoutType.Vertical) {
 				container.anchoredPosition = new Vector3(0, index * (cellSize.y + cellSpacing.y), 0);
 			} else if(layoutType == UIListLayoutType.Horizontal) {
-				container.anchoredPosition = new Vector3(index * (cellSize.x + cellSpacing.x), 0, 0);
+				container.anchoredPosition = new Vector3(-index * (cellSize.x + cellSpacing.x), 0, 0);
 			} else if(layoutType == UIListLayoutType.Grid) {
 				container.anchoredPosition = new Vector3(0, _GetGridPosition(index).y * (cellSize.y + cellSpacing.y), 0);
 			}
@@ -296,7 +296,7 @@ public abstract partial class UIList<TCell, TData> : MonoBehaviour where TCell :
 						_CycleFromBack();
 					}
 				} else if(i >= _cells.Count - cellBuffer) {
-					if(cellCorners[0].x < maskCorners[0].x) {
+					if(cellCorners[2].x < maskCorners[2].x) {
 						_CycleFromFront();
 					}
 				}
