@@ -397,6 +397,7 @@ public class SocialManager : MonoBehaviour
 	{
 		Debug.Log("[x] SocialManager ---> _OnCheckIfAccountExists: isSuccess: " + isSuccess);
 		
+		CSCallBackEvent.singleCallBack.onNetworkTimeout -= _OnAccountExistsNetworkTimeout;
 		PublicHolder.Instance.NetworkCallback.Callback_CheckAccountExist_Event -= _OnCheckIfAccountExists;
 		CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
 		
