@@ -294,6 +294,9 @@ public class CSFriend : CCListItem
 		}
 	}
 
+	// Friend whose details were tapped; the reconnect and the reply may come after the row is reused.
+	CSGlobalData.FriendProperty mPendingFriend;
+
 	/// <summary>
 	/// 点击好友上忍者;
 	/// </summary>
@@ -304,6 +307,7 @@ public class CSFriend : CCListItem
 			PublicHolder.Instance.GlobalData.Logger (" click friend btn ", false);
 			if (null != FriendProperty) {
 				if (null == FriendProperty.CharDetails) {
+					mPendingFriend = FriendProperty;
                     // A failed heartbeat means the connection is down. Pending packets are cleared
                     // and the server is disabled, and ClickFriendBtnEntry continues the request
                     // once the network status changes. The handler is removed before being added
@@ -338,7 +342,7 @@ public class CSFriend : CCListItem
             PublicHolder.Instance.NetworkCallback.Callback_GetPlayerDetailInfo_Event -= this.OnClickFriendBtn;
             PublicHolder.Instance.NetworkCallback.Callback_GetPlayerDetailInfo_Event += this.OnClickFriendBtn;
 			CSCallBackEvent.singleCallBack.isShowWaitCircle = true;
-			PublicHolder.Instance.GlobalData.client.GetPlayerDetailInfo(this.FriendProperty.id, true);
+			PublicHolder.Instance.GlobalData.client.GetPlayerDetailInfo(mPendingFriend.id, true);
 		}
     }
 
@@ -419,8 +423,8 @@ public class CSFriend : CCListItem
 				ninjaStar = 0;
 
 			characterDetail = new CSGlobalData.CharacterDetails(detailList, viewDragonInfoDataList, ninjaStar);
-			FriendProperty.CharDetails = characterDetail;
-			CSNinja.singleNinja.ClickFriendBtn(FriendProperty.Idx, false);
+			mPendingFriend.CharDetails = characterDetail;
+			CSNinja.singleNinja.ClickFriendBtn(mPendingFriend.Idx, false);
 		}
 	}
 	/// <summary>
