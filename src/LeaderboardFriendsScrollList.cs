@@ -379,6 +379,11 @@ public class LeaderboardFriendCell : UICell < LeaderboardFriendCell , CSGlobalDa
 	}
 
 	/// <summary>
+	/// Friend whose details were asked for; the cell may show another one when the reply comes.
+	/// </summary>
+	private CSGlobalData.FriendProperty _detailFriend = null;
+
+	/// <summary>
 	/// Opens a friend's details, first loading them from the server when CharDetails has not been
 	/// fetched yet.
 	/// </summary>
@@ -392,6 +397,7 @@ public class LeaderboardFriendCell : UICell < LeaderboardFriendCell , CSGlobalDa
 			//有则进行查看
 			if( Data.CharDetails == null )
 			{
+				_detailFriend = Data ;
 				// When the heartbeat fails, the pending packages are cleared and the server is
 				// disabled, and the request is retried from NetStatusChangedEvent. The -= before
 				// += stops repeated clicks from stacking handlers.
@@ -429,7 +435,7 @@ public class LeaderboardFriendCell : UICell < LeaderboardFriendCell , CSGlobalDa
 			PublicHolder.Instance.NetworkCallback.Callback_GetPlayerDetailInfo_Event -= OnClickFriendBtn;
 			PublicHolder.Instance.NetworkCallback.Callback_GetPlayerDetailInfo_Event += OnClickFriendBtn;
 			CSCallBackEvent.singleCallBack.isShowWaitCircle = true;
-			PublicHolder.Instance.GlobalData.client.GetPlayerDetailInfo( Data.id , true ) ;
+			PublicHolder.Instance.GlobalData.client.GetPlayerDetailInfo( _detailFriend.id , true ) ;
 		}
 	}
 
@@ -542,8 +548,8 @@ public class LeaderboardFriendCell : UICell < LeaderboardFriendCell , CSGlobalDa
 
 			tempCharDetails = new CSGlobalData.CharacterDetails( tempFriendDetailList , tempDragonList , tempTitleID );
 		
-			Data.CharDetails = tempCharDetails ;
-			CSNinja.singleNinja.ClickFriendBtn( Data.Idx , false );
+			_detailFriend.CharDetails = tempCharDetails ;
+			CSNinja.singleNinja.ClickFriendBtn( _detailFriend.Idx , false );
 		}
 	}
 	
