@@ -29,6 +29,11 @@ public class LeaderboardRankedCell : UICell < LeaderboardRankedCell , CSGlobalDa
 	/// </summary>
 	CSGlobalData.CompetitionProperty _prevCompetitionProperty = null ;
 
+	/// <summary>
+	/// Entry whose details were asked for; the cell may show another one when the reply comes.
+	/// </summary>
+	CSGlobalData.CompetitionProperty _detailData = null ;
+
 	protected override void _Refresh()
 	{
 		base._Refresh() ;
@@ -135,6 +140,7 @@ public class LeaderboardRankedCell : UICell < LeaderboardRankedCell , CSGlobalDa
 		{
 			if( Data.CharDetails == null )
 			{
+				_detailData = Data ;
 				if(!PublicHolder.Instance.GlobalData.client.HeartBeat())
 				{
 					PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent -= _OnClick1;
@@ -173,7 +179,7 @@ public class LeaderboardRankedCell : UICell < LeaderboardRankedCell , CSGlobalDa
 			PublicHolder.Instance.NetworkCallback.Callback_GetPlayerDetailInfo_Event -= _OnClick2;
 			PublicHolder.Instance.NetworkCallback.Callback_GetPlayerDetailInfo_Event += _OnClick2;
 			CSCallBackEvent.singleCallBack.isShowWaitCircle = true;
-			PublicHolder.Instance.GlobalData.client.GetPlayerDetailInfo( Data.id , true ) ;
+			PublicHolder.Instance.GlobalData.client.GetPlayerDetailInfo( _detailData.id , true ) ;
 		}
 		
 	}
@@ -273,9 +279,9 @@ public class LeaderboardRankedCell : UICell < LeaderboardRankedCell , CSGlobalDa
 			{
 				tempTitleID = 0;
 			}
-			Data.CharDetails = new CSGlobalData.CharacterDetails( tempFriendDetailList , tempDragonList , tempTitleID );
-			PublicHolder.Instance.GlobalData.Logger(" friend detail count is " + Data.CharDetails.ListFriendDetail.Count  + " dragon count is " + Data.CharDetails.ListDragon.Count, false) ;
-			CSNinja.singleNinja.ClickFriendBtn( Data.Idx , true );
+			_detailData.CharDetails = new CSGlobalData.CharacterDetails( tempFriendDetailList , tempDragonList , tempTitleID );
+			PublicHolder.Instance.GlobalData.Logger(" friend detail count is " + _detailData.CharDetails.ListFriendDetail.Count  + " dragon count is " + _detailData.CharDetails.ListDragon.Count, false) ;
+			CSNinja.singleNinja.ClickFriendBtn( _detailData.Idx , true );
 		}		
 	}
 }
