@@ -183,7 +183,7 @@ public class FacebookUIController : MonoBehaviour {
 		CSCallBackEvent.singleCallBack.onNetworkTimeout -= this._OnAccountExistsNetworkTimeout;
 		PublicHolder.Instance.NetworkCallback.Callback_CheckAccountExist_Event -= new CSNetWorkCallBack.CallbackDelegate(_OnCheckIfAccountExists);
 		CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
-		if (isSuccess && tab != null) {
+		if (isSuccess && tab != null && tab.Value != null && tab.Value.Count > 0) {
 			if (tab != null) {
 				Debug.Log (
 					"[x] FacebookUIController ---> _OnCheckIfAccountExists: table: " + tab.ToString ());
