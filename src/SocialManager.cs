@@ -401,7 +401,7 @@ public class SocialManager : MonoBehaviour
 		PublicHolder.Instance.NetworkCallback.Callback_CheckAccountExist_Event -= _OnCheckIfAccountExists;
 		CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
 		
-		if (isSuccess && tab != null)
+		if (isSuccess && tab != null && tab.Value != null && tab.Value.Count > 0)
 		{
 			if(tab != null)
 				Debug.Log("[x] SocialManager ---> _OnCheckIfAccountExists: table: " + tab.ToString());
