@@ -389,8 +389,8 @@ public class CSRankBonus : MonoBehaviour
     }
     /// <summary>
     /// Applies title and fame from columns 1 and 2 and bank values from columns 5 and 6 only when
-    /// the reply had those fields, then drops both network subscriptions so no callback reaches a
-    /// destroyed object.
+    /// the reply had those fields, then drops both network subscriptions and the icon callback so no
+    /// callback reaches a destroyed object.
     /// </summary>
     void OnDestroy()
     {
@@ -415,5 +415,6 @@ public class CSRankBonus : MonoBehaviour
         CSNinja.singleNinja.theBlack.gameObject.SetActive(false);
         PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent -= OnClickAcceptRankBonus;
         PublicHolder.Instance.NetworkCallback.Callback_GetCompetitionReward_Event -= OnGetCompetitionReward;
+        PublishChannelHandler.Singleton.PlayerInfo.OnIconRetrived -= OnYixinIconRetrievedOver;
     }
 }
