@@ -428,7 +428,7 @@ public class SettingsUIController : MonoBehaviour
 	/// </summary>
 	public void ClickUpdateHistory()
 	{
-		Application.OpenURL("www.game.example");
+		Application.OpenURL("http://www.game.example");
 	}
 	
 	/// <summary>
