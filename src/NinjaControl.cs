@@ -240,6 +240,7 @@ public class CSUnlockArchimedes : MonoBehaviour
         if (webView == _webView)
         {
             _webView = null;
+            Destroy(gameObject);
             return true;
         }
         return false;
