@@ -281,7 +281,7 @@ public class MountList : UIList<MountCell, MountData>
 			}
 			else if (this.layoutType == UIListLayoutType.Horizontal)
 			{
-				this.container.anchoredPosition = new Vector2((float)index * (this.cellSize.x + this.cellSpacing.x), 0f);
+				this.container.anchoredPosition = new Vector2(-((float)index * (this.cellSize.x + this.cellSpacing.x)) - this.selectedTargetXOffset, 0f);
 			}
 			if (this.onShowIndexComplete != null)
 			{
