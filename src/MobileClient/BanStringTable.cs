@@ -69,8 +69,7 @@ namespace MobileClient
 			if(m_strFileName == string.Empty) {
 				return false;
 			}
-			// ReLoad does not clear first, so every row is appended to the list again unless
-			// ClearData is called beforehand.
+			ClearData();
 			return Load(m_strFileName);
 		}
 
