@@ -102,8 +102,7 @@ namespace MobileClient
 			if(m_strFileName == string.Empty) {
 				return false;
 			}
-			// Without a prior ClearData this doubles the index list, for example 10 rows become
-			// 20, while the map stays at 10 keys.
+			ClearData();
 			return Load(m_strFileName);
 		}
 
