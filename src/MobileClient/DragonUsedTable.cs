@@ -99,7 +99,7 @@ namespace MobileClient
 			if(m_strFileName == string.Empty) {
 				return false;
 			}
-			// Appends onto existing data; call ClearData first to avoid doubled rows.
+			ClearData();
 			return Load(m_strFileName);
 		}
 
