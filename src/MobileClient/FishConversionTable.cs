@@ -81,7 +81,7 @@ namespace MobileClient
 			if(m_strFileName == string.Empty) {
 				return false;
 			}
-			// Rows are appended, not replaced, unless ClearData runs first.
+			ClearData();
 			return Load(m_strFileName);
 		}
 
