@@ -78,7 +78,7 @@ namespace MobileClient
 			if(m_strFileName == string.Empty) {
 				return false;
 			}
-			// ReLoad adds rows on top of the current data; clear first.
+			ClearData();
 			return Load(m_strFileName);
 		}
 
