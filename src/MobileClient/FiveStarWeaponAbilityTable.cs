@@ -82,7 +82,7 @@ namespace MobileClient
 			if(m_strFileName == string.Empty) {
 				return false;
 			}
-			// Appends again unless ClearData has been called.
+			ClearData();
 			return Load(m_strFileName);
 		}
 
