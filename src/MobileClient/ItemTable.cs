@@ -86,7 +86,7 @@ namespace MobileClient
 			if(m_strFileName == string.Empty) {
 				return false;
 			}
-			// Appends rows again; call ClearData first.
+			ClearData();
 			return Load(m_strFileName);
 		}
 
