@@ -59,7 +59,7 @@ namespace MobileClient
 
         public bool ReLoad()
         {
-            return m_strFileName != string.Empty && Load(m_strFileName);
+            return m_strFileName != string.Empty && ClearData() && Load(m_strFileName);
         }
 
         public bool ClearData()
