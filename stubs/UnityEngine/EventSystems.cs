@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.EventSystems (the UI raycast that src/CSNinja.6.cs makes). Canvases count as
+// Stand-in for the Unity engine: UnityEngine.EventSystems (the UI raycast that src/CSNinja.Update.cs makes). Canvases count as
 // screen-space overlay: a graphic's world corners are screen pixels.
 using System.Collections.Generic;
 using UnityEngine.UI;
