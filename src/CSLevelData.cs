@@ -5,7 +5,7 @@ using System.Linq;                            // Enumerable.Select()
 public partial class CSLevelData
 {
     /// <summary>
-    /// Set by the constructor (CSLevelData.3.cs); null until one is made.
+    /// Set by the constructor (CSLevelData.Loading.cs); null until one is made.
     /// </summary>
     private static CSLevelData _instance = null;
 }
