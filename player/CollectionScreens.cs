@@ -1,4 +1,4 @@
-// The screens of the weapons, chests, fish lottery, ninjas and mounts (issue 13): the prefabs the menu opens, built as
+// The screens of the weapons, chests, fish lottery, ninjas and mounts: the prefabs the menu opens, built as
 // the other screens (blank widgets), with the game's own sub-components, list cells and linked screens filled in.
 using System;
 using System.Reflection;
@@ -35,7 +35,7 @@ namespace Player {
 				b.prefab_EvoluteFXView = Prefab<BanEvoluteFXView>("EvoluteFXView").gameObject;
 				b.prefab_lotteryView = lottery;
 			});
-			// The new players' weapon guide (issue 26): its reward panel (back takes it, as Close), its finish panel (back finishes),
+			// The new players' weapon guide: its reward panel (back takes it, as Close), its finish panel (back finishes),
 			// the guide's arrow and dialog, and the menu buttons its steps 0, 10 and 11 point at (ninja menu, classic mode, play).
 			btn.csNinja.ObjNewWeaponReward = GuidePanel("NewWeaponReward", 3, "ClickCloseBtn", "Take");
 			btn.csNinja.ObjNewWeaponFinish = GuidePanel("NewWeaponFinish", 2, "ClickFinishBtn", "Finish");

@@ -1,4 +1,4 @@
-// The shop's screens (issue 12): the buy dialog's jade and silver pages and the energy refill in the store's tabs, and
+// The shop's screens: the buy dialog's jade and silver pages and the energy refill in the store's tabs, and
 // the prefabs the shop screens open (purchase rewards, first exchange, low-rank energy, short currency and fish, energy refusal,
 // time-limited gift button), built as the other screens (blank widgets).
 using System;

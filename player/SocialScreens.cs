@@ -1,4 +1,4 @@
-// The screens of issue 14 (nickname, rewards, codes, missions, messages, friends, ranking, titles, dojo): their
+// The screens of nickname, rewards, codes, missions, messages, friends, ranking, titles and dojo: their
 // prefabs, lists and the text fields their code writes.
 using System;
 using System.Collections.Generic;

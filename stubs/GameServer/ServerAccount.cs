@@ -1,4 +1,4 @@
-// Stand-in for the game server (not rebuilt): the requests of account link, settings, PvP (issue 15).
+// Stand-in for the game server (not rebuilt): the requests of account link, settings, PvP.
 using System;
 using System.Collections.Generic;
 using System.Linq;

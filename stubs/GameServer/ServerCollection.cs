@@ -1,4 +1,4 @@
-// Stand-in for the game server (not rebuilt): the requests of weapons, lotteries, exchange, ninjas, dragons (issue 13).
+// Stand-in for the game server (not rebuilt): the requests of weapons, lotteries, exchange, ninjas, dragons.
 // Prices and rules are the shipped tables in Data and the ones the client checks before it asks.
 using System;
 using System.Collections.Generic;
@@ -20,7 +20,7 @@ namespace GameServer
 		static readonly Random Rng = new Random();
 		const int WeaponBag = 99, Fish = 4, KeySilver = 108, KeyGold = 109, Feather = 106, Meat = 1001, Milk = 1002, FishDraw = 30, FishDraw10 = 298;
 		static readonly int[] FeedRewardItems = { 101, 102, 105, 104, 103, 0, 201 };
-		// The new players' weapon guide (issue 26): its weapon, and what its reward (coins, iron hammers) and its finish (jade,
+		// The new players' weapon guide: its weapon, and what its reward (coins, iron hammers) and its finish (jade,
 		// iron hammers, silver keys) pay.
 		const int SnowSword = 505, IronHammer = 201, GuideCoins = 2000, GuideHammers = 5, FinishJade = 50, FinishHammers = 5, FinishKeys = 1;
 		// By dragon position: what pays the unlock (0 nothing, 1 jade, else the item: 106 feathers, 4 fish) and how much.

@@ -1,4 +1,4 @@
-// Stand-in for the game server (not rebuilt): the requests of runs: start, finish, boosts, continue, results (issue 11).
+// Stand-in for the game server (not rebuilt): the requests of runs: start, finish, boosts, continue, results.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stand-in for the game server (not rebuilt): the requests of energy, store, purchases, jade to coins, purchase rewards, shop package (issue 12),
+// Stand-in for the game server (not rebuilt): the requests of energy, store, purchases, jade to coins, purchase rewards, shop package,
 // and for the web services the client posts store receipts to (HttpServiceAction).
 using System;
 using System.Collections.Generic;

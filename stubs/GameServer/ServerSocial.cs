@@ -1,4 +1,4 @@
-// Stand-in for the game server (not rebuilt): the requests of nickname, missions, rewards, codes, messages, friends, ranking, titles, tutorial and dojo (issue 14).
+// Stand-in for the game server (not rebuilt): the requests of nickname, missions, rewards, codes, messages, friends, ranking, titles, tutorial and dojo.
 using System;
 using System.Collections.Generic;
 using System.IO;

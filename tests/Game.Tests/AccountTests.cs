@@ -6,7 +6,7 @@ using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
-// Issue 15: Facebook login and link, settings, share, notices, achievements, ads, back/exit/relogin, ninja wars.
+// Facebook login and link, settings, share, notices, achievements, ads, back/exit/relogin, ninja wars.
 [Collection("engine")]
 public class AccountTests : IDisposable {
 	GameServer.Server server;

@@ -128,7 +128,7 @@ public class CollectionTests : IDisposable {
 	}
 }
 
-// The jobs of issue 13 run through the player's scenes, the real screens and the server stand-in.
+// The jobs of weapons, chests, fish lottery, ninjas and mounts run through the player's scenes, the real screens and the server stand-in.
 [Collection("engine")]
 public class CollectionJobTests : IDisposable {
 	Server server;
@@ -216,7 +216,7 @@ public class CollectionJobTests : IDisposable {
 		Assert.Equal(new[] { (502, 10), (506, 15) }, Saved().Weapons.Select(w => (w.WeaponId, w.Level)));
 	}
 
-	// A new player at level 3 (issue 26): the guide's reward gives the Snow Sword, coins and hammers, the guide leads to its
+	// A new player at level 3: the guide's reward gives the Snow Sword, coins and hammers, the guide leads to its
 	// upgrade with a hammer; the next start's finish panel pays; a second take of either is refused.
 	[Fact]
 	public void WeaponGuideRewardLeadsToAnUpgradeAndTheFinishPaysOnce() {

@@ -8,7 +8,7 @@ using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
-// The shop's jobs (issue 12) through the player's scenes, the real screens and the in-process server with its web services.
+// The shop's jobs through the player's scenes, the real screens and the in-process server with its web services.
 [Collection("engine")]
 public class ShopTests : IDisposable {
 	const string Receipt = "{\"json\":\"{}\",\"signature\":\"\"}";

@@ -8,7 +8,7 @@ using DataFormat;
 using UnityEngine;
 using Xunit;
 
-// Issue 14: nickname, rewards, codes, missions, messages, friends, ranking, titles, dojo, through the scenes.
+// Nickname, rewards, codes, missions, messages, friends, ranking, titles, dojo, through the scenes.
 [Collection("engine")]
 public class SocialTests : IDisposable {
 	GameServer.Server server;
