@@ -117,7 +117,7 @@ public class CSEnemyInit : MonoBehaviour {
 			return;
 		}
 		float y = CSNinja.singleNinja.flUpYvalue + float.Parse(e[2]) * LaneHeight;
-		GameObject g = (GameObject)Instantiate(prefab, new Vector3(TrFixTarget.position.x + x, y, 0f), Quaternion.identity);
+		GameObject g = Instantiate(prefab, new Vector3(TrFixTarget.position.x + x, y, 0f), Quaternion.identity);
 		g.transform.parent = CSNinja.singleNinja.TrLinesContainer;
 		built.RemoveAll(b => b == null);
 		built.Add(g);

@@ -930,7 +930,7 @@ public class CSWeaponLotteryInterface : MonoBehaviour {
 
 	public void ClickAllWeapon(){
 		AndroidBackButtonHandler.Instance.AddEvent(ReturnFromWeaponView);
-		GameObject obj = (GameObject)Instantiate(ObjBanAllWeapon);
+		GameObject obj = Instantiate(ObjBanAllWeapon);
 		obj.transform.SetParent(CSBtnManager.singleBtnManager.menuContainerTopRoot.transform, false);
 		obj.GetComponent<BanAllWeapon>().TrParent = transform;
 		gameObject.SetActive(false);
