@@ -18,11 +18,12 @@ namespace GameServer
 	{
 		static readonly TableManager Tables = new TableManager(Path.Combine(AppContext.BaseDirectory, "Data"));
 		static readonly Random Rng = new Random();
-		const int WeaponBag = 99, Fish = 4, KeySilver = 108, KeyGold = 109, Feather = 106, Meat = 1001, Milk = 1002, FishDraw = 30, FishDraw10 = 298;
+		const int WeaponBag = 99, Fish = (int)TreasureName.Fish, KeySilver = (int)TreasureName.Key_Silver, KeyGold = (int)TreasureName.Key_Gold,
+			Feather = (int)TreasureName.Feather, Meat = (int)TreasureName.Meat, Milk = (int)TreasureName.Milk, FishDraw = 30, FishDraw10 = 298;
 		static readonly int[] FeedRewardItems = { 101, 102, 105, 104, 103, 0, 201 };
 		// The new players' weapon guide: its weapon, and what its reward (coins, iron hammers) and its finish (jade,
 		// iron hammers, silver keys) pay.
-		const int SnowSword = 505, IronHammer = 201, GuideCoins = 2000, GuideHammers = 5, FinishJade = 50, FinishHammers = 5, FinishKeys = 1;
+		const int SnowSword = 505, IronHammer = (int)TreasureName.Hammer_Iron, GuideCoins = 2000, GuideHammers = 5, FinishJade = 50, FinishHammers = 5, FinishKeys = 1;
 		// By dragon position: what pays the unlock (0 nothing, 1 jade, else the item: 106 feathers, 4 fish) and how much.
 		static readonly int[] DragonUnlock = { 0, 0, 1, 300, 1, 680, Feather, 100, Fish, 2998 };
 
