@@ -21,6 +21,7 @@ public class ShopTests : IDisposable {
 	// A returning guest (tutorial passed) with these account fields (and any more accounts), logged in to the main menu.
 	void LogIn(string fields, string more = "") {
 		Headless.Reset();
+		AndroidBackButtonHandler.enableBackButton = true;
 		string dir = Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		state = Path.Combine(dir, "state.json");
@@ -100,9 +101,11 @@ public class ShopTests : IDisposable {
 		LeaderboardFriendCell pal = cells().First(c => c.Data.id == 100002), me = cells().First(c => c.Data.id == 100001);
 		pal.ClickSendEnergyBtn();
 		pal.ClickSendEnergyBtn();
+		int backEvents = AndroidBackButtonHandler.Instance.eventStack?.Count ?? 0;
 		me.ClickSendEnergyBtn();
 		Player.Program.Wait(0.1f);
 		Click("AcceptEnergy(Clone)", "ClickRejectEnergy");
+		Assert.Equal(backEvents, AndroidBackButtonHandler.Instance.eventStack.Count);
 		Assert.True(Until(() => Account(100001).GetProperty("RejectEnergy").GetBoolean()));
 		JsonElement[] got = Account(100002).GetProperty("Messages").EnumerateArray().ToArray();
 		Assert.Single(got);

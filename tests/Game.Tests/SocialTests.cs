@@ -18,6 +18,7 @@ public class SocialTests : IDisposable {
 	// An earlier session's state can be changed in the server's file (edit) before the login.
 	uint Start(string codes = null, string events = null, Action<uint> before = null, Action<JsonArray> edit = null) {
 		Headless.Reset();
+		AndroidBackButtonHandler.enableBackButton = true;
 		string dir = Path.Combine(Path.GetTempPath(), "social-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
@@ -118,6 +119,7 @@ public class SocialTests : IDisposable {
 		Player.Program.Command(new[] { "type", "STUserName", "Kotaro" });
 		Player.Program.Click("Container_NameNinja", "ClickNameBoardOK", null);
 		Assert.True(Until(() => GameObject.Find("STUserName").GetComponent<UnityEngine.UI.Text>().text == "", 5));
+		Assert.Equal("Hanzo", Data.myNickName);
 		Player.Program.Command(new[] { "type", "STUserName", "Hattori" });
 		Player.Program.Click("Container_NameNinja", "ClickNameBoardOK", null);
 		Assert.True(Until(() => !SettingsUIController.SceneInstance.TrChangeNickNameFree.gameObject.activeSelf, 5));
@@ -127,15 +129,17 @@ public class SocialTests : IDisposable {
 	// The code "212345" is game 12, sequence 345 (CSActivityCode's form); the server's code table gives its reward once.
 	[Fact]
 	public void GiftCodeFromTheServersTableIsRewardedOnce() {
-		uint id = Start("12.345=2x500+1x10");
+		uint id = Start("12.345=2x500+1x10", before: me => Req(22, me, "Hanzo"));
 		Player.Program.Click("BtnManager", "ClickActivityCode", null);
 		CSActivityCode code = UnityEngine.Object.FindObjectOfType<CSActivityCode>();
 		Player.Program.Click("ActivityCode(Clone)", "ClickAcceptActiveCodeGiftFromServer", null);
 		Assert.False(CSBtnManager.singleBtnManager.isBtnNotWork);
 		code.activityCode.text = "212345";
 		Player.Program.Wait(0.1f);
+		int backEvents = AndroidBackButtonHandler.Instance.eventStack?.Count ?? 0;
 		Player.Program.Click("ActivityCode(Clone)", "ClickAcceptActiveCodeGiftFromServer", null);
 		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<CSRewardDialog>() != null, 5));
+		Assert.Equal(backEvents + 1, AndroidBackButtonHandler.Instance.eventStack.Count);
 		Assert.Equal(1500ul, Data.Bank.Coins);
 		Assert.Equal(35ul, Data.Bank.Jades);
 		Assert.Equal("-2", Req(41, id, 12, 345)[0]);
@@ -143,7 +147,7 @@ public class SocialTests : IDisposable {
 	}
 
 	// In the messages a friend request from another player is accepted (the friend shows in the friend list) and a system
-	// mail's gift (500 coins) is credited, each once.
+	// mail's gift (500 coins) is credited, each once; a fame gift read before it keeps its fame.
 	[Fact]
 	public void MessagesAcceptAFriendAndCreditAMailOnce() {
 		uint other = 0;
@@ -151,8 +155,10 @@ public class SocialTests : IDisposable {
 			other = Account("other-device");
 			Req(22, other, "Kotaro");
 			Assert.Equal("0", Req(5, other, me)[0]);
-		}, edit: players => players[0]["Messages"].AsArray().Add(JsonNode.Parse(
-			"{\"Type\":10,\"Begin\":\"2020-01-01 00:00:00\",\"End\":\"2099-01-01 00:00:00\",\"Content\":\"Gift\",\"GiftCode\":\"1\",\"Kind\":2,\"Total\":500}")));
+		}, edit: players => {
+			foreach (string mail in new[] { "01 00:00:00\",\"Content\":\"Gift\",\"GiftCode\":\"1\",\"Kind\":2,\"Total\":500", "02 00:00:00\",\"Content\":\"Fame\",\"GiftCode\":\"2\",\"Kind\":3,\"Total\":50" })
+				players[0]["Messages"].AsArray().Add(JsonNode.Parse("{\"Type\":10,\"End\":\"2099-01-01 00:00:00\",\"Begin\":\"2020-01-" + mail + "}"));
+		});
 		Player.Program.Click("BtnManager", "ClickMessage", null);
 		Assert.True(Until(() => CSMsgControl.SceneInstance.ActiveContainer.activeSelf, 5));
 		Player.Program.Click("MsgControl", "ClickFriendInfo", null);
@@ -161,9 +167,18 @@ public class SocialTests : IDisposable {
 		Assert.True(Until(() => Data.AllFriends.ListAllFriend.Exists(f => f.id == other), 5));
 		Assert.Equal(other.ToString(), Req(3, id)[0]);
 		Assert.Equal("-2", Req(46, id, other)[0]);
+		Func<uint, string> gift = code => Data.MsgSystem.ListOfSystem.FindIndex(m => m.GiftCode == code).ToString();
+		uint fame = Data.Title.Fame + 50;
 		Player.Program.Click("MsgControl", "ClickShowSystem", null);
-		Player.Program.Click("MsgControl", "ClickReadMsg", "0");
+		Player.Program.Click("MsgControl", "ClickReadMsg", gift(2));
+		Player.Program.Wait(1f);
+		Player.Program.Click("MessageReward", "CloseDialog", null);
+		Assert.Equal(fame, Data.Title.Fame);
+		Player.Program.Click("MsgControl", "ClickShowSystem", null);
+		Player.Program.Click("MsgControl", "ClickReadMsg", gift(1));
 		Assert.True(Until(() => Data.Bank.Coins == 1500, 5));
+		Player.Program.Click("MessageReward", "CloseDialog", null);
+		Assert.Equal(fame, Data.Title.Fame);
 		Assert.Equal("-2", Req(10, id, 10, "2020-01-01 00:00:00", "2099-01-01 00:00:00", 1)[0]);
 	}
 
