@@ -226,6 +226,5 @@ public partial class CSNinja {
 	public enum guideType { OpenButton = 11, NearEndGame = 12 }
 }
 
-// Imported by CSBtnManager and CSGlobalData.2; nothing in them is used.
+// Imported by CSBtnManager; nothing in it is used.
 namespace PublicEnum.StateMachine { }
-namespace PvpData { }
