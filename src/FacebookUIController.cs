@@ -180,9 +180,10 @@ public class FacebookUIController : MonoBehaviour {
 	/// </summary>
 	private void _OnCheckIfAccountExists(bool isSuccess, Table tab) {
 		Debug.Log ("[x] FacebookUIController ---> _OnCheckIfAccountExists: isSuccess: " + isSuccess);
+		CSCallBackEvent.singleCallBack.onNetworkTimeout -= this._OnAccountExistsNetworkTimeout;
 		PublicHolder.Instance.NetworkCallback.Callback_CheckAccountExist_Event -= new CSNetWorkCallBack.CallbackDelegate(_OnCheckIfAccountExists);
 		CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
-		if (isSuccess && tab != null) {
+		if (isSuccess && tab != null && tab.Value != null && tab.Value.Count > 0) {
 			if (tab != null) {
 				Debug.Log (
 					"[x] FacebookUIController ---> _OnCheckIfAccountExists: table: " + tab.ToString ());

@@ -38,9 +38,24 @@ public class LeaderboardFriendCell : UICell < LeaderboardFriendCell , CSGlobalDa
 	/// </summary>
 	protected CSGlobalData.FriendProperty _prevFriendProperty = null;
 
+	/// <summary>
+	/// Friend whose avatar fetch this cell is currently subscribed to.
+	/// </summary>
+	private CSGlobalData.FriendProperty _iconFriend = null;
+
 	protected override void _Refresh()
 	{
 		base._Refresh() ;
+
+		// Stop listening for the icon fetch of the last refresh; a pending one is subscribed again below.
+		if (_iconFriend != null)
+		{
+			if (PublishChannelHandler.Singleton != null && PublishChannelHandler.Singleton.InGameFriends != null && PublishChannelHandler.Singleton.InGameFriends.ContainsKey(_iconFriend.SnID))
+			{
+				PublishChannelHandler.Singleton.InGameFriends [_iconFriend.SnID].OnIconRetrived -= OnYixinIconRetrievedOver;
+			}
+			_iconFriend = null;
+		}
 
 		if ( Data == null ) 
 		{
@@ -76,6 +91,7 @@ public class LeaderboardFriendCell : UICell < LeaderboardFriendCell , CSGlobalDa
 						// Subscribes before starting the fetch so a callback raised during
 						// StartRetriveGuyProfileIcon is not lost; the handler removes itself and
 						// sets IsGetIcon once it runs.
+						_iconFriend = Data;
 						PublishChannelHandler.Singleton.InGameFriends [Data.SnID].OnIconRetrived += OnYixinIconRetrievedOver;
 						PublishChannelHandler.Singleton.StartRetriveGuyProfileIcon (PublishChannelHandler.Singleton.InGameFriends [Data.SnID], 64, 64);
 					}
@@ -199,23 +215,25 @@ public class LeaderboardFriendCell : UICell < LeaderboardFriendCell , CSGlobalDa
 	/// </summary>
 	private void OnYixinIconRetrievedOver(Texture2D icon)
 	{
-		if (icon != null) {
+		// Only a cell still showing the friend the fetch was started for takes the icon.
+		bool isSameFriend = Data != null && _iconFriend != null && Equals(_iconFriend.SnID, Data.SnID);
+		if (icon != null && isSameFriend) {
 			playerIcon.gameObject.SetActive (true);
 			playerIcon.texture = icon;
-		} else {
+		} else if (isSameFriend) {
 			playerIcon.texture = playerIconDefault;
 		}
 
-		// With Data gone the handler stays subscribed and IsGetIcon stays false, because SnID
-		// cannot be read.
-		if (Data == null) 
+		// Without a tracked friend there is no SnID to release the handler from.
+		if (_iconFriend == null) 
 		{
-			dataErrorObject.SetActive(true);
+			if (Data == null) dataErrorObject.SetActive(true);
 			return ;
 		}
 
-		PublishChannelHandler.Singleton.InGameFriends [Data.SnID].OnIconRetrived -= OnYixinIconRetrievedOver;
-		PublishChannelHandler.Singleton.InGameFriends [Data.SnID].IsGetIcon = true;
+		PublishChannelHandler.Singleton.InGameFriends [_iconFriend.SnID].OnIconRetrived -= OnYixinIconRetrievedOver;
+		PublishChannelHandler.Singleton.InGameFriends [_iconFriend.SnID].IsGetIcon = true;
+		_iconFriend = null;
 	}
 
 	void Update()
@@ -361,6 +379,11 @@ public class LeaderboardFriendCell : UICell < LeaderboardFriendCell , CSGlobalDa
 	}
 
 	/// <summary>
+	/// Friend whose details were asked for; the cell may show another one when the reply comes.
+	/// </summary>
+	private CSGlobalData.FriendProperty _detailFriend = null;
+
+	/// <summary>
 	/// Opens a friend's details, first loading them from the server when CharDetails has not been
 	/// fetched yet.
 	/// </summary>
@@ -374,6 +397,7 @@ public class LeaderboardFriendCell : UICell < LeaderboardFriendCell , CSGlobalDa
 			//有则进行查看
 			if( Data.CharDetails == null )
 			{
+				_detailFriend = Data ;
 				// When the heartbeat fails, the pending packages are cleared and the server is
 				// disabled, and the request is retried from NetStatusChangedEvent. The -= before
 				// += stops repeated clicks from stacking handlers.
@@ -411,7 +435,7 @@ public class LeaderboardFriendCell : UICell < LeaderboardFriendCell , CSGlobalDa
 			PublicHolder.Instance.NetworkCallback.Callback_GetPlayerDetailInfo_Event -= OnClickFriendBtn;
 			PublicHolder.Instance.NetworkCallback.Callback_GetPlayerDetailInfo_Event += OnClickFriendBtn;
 			CSCallBackEvent.singleCallBack.isShowWaitCircle = true;
-			PublicHolder.Instance.GlobalData.client.GetPlayerDetailInfo( Data.id , true ) ;
+			PublicHolder.Instance.GlobalData.client.GetPlayerDetailInfo( _detailFriend.id , true ) ;
 		}
 	}
 
@@ -524,8 +548,8 @@ public class LeaderboardFriendCell : UICell < LeaderboardFriendCell , CSGlobalDa
 
 			tempCharDetails = new CSGlobalData.CharacterDetails( tempFriendDetailList , tempDragonList , tempTitleID );
 		
-			Data.CharDetails = tempCharDetails ;
-			CSNinja.singleNinja.ClickFriendBtn( Data.Idx , false );
+			_detailFriend.CharDetails = tempCharDetails ;
+			CSNinja.singleNinja.ClickFriendBtn( _detailFriend.Idx , false );
 		}
 	}
 	

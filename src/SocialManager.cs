@@ -397,10 +397,11 @@ public class SocialManager : MonoBehaviour
 	{
 		Debug.Log("[x] SocialManager ---> _OnCheckIfAccountExists: isSuccess: " + isSuccess);
 		
+		CSCallBackEvent.singleCallBack.onNetworkTimeout -= _OnAccountExistsNetworkTimeout;
 		PublicHolder.Instance.NetworkCallback.Callback_CheckAccountExist_Event -= _OnCheckIfAccountExists;
 		CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
 		
-		if (isSuccess && tab != null)
+		if (isSuccess && tab != null && tab.Value != null && tab.Value.Count > 0)
 		{
 			if(tab != null)
 				Debug.Log("[x] SocialManager ---> _OnCheckIfAccountExists: table: " + tab.ToString());
@@ -608,7 +609,10 @@ public class SocialManager : MonoBehaviour
 		if (FB.IsLoggedIn)
 		{
 			PlayerPrefs.SetString("accountLoginType", "facebook");
-			_CheckPermissions(_OnCheckPublishPermissions);
+			if (AccessToken.CurrentAccessToken != null && new List<string>(AccessToken.CurrentAccessToken.Permissions).Contains("publish_actions"))
+				_CheckPermissions(_OnCheckPublishPermissions);
+			else
+				Debug.Log("[x] SocialManager ---> Publish permission declined.");
 		}
 		else
 			Debug.Log("[x] SocialManager ---> Login cancelled or failed.");
