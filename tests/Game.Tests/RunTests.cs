@@ -219,8 +219,10 @@ public class RunJobTests : IDisposable {
 		Click("BtnManager", "ClickOpenBox2");
 		Click("BtnManager", "ClickCloseTreasureBox2");
 		Assert.Equal(1, data.BuyOpenItemIndex);
+		// The egg's item is drawn at random, and may be a second wind orb: one is spent.
+		int wind = data.Treasure.TreasureAmount(TreasureName.Wind);
 		Click("BtnManager", "ClickPlayBtn");
-		Assert.True(Until(() => data.Treasure.TreasureAmount(TreasureName.Wind) == 0, 20));
+		Assert.True(Until(() => data.Treasure.TreasureAmount(TreasureName.Wind) == wind - 1, 20));
 		Assert.True(Until(Finished, 60));
 	}
 
