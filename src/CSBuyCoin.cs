@@ -61,11 +61,11 @@ public class CSBuyCoin : MonoBehaviour
 			{
 				// Restarts the continue countdown at 10 because this popup interrupted it.
 				CSNinja.singleNinja.theContinueBoard.GetComponent<CSContinueNinjaLogic>().StartCountDown(10);
+				CSNinja.singleNinja.theContinueBoard.transform.localPosition = new Vector3(CSNinja.singleNinja.theContinueBoard.transform.localPosition.x, CSNinja.singleNinja.theContinueBoard.transform.localPosition.y, 120f);
 			}
-			CSNinja.singleNinja.theContinueBoard.transform.localPosition = new Vector3(CSNinja.singleNinja.theContinueBoard.transform.localPosition.x, CSNinja.singleNinja.theContinueBoard.transform.localPosition.y, 120f);
 			CSNinja.singleNinja.isContinueForCoin = false;
 		}
-		if (PublicHolder.Instance.GlobalData.theGameMode == GameMode.SinglePlay && PublicHolder.Instance.GlobalData.theGameState == GameState.Gaming)
+		if (PublicHolder.Instance.GlobalData.theGameMode == GameMode.SinglePlay && PublicHolder.Instance.GlobalData.theGameState == GameState.Gaming && CSNinja.singleNinja.theContinueBoard != null)
 		{
 			CSNinja.singleNinja.theContinueBoard.GetComponent<CSContinueNinjaLogic>().StartCountDownFromPrevious();
 		}
