@@ -218,8 +218,7 @@ public class CSFriendWindow : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows a leaderboard row's player with no add or delete button and no summon timer. For
-	/// another player, the title sprite comes from the local player's title, not from _Domain.
+	/// Shows a leaderboard row's player with no add or delete button and no summon timer.
 	/// </summary>
 	public void ShowDomainInfo(CSGlobalData.DomainProperty _Domain)
 	{
@@ -242,7 +241,7 @@ public class CSFriendWindow : MonoBehaviour
 		else
 		{
 			this.ninjaLevel.SetText(PublicHolder.Instance.GlobalData.GetLevelByFame(_Domain.Fame).ToString());
-			this.ninjaTitle.sprite = this.ninjaTitleLibrary.GetSpriteByID(((int)PublicHolder.Instance.GlobalData.Title.Title).ToString());
+			this.ninjaTitle.sprite = this.ninjaTitleLibrary.GetSpriteByID(((int)_Domain.Title).ToString());
 		}
 		this.name.text = _Domain.Name;
 		this.id.text = "ID:" + PublicHolder.Instance.GlobalData.Encrypt(_Domain.ID);
