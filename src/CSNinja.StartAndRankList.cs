@@ -839,12 +839,10 @@ public partial class CSNinja : MonoBehaviour {
 			else
 			{
                 
-				// Buttons stay disabled until ShowNewRank re-enables them. If isWeekNewRank is
-				// false here, nothing in this method re-enables them.
-				csBtnManager.isBtnNotWork = true;
+				// Buttons stay disabled until ShowNewRank re-enables them.
 				if (isWeekNewRank)
 				{
-                    
+					csBtnManager.isBtnNotWork = true;
                     Invoke("ShowNewRank", 1f);
 					isWeekNewRank = false;
 				}
