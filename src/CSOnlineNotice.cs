@@ -146,6 +146,7 @@ public class CSOnlineNotice : MonoBehaviour
 			CloseWebView (_webView);
 		} 
 		else {
+			AndroidBackButtonHandler.Instance.RemoveLastEvent ();
 			Destroy (gameObject);
 		}
 	}
@@ -190,8 +191,6 @@ public class CSOnlineNotice : MonoBehaviour
 
 	public void ClickCloseNoticeSystem ()
 	{
-		AndroidBackButtonHandler.Instance.RemoveLastEvent ();
-
 		// Loading notices advance to the next address. When none remain, the screen closes.
 		if (isSystemLoading) {
 			this.mUrl = PublicHolder.Instance.GlobalData.NoticeSystem.GetLoadingOnlineNoticeAddress ();
