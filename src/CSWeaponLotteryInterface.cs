@@ -791,7 +791,7 @@ public class CSWeaponLotteryInterface : MonoBehaviour {
 				}
 				if (_count1 > 0) {
 
-					PublicHolder.Instance.GlobalData.Treasure.Reset((TreasureName)(int)_count1, tab.Value[0][4]);
+					PublicHolder.Instance.GlobalData.Treasure.AddTreasure((TreasureName)(int)_count1, 1);
 					HammerItem = new ItemLocalizationWrapper(itemtable.GetRecordByKey(_count1));
 					hammerImage.SetSprite(HammerItem.PictrueID);
 					HammerName.SetSprite(HammerItem.NamePictrue);
