@@ -525,6 +525,7 @@ public class BanWeaponSystem : MonoBehaviour
 
     private void OnDisable ()
     {
+        AndroidBackButtonHandler.Instance.eventStack?.Remove(BtnBack);
         Camera.main.GetComponent<CSMainCamera>().TrUICamera.GetComponent<Camera>().cullingMask &= ~(1 << LayerMask.NameToLayer ("Default"));
     }
 }
