@@ -252,6 +252,7 @@ public class CSBtnManager : MonoBehaviour
 
 	public bool isGamePause = false;
 	float preTimeScale;
+	bool preHoleShown;
 	float prePauseTime;
 	private bool isTutorialResume = false;
     #endregion
@@ -735,7 +736,7 @@ public class CSBtnManager : MonoBehaviour
 
     private void OnStartGame2(bool isSuccess, DataFormat.Table tab)
     {
-        PublicHolder.Instance.GlobalData.Logger(" OnStartGame" + isSuccess.ToString() + "tab is " + tab.ToString());
+        PublicHolder.Instance.GlobalData.Logger(" OnStartGame" + isSuccess.ToString() + "tab is " + tab);
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
         PublicHolder.Instance.NetworkCallback.Callback_StartGame2_Event -= OnStartGame2;
         PublicHolder.Instance.GlobalData.SyncBankInfoFromServer();
@@ -1039,6 +1040,7 @@ public class CSBtnManager : MonoBehaviour
             // The tutorial may already be running at a reduced timeScale, so the current value is
             // saved here and restored on resume.
             preTimeScale = Time.timeScale;
+            preHoleShown = csNinja.csTutorialHint.holeShaderImage.gameObject.activeSelf;
             csNinja.csTutorialHint.holeShaderImage.gameObject.SetActive (false);
         }
         isGamePause = true;
@@ -1112,7 +1114,7 @@ public class CSBtnManager : MonoBehaviour
         if(PublicHolder.Instance.GlobalData.theGameMode == GameMode.Tutorial)
         {
             Time.timeScale = preTimeScale;
-            csNinja.csTutorialHint.holeShaderImage.gameObject.SetActive (false);
+            csNinja.csTutorialHint.holeShaderImage.gameObject.SetActive (preHoleShown);
         }
 		else
 		{
@@ -1442,7 +1444,7 @@ public class CSBtnManager : MonoBehaviour
 
                 // Zero stars falls back to the selected mission's BonusOfFame. Novice missions
                 // then always override this value with 1.
-                if (iMissionXStar == "0") iMissionXStar = CSNinja.singleNinja.SelectedTP.BonusOfFame + string.Empty;
+                if (iMissionXStar == "0" && CSNinja.singleNinja.SelectedTP != null) iMissionXStar = CSNinja.singleNinja.SelectedTP.BonusOfFame + string.Empty;
                 if (sEvent_Subtype == "Novice")
                 {
                     iBaseCoins = 0 + string.Empty;
@@ -3387,8 +3389,7 @@ public class CSBtnManager : MonoBehaviour
     {
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
         PublicHolder.Instance.NetworkCallback.Callback_GetInvitedFriendId_Event -= OnGetInvitedFriendId;
-        // tab is not null-checked before Value is read here.
-        if (isSuccess && tab.Value != null)
+        if (isSuccess && tab != null && tab.Value != null)
         {
             for (int i = 0; i < tab.Value.Count; i++)
             {
@@ -3845,9 +3846,7 @@ public class CSBtnManager : MonoBehaviour
     public void hideTheblack()
     {
         iTween.Stop(theBlack);
-        // theBlack is deactivated right away, so the fade and its callback may not run.
         iTween.ColorTo(theBlack, iTween.Hash("a", 0, "time", 0.1f, "ignoretimescale", true, "oncomplete", "EndSceneMenuShow", "oncompletetarget", gameObject));
-        theBlack.SetActive(false);
     }
 
     private void ClickCatFish()
