@@ -69,11 +69,12 @@ public partial class CSGlobalData : MonoBehaviour
     private List<BanWeaponTemp> mlist_BanWeaponWithoutMaterial = new List<BanWeaponTemp>();
 
     private int iPreBanWeaponNum = 0;
+    private List<BanWeaponTemp> mlist_PreBanWeaponTemp = new List<BanWeaponTemp>();
     public List<BanWeaponTemp> list_BanWeaponWithoutMaterial
     {
         get
         {		
-			if (this.mlist_BanWeaponWithoutMaterial.Count == 0 || this.list_BanWeaponTemp.Count != this.iPreBanWeaponNum || (this.isNewWeaponGuide && PublicHolder.Instance.GlobalData.Title.CurrentLevelIndex >= 2))
+			if (this.mlist_BanWeaponWithoutMaterial.Count == 0 || this.list_BanWeaponTemp.Count != this.iPreBanWeaponNum || !this.list_BanWeaponTemp.TrueForAll(this.mlist_PreBanWeaponTemp.Contains) || (this.isNewWeaponGuide && PublicHolder.Instance.GlobalData.Title.CurrentLevelIndex >= 2))
 			{
 				this.mlist_BanWeaponWithoutMaterial.Clear();
 				for (int i = 0; i < this.list_BanWeaponTemp.Count; i++)
@@ -85,6 +86,7 @@ public partial class CSGlobalData : MonoBehaviour
 				}
 				this.mlist_BanWeaponWithoutMaterial.Sort(new BanWeaponTempCompare());
 				this.iPreBanWeaponNum = this.list_BanWeaponTemp.Count;
+				this.mlist_PreBanWeaponTemp = new List<BanWeaponTemp>(this.list_BanWeaponTemp);
 			}
             return this.mlist_BanWeaponWithoutMaterial;
         }
