@@ -207,7 +207,8 @@ public class SocialTests : IDisposable {
 		Assert.True(Until(() => Req(3, id).Length == 0, 5));
 	}
 
-	// Last week the player beat the one friend: the first place's league reward (pool 1: 100 fame) and medal, once.
+	// Last week the player beat the one friend: the first place's league reward (pool 1: 100 fame) and medal, once; with no
+	// reward board (the server sends the place only) the menu's buttons work again once the league list shows.
 	[Fact]
 	public void LastWeeksFirstPlaceTakesTheLeagueRewardOnce() {
 		uint id = Start(before: me => {
@@ -230,6 +231,8 @@ public class SocialTests : IDisposable {
 		Player.Program.Click("RankingPopup(Clone)", "ClickAcceptRankBonus", null);
 		Player.Program.Click("Ninja", "UpdateRankCompetition", null);
 		Assert.True(Until(() => Data.AllCompetitions.ListAllCompetition.Count == 2, 5));
+		Player.Program.Click("BtnManager", "ClickAddFriendWithID", null);
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<CSAddFriend>() != null, 5), "the menu's buttons stay disabled after the league list");
 		Assert.Equal(new[] { "1", "1" }, Req(79, id));
 		Assert.Equal("-1", Req(30, id)[0]);
 	}
