@@ -193,7 +193,13 @@ public class CollectionJobTests : IDisposable {
 			p.Weapons.Add(new GameServer.Weapon { InstId = 3, Role = -1, WeaponId = 505, Level = 15 });
 			p.Weapons.Add(new GameServer.Weapon { InstId = 4, Role = -1, WeaponId = 505, Level = 1 });
 		});
+		int backEvents = AndroidBackButtonHandler.Instance.eventStack?.Count ?? 0;
 		Click("BtnManager", "ClickNewWeapon");
+		// Back from the all-weapons view by the Back key: the weapon screen's back handler is on the stack once.
+		Click(Top + "WeaponSystem(Clone)", "ClickAllWeapon");
+		global::Player.Program.Command(new[] { "key", "escape" });
+		global::Player.Program.Wait(1.5f);
+		Assert.Equal(backEvents + 1, AndroidBackButtonHandler.Instance.eventStack.Count);
 		Click(Top + "WeaponSystem(Clone)", "BtnUpgrade");
 		for (int i = 0; i < 3; i++) Click(Top + "WeaponUpgrade(Clone)", "OnTap", "0");
 		Click(Top + "WeaponUpgrade(Clone)", "BtnUpgrade");
@@ -214,6 +220,32 @@ public class CollectionJobTests : IDisposable {
 		Assert.Equal(506, g.GetBanWeaponTempByInstID(3).id);
 		Assert.Equal(95700ul, g.Bank.Coins);
 		Assert.Equal(new[] { (502, 10), (506, 15) }, Saved().Weapons.Select(w => (w.WeaponId, w.Level)));
+		// Back to the weapon screen and closed: no handler of it stays on the back-button stack.
+		Click(Top + "WeaponEvolute(Clone)", "BtnBack");
+		Click(Top + "WeaponSystem(Clone)", "BtnBack");
+		Assert.Equal(backEvents, AndroidBackButtonHandler.Instance.eventStack.Count);
+	}
+
+	// A chest's weapon, then another weapon spent on an upgrade (the count unchanged): the ninja's weapon list shows the
+	// drawn weapon, not the spent one.
+	[Fact]
+	public void TheNinjasWeaponListShowsAChestWeaponAfterAnotherIsSpentOnAnUpgrade() {
+		Menu(p => p.Weapons.Add(new GameServer.Weapon { InstId = 2, Role = -1, WeaponId = 505, Level = 5 }));
+		Click("BtnManager", "ClickNewWeapon");
+		Click(Top + "WeaponSystem(Clone)", "BtnCat");
+		Click("Store/Chest/WeaponLottery(Clone)", "ClickCoinLottery");
+		global::Player.Program.Wait(2f);
+		Click("Store", "ClickCloseStore");
+		Click(Top + "WeaponSystem(Clone)", "BtnUpgrade");
+		Click(Top + "WeaponUpgrade(Clone)", "OnTap", BanWeaponUpgrade.Instance.list_Weapon.FindIndex(w => w.banWeaponTemp.instID == 2).ToString());
+		Click(Top + "WeaponUpgrade(Clone)", "BtnUpgrade");
+		global::Player.Program.Wait(3f);
+		Click(Top + "WeaponUpgrade(Clone)", "BtnBack");
+		Click(Top + "WeaponSystem(Clone)", "BtnBack");
+		Click("BtnManager", "ClickCharacter");
+		Click(Top + "CharacterMenu(Clone)", "ClickChangeWeapon");
+		CSCharacterWeapon arms = GameObject.Find("BtnManager/altCanvas/CharacterWeapon(Clone)").GetComponent<CSCharacterWeapon>();
+		Assert.Equal(new ulong[] { 1, 10 }, arms.weaponList.Datas.Select(t => t.instID).OrderBy(i => i));
 	}
 
 	// A new player at level 3: the guide's reward gives the Snow Sword, coins and hammers, the guide leads to its
