@@ -190,6 +190,24 @@ public class RunJobTests : IDisposable {
 		Assert.True(Until(() => GameObject.Find("passFriend(Clone)") != null, 10));
 	}
 
+	// The second tutorial (the first has no pause button), paused with its hole overlay shown, shows it again on resume.
+	[Fact]
+	public void ATutorialPausedWithItsHoleShownShowsItAgainOnResume() {
+		LogIn();
+		Click("BtnManager", "ClickTutorialOnMenu");
+		Assert.True(Until(() => !CSBtnManager.singleBtnManager.isBtnNotWork, 10));
+		((DojoMissionTutorialCell)UnityEngine.Object.FindObjectsOfType(typeof(DojoMissionTutorialCell)).First(c => ((DojoMissionTutorialCell)c).Data.Index == 1)).OnClick();
+		Assert.True(Until(Playing, 20));
+		GameObject hole = ninja.csTutorialHint.holeShaderImage.gameObject;
+		Assert.True(hole.activeSelf);
+		Click("BtnManager", "ClickPauseBtn");
+		Assert.False(hole.activeSelf);
+		Click("BtnManager", "ClickResumeBtn");
+		Assert.True(Until(() => !CSBtnManager.singleBtnManager.isCountDown, 5));
+		Assert.True(hole.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
 	[Fact]
 	public void WarpRunOpensFromLevelTwenty() {
 		LogIn(",\"Fame\":300");
@@ -224,6 +242,22 @@ public class RunJobTests : IDisposable {
 		Click("BtnManager", "ClickPlayBtn");
 		Assert.True(Until(() => data.Treasure.TreasureAmount(TreasureName.Wind) == wind - 1, 20));
 		Assert.True(Until(Finished, 60));
+	}
+
+	// The buy-coin popup of an egg short of coins, left open as Play starts the run, closes in the run with no continue board.
+	[Fact]
+	public void TheBuyCoinPopupLeftOpenIntoTheRunClosesThere() {
+		LogIn(",\"Coin\":0");
+		Click("BtnManager", "ClickNormalNextBtn");
+		Click("BtnManager", "ClickTreasureOnMenu2");
+		Click("BtnManager", "ClickCloseTreasureBox2");
+		Assert.True(Until(() => !CSBtnManager.singleBtnManager.isBtnNotWork, 10));
+		Click("BtnManager", "ClickTreasureOnMenu2");
+		Assert.NotNull(GameObject.Find("BuyCoin(Clone)"));
+		Click("BtnManager", "ClickPlayBtn");
+		Assert.True(Until(Playing, 20));
+		Click("BuyCoin(Clone)", "ClickCloseBuyCoin");
+		Assert.Null(GameObject.Find("BuyCoin(Clone)"));
 	}
 
 	[Fact]
