@@ -143,9 +143,9 @@ public class CSTutorialHint : MonoBehaviour
 	        isWordCountDown = false;
             HideWord();
 	    }
-        // The pause from ShowTutorialWords ends after iPauseTime whole seconds of real time. Then
-        // the game runs again and the hole overlay is hidden.
-        if (isTutorialPause && Time.realtimeSinceStartup >= fPrePauseTime + (float)iPauseTime)
+        // The pause from ShowTutorialWords ends after iPauseTime whole seconds of real time, once
+        // the game is not paused. Then the game runs again and the hole overlay is hidden.
+        if (isTutorialPause && !CSBtnManager.singleBtnManager.isGamePause && Time.realtimeSinceStartup >= fPrePauseTime + (float)iPauseTime)
         {
             isTutorialPause = false;
             Time.timeScale = 1.0f;
