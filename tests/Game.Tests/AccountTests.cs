@@ -165,13 +165,21 @@ public class AccountTests : IDisposable {
 
 	[Fact]
 	public void TheServersNoticeAndForumPagesGoToTheWebView() {
-		Environment.SetEnvironmentVariable("GAME_SERVER_NOTICES", "http://news.example/1.html");
+		Environment.SetEnvironmentVariable("GAME_SERVER_NOTICES", "http://news.example/1.html;http://news.example/2.html");
 		Start(null, Acc(100001, 0));
 		Click("LoadingCamera", "ClickCustomerService");
 		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<UniWebView>()?.url == "http://forum.example/forum-63-1.html", 2));
 		LogIn("ClickGuestLogin", 100001);
 		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<UniWebView>()?.url == "http://news.example/1.html", 5));
+		// Closing the first notice shows the next and keeps the notice's back handler; Back closes the last, removing it once.
+		var backs = AndroidBackButtonHandler.Instance.eventStack;
+		int open = backs.Count;
 		Click("OnlineNotice(Clone)", "ClickCloseNoticeSystem");
+		Assert.Equal("http://news.example/2.html", UnityEngine.Object.FindObjectOfType<UniWebView>()?.url);
+		Assert.Equal(open, backs.Count);
+		Back();
+		Assert.Null(GameObject.Find("OnlineNotice(Clone)"));
+		Assert.Equal(open - 1, backs.Count);
 		Click("BtnManager", "ClickSetting");
 		Click("SettingsUI", "ClickGameForun");
 		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<UniWebView>()?.url == "http://community.game.example", 2));

@@ -190,7 +190,8 @@ public class RunJobTests : IDisposable {
 		Assert.True(Until(() => GameObject.Find("passFriend(Clone)") != null, 10));
 	}
 
-	// The second tutorial (the first has no pause button), paused with its hole overlay shown, shows it again on resume.
+	// The second tutorial (the first has no pause button), paused with its hole overlay shown, shows it again on resume;
+	// paused through a sentence's own pause, it runs on after the resume.
 	[Fact]
 	public void ATutorialPausedWithItsHoleShownShowsItAgainOnResume() {
 		LogIn();
@@ -206,6 +207,13 @@ public class RunJobTests : IDisposable {
 		Assert.True(Until(() => !CSBtnManager.singleBtnManager.isCountDown, 5));
 		Assert.True(hole.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
+		// Paused in a sentence's own pause until it is over: the run holds while paused and goes on after the resume.
+		Assert.True(Until(() => ninja.csTutorialHint.isTutorialPause, 20));
+		Click("BtnManager", "ClickPauseBtn");
+		Player.Program.Wait(2f);
+		Assert.Equal(0f, Time.timeScale);
+		Click("BtnManager", "ClickResumeBtn");
+		Assert.True(Until(() => !CSBtnManager.singleBtnManager.isCountDown && Time.timeScale == 1f, 20));
 	}
 
 	[Fact]
