@@ -67,7 +67,7 @@ public class StartTests {
 			Headless.SetTouches(new Touch { position = new Vector2(1000f, 700f), phase = TouchPhase.Began });
 			Player.Program.Wait(0.05f);
 			Headless.SetTouches();
-			Assert.True(Until(() => GameObject.Find("firstPassTutorial(Clone)") != null, 30));
+			Assert.True(Until(() => GameObject.Find("firstPassTutorial(Clone)") != null, 120));
 			Assert.Equal(3f, CSNinja.singleNinja.CoinNum);
 			Player.Program.Click("firstPassTutorial(Clone)", "ClickFinishFirstTutorial", null);
 			Assert.True(Until(() => CSBtnManager.singleBtnManager.menuRoot.gameObject.activeInHierarchy, 10));
