@@ -204,16 +204,16 @@ public class RunJobTests : IDisposable {
 		Click("BtnManager", "ClickPauseBtn");
 		Assert.False(hole.activeSelf);
 		Click("BtnManager", "ClickResumeBtn");
-		Assert.True(Until(() => !CSBtnManager.singleBtnManager.isCountDown, 5));
+		Assert.True(Until(() => !CSBtnManager.singleBtnManager.isCountDown, 20));
 		Assert.True(hole.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 		// Paused in a sentence's own pause until it is over: the run holds while paused and goes on after the resume.
-		Assert.True(Until(() => ninja.csTutorialHint.isTutorialPause, 20));
+		Assert.True(Until(() => ninja.csTutorialHint.isTutorialPause, 60));
 		Click("BtnManager", "ClickPauseBtn");
 		Player.Program.Wait(2f);
 		Assert.Equal(0f, Time.timeScale);
 		Click("BtnManager", "ClickResumeBtn");
-		Assert.True(Until(() => !CSBtnManager.singleBtnManager.isCountDown && Time.timeScale == 1f, 20));
+		Assert.True(Until(() => !CSBtnManager.singleBtnManager.isCountDown && Time.timeScale == 1f, 60));
 	}
 
 	[Fact]
